@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarBigItemSubSpot : MonoBehaviour
+{
+	public ItemObject.BigItemSubSlotType bigItemType = ItemObject.BigItemSubSlotType.Thick;
+}

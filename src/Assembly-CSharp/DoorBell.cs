@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DoorBell : MonoBehaviour
+{
+    public GameObject pressParticle;
+
+    private void PressButton()
+    {
+        Instantiate(pressParticle, transform.position, transform.rotation);
+    }
+}

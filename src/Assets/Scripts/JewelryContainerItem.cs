@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class JewelryContainerItem : MonoBehaviour {
+	
+	public GameObject gameObject;
+	public ItemAsset itemAsset;
+}

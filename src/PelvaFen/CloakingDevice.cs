@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CloakingDevice : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

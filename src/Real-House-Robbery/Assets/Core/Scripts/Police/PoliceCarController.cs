@@ -1,0 +1,292 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PoliceCarController : MonoBehaviour
+{
+	public Sprite icon;
+
+	private Indicator indicator;
+
+	public GameObject discoveredSound;
+
+	private Vector3 startPosition;
+
+	private Quaternion startRotation;
+
+	private bool onTheHunt;
+
+	private bool wasOnTheHunt;
+
+	private List<PoliceWaypoint> checkedWaypoints = new List<PoliceWaypoint>();
+
+	private List<PoliceWaypoint> toCheckWaypoints = new List<PoliceWaypoint>();
+
+	public List<PoliceWaypoint> patrolWaypoints;
+
+	public List<PoliceWaypoint> waypoints;
+
+	public PoliceWaypoint targetWaypoint;
+
+	private PoliceWaypoint nearestWaypoint;
+
+	public List<PoliceWaypoint> toGoWaypoints;
+
+	public static float parkedTime;
+
+	private float stuckTime;
+
+	private float stuckReturnToCheckpointTime;
+
+	private bool isOnPatrol = true;
+
+	private void Start()
+	{
+		parkedTime = 0f;
+		GetComponent<ISMART>().SetNewWaypoints(patrolWaypoints);
+		GetComponent<ISMART>().ResetWaypoints();
+	}
+
+	public void SetStartPosition()
+	{
+		startPosition = base.transform.position;
+		startRotation = base.transform.rotation;
+	}
+
+	private void OnEnable()
+	{
+		Invoke("LateEnable", 1f);
+	}
+
+	private void LateEnable()
+	{
+		MiniMap.instance.AddIcon(base.gameObject, icon, center: false, 2);
+	}
+
+	private void SearchTree(PoliceWaypoint waypoint)
+	{
+		toCheckWaypoints.Add(waypoint);
+		bool flag = true;
+		int num = 0;
+		while (flag)
+		{
+			PoliceWaypoint policeWaypoint = toCheckWaypoints[0];
+			toCheckWaypoints.RemoveAt(0);
+			checkedWaypoints.Add(policeWaypoint);
+			if (policeWaypoint == targetWaypoint)
+			{
+				break;
+			}
+			foreach (PoliceWaypoint joinedWaypoint in policeWaypoint.joinedWaypoints)
+			{
+				if (!toCheckWaypoints.Contains(joinedWaypoint) && !checkedWaypoints.Contains(joinedWaypoint))
+				{
+					toCheckWaypoints.Add(joinedWaypoint);
+					joinedWaypoint.parentForSearch = policeWaypoint;
+				}
+			}
+			num++;
+			if (num > 1000)
+			{
+				Debug.LogError("Long while -BREAK");
+				break;
+			}
+		}
+		toGoWaypoints.Add(targetWaypoint);
+		RecursiveAddParent(targetWaypoint);
+		toGoWaypoints.Reverse();
+	}
+
+	private void RecursiveAddParent(PoliceWaypoint way)
+	{
+		if ((bool)way.parentForSearch)
+		{
+			toGoWaypoints.Add(way.parentForSearch);
+			RecursiveAddParent(way.parentForSearch);
+		}
+		foreach (PoliceWaypoint waypoint in waypoints)
+		{
+			waypoint.parentForSearch = null;
+		}
+	}
+
+	public void ResetToStart()
+	{
+		base.transform.position = startPosition;
+		base.transform.rotation = startRotation;
+		if (GetComponent<ISMART>().policeWaypoints.Count > 0)
+		{
+			GetComponent<ISMART>().ResetWaypoints();
+			GetComponent<ISMART>().CarType = CType.Custom;
+			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
+			if (PlayerController.instance.isPoliceStars > 1)
+			{
+				targetWaypoint = null;
+			}
+		}
+	}
+
+	private void Update()
+	{
+		onTheHunt = false;
+		if (PlayerController.instance.isPoliceStars > 1)
+		{
+			isOnPatrol = false;
+			PoliceWaypoint policeWaypoint = null;
+			foreach (PoliceWaypoint waypoint in waypoints)
+			{
+				if (policeWaypoint == null || Vector3.Distance(policeWaypoint.transform.position, PlayerController.instance.lastSeenPosition) > Vector3.Distance(waypoint.transform.position, PlayerController.instance.lastSeenPosition))
+				{
+					policeWaypoint = waypoint;
+				}
+			}
+			if (policeWaypoint != targetWaypoint)
+			{
+				targetWaypoint = policeWaypoint;
+				foreach (PoliceWaypoint waypoint2 in waypoints)
+				{
+					if (nearestWaypoint == null || Vector3.Distance(nearestWaypoint.transform.position, base.transform.position) > Vector3.Distance(waypoint2.transform.position, base.transform.position))
+					{
+						nearestWaypoint = waypoint2;
+					}
+				}
+				toGoWaypoints = new List<PoliceWaypoint>();
+				checkedWaypoints = new List<PoliceWaypoint>();
+				toCheckWaypoints = new List<PoliceWaypoint>();
+				SearchTree(nearestWaypoint);
+				GetComponent<ISMART>().SetNewWaypoints(toGoWaypoints);
+			}
+		}
+		else if (!isOnPatrol)
+		{
+			isOnPatrol = true;
+			GetComponent<ISMART>().SetNewWaypoints(patrolWaypoints);
+			GetComponent<ISMART>().ResetWaypoints();
+		}
+		if (GetComponent<ISMART>().Speed < 0.1f && !GetComponent<ISMART>().Parking)
+		{
+			stuckTime += Time.deltaTime;
+		}
+		if (GetComponent<ISMART>().Speed < 0.3f && !GetComponent<ISMART>().Parking && Vector3.Distance(base.transform.position, PlayerController.instance.transform.position) > 100f)
+		{
+			stuckReturnToCheckpointTime += Time.deltaTime;
+		}
+		if (GetComponent<ISMART>().Parking)
+		{
+			stuckTime = 0f;
+			parkedTime = Time.time + 1f;
+		}
+		if (stuckReturnToCheckpointTime > 3f && Vector3.Distance(base.transform.position, PlayerController.instance.transform.position) > 100f)
+		{
+			stuckReturnToCheckpointTime = 0f;
+			base.transform.position = GetComponent<ISMART>().policeWaypoints[GetComponent<ISMART>().currentWaypoint].transform.position;
+		}
+		if (stuckTime > 5f)
+		{
+			stuckTime = 0f;
+			base.transform.position = startPosition;
+			base.transform.rotation = startRotation;
+			onTheHunt = false;
+			GetComponent<ISMART>().ResetWaypoints();
+			GetComponent<ISMART>().CarType = CType.Custom;
+			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
+			if (PlayerController.instance.isPoliceStars > 1)
+			{
+				targetWaypoint = null;
+			}
+		}
+		if (PlayerController.instance.isPoliceStars == 0 && GameStatesController.state != GameStatesController.States.GameOver)
+		{
+			base.transform.position = startPosition;
+			base.transform.rotation = startRotation;
+			base.gameObject.SetActive(value: false);
+		}
+		if (PlayerController.instance.isPoliceStars >= 2)
+		{
+			PlayerController.instance.findTheCar = false;
+			GetComponent<ISMART>().PoliceLights.SetActive(value: true);
+		}
+		else
+		{
+			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
+		}
+		RaycastHit hitInfo;
+		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 20f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && (bool)hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || (((bool)PlayerController.currentControllableVehicle && (bool)hitInfo.collider.attachedRigidbody && (bool)hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject) || ((bool)MinigamesContainer.instance.currentMinigame && (bool)hitInfo.collider.attachedRigidbody && (bool)MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() && (bool)MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle && (bool)MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject == hitInfo.collider.attachedRigidbody.gameObject))))
+		{
+			PlayerController.instance.visibleByOthersTime = Time.time + 5f;
+		}
+		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 35f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && (bool)hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || ((bool)PlayerController.currentControllableVehicle && (bool)hitInfo.collider.attachedRigidbody && (bool)hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject)))
+		{
+			if (PlayerController.instance.isPoliceStars < 2)
+			{
+				PlayerController.instance.isPoliceStars = 2;
+			}
+			Vector3 normalized = (PlayerController.instance.GetPlayerPosition() - base.transform.position).normalized;
+			float num = Vector3.Dot(normalized, base.transform.forward);
+			float num2 = Mathf.Acos(num) * 57.29578f;
+			PlayerController.instance.visibleByOthersTime = Time.time + 5f;
+			if ((bool)PlayerController.currentControllableVehicle && ((Vector3.Distance(PlayerController.instance.GetModifiedPlayerPosition(), base.transform.position) < 35f && num2 < 40f) || (Vector3.Distance(PlayerController.instance.GetModifiedPlayerPosition(), base.transform.position) < 7f && num2 < 90f)))
+			{
+				onTheHunt = true;
+				if (!wasOnTheHunt)
+				{
+					GetComponent<ISMART>().CarType = CType.Police;
+					GetComponent<ISMART>().Target = PlayerController.currentControllableVehicle.mainVehicle.gameObject;
+				}
+				wasOnTheHunt = true;
+			}
+		}
+		if (onTheHunt && !PlayerController.instance.findTheCar && (bool)PlayerController.currentControllableVehicle)
+		{
+			GetComponent<ISMART>().Target = PlayerController.currentControllableVehicle.mainVehicle.gameObject;
+		}
+		Vector3 b = PlayerController.instance.GetCurrentCamera().transform.position - base.transform.position;
+		if (Mathf.Abs(b.magnitude) < 40f)
+		{
+			if (indicator == null)
+			{
+				indicator = IndicatorsHud.instance.AddIndicator(base.gameObject, IndicatorsHud.IndicatorType.Police);
+			}
+		}
+		else if (indicator != null)
+		{
+			indicator.targetGameObject = null;
+		}
+		float num3 = 18f;
+		if (!PlayerController.instance.policeman.gameObject.activeSelf)
+		{
+			num3 = 50f;
+		}
+		else if (!PlayerController.instance.policeman.GetComponentInChildren<SkinnedMeshRenderer>().isVisible)
+		{
+			num3 = 20f;
+		}
+		if (!onTheHunt && PlayerController.instance.visibleByOthersTime > Time.time && !PlayerController.instance.findTheCar && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < num3)
+		{
+			if (GameStatesController.state == GameStatesController.States.Normal && GetComponent<ISMART>().Speed < 3f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) - 5f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) > 20f && (PlayerController.currentControllableVehicle == null || PlayerController.currentControllableVehicle.speed < 3f))
+			{
+				PlayerController.instance.policeman.transform.position = base.transform.position - base.transform.right * 2f;
+				PlayerController.instance.policeman.gameObject.SetActive(value: true);
+			}
+		}
+		if (!onTheHunt && wasOnTheHunt)
+		{
+			GetComponent<ISMART>().ResetWaypoints();
+			GetComponent<ISMART>().CarType = CType.Custom;
+			GetComponent<ISMART>().Chase = false;
+			wasOnTheHunt = false;
+		}
+	}
+
+	private void OnCollisionEnter(Collision other)
+	{
+		if ((bool)other.gameObject.GetComponent<MainVehicle>() && (bool)PlayerController.currentControllableVehicle && (bool)other.gameObject.GetComponent<MainVehicle>() && other.gameObject.GetComponent<MainVehicle>() == PlayerController.currentControllableVehicle.mainVehicle)
+		{
+			PlayerController.instance.isPoliceIncoming = false;
+			if (GameStatesController.state != GameStatesController.States.GameOver)
+			{
+				Object.Instantiate(discoveredSound, base.transform.position, base.transform.rotation);
+			}
+			GameStatesController.GameOver(base.gameObject);
+		}
+	}
+}

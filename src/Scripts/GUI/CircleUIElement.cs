@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CircleUIElement : MonoBehaviour {
+
+    public int slotId;
+
+    void Start()
+    {
+
+    }
+    void Update()
+    {
+
+    }
+}

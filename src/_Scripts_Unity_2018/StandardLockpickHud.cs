@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StandardLockpickHud : MinigameHud
+{
+    public Animation nowAnim;
+
+    public void PlayNow()
+    {
+        nowAnim.Play();
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class HintDoneStoryProgresser : StoryProgresser
+{
+	public HouseHintAsset hintAsset;
+
+	public bool doneOnKnown;
+
+	public HouseHintAsset[] hintAssets;
+
+	private void Update()
+	{
+		if(this.hintAsset != null)
+		{
+			if(this.doneOnKnown == false && (hintAsset.isDone && GameStatesController.state == GameStatesController.State.onTerrain))
+				StoryDone();
+			if(this.doneOnKnown == true && (hintAsset.isKnown && GameStatesController.state == GameStatesController.State.onTerrain))
+				StoryDone();
+		}
+		else
+		{
+			bool everyHintIsKnown = true;
+			foreach (HouseHintAsset item in this.hintAssets)
+			{
+				if(this.doneOnKnown == false && (item.isDone == false && GameStatesController.state == GameStatesController.State.onTerrain))
+					everyHintIsKnown = false;
+				if(this.doneOnKnown == true && (item.isKnown == false && GameStatesController.state == GameStatesController.State.onTerrain))
+					everyHintIsKnown = false;
+			}
+			if(everyHintIsKnown)
+				StoryDone();
+		}
+	}
+}

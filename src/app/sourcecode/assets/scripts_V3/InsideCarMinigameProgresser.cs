@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class InsideCarMinigameProgresser : StoryProgresser
+{
+	public MiniGameController minigame;
+	
+	protected override void StoryUpdate()
+	{
+		if(minigame == MinigamesContainer.instance.currentMinigame)
+		{
+			StoryDone();
+		}
+	}
+}
