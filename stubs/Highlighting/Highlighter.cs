@@ -1,0 +1,17 @@
+// Stand-in for HighlightingSystem (Deep Dream Games): the outline component; keeps its constant highlight on/off and colour.
+using UnityEngine;
+
+namespace HighlightingSystem
+{
+    public class Highlighter : MonoBehaviour
+    {
+        public bool constantly;
+        public Color constantColor;
+        public float fadeTime;
+
+        public void ConstantOn(Color color, float time) { constantly = true; constantColor = color; fadeTime = time; }
+        public void ConstantOff(float time) { constantly = false; fadeTime = time; }
+        public void ConstantOnImmediate(Color color) => ConstantOn(color, 0f);
+        public void ConstantOffImmediate() => ConstantOff(0f);
+    }
+}
