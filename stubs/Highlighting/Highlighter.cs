@@ -7,10 +7,9 @@ namespace HighlightingSystem
     {
         public bool constantly;
         public Color constantColor;
-        public float fadeTime;
 
-        public void ConstantOn(Color color, float time) { constantly = true; constantColor = color; fadeTime = time; }
-        public void ConstantOff(float time) { constantly = false; fadeTime = time; }
+        public void ConstantOn(Color color, float time) { constantly = true; constantColor = color; }
+        public void ConstantOff(float time) { constantly = false; }
         public void ConstantOnImmediate(Color color) => ConstantOn(color, 0f);
         public void ConstantOffImmediate() => ConstantOff(0f);
     }

@@ -7,9 +7,8 @@ namespace Rewired
 {
     public class Player
     {
-        public readonly int id;
         public readonly ControllerHelper controllers = new ControllerHelper();
-        internal Player(int id) { this.id = id; }
+        internal Player() { }
 
         static IEnumerable<ActionElementMap> Bound(string a) => KeyboardMap.elements.Where(e => e.action.name == a);
 

@@ -38,7 +38,7 @@ namespace Rewired
 
         public sealed class PlayerHelper
         {
-            readonly Player player0 = new Player(0);
+            readonly Player player0 = new Player();
             public Player GetPlayer(int playerId) => playerId == 0 ? player0 : null;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for cInput (Ward Dewaele): the key table (primary and secondary key per action, axes) and key changing.
+// Stand-in for cInput: the key table (primary and secondary key per action, axes) and key changing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
