@@ -1,0 +1,55 @@
+using Tenkoku.Core;
+using UnityEngine;
+
+public class WeatherController : MonoBehaviour
+{
+	public static int hours = 12;
+	public static int minutes;
+	public static int days = 1;
+	public static int turnDay;
+
+	public TenkokuModule tenkoku;
+	public float timeCompression = 60f;
+	public int dayHourStart = 6;
+	public int dayHourEnd = 20;
+	public float insideTimeForWindows;
+
+	private float seconds;
+
+	private static WeatherController _instance;
+
+	public static WeatherController instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType<WeatherController>();
+			}
+			return _instance;
+		}
+	}
+
+	void Start()
+	{
+		tenkoku.currentHour = hours;
+		tenkoku.currentMinute = minutes;
+		tenkoku.timeCompression = timeCompression;
+	}
+
+	void Update()
+	{
+		seconds += Time.deltaTime * tenkoku.timeCompression;
+		int newMinutes = tenkoku.currentMinute + (int)(seconds / 60f);
+		seconds %= 60f;
+		int newHours = tenkoku.currentHour + newMinutes / 60;
+		if (newHours >= 24)
+		{
+			newHours -= 24;
+			days++;
+			turnDay++;
+		}
+		hours = tenkoku.currentHour = newHours;
+		minutes = tenkoku.currentMinute = newMinutes % 60;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TravelObject : MonoBehaviour
+{
+	void OpenTravelMenu()
+	{
+		GetComponent<ControllableVehicle>().openOnExitDoor.ToggleOpen();
+		GameGuiController.instance.OpenTravelMenu();
+	}
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HackerComputerLaptopTool : MonoBehaviour
+{
+    public static List<HackableHintedObject> hackables = new List<HackableHintedObject>();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UniqueId : MonoBehaviour
+{
+	public string uniqueId;
+}

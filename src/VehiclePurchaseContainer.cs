@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class VehiclePurchaseContainer : MonoBehaviour
+{
+	public VehicleAsset vehicleAsset;
+
+	public int GetPrice()
+	{
+		return vehicleAsset.price;
+	}
+}
