@@ -14,8 +14,6 @@ public class WeatherController : MonoBehaviour
 	public int dayHourEnd = 20;
 	public float insideTimeForWindows;
 
-	private float seconds;
-
 	private static WeatherController _instance;
 
 	public static WeatherController instance
@@ -39,17 +37,12 @@ public class WeatherController : MonoBehaviour
 
 	void Update()
 	{
-		seconds += Time.deltaTime * tenkoku.timeCompression;
-		int newMinutes = tenkoku.currentMinute + (int)(seconds / 60f);
-		seconds %= 60f;
-		int newHours = tenkoku.currentHour + newMinutes / 60;
-		if (newHours >= 24)
+		if (tenkoku.currentHour < hours)
 		{
-			newHours -= 24;
 			days++;
 			turnDay++;
 		}
-		hours = tenkoku.currentHour = newHours;
-		minutes = tenkoku.currentMinute = newMinutes % 60;
+		hours = tenkoku.currentHour;
+		minutes = tenkoku.currentMinute;
 	}
 }
