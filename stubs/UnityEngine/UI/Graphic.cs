@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.UI graphics (Graphic, Text, Image): they hold what they would draw; nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        Color m_Color = Color.white;
+        Material m_Material;
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        string m_Text = "";
+        public FontStyle fontStyle;
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public bool preserveAspect;
+    }
+}
