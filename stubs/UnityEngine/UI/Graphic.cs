@@ -13,7 +13,9 @@ namespace UnityEngine.UI
         Color m_Color = Color.white;
         Material m_Material;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        static Material s_DefaultMaterial;
+        // Without a material of its own a graphic uses the shared default UI material, as in Unity.
+        public virtual Material material { get { return m_Material != null ? m_Material : s_DefaultMaterial ??= new Material(Shader.Find("UI/Default")); } set { m_Material = value; } }
         public RectTransform rectTransform => transform as RectTransform;
     }
 
