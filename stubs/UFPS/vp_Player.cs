@@ -55,7 +55,7 @@ public class vp_FPInput : vp_Component
 
 	protected virtual Vector2 GetMouseLook()
 	{
-		return Vector2.Scale(new Vector2(vp_Input.GetAxisRaw("Mouse X"), vp_Input.GetAxisRaw("Mouse Y")), MouseLookSensitivity);
+		return new Vector2(vp_Input.GetAxisRaw("Mouse X") * MouseLookSensitivity.x, vp_Input.GetAxisRaw("Mouse Y") * MouseLookSensitivity.y);
 	}
 
 	protected virtual void UpdateCursorLock() { }
