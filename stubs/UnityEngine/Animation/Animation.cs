@@ -1,0 +1,112 @@
+// Stand-in for Unity's legacy Animation, AnimationState and AnimationClip: clip states with time running on the game
+// clock (scaled time), stopping at the clip's end as Unity's do; no pose is sampled.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public class AnimationClip : Object
+    {
+        float end;
+        public bool legacy = true;
+        public float frameRate = 60f;
+        public WrapMode wrapMode;
+        public float length => end;
+
+        // Keys set on a clip make its length, as in Unity; the curves themselves drive nothing here.
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            foreach (Keyframe k in curve.keys) end = Math.Max(end, k.time);
+        }
+    }
+
+    public class AnimationState
+    {
+        internal readonly AnimationClip clip;
+        internal bool playing;
+        float baseTime, clock, speedValue = 1f;
+        int changedFrame;
+
+        internal AnimationState(AnimationClip clip, string name) { this.clip = clip; this.name = name; wrapMode = clip.wrapMode; }
+
+        public string name { get; }
+        public WrapMode wrapMode;
+        public float weight = 1f;
+        public float length => clip.length;
+
+        void Rebase(float t) { baseTime = t; clock = Time.time; changedFrame = Time.frameCount; }
+
+        public bool enabled
+        {
+            get { Settle(); return playing; }
+            set { if (value != enabled) { Rebase(time); playing = value; } }
+        }
+
+        public float time
+        {
+            get { Settle(); return playing ? baseTime + (Time.time - clock) * speedValue : baseTime; }
+            set { Rebase(value); }
+        }
+
+        public float speed { get => speedValue; set { Rebase(time); speedValue = value; } }
+        public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
+
+        // A Once/Default state that ran past an end (after the frame it was last changed in) stops and rewinds.
+        void Settle()
+        {
+            if (!playing || Time.frameCount <= changedFrame || wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong) return;
+            float t = baseTime + (Time.time - clock) * speedValue;
+            if (wrapMode == WrapMode.ClampForever) return;
+            if ((speedValue > 0f && t >= length) || (speedValue < 0f && t <= 0f)) { playing = false; baseTime = 0f; }
+        }
+    }
+
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        public WrapMode wrapMode;
+        [NonSerialized] List<AnimationState> states;
+
+        List<AnimationState> States
+        {
+            get
+            {
+                if (states == null) { states = new List<AnimationState>(); if (clip != null) AddClip(clip, clip.name); }
+                return states;
+            }
+        }
+
+        public AnimationState this[string name] => States.Find(s => s.name == name);
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            States.RemoveAll(s => s.name == newName);
+            states.Add(new AnimationState(clip, newName) { wrapMode = clip.wrapMode == WrapMode.Default ? wrapMode : clip.wrapMode });
+        }
+        public AnimationClip GetClip(string name) => this[name]?.clip;
+        public int GetClipCount() => States.Count;
+
+        public bool isPlaying => States.Exists(s => s.enabled);
+        public bool IsPlaying(string name) => this[name]?.enabled == true;
+
+        public bool Play() => clip != null && Play(clip.name);
+        public bool Play(string animation)
+        {
+            AnimationState state = this[animation];
+            if (state == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+            foreach (AnimationState s in states) if (s != state) { s.enabled = false; s.time = 0f; }
+            state.enabled = true;
+            return true;
+        }
+        public void CrossFade(string animation) => Play(animation);
+        public void CrossFade(string animation, float fadeLength) => Play(animation);
+
+        public void Stop() { foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
+        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+        public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
+        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.Light, ReflectionProbe, ParticleSystem, TextMesh and Halo: settings held, nothing drawn.
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+    public class Light : Behaviour
+    {
+        public float range = 10f, intensity = 1f;
+        public Color color = Color.white;
+    }
+
+    public class Halo : Behaviour { }
+
+    public class ReflectionProbe : Behaviour
+    {
+        public ReflectionProbeMode mode = ReflectionProbeMode.Baked;
+        public bool hdr = true;
+        public float intensity = 1f, farClipPlane = 1000f;
+        static int renders;
+
+        // Rendering a probe is immediate here; the id is what Unity hands back for the request.
+        public int RenderProbe() => ++renders;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float emissionRate = 10f;
+        public bool isPlaying { get; private set; } = true;
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Color color = Color.white;
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ReflectionProbeMode { Baked = 0, Realtime = 1, Custom = 2 }
+}
