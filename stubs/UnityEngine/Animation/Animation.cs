@@ -10,8 +10,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         float end;
-        public bool legacy = true;
-        public float frameRate = 60f;
         public WrapMode wrapMode;
         public float length => end;
 
@@ -33,7 +31,6 @@ namespace UnityEngine
 
         public string name { get; }
         public WrapMode wrapMode;
-        public float weight = 1f;
         public float length => clip.length;
 
         void Rebase(float t) { baseTime = t; clock = Time.time; changedFrame = Time.frameCount; }
@@ -51,7 +48,6 @@ namespace UnityEngine
         }
 
         public float speed { get => speedValue; set { Rebase(time); speedValue = value; } }
-        public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
 
         // A Once/Default state that ran past an end (after the frame it was last changed in) stops and rewinds.
         void Settle()
@@ -86,8 +82,6 @@ namespace UnityEngine
             States.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState(clip, newName) { wrapMode = clip.wrapMode == WrapMode.Default ? wrapMode : clip.wrapMode });
         }
-        public AnimationClip GetClip(string name) => this[name]?.clip;
-        public int GetClipCount() => States.Count;
 
         public bool isPlaying => States.Exists(s => s.enabled);
         public bool IsPlaying(string name) => this[name]?.enabled == true;
@@ -101,12 +95,8 @@ namespace UnityEngine
             state.enabled = true;
             return true;
         }
-        public void CrossFade(string animation) => Play(animation);
-        public void CrossFade(string animation, float fadeLength) => Play(animation);
 
         public void Stop() { foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
         public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
     }
 }

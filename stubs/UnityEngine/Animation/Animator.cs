@@ -5,20 +5,15 @@ namespace UnityEngine
 {
     public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
 
-    public class RuntimeAnimatorController : Object { }
-
     public struct AnimatorStateInfo
     {
         internal string stateName;
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => stateName != null && (name == stateName || name.EndsWith("." + stateName));
     }
 
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public bool applyRootMotion;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly Dictionary<int, AnimatorStateInfo> current = new Dictionary<int, AnimatorStateInfo>();
 
@@ -28,13 +23,9 @@ namespace UnityEngine
         public bool GetBool(string name) => Get<bool>(name);
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => Get<float>(name);
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-            => current[layer < 0 ? 0 : layer] = new AnimatorStateInfo { stateName = stateName, normalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime };
+            => current[layer < 0 ? 0 : layer] = new AnimatorStateInfo { stateName = stateName };
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => current.TryGetValue(layerIndex, out AnimatorStateInfo s) ? s : default;
         public bool IsInTransition(int layerIndex) => false;
 

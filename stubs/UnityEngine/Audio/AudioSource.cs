@@ -15,11 +15,7 @@ namespace UnityEngine
             => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
+    public class AudioListener : Behaviour { }
 
     public class AudioReverbFilter : Behaviour { }
 
@@ -27,15 +23,15 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, spatialBlend, spread, dopplerLevel = 1f, minDistance = 1f, maxDistance = 500f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
 
-        bool started, paused;
+        bool started;
         float startClock, position, oneShotsEnd;
 
         static float Clock => Time.unscaledTime;
-        float Elapsed => paused ? position : position + Math.Max(0f, Clock - startClock) * Math.Abs(pitch);
+        float Elapsed => position + Math.Max(0f, Clock - startClock) * Math.Abs(pitch);
 
-        public bool isPlaying => (started && !paused && (loop || clip == null || Elapsed < clip.length)) || Clock < oneShotsEnd;
+        public bool isPlaying => (started && (loop || clip == null || Elapsed < clip.length)) || Clock < oneShotsEnd;
 
         public float time
         {
@@ -47,16 +43,13 @@ namespace UnityEngine
         public void PlayDelayed(float delay)
         {
             if (clip == null) return;
-            started = true; paused = false; position = 0f; startClock = Clock + delay;
+            started = true; position = 0f; startClock = Clock + delay;
         }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip != null) oneShotsEnd = Math.Max(oneShotsEnd, Clock + clip.length / Math.Max(Math.Abs(pitch), 0.01f));
         }
-        public void Stop() { started = paused = false; position = 0f; oneShotsEnd = 0f; }
-        public void Pause() { if (started && !paused) { position = Elapsed; paused = true; } }
-        public void UnPause() { if (paused) { paused = false; startClock = Clock; } }
+        public void Stop() { started = false; position = 0f; oneShotsEnd = 0f; }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
         {

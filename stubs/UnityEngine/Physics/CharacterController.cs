@@ -8,12 +8,11 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public float height = 2f, radius = 0.5f, stepOffset = 0.3f, slopeLimit = 45f, skinWidth = 0.08f;
+        public float height = 2f, radius = 0.5f, stepOffset = 0.3f, skinWidth = 0.08f;
         public Vector3 center = Vector3.zero;
 
         public Vector3 velocity { get; private set; }
         public bool isGrounded { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         internal override bool LocalBox(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f); return true; }
 
@@ -23,20 +22,20 @@ namespace UnityEngine
             Vector3 start = transform.position;
             Vector3 bottom = transform.TransformPoint(center + Vector3.down * (Math.Max(height, radius * 2f) * 0.5f));
             Vector3 target = start + motion;
-            collisionFlags = CollisionFlags.None;
+            CollisionFlags flags = CollisionFlags.None;
             if (motion.y <= 0f)
             {
                 Ray down = new Ray(new Vector3(target.x, bottom.y + stepOffset, target.z), Vector3.down);
                 if (Physics.Cast(down, stepOffset - motion.y + skinWidth, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, this, out RaycastHit hit))
                 {
                     target.y = start.y + (hit.point.y - bottom.y);
-                    collisionFlags = CollisionFlags.Below;
+                    flags = CollisionFlags.Below;
                 }
             }
             transform.position = target;
-            isGrounded = collisionFlags == CollisionFlags.Below;
+            isGrounded = flags == CollisionFlags.Below;
             velocity = Time.deltaTime > 0f ? (target - start) / Time.deltaTime : Vector3.zero;
-            return collisionFlags;
+            return flags;
         }
     }
 }

@@ -13,23 +13,14 @@ namespace UnityEngine
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
         public static bool queriesHitTriggers = true;
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
-        {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
-        }
 
         static Collider[] Live()
         {
@@ -85,7 +76,7 @@ namespace UnityEngine
                 for (int j = 0; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (i == j || !(a.isTrigger || b.isTrigger) || (bodies[j] != null && bodies[j] == bodies[i]) || ignored.Contains((a, b))) continue;
+                    if (i == j || !(a.isTrigger || b.isTrigger) || (bodies[j] != null && bodies[j] == bodies[i])) continue;
                     if (now.Contains((b, a)) || !bounds[i].Intersects(bounds[j])) continue;
                     now.Add((a, b));
                 }

@@ -5,12 +5,12 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public int cullingMask = -1;
 
         public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera"));
 
-        public float aspect => (float)Screen.width / Screen.height;
+        float aspect => (float)Screen.width / Screen.height;
         float TanHalf => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
         public Ray ViewportPointToRay(Vector3 p)
@@ -20,17 +20,17 @@ namespace UnityEngine
         }
         public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
 
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
+        Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
 
-        public Vector3 WorldToViewportPoint(Vector3 p)
+        Vector3 WorldToViewportPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
             return new Vector3((l.x / (l.z * TanHalf * aspect) + 1f) * 0.5f, (l.y / (l.z * TanHalf) + 1f) * 0.5f, l.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
 
-        public Vector3 ViewportToWorldPoint(Vector3 p)
+        Vector3 ViewportToWorldPoint(Vector3 p)
         {
             Vector3 local = new Vector3((2f * p.x - 1f) * TanHalf * aspect, (2f * p.y - 1f) * TanHalf, 1f) * p.z;
             return transform.position + transform.rotation * local;

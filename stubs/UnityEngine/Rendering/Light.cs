@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public class Light : Behaviour
     {
-        public float range = 10f, intensity = 1f;
-        public Color color = Color.white;
+        public float range = 10f;
     }
 
     public class Halo : Behaviour { }
@@ -25,15 +24,11 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float emissionRate = 10f;
-        public bool isPlaying { get; private set; } = true;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }
 

@@ -25,16 +25,10 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-    }
-
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
     }
 
     public class Material : Object
@@ -55,24 +49,15 @@ namespace UnityEngine
         T Get<T>(string name) => values.TryGetValue(name, out object v) && v is T t ? t : default;
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
-        public bool HasProperty(string name) => values.ContainsKey(name);
         public void SetColor(string name, Color value) => values[name] = value;
         public Color GetColor(string name) => Get<Color>(name);
-        public void SetFloat(string name, float value) => values[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        public void SetInt(string name, int value) => values[name] = (float)value;
-        public int GetInt(string name) => (int)Get<float>(name);
+        public void SetInt(string name, int value) => values[name] = value;
         public void SetTexture(string name, Texture value) => values[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name);
         public void SetTextureOffset(string name, Vector2 value) => values[name + "_ST.offset"] = value;
-        public Vector2 GetTextureOffset(string name) => Get<Vector2>(name + "_ST.offset");
-        public void SetOverrideTag(string tag, string value) => values["tag:" + tag] = value;
-        public string GetTag(string tag, bool searchFallbacks) => Get<string>("tag:" + tag) ?? "";
 
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         bool instanced;
 
         public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set { shared = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
 
         // As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
         public Material material { get => materials.Length > 0 ? shared[0] : null; set => sharedMaterial = value; }
@@ -37,10 +36,8 @@ namespace UnityEngine
         public float startWidth = 1f, endWidth = 1f;
         Vector3[] positions = new Vector3[0];
 
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetVertexCount(int count) => positionCount = count;
+        public void SetVertexCount(int count) => Array.Resize(ref positions, count);
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 1080;
         public static bool fullScreen = true;
         public static Resolution[] resolutions => new[] { R(1280, 720), R(1366, 768), R(1600, 900), R(1920, 1080) };
-        public static Resolution currentResolution => R(width, height);
 
         static Resolution R(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
 
@@ -33,12 +32,11 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         static int level = 5;
         public static int vSyncCount = 1;
 
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, names.Length - 1);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, 5);
     }
 }
