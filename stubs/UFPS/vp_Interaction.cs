@@ -153,7 +153,7 @@ public class vp_FPInteractManager : vp_Component
 		interactable = null;
 		if (m_Camera == null) m_Camera = GetComponentInChildren<vp_FPCamera>();
 		RaycastHit hit;
-		if (Physics.Raycast(m_Camera.transform.position, m_Camera.transform.forward, out hit, InteractDistance))
+		if (Physics.Raycast(m_Camera.transform.position, m_Camera.transform.forward, out hit, InteractDistance, Physics.DefaultRaycastLayers & ~LayerMask.GetMask("LocalPlayer")))
 			interactable = hit.collider.GetComponent<vp_Interactable>();
 		return interactable != null && interactable.enabled;
 	}

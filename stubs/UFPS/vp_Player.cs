@@ -103,7 +103,9 @@ public class vp_FPController : vp_CharacterController
 		Vector2 move = FPPlayer.InputMoveVector.Get();
 		Vector3 dir = Vector3.ClampMagnitude(transform.right * move.x + transform.forward * move.y, 1f);
 		m_Velocity = dir * Speed * (FPPlayer.Run.Active ? 2f : FPPlayer.Crouch.Active ? 0.5f : 1f);
-		transform.position += m_Velocity * Time.deltaTime;
+		CharacterController body = GetComponent<CharacterController>();
+		if (body != null && body.enabled) body.Move(m_Velocity * Time.deltaTime);
+		else transform.position += m_Velocity * Time.deltaTime;
 	}
 }
 
