@@ -118,7 +118,7 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) => objects.Add(go);
         internal static void Unregister(GameObject go) => objects.Remove(go);
-        internal static IEnumerable<GameObject> SceneObjects() => objects.ToArray();
+        public static IEnumerable<GameObject> SceneObjects() => objects.ToArray();
         internal static void DestroyLater(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); if (!inFrame) { o.DestroyNow(); toDestroy.Remove(o); } }
         internal static void Schedule(float time, Action action) => timers.Add((time, action));
 
