@@ -1,0 +1,7 @@
+// Stand-in for the A* Pathfinding Project's Seeker: the path-search component AIPath requires (paths here are straight, so it holds nothing).
+using UnityEngine;
+
+namespace Pathfinding
+{
+    public class Seeker : MonoBehaviour { }
+}
