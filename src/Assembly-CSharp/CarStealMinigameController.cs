@@ -22,7 +22,7 @@ public class CarStealMinigameController : MiniGameController
 
     void Update()
     {
-        if (currentState == MinigameState.Off)
+        if (currentState == State.isRunning)
         {
             PefrormRaycasts();
         }

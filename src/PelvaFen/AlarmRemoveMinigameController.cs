@@ -66,7 +66,7 @@ public class AlarmRemoveMinigameController : MiniGameController
 
     private void Update()
     {
-        if (currentState == State.isActive)
+        if (currentState == State.isRunning)
         {
             distanceMAtoA = Vector3.Distance(pointA.transform.position, pointAMoved.transform.position);
             distanceMBtoB = Vector3.Distance(pointB.transform.position, pointBMoved.transform.position);

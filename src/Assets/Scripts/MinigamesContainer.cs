@@ -216,7 +216,7 @@ public class MinigamesContainer : MonoBehaviour {
 
 		if (currentMinigame == null && previousMinigame != null) {
 			StartMinigame (previousMinigame);
-			currentMinigame.SetState (MiniGameController.State.isPlaying);
+			currentMinigame.SetState (MiniGameController.State.isRunning);
 			previousMinigame = null;
 
 			PlayerController.instance.RefreshHelpKeys ();

@@ -88,7 +88,7 @@ public class CarLaserTrackKeyMinigameController : MiniGameController
     void Update()
     {
 
-        if(currentState == State.isActive)
+        if(currentState == State.isRunning)
         LockControll();
 
 
