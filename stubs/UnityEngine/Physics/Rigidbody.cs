@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Rigidbody: holds the body's state; forces change its velocity, nothing is simulated.
+namespace UnityEngine
+{
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity, centerOfMass;
+        public bool isKinematic, useGravity = true, freezeRotation;
+        public float mass = 1f, drag, angularDrag = 0.05f;
+
+        public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
+        public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque / mass * Time.fixedDeltaTime; }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point, normal;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Vector3 relativeVelocity;
+        public ContactPoint[] contacts = new ContactPoint[0];
+        public GameObject gameObject => collider.gameObject;
+    }
+}
