@@ -322,7 +322,7 @@ public class ControllableVehicle : MonoBehaviour {
 			}
 		}
 
-		if ( !GameStatesController.isProgressHolded && GameStatesController.state == GameState.Game && player.GetButtonUp("FunctionC") && PlayerController.currentControllableVehicle == this )
+		if ( !GameStatesController.isProgressHolded && GameStatesController.state == GameStatesController.States.Playing && player.GetButtonUp("FunctionC") && PlayerController.currentControllableVehicle == this )
 		{
 			ToggleCamera();
 		}

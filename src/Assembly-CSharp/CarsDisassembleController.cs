@@ -55,7 +55,7 @@ public class CarsDisassembleController : MonoBehaviour
 
 	public void LoadCarByName(string carName)
 	{
-		StealableCarAsset[] stealableCarsList = GameController.instance.stealableCarsList;
+		List<StealableCarAsset> stealableCarsList = GameController.instance.stealableCarsList;
 		foreach (StealableCarAsset stealableCarAsset in stealableCarsList)
 		{
 			if (stealableCarAsset.name == carName)
@@ -77,7 +77,7 @@ public class CarsDisassembleController : MonoBehaviour
 			}
 			PlayerInventory.currentDisassembledCar = stealableCar;
 		}
-		StealableCarAsset[] stealableCarsList = GameController.instance.stealableCarsList;
+		List<StealableCarAsset> stealableCarsList = GameController.instance.stealableCarsList;
 		foreach (StealableCarAsset stealableCarAsset in stealableCarsList)
 		{
 			if (stealableCarAsset == PlayerInventory.currentDisassembledCar)

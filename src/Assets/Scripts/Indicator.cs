@@ -30,7 +30,7 @@ public class Indicator : MonoBehaviour {
     }
     void PlaceIndicators () {
         alertAmount = Mathf.Clamp(alertAmount,0f,100f);
-        if (iType == IndicatorsHud.IndicatorType.Customer) {
+        if (iType == IndicatorsHud.IndicatorType.Standard) {
             OnScreenSprite.color = new Color(alertAmount/100f,(1f - alertAmount/100f),0.2f,OnScreenSprite.color.a);
             if (alertAmount < 30f) {
                 OffScreenSprite.sprite = lowDetection;

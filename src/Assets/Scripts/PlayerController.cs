@@ -492,7 +492,7 @@ public class PlayerController : MonoBehaviour {
 				if (Physics.Raycast (fpWeaponCamera.transform.position, fpWeaponCamera.transform.forward, out hit, rayDistance, LayerMask.GetMask ("Default", "House", "Door"))) {
 					ho = hit.collider.gameObject.GetComponent<HintedObject> ();
 					if (ho != null) {
-						if (ho.temporaryHint == true || (ho.houseHintAsset != null && ho.houseHintAsset.hintType == HouseHintAsset.HintTypeEnum.Hint && ho.houseHintAsset.isKnown == false && ho.houseHintAsset.spawnsMarker == true)) {
+						if (ho.temporaryHint == true || (ho.houseHintAsset != null && ho.houseHintAsset.hintType == HouseHintAsset.HintTypes.Hint && ho.houseHintAsset.isKnown == false && ho.houseHintAsset.spawnsMarker == true)) {
 							if (ho.isMarkable) {
 								HintableNotificationHud.instance.ShowNotification (true, ho.gameObject);
 							}
@@ -503,7 +503,7 @@ public class PlayerController : MonoBehaviour {
 				if (Physics.Raycast (fpWeaponCamera.transform.position, fpWeaponCamera.transform.forward, out hit, rayDistance, LayerMask.GetMask ("Default", "House", "Door","Window"))) {
 					ho2 = hit.collider.gameObject.GetComponent<HintedObject> ();
 					if (ho2 != null) {
-						if (ho2.temporaryHint == true || (ho2.houseHintAsset != null && ho2.houseHintAsset.hintType == HouseHintAsset.HintTypeEnum.Hint && ho2.houseHintAsset.isKnown == false)) {
+						if (ho2.temporaryHint == true || (ho2.houseHintAsset != null && ho2.houseHintAsset.hintType == HouseHintAsset.HintTypes.Hint && ho2.houseHintAsset.isKnown == false)) {
 							if (ho2.isMarkable) {
 								HintableNotificationHud.instance.ShowNotification (true, ho2.gameObject);
 							}
@@ -673,7 +673,7 @@ public class PlayerController : MonoBehaviour {
 		vp_Utility.LockCursor = true;
 	}
 	public void OnPause(){
-		if (GameStatesController.state == GameStatesController.States.Game && ufpsController!=null) {
+		if (GameStatesController.state == GameStatesController.States.Playing && ufpsController!=null) {
 			if (currentControllableVehicle == null && MinigamesContainer.instance.currentMinigame == null) {
 				PauseFpsController ();
 			}
@@ -717,7 +717,7 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 	public void OnResume(){
-		if (GameStatesController.state != GameStatesController.States.Game) {
+		if (GameStatesController.state != GameStatesController.States.Playing) {
 			return;
 		}
 		if (currentControllableVehicle == null && MinigamesContainer.instance.currentMinigame == null) {
@@ -762,7 +762,7 @@ public class PlayerController : MonoBehaviour {
 			currentControllableVehicle.ExitVehicle ();
 			instance.ToggleFPSActive (true);
 			instance.ufpsController.GetComponent<vp_FPWeaponHandler> ().RefreshAllWeapons ();
-			if (GameStatesController.state == GameStatesController.States.Game && !GameStatesController.isPaused) {
+			if (GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isPaused) {
 				vp_Utility.LockCursor = true;
 			}
 			enterColldownTime = Time.time + 1f;

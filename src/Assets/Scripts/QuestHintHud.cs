@@ -208,7 +208,7 @@ public class QuestHintHud : MonoBehaviour
             }
 
 
-            if (hint.hintType != HouseHintAsset.HintTypes.Quests)
+            if (hint.hintType != HouseHintAsset.HintTypes.Hint)
             {
                 continue;
             }
@@ -229,7 +229,7 @@ public class QuestHintHud : MonoBehaviour
                 continue;
             }
 
-            if (hint.hintType != HouseHintAsset.HintTypes.Quests)
+            if (hint.hintType != HouseHintAsset.HintTypes.Hint)
             {
                 continue;
             }

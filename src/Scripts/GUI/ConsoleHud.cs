@@ -171,7 +171,7 @@ public class ConsoleHud : MonoBehaviour
 
         if (command == "clearach")
         {
-            if (GameController.instance.platformType == GameController.PlatformTypes.STEAM)
+            if (GameController.instance.platformType == GameController.PlatformTypes.Steam)
             {
                 SteamController.instance.ClearAllAchievements();
             }

@@ -37,7 +37,7 @@ public class CashHudCar : MonoBehaviour
                         GameObject newObj = (GameObject)Instantiate(bigSlotPrefab, slotSpotSpawn.transform);
                         spawnedList.Add(newObj);
                     }
-                    if(item.carSubSpot.bigItemType == ItemObject.BigItemSubSlotType.Thin)
+                    if(item.carSubSpot.bigItemType == ItemObject.BigItemSubSlotType.Flat)
                     {
                         GameObject newObj = (GameObject)Instantiate(smallSlotPrefab, slotSpotSpawn.transform);
                         spawnedList.Add(newObj);

@@ -65,7 +65,7 @@ public class HouseController : MonoBehaviour {
 			int questPrize = 0;
 			int totalc = 0;
 			foreach (HouseHintAsset hint in houseAsset.hintAssets) {
-				if(hint.hintType == HouseHintAsset.HintTypes.Clue) {
+				if(hint.hintType == HouseHintAsset.HintTypes.Hint) {
 					totalc += hint.hintPrice;
 				}
 				if(hint.hintType == HouseHintAsset.HintTypes.Request) {

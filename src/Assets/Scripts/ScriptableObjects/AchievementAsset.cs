@@ -17,13 +17,13 @@ public class AchievementAsset : ScriptableObject
 		currentProgress += newProgress;
 		if (SaveController.currentProfileId > -1 && currentProgress >= maxProgress)
 		{
-			if (GameController.instance.platformType == GameController.PlatformTypes.Steam && !achieved && SteamController.steamEnabled && GameStatesController.state == GameStatesController.States.Gameplay)
+			if (GameController.instance.platformType == GameController.PlatformTypes.Steam && !achieved && SteamController.steamEnabled && GameStatesController.state == GameStatesController.States.Playing)
 			{
 				Debug.Log("ACHIEVEMENT DONE! " + achievementId);
 				achieved = true;
 				SteamController.instance.RaportAchievement(achievementId);
 			}
-			if (GameController.instance.platformType == GameController.PlatformTypes.GOG && !achieved && GalaxyManager.Instance.GalaxyFullyInitialized && GalaxyManager.Instance.StatsAndAchievements != null && GameStatesController.state == GameStatesController.States.Gameplay)
+			if (GameController.instance.platformType == GameController.PlatformTypes.GOG && !achieved && GalaxyManager.Instance.GalaxyFullyInitialized && GalaxyManager.Instance.StatsAndAchievements != null && GameStatesController.state == GameStatesController.States.Playing)
 			{
 				Debug.Log("ACHIEVEMENT DONE GOG! " + achievementId);
 				achieved = true;
@@ -34,13 +34,13 @@ public class AchievementAsset : ScriptableObject
 
 	public void AchieveNow()
 	{
-		if (GameController.instance.platformType == GameController.PlatformTypes.Steam && SaveController.currentProfileId > -1 && !achieved && SteamController.steamEnabled && GameStatesController.state == GameStatesController.States.Gameplay && !GameStatesController.isProgressHolded)
+		if (GameController.instance.platformType == GameController.PlatformTypes.Steam && SaveController.currentProfileId > -1 && !achieved && SteamController.steamEnabled && GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isProgressHolded)
 		{
 			Debug.Log("ACHIEVEMENT DONE! " + achievementId);
 			achieved = true;
 			SteamController.instance.RaportAchievement(achievementId);
 		}
-		if (GameController.instance.platformType == GameController.PlatformTypes.GOG && SaveController.currentProfileId > -1 && !achieved && GalaxyManager.Instance.GalaxyFullyInitialized && GalaxyManager.Instance.StatsAndAchievements != null && GameStatesController.state == GameStatesController.States.Gameplay && !GameStatesController.isProgressHolded)
+		if (GameController.instance.platformType == GameController.PlatformTypes.GOG && SaveController.currentProfileId > -1 && !achieved && GalaxyManager.Instance.GalaxyFullyInitialized && GalaxyManager.Instance.StatsAndAchievements != null && GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isProgressHolded)
 		{
 			Debug.Log("ACHIEVEMENT DONE GOG! " + achievementId);
 			achieved = true;

@@ -63,7 +63,7 @@ public class PlayerHudController : MonoBehaviour
 			cGroup.alpha = Mathf.SmoothDamp (cGroup.alpha, 1, ref velAlpha, 0.1f);
 		}
 		
-		if (LoadingController.instance.isLoading || GameStatesController.isPaused || GameStatesController.state != GameStatesController.State.Playing || (MinigamesContainer.instance != null && MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.hideGui)) {
+		if (LoadingController.instance.isLoading || GameStatesController.isPaused || GameStatesController.state != GameStatesController.States.Playing || (MinigamesContainer.instance != null && MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.hideGui)) {
 			minimap.SetActive (false);
 			cGroup.alpha = 0;
 		}

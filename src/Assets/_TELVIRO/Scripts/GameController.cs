@@ -466,7 +466,7 @@ public class GameController : MonoBehaviour
                 {
                         if (!storyAsset.isAutoShowDialog)
                         {
-                        if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog != null && !storyAsset.phoneDialog.isDone && GameStatesController.state == GameStatesController.State.GamePlay && !GameStatesController.isPaused)
+                        if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog != null && !storyAsset.phoneDialog.isDone && GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isPaused)
                             {
                                 if ((!vp_ThiefGrab.holdingSomething && storyAsset.phoneDialog.showOnMission && !PlayerController.instance.isPoliceIncoming) || storyAsset.isTutorial || (Time.timeSinceLevelLoad > 3 && (SceneManager.GetActiveScene().name == "house" || SceneManager.GetActiveScene().name == "pawn" || SceneManager.GetActiveScene().name == "junkyard_done" || SceneManager.GetActiveScene().name == "hideout_scene")))
                                 {
@@ -476,7 +476,7 @@ public class GameController : MonoBehaviour
                         }
                         if (storyAsset.isAutoShowDialog)
                         {
-                            if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog != null && !storyAsset.phoneDialog.isDone && GameStatesController.state == GameStatesController.State.GamePlay)
+                            if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog != null && !storyAsset.phoneDialog.isDone && GameStatesController.state == GameStatesController.States.Playing)
                             {
                             if (storyAsset.isTutorial || (Time.timeSinceLevelLoad > 3 && (SceneManager.GetActiveScene().name == "house" || SceneManager.GetActiveScene().name == "pawn" || SceneManager.GetActiveScene().name == "junkyard_done" || SceneManager.GetActiveScene().name == "hideout_scene")))
                             {
@@ -496,7 +496,7 @@ public class GameController : MonoBehaviour
 
                     if (lastRefreshStory != currentStory)
                     {
-                        if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog == null && GameStatesController.state == GameStatesController.State.GamePlay && !GameStatesController.isPaused)
+                        if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog == null && GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isPaused)
                         {
                             QuestHintHud.instance.RefreshList();
                             lastRefreshStory = currentStory;

@@ -161,7 +161,7 @@ public class PartControl : MonoBehaviour
             {
                 if (clientControlled || !GameStatesController.isProgressHolded)
                 {
-                    if (GameStatesController.state == GameState.GameStarted)
+                    if (GameStatesController.state == GameStatesController.States.Playing)
                     {
                         if (controlAxis == ControlAxis.Special)
                         {

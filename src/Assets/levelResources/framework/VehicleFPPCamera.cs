@@ -71,7 +71,7 @@ public class VehicleFPPCamera : VehicleCamera
             return;
         }
 
-        if (GameStatesController.state != GameState.GameStarted)
+        if (GameStatesController.state != GameStatesController.States.Playing)
         {
             return;
         }

@@ -462,7 +462,7 @@ public class HousesWindow : CanvasWindow
             {
 
                 GameObject myHint = Instantiate(hintPrefab);
-                if (hint.hintType == HouseHintType.hides)
+                if (hint.hintType == HouseHintAsset.HintTypes.Hint)
                 {
                     if (hint.isDoable)
                     {

@@ -210,7 +210,7 @@ public class ItemObject:MonoBehaviour
 			PlayerController.instance.disabledItems.Add (this);
 			return;
 		}
-		if (houseHintAsset != null && houseHintAsset.isStoryQuest && houseHintAsset.isDoable && houseHintAsset.hintType == HouseHintAsset.HintTypes.Normal && !houseHintAsset.isKnown) {
+		if (houseHintAsset != null && houseHintAsset.isStoryQuest && houseHintAsset.isDoable && houseHintAsset.hintType == HouseHintAsset.HintTypes.Hint && !houseHintAsset.isKnown) {
 			gameObject.SetActive (false);
 			PlayerController.instance.disabledItems.Add (this);
 			return;

@@ -19,7 +19,7 @@ public class HumanAIObject : AIPath
         this.animatorStartLocalPosition = this.animator.transform.localPosition;
         if (this.routineAsset != null && this.parentHouse != null)
         {
-            int routineCount = this.routineAsset.routines.Length;
+            int routineCount = this.routineAsset.routines.Count;
             for (int i = 0; i < routineCount; i++)
             {
                 HumanRoutineAsset.RoutineElement routineElement = this.routineAsset.routines[i];
@@ -95,7 +95,7 @@ public class HumanAIObject : AIPath
     {
         if (!this.isAlerted && this.routineAsset != null && this.parentHouse != null)
         {
-            int num = this.routineAsset.routines.Length;
+            int num = this.routineAsset.routines.Count;
             for (int i = 0; i < num; i++)
             {
                 HumanRoutineAsset.RoutineElement routineElement = this.routineAsset.routines[i];

@@ -12,9 +12,9 @@ public class HintDoneStoryProgresser : StoryProgresser
 	{
 		if(this.hintAsset != null)
 		{
-			if(this.doneOnKnown == false && (hintAsset.isDone && GameStatesController.state == GameStatesController.State.onTerrain))
+			if(this.doneOnKnown == false && (hintAsset.isDone && GameStatesController.state == GameStatesController.States.Playing))
 				StoryDone();
-			if(this.doneOnKnown == true && (hintAsset.isKnown && GameStatesController.state == GameStatesController.State.onTerrain))
+			if(this.doneOnKnown == true && (hintAsset.isKnown && GameStatesController.state == GameStatesController.States.Playing))
 				StoryDone();
 		}
 		else
@@ -22,9 +22,9 @@ public class HintDoneStoryProgresser : StoryProgresser
 			bool everyHintIsKnown = true;
 			foreach (HouseHintAsset item in this.hintAssets)
 			{
-				if(this.doneOnKnown == false && (item.isDone == false && GameStatesController.state == GameStatesController.State.onTerrain))
+				if(this.doneOnKnown == false && (item.isDone == false && GameStatesController.state == GameStatesController.States.Playing))
 					everyHintIsKnown = false;
-				if(this.doneOnKnown == true && (item.isKnown == false && GameStatesController.state == GameStatesController.State.onTerrain))
+				if(this.doneOnKnown == true && (item.isKnown == false && GameStatesController.state == GameStatesController.States.Playing))
 					everyHintIsKnown = false;
 			}
 			if(everyHintIsKnown)

@@ -262,7 +262,7 @@ public class PoliceCarController : MonoBehaviour
 		}
 		if (!onTheHunt && PlayerController.instance.visibleByOthersTime > Time.time && !PlayerController.instance.findTheCar && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < num3)
 		{
-			if (GameStatesController.state == GameStatesController.States.Normal && GetComponent<ISMART>().Speed < 3f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) - 5f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) > 20f && (PlayerController.currentControllableVehicle == null || PlayerController.currentControllableVehicle.speed < 3f))
+			if (GameStatesController.state == GameStatesController.States.Playing && GetComponent<ISMART>().Speed < 3f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) - 5f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) > 20f && (PlayerController.currentControllableVehicle == null || PlayerController.currentControllableVehicle.speed < 3f))
 			{
 				PlayerController.instance.policeman.transform.position = base.transform.position - base.transform.right * 2f;
 				PlayerController.instance.policeman.gameObject.SetActive(value: true);
