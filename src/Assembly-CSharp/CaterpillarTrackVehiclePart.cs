@@ -313,7 +313,7 @@ public class CaterpillarTrackVehiclePart : VehiclePart
 
 	private void AddDownForce()
 	{
-		m_Rigidbody.AddForce((0f - base.transform.up) * m_Downforce * (m_Rigidbody.velocity.magnitude + m_Rigidbody.angularVelocity.magnitude));
+		m_Rigidbody.AddForce((-base.transform.up) * m_Downforce * (m_Rigidbody.velocity.magnitude + m_Rigidbody.angularVelocity.magnitude));
 	}
 
 	private void CapSpeed()

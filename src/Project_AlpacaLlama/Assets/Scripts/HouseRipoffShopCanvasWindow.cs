@@ -82,9 +82,9 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
     /// <param name="inventoryItem">The reference to the Inventory Item</param>
     public void SelectItem(PlayerInventory.InventoryItem inventoryItem)
     {
-        if (previewObj != null)
+        if (this.previewObj != null)
         {
-            DestroyImmediate(previewObj);
+            DestroyImmediate(this.previewObj);
         }
 
         currentItem = inventoryItem;
