@@ -12,6 +12,7 @@ namespace SmartLocalization
         public static string path = Path.Combine(System.AppContext.BaseDirectory, "Localization.json");
         static Dictionary<string, Dictionary<string, string>> texts;
         public static string[] languages { get; private set; } = new string[0];
+        public static IEnumerable<string> keys => texts.Keys;
 
         public static void Load()
         {

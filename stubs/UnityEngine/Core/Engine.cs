@@ -64,7 +64,17 @@ namespace UnityEngine
                 if (go.transform.parent == null && !go.dontDestroyOnLoad) go.DestroyNow();
             SceneManager.activeScene = name;
             Time.timeSinceLevelLoad = 0f;
-            setup();
+            // As a scene file loads: every object and field first, then Awake and OnEnable for all.
+            building = true;
+            try { setup(); }
+            finally { building = false; }
+            foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null && go.activeInHierarchy) WakeTree(go);
+        }
+        static bool building;
+        static void WakeTree(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray()) if (!c.awoken) Wake(c);
+            foreach (Transform child in go.transform.children.ToArray()) if (child.gameObject.activeSelf) WakeTree(child.gameObject);
         }
         internal static void RequestScene(string name) { if (inFrame) pendingScene = name; else LoadScene(name); }
         internal static AsyncOperation RequestSceneAsync(string name)
@@ -202,7 +212,7 @@ namespace UnityEngine
         // Lifecycle calls.
         internal static void Wake(Component c)
         {
-            if (c.awoken || c.isDestroyed) return;
+            if (c.awoken || c.isDestroyed || building) return;
             c.awoken = true;
             if (!(c is MonoBehaviour)) return;
             Call(c, "Awake");
@@ -211,6 +221,7 @@ namespace UnityEngine
         }
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
+            if (building) return;
             foreach (Component c in go.components.ToArray())
             {
                 if (nowActive) { if (!c.awoken) Wake(c); else if (c is Behaviour b && b.enabled) Call(c, "OnEnable"); }
