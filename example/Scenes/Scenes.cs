@@ -87,7 +87,7 @@ public static partial class Scenes
     {
         var go = UI(name, parent, x, y);
         var b = go.AddComponent<Button>();
-        if (label != null) Label(go.transform, "Text", label);
+        if (label != null) Localized(go.transform, "Text", label);
         if (target != null) b.onClick.AddPersistentListener(target, method, argument);
         return b;
     }

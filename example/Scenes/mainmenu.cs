@@ -15,8 +15,8 @@ public static partial class Scenes
         gui.hudCanvas = Window<CanvasWindow>(canvas.transform, "Hud");
         var menu = Window<MainMenuCanvasWindow>(canvas.transform, "MainMenu", true);
         gui.mainMenuCanvas = menu;
-        Btn(menu.transform, "Credits", "Credits", menu, "OpenCredits", 0, -400);
-        Btn(menu.transform, "Exit", "Exit", menu, "ExitGame", 200, -400);
+        Btn(menu.transform, "OpenCredits", "Credits", menu, "OpenCredits", 0, -400);
+        Btn(menu.transform, "ExitGame", "Exit", menu, "ExitGame", 200, -400);
 
         var banner = UI("Profile", menu.transform, 0, 450);
         banner.AddComponent<CanvasGroup>();
@@ -89,10 +89,10 @@ public static partial class Scenes
         return e;
     }
 
-    static void Slider(Transform parent, string name, string setting, float y, float max = 1f)
+    static void Slider(Transform parent, string name, string label, string setting, float y, float max = 1f)
     {
         var go = UI(name, parent, 0, y);
-        Localized(go.transform, "Label", name, -200, 0);
+        Localized(go.transform, "Label", label, -200, 0);
         var s = go.AddComponent<Slider>();
         s.maxValue = max;
         var e = go.AddComponent<SliderUiElement>();
@@ -132,13 +132,13 @@ public static partial class Scenes
 
         o.soundContainer = UI("Sound", o.transform);
         o.soundContainer.SetActive(false);
-        Slider(o.soundContainer.transform, "Music volume", "musicVolume", 200);
-        Slider(o.soundContainer.transform, "Sound volume", "soundVolume", 100);
+        Slider(o.soundContainer.transform, "Music", "Music volume", "musicVolume", 200);
+        Slider(o.soundContainer.transform, "Sound", "Sound volume", "soundVolume", 100);
 
         o.settingsContainer = UI("Game", o.transform);
         o.settingsContainer.SetActive(false);
         Dropdown(o.settingsContainer.transform, "Language", 200).isLanguage = true;
-        Slider(o.settingsContainer.transform, "FOV", "fov", 100, 120f);
+        Slider(o.settingsContainer.transform, "FOV", "FOV", "fov", 100, 120f);
         Toggle(o.settingsContainer.transform, "Clock24", "force24h", 0, 0, "force24h");
 
         o.keysContainer = UI("Keys", o.transform);

@@ -50,6 +50,7 @@ namespace UnityEngine
             SceneManager.activeScene = "";
             Time.Reset();
             Input.Reset();
+            Rewired.ReInput.Reset();
             PlayerPrefs.Reload();
         }
 
