@@ -51,6 +51,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Rewired.ReInput.Reset();
+            Physics.touching.Clear();
             PlayerPrefs.Reload();
         }
 

@@ -20,7 +20,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static bool queriesHitTriggers = true;
 
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static Collider[] Live()
         {
