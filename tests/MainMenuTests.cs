@@ -67,11 +67,15 @@ public class MainMenuTests
         SaveGame.Save("Profile_1/name_", "Carol");
         SaveGame.Save("Profile_1/scene_", "pawn");
         SaveGame.Save("Profile_1/playerdata", new SaveController.SavePlayerData { cash = 750, level = 4, hour = 21, minutes = 30, day = 3 });
+        var items = new SaveController.SaveItems();
+        items.savedItems.Add(new SaveController.SaveItem("pick1", Vector3.zero, Vector3.zero, true, 1f, "Lockpick", "inventory", "", ""));
+        SaveGame.Save("Profile_1/items", items);
         Run("wait 2", "click " + Menu + "ProfileSelect/Profile1/Select");
         Assert.Equal(750, PlayerInventory.cash);
         Assert.Equal(4, PlayerInventory.level);
         Assert.Equal(21, WeatherController.hours);
         Assert.Equal("pawn", SaveController.nextLoadedSceneName);
+        Assert.Equal("Lockpick", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
         Assert.Contains(Menu + "Profile/LoggedIn/Name: Carol", Run("screen"));
     }
 
