@@ -25,11 +25,10 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
         static float fixedTime;
         public static bool quitRequested { get; internal set; }
-        public static bool inFrame { get; private set; }
+        static bool inFrame;
         internal static List<string> sceneOrder = new List<string>();
 
         public static void RegisterScene(string name, Action setup) { scenes[name] = setup; if (!sceneOrder.Contains(name)) sceneOrder.Add(name); }
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
 
         // A prefab: a GameObject kept out of the scene (under an inactive root), ready for Instantiate.
         public static GameObject Prefab(string name)
