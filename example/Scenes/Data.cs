@@ -12,6 +12,51 @@ public static class Data
     public static List<ItemAsset> items;
     public static List<AchievementAsset> achievements;
     public static StoryAsset houseBoughtStory;
+    public static List<ItemCategoryAsset> categories;
+    public static List<SkillAsset> appraisalSkills;
+    public static SkillAsset backpackSkill;
+    public static AnimationCurve expCurve, lightCurve;
+
+    // A serialized field that the asset keeps private, set as the inspector would.
+    public static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+
+    static SkillAsset Skill(string name, int cost, int level = 1, SkillAsset pre = null)
+    {
+        var skill = Asset<SkillAsset>(name);
+        skill.localizedSkillName = Text(name);
+        skill.localizedSkillDesc = Text(name + " desc");
+        skill.skillCost = cost;
+        skill.requiredLevel = level;
+        skill.preSkill = pre;
+        skills.Add(skill);
+        return skill;
+    }
+
+    // An item with its prefab: the object that lies in the world, is taken into the bag and is dropped from it.
+    public static ItemAsset Item(string name, string category, float price, float weight, int toolId = 0, bool big = false)
+    {
+        var item = Asset<ItemAsset>(name);
+        item.localizedItemName = Text(name);
+        item.itemCategory = categories.Find(c => c.name == category);
+        item.itemType = toolId > 0 || category == "Tools" ? ItemAsset.ItemTypes.Tool : ItemAsset.ItemTypes.Loot;
+        item.toolId = toolId;
+        item.weight = weight;
+        item.isBigItem = big;
+        Set(item, "basePrice", price);
+        Set(item, "baseExp", price / 10f);
+        var prefab = Engine.Prefab(name);
+        prefab.layer = 0;
+        prefab.AddComponent<BoxCollider>().size = big ? new Vector3(1f, 1f, 0.5f) : new Vector3(0.3f, 0.3f, 0.3f);
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        prefab.AddComponent<UniqueId>();
+        prefab.AddComponent<ItemObject>().itemAsset = item;
+        prefab.AddComponent<vp_ThiefGrab>();
+        item.itemPrefab = prefab;
+        items.Add(item);
+        return item;
+    }
 
     static T Asset<T>(string name) where T : ScriptableObject
     {
@@ -41,8 +86,28 @@ public static class Data
             tut.tutorialDesc = t[1];
             tutorials.Add(tut);
         }
-        skills = new List<SkillAsset> { Asset<SkillAsset>("Lockpicking") };
-        items = new List<ItemAsset> { Asset<ItemAsset>("Lockpick") };
+        skills = new List<SkillAsset>();
+        Skill("Lockpicking", 1);
+        backpackSkill = Skill("Bigger backpack", 2);
+        appraisalSkills = new List<SkillAsset>();
+        for (int i = 1; i <= 4; i++) appraisalSkills.Add(Skill("Appraisal " + i, 1, i, i > 1 ? appraisalSkills[i - 2] : null));
+        categories = new List<ItemCategoryAsset>();
+        foreach (string c in new[] { "Tools", "Electronics", "Jewelry" })
+        {
+            var category = Asset<ItemCategoryAsset>(c);
+            category.localizedCategoryName = Text(c);
+            categories.Add(category);
+        }
+        items = new List<ItemAsset>();
+        Item("Lockpick", "Tools", 50, 0.1f);
+        Item("Flashlight", "Tools", 40, 0.5f, 1);
+        Item("Night vision", "Tools", 400, 0.8f, 2);
+        Item("Binoculars", "Tools", 120, 0.7f, 3);
+        Item("Watch", "Jewelry", 120, 0.2f);
+        Item("Laptop", "Electronics", 300, 2f);
+        Item("TV", "Electronics", 400, 8f, 0, true);
+        expCurve = new AnimationCurve(new Keyframe(1f, 0f), new Keyframe(2f, 100f), new Keyframe(40f, 20000f));
+        lightCurve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(6f, 0.2f), new Keyframe(12f, 1f), new Keyframe(20f, 0.3f), new Keyframe(24f, 0.1f));
         achievements = new List<AchievementAsset>();
     }
 }

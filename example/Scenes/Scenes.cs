@@ -16,8 +16,10 @@ public static partial class Scenes
     {
         LanguageTable.path = System.IO.Path.Combine(AppContext.BaseDirectory, "Localization.json");
         Data.Create();
+        sound = null;
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
+        Engine.RegisterScene("house", House);
     }
 
     // Objects every scene holds: the controllers the game finds with FindObjectOfType.
@@ -32,7 +34,14 @@ public static partial class Scenes
         gc.skillsList.AddRange(Data.skills);
         gc.itemAssets.AddRange(Data.items);
         gc.achievementsList.AddRange(Data.achievements);
+        gc.itemCategoryAssets.AddRange(Data.categories);
+        gc.expCurve = Data.expCurve;
+        gc.lightVisibilityCurve = Data.lightCurve;
+        gc.lockpickAsset = Data.items[0];
+        gc.flashlightAsset = Data.items[1];
+        gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        Sounds(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         Add<SaveController>(root, "SaveController");
@@ -59,6 +68,21 @@ public static partial class Scenes
         lc.loadingProgress = Label(lc.loadingBackground.transform, "Progress", "");
         lc.tutorialImage = UI("TipImage", lc.loadingBackground.transform).AddComponent<Image>();
     }
+
+    // Every sound a component plays is one sound object: an AudioSource that removes itself, as the game's sound prefabs.
+    static void Sounds(Component c)
+    {
+        if (sound == null)
+        {
+            sound = Engine.Prefab("Sound");
+            sound.AddComponent<AudioSource>();
+            sound.AddComponent<AutodestructParticleSystem>().counter = 200f;
+        }
+        foreach (var f in c.GetType().GetFields())
+            if (f.FieldType == typeof(GameObject) && f.Name.Contains("Sound") && f.GetValue(c) as Object == null) f.SetValue(c, sound);
+    }
+
+    static GameObject sound;
 
     static T Add<T>(GameObject parent, string name) where T : Component
     {
