@@ -57,7 +57,8 @@ public class MainMenuTests
         Assert.Equal(50, PlayerInventory.level);
         string screen = Run("click " + Menu + "GameMode/Start", "wait 0.3", "screen");
         Assert.Contains("Canvas/Loading/Background/TipTitle: ", screen);
-        Assert.Contains("Scene 'house' couldn't be loaded", CaptureOut(() => Run("wait 2")));
+        Run("wait 2");
+        Assert.Equal("house", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -139,14 +140,5 @@ public class MainMenuTests
         Assert.False(Engine.quitRequested);
         Run("click Canvas/Question/OK");
         Assert.True(Engine.quitRequested);
-    }
-
-    static string CaptureOut(Action action)
-    {
-        TextWriter old = Console.Out;
-        var sw = new StringWriter();
-        Console.SetOut(sw);
-        try { action(); } finally { Console.SetOut(old); }
-        return sw.ToString();
     }
 }
