@@ -11,13 +11,9 @@ public class MainMenuTests
 {
     const string Menu = "Canvas/MainMenu/";
 
-    static void Start(string scene, string dataFolder = null)
-    {
-        Application.persistentDataPath = dataFolder ?? Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N"));
-        Host.Start(scene);
-    }
+    static void Start(string scene, string dataFolder = null) => Play.Start(scene, dataFolder);
 
-    static string Run(params string[] commands) => string.Concat(commands.Select(Host.Execute));
+    static string Run(params string[] commands) => Play.Run(commands);
 
     static void CreateProfile(string name) =>
         Run("wait 2", "click " + Menu + "ProfileSelect/Profile0/Select", "set " + Menu + "NewProfile/Name " + name, "click " + Menu + "NewProfile/OK");

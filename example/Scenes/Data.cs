@@ -3,7 +3,7 @@ using SmartLocalization;
 using UnityEngine;
 
 // The game's data assets that the scenes reference (a handful of each kind), made once per run of the player.
-public static class Data
+public static partial class Data
 {
     public static Dictionary<string, SoLocalizationText> texts;
     public static List<StoryAsset> stories;
