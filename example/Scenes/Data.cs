@@ -11,7 +11,7 @@ public static partial class Data
     public static List<SkillAsset> skills;
     public static List<ItemAsset> items;
     public static List<AchievementAsset> achievements;
-    public static StoryAsset houseBoughtStory;
+    public static StoryAsset houseBoughtStory, sleepStory, sleepStory2;
     public static List<ItemCategoryAsset> categories;
     public static List<SkillAsset> appraisalSkills;
     public static SkillAsset backpackSkill;
@@ -77,13 +77,17 @@ public static partial class Data
         LanguageTable.Load();
         foreach (string key in LanguageTable.keys) Text(key);
         houseBoughtStory = Asset<StoryAsset>("House bought");
+        sleepStory = Asset<StoryAsset>("Sleep");
+        sleepStory2 = Asset<StoryAsset>("Sleep again");
         stories = new List<StoryAsset> { houseBoughtStory };
         tutorials = new List<TutorialAsset>();
-        foreach (string[] t in new[] { new[] { "Lockpicking", "Hold the pick still and turn the lock slowly." }, new[] { "Sneaking", "Crouch to make less noise." } })
+        foreach (string[] t in new[] { new[] { "Lockpicking", "Hold the pick still and turn the lock slowly." }, new[] { "Sneaking", "Crouch to make less noise." }, new[] { "Big items", "Carry big items to your van." }, new[] { "Car alarm", "Forcing a car's door sets off its alarm." }, new[] { "Police pursuit", "Get out of their sight." } })
         {
             var tut = Asset<TutorialAsset>(t[0]);
             tut.tutorialTitle = t[0];
             tut.tutorialDesc = t[1];
+            tut.localizedTutorialTitle = Text(t[0]);
+            tut.localizedTutorialDesc = Text(t[1]);
             tutorials.Add(tut);
         }
         skills = new List<SkillAsset>();
@@ -99,7 +103,7 @@ public static partial class Data
             categories.Add(category);
         }
         items = new List<ItemAsset>();
-        Item("Lockpick", "Tools", 50, 0.1f);
+        Item("Lockpick", "Tools", 50, 0.1f).itemTutorialAsset = tutorials[0];
         Item("Flashlight", "Tools", 40, 0.5f, 1);
         Item("Night vision", "Tools", 400, 0.8f, 2);
         Item("Binoculars", "Tools", 120, 0.7f, 3);

@@ -12,7 +12,9 @@ public static partial class Scenes
         var root = Controllers();
         var weather = Add<WeatherController>(root, "WeatherController");
         weather.tenkoku = Add<TenkokuModule>(root, "Tenkoku");
-        Sounds(Add<PlayerController>(root, "PlayerController"));
+        var pc = Add<PlayerController>(root, "PlayerController");
+        Sounds(pc);
+        pc.policePursuitTutorial = Data.tutorials[4];
         Player();
         Gui();
         return root;
@@ -26,6 +28,7 @@ public static partial class Scenes
         p.layer = LayerMask.NameToLayer("LocalPlayer");
         p.transform.position = new Vector3(0f, 0f, 0f);
         p.AddComponent<CharacterController>();
+        p.AddComponent<AudioListener>();
         p.AddComponent<vp_FPController>();
         p.AddComponent<vp_ThiefInput>();
         var interact = p.AddComponent<vp_ThiefInteractManager>();
@@ -46,6 +49,13 @@ public static partial class Scenes
         var weaponCam = Add<Camera>(cam.gameObject, "WeaponCamera");
         weaponCam.gameObject.AddComponent<ZoomPostprocessingController>();
         interact.weaponCamera = weaponCam;
+        var light = Add<Light>(cam.gameObject, "Flashlight");
+        light.enabled = false;
+        light.gameObject.AddComponent<FlashlightObject>();
+        var nv = cam.gameObject.AddComponent<NightVisionPostprocessingController>();
+        nv.amplify = cam.gameObject.AddComponent<AmplifyColorBase>();
+        nv.grain = cam.gameObject.AddComponent<AmplifyBloom.AmplifyBloomEffect>();
+        nv.amplify.enabled = nv.grain.enabled = false;
         foreach (string hand in new[] { "LeftHand", "RightHand" })
         {
             var h = Add<FppHandController>(cam.gameObject, hand);
@@ -61,7 +71,6 @@ public static partial class Scenes
         {
             var w = Add<vp_FPWeapon>(cam.gameObject, tool);
             w.gameObject.SetActive(false);
-            if (tool == "1Flashlight") w.gameObject.AddComponent<FlashlightObject>();
         }
     }
 
@@ -86,7 +95,7 @@ public static partial class Scenes
         {
             if (f.DeclaringType.Assembly != typeof(PlayerController).Assembly || f.Name.EndsWith("Prefab") || f.GetValue(c) as UnityEngine.Object != null) continue;
             if (f.FieldType == typeof(GameObject)) f.SetValue(c, UI(f.Name, c.transform));
-            else if (typeof(Graphic).IsAssignableFrom(f.FieldType) || typeof(Selectable).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(CanvasGroup) || f.FieldType == typeof(Animation) || f.FieldType == typeof(RectTransform))
+            else if (typeof(Graphic).IsAssignableFrom(f.FieldType) || typeof(Selectable).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(CanvasGroup) || f.FieldType == typeof(ScrollRect) || f.FieldType == typeof(Animation) || f.FieldType == typeof(RectTransform))
                 f.SetValue(c, f.FieldType == typeof(RectTransform) ? UI(f.Name, c.transform).transform : UI(f.Name, c.transform).AddComponent(f.FieldType));
         }
         return c;
@@ -215,11 +224,11 @@ public static partial class Scenes
         {
             wheel.circle.segments[i] = UI("Slot" + i, wheel.transform);
             wheel.circle.segments[i].AddComponent<CircleUIElement>().slotId = i;
+            wheel.circle.segments[i].AddComponent<Button>().onClick.AddPersistentListener(wheel, "OnButton" + (i + 1));
         }
         var console = Hud<ConsoleHud>(hud.transform);
         console.iField = UI("Input", console.transform).AddComponent<InputField>();
         console.iField.textComponent = Label(console.iField.transform, "Text", "");
-        console.gameObject.SetActive(false);
 
         gui.pauseCanvas = Pause(canvas.transform);
         gui.gameOverCanvas = Window<GameOverCanvasWindow>(canvas.transform, "GameOver");

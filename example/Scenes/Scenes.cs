@@ -41,6 +41,10 @@ public static partial class Scenes
         gc.flashlightAsset = Data.items[1];
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        gc.sleepStoryAsset = Data.sleepStory;
+        gc.sleepStoryAsset2 = Data.sleepStory2;
+        gc.bigItemTutorial = Data.tutorials[2];
+        gc.carAlarmTutorial = Data.tutorials[3];
         Sounds(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);

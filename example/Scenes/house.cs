@@ -7,9 +7,41 @@ public static partial class Scenes
     {
         Gameplay();
         var room = new GameObject("House");
+        var floor = Add<BoxCollider>(room, "Floor");
+        floor.gameObject.layer = LayerMask.NameToLayer("House");
+        floor.size = new Vector3(40f, 0.2f, 40f);
+        floor.transform.position = new Vector3(0f, -0.1f, 0f);
         Place(room, "Watch", "watch1", 1f, 1f, 3f);
         Place(room, "Laptop", "laptop1", -1f, 1f, 3f);
         Place(room, "TV", "tv1", 0f, 0.5f, 5f);
+        Place(room, "Flashlight", "flashlight1", 2f, 1f, 3f);
+        Place(room, "Binoculars", "binoculars1", 3f, 1f, 3f);
+        Bed(room, -4f, 0.5f, 0f);
+    }
+
+    // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.
+    static void Bed(GameObject parent, float x, float y, float z)
+    {
+        var bed = Add<BoxCollider>(parent, "Bed");
+        bed.size = new Vector3(1f, 0.5f, 2f);
+        bed.transform.position = new Vector3(x, y, z);
+        var sleep = bed.gameObject.AddComponent<TimePassMinigame>();
+        sleep.hasOwnCamera = true;
+        sleep.camera = Add<Camera>(bed.gameObject, "Camera");
+        sleep.camera.enabled = false;
+        bed.gameObject.AddComponent<CarMinigameSwitch>();
+        var use = bed.gameObject.AddComponent<vp_Switch>();
+        use.Target = bed.gameObject;
+        use.TargetMessage = "StartMinigame";
+        var ui = sleep.minigameUiPrefab = Engine.Prefab("SleepWindow");
+        ui.AddComponent<RectTransform>();
+        var gui = ui.AddComponent<TimePassMinigameGui>();
+        gui.hourText = Label(ui.transform, "Hour", "", -50, 0);
+        gui.minutesText = Label(ui.transform, "Minutes", "", 50, 0);
+        Btn(ui.transform, "Plus", "+", gui, "PlusOne", 0, 50);
+        Btn(ui.transform, "Minus", "-", gui, "MinusOne", 0, -50);
+        Btn(ui.transform, "Sleep", "Sleep", gui, "SleepButton", -100, -150);
+        Btn(ui.transform, "Exit", "Back", gui, "ExitMinigameButton", 100, -150);
     }
 
     // An item of the scene: its prefab put in place, with the id its save is kept under.

@@ -180,7 +180,10 @@ namespace UnityEngine
             while (!co.done)
             {
                 IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); co.done = true; break; }  // as in Unity: logged, the coroutine ends
+                if (!more)
                 {
                     co.stack.Pop();
                     if (co.stack.Count == 0) co.done = true;

@@ -19,6 +19,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static bool queriesHitTriggers = true;
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 

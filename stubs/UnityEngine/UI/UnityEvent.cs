@@ -26,7 +26,8 @@ namespace UnityEngine.Events
             if (m == null && args == eventArgs) m = Find(args = new object[0]);
             if (m == null) throw new MissingMethodException(target.GetType().Name, methodName);
             if (args.Length == 1 && args[0] is string s) args[0] = Convert.ChangeType(s, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
-            m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+            try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
+            catch (Exception e) { Debug.LogException(e); }  // as in Unity: a listener's exception is logged, the event goes on
         }
 
         MethodInfo Find(object[] args)
