@@ -49,7 +49,9 @@ public static partial class Scenes
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         Add<SaveController>(root, "SaveController");
-        Add<GameStatesController>(root, "GameStatesController");
+        var states = Add<GameStatesController>(root, "GameStatesController");
+        states.gameOverPost = Anim(UI("GameOverPost", states.transform), "game over").gameObject;
+        states.gameOverPost.SetActive(false);
         var mc = Add<MinigamesContainer>(root, "MinigamesContainer");
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
         mc.minigamesCamera.gameObject.SetActive(false);
