@@ -52,7 +52,7 @@ public static partial class Data
         prefab.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
         prefab.AddComponent<UniqueId>();
         prefab.AddComponent<ItemObject>().itemAsset = item;
-        prefab.AddComponent<vp_ThiefGrab>();
+        prefab.AddComponent<vp_ThiefGrab>().changeRotation = big;
         item.itemPrefab = prefab;
         items.Add(item);
         return item;
@@ -109,9 +109,13 @@ public static partial class Data
         Item("Binoculars", "Tools", 120, 0.7f, 3);
         Item("Watch", "Jewelry", 120, 0.2f);
         Item("Laptop", "Electronics", 300, 2f);
+        Item("Microwave", "Electronics", 80, 9f);
+        Item("Vase", "Jewelry", 30, 3f).itemPrefab.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1.6f, 0.4f);
         Item("TV", "Electronics", 400, 8f, 0, true);
         expCurve = new AnimationCurve(new Keyframe(1f, 0f), new Keyframe(2f, 100f), new Keyframe(40f, 20000f));
         lightCurve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(6f, 0.2f), new Keyframe(12f, 1f), new Keyframe(20f, 0.3f), new Keyframe(24f, 0.1f));
-        achievements = new List<AchievementAsset>();
+        var vandal = Asset<AchievementAsset>("Vandal");
+        vandal.achievementId = "ACHVANDAL";
+        achievements = new List<AchievementAsset> { vandal };
     }
 }

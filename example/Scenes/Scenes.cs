@@ -15,8 +15,9 @@ public static partial class Scenes
     public static void Register()
     {
         LanguageTable.path = System.IO.Path.Combine(AppContext.BaseDirectory, "Localization.json");
-        Data.Create();
         sound = null;
+        Data.Create();
+        foreach (ItemAsset item in Data.items) Sounds(item.itemPrefab.GetComponent<ItemObject>());
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
         Engine.RegisterScene("house", House);

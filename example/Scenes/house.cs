@@ -16,7 +16,14 @@ public static partial class Scenes
         Place(room, "TV", "tv1", 0f, 0.5f, 5f);
         Place(room, "Flashlight", "flashlight1", 2f, 1f, 3f);
         Place(room, "Binoculars", "binoculars1", 3f, 1f, 3f);
+        Place(room, "Night vision", "nightvision1", 4f, 1f, 3f);
+        Place(room, "Lockpick", "lockpick1", 5f, 1f, 3f);
+        Place(room, "Microwave", "microwave1", -2f, 1f, 3f);
         Bed(room, -4f, 0.5f, 0f);
+        var vase = Place(room, "Vase", "vase1", 0f, 0.8f, 6f);
+        var breaks = vase.gameObject.AddComponent<DamageableObject>();
+        Data.Set(breaks, "breakPrefab", Engine.Prefab("Shards"));
+        breaks.achievementAsset = Data.achievements[0];
     }
 
     // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.

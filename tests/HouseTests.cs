@@ -1,0 +1,268 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Play;
+using Object = UnityEngine.Object;
+
+// Playing in "house": the player, the HUD and the pause menu, driven by typed input.
+public class HouseTests
+{
+    const string Items = "Canvas/Pause/Menu/Items/";
+
+    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
+
+    static string Take(string item, string from) => Run("walk " + from, "look House/" + item, "press FunctionE", "wait 0.6");
+
+    static GameObject Find(string name) => Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
+    static GameObject Saved(string id) => Object.FindObjectsOfType<UniqueId>().FirstOrDefault(u => u.uniqueId == id)?.gameObject;
+
+    static void NewProfile(string folder)
+    {
+        Start("mainmenu", folder);
+        Run("wait 2", "click Canvas/MainMenu/ProfileSelect/Profile0/Select", "set Canvas/MainMenu/NewProfile/Name Alice", "click Canvas/MainMenu/NewProfile/OK");
+        Start("house", folder);
+        Run("wait 2");
+    }
+
+    [Fact]
+    public void WalkingAndLookingAreBlockedOnlyWhileLoading()
+    {
+        Start("house");
+        Run("axis Move Vertical 1 0.3");
+        Assert.Equal(Vector3.zero, PlayerController.instance.GetPlayerPosition());
+        Run("wait 1.5", "axis Move Vertical 1 1");
+        Assert.InRange(PlayerController.instance.GetPlayerPosition().z, 2.5f, 3.5f);
+        Run("axis Look Horizontal 1 0.5");
+        Assert.NotEqual(0f, PlayerController.instance.fpCamera.transform.eulerAngles.y);
+    }
+
+    [Fact]
+    public void PauseSwitchesTabsAndReopensTheLastOne()
+    {
+        Start("house");
+        Assert.Contains("windows: Hud, Pause, Items", Run("wait 1.5", "press FunctionESC", "screen"));
+        Assert.Contains("windows: Hud, Pause, Skills", Run("click Canvas/Pause/Menu/SkillsTab", "screen"));
+        Assert.Contains("windows: Hud, Pause, Notes", Run("press NextTab", "screen"));
+        Assert.Contains("windows: Hud, Pause, Options", Run("press NextTab", "screen"));
+        Assert.Contains("windows: Hud, Pause, Items", Run("press NextTab", "screen"));
+        Assert.Contains("windows: Hud, Pause, Options", Run("press PrevTab", "screen"));
+        Assert.EndsWith("windows: Hud\n", Run("press FunctionESC", "screen"));
+        Assert.Contains("windows: Hud, Pause, Options", Run("press FunctionESC", "screen"));
+    }
+
+    [Fact]
+    public void InventoryBrowsesByCategoryAndDropsAnItem()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Take("Laptop", "-1 0 2");
+        Take("Watch", "1 0 2");
+        Assert.DoesNotContain("itemNameText", Run("press FunctionESC", "press Right", "screen"));
+        string screen = Run("press Right", "screen");
+        Assert.Contains(Items + "itemNameText: Laptop", screen);
+        Assert.Contains(Items + "currentLoadText: 2.2", screen);
+        Assert.Contains(Items + "currentLoadText: 0.2", Run("click " + Items + "dropButton", "screen"));
+        Assert.Equal("Watch", PlayerInventory.itemsList.Single().itemAsset.name);
+        Assert.NotNull(Find("Laptop(Clone)"));
+    }
+
+    [Fact]
+    public void AToolInAQuickSlotIsTakenInHand()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Take("Flashlight", "2 0 2");
+        Run("press FunctionESC", "press Right", "click " + Items + "quickslotButton", "click Canvas/Hud/ToolWheel/Slot1", "press FunctionESC", "wait 0.5");
+        Assert.Equal("Flashlight", PlayerInventory.slottedItems[1].itemAsset.name);
+        var player = PlayerController.instance.fpsObject.GetComponent<vp_FPPlayerEventHandler>();
+        Run("press ScrollUp");
+        Assert.Equal("1Flashlight", player.CurrentWeaponName.Get());
+        Run("hold FunctionTAB 0.2");
+        Assert.Equal(0, player.CurrentWeaponIndex.Get());
+    }
+
+    [Fact]
+    public void FlashlightNightVisionAndBinocularsWork()
+    {
+        Start("house");
+        Run("wait 1.5", "press Flashlight");
+        Assert.False(FlashlightObject.instance.flashlightOn);
+        Take("Flashlight", "2 0 2");
+        Take("Night vision", "4 0 2");
+        Take("Binoculars", "3 0 2");
+        Run("press Flashlight", "press Nightvision");
+        Assert.True(FlashlightObject.instance.flashlightOn);
+        Assert.True(NightVisionPostprocessingController.nightvisionOn);
+        Run("press FunctionESC", "press Right", "press Down", "press Down", "click " + Items + "quickslotButton", "click Canvas/Hud/ToolWheel/Slot1", "press FunctionESC", "wait 0.5", "press ScrollUp");
+        Run("walk 0 0 -20", "look House/TV", "wait 1");
+        Assert.DoesNotContain("infoText: TV", Run("screen"));
+        Assert.Contains("InfoCursorHud/infoText: TV", Run("hold Function1 0.3", "screen"));
+    }
+
+    [Fact]
+    public void ASkillIsLearnedOnlyWithEnoughPoints()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Console("freeexp");
+        Assert.Equal(1, PlayerInventory.skillPoints);
+        Run("press FunctionESC", "click Canvas/Pause/Menu/SkillsTab", "click Canvas/Pause/Menu/Skills/learnSkillButton");
+        Assert.True(Data.skills[0].isLearned);
+        Assert.Contains("Skills/skillName: Bigger backpack", Run("press Down", "screen"));
+        Assert.Contains("cannot click", Run("click Canvas/Pause/Menu/Skills/learnSkillButton"));
+        Assert.False(Data.backpackSkill.isLearned);
+    }
+
+    [Fact]
+    public void KnownTutorialsArePagedThrough()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Take("Lockpick", "5 0 2");
+        Run("walk 0 0 4", "look House/TV", "press FunctionE", "wait 0.2", "press FunctionE");
+        Assert.Contains("Tutorial/tutorialTitle: Big items", Run("wait 0.5", "press Tutorial", "screen"));
+        Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("press Left", "screen"));
+        Assert.Contains("Tutorial/tutorialTitle: Big items", Run("click Canvas/Pause/Tutorial/nextTutorialButton/Button", "screen"));
+    }
+
+    [Fact]
+    public void TheCrosshairShowsNamePriceAndWeight()
+    {
+        Start("house");
+        string screen = Run("wait 1.5", "walk 1 0 2", "look House/Watch", "screen");
+        Assert.Contains("InfoCursorHud/infoText: Watch", screen);
+        Assert.Contains("InfoCursorHud/rightInfoText: 0.2Ld", screen);
+        Assert.DoesNotContain("leftInfoText", screen);
+        Console("allskills");
+        Assert.Contains("InfoCursorHud/leftInfoText: $120", Run("look House/Watch", "screen"));
+    }
+
+    [Fact]
+    public void StealingFillsTheBagUntilItIsFull()
+    {
+        Start("house");
+        Run("wait 1.5");
+        string screen = Take("Laptop", "-1 0 2") + Run("wait 1", "screen");
+        Assert.Contains("CashHud/loadText: 2/10", screen);
+        Assert.Contains("Message(Clone)/Text: Laptop [ 2 ld ]", screen);
+        Assert.Contains("Message(Clone)/Text: Inventory full!", Take("Microwave", "-2 0 2") + Run("screen"));
+        Assert.NotNull(Find("Microwave"));
+        Assert.Single(PlayerInventory.itemsList);
+    }
+
+    [Fact]
+    public void ABigItemIsCarriedTurnedThrownAndPlaced()
+    {
+        Start("house");
+        Run("wait 1.5", "walk 0 0 4", "look House/TV", "press FunctionE");
+        Transform tv = Find("TV").transform;
+        Assert.True(vp_ThiefGrab.holdingSomething);
+        Run("axis Look Vertical 1 0.3", "axis Move Vertical -1 0.5");
+        Assert.True(tv.position.z < 4.5f);
+        Run("axis Look Horizontal 1 0.3");
+        Assert.NotEqual(0f, tv.eulerAngles.y);
+        Run("hold Function1 0.1", "wait 1");
+        Assert.False(vp_ThiefGrab.holdingSomething);
+        Assert.Equal(0f, tv.GetComponent<Rigidbody>().velocity.magnitude);
+        Run("look House/TV", "press FunctionE", "axis Look Vertical 1 0.8", "press FunctionE");
+        Assert.False(vp_ThiefGrab.holdingSomething);
+    }
+
+    [Fact]
+    public void SleepingPassesTheClockToTheChosenHour()
+    {
+        Start("house");
+        Run("wait 1.5", "walk -3 0 0", "look House/Bed", "press FunctionE", "wait 0.5");
+        for (int i = 0; i < 10; i++) Run("press Right");
+        Assert.Contains("SleepWindow(Clone)/Hour: 10", Run("screen"));
+        Run("click Canvas/Hud/SleepWindow(Clone)/Sleep", "wait 5", "click Canvas/Hud/SleepWindow(Clone)/Exit");
+        Assert.Equal(22, WeatherController.hours);
+        Assert.Contains("TimeHud/timeText: 10:0", Run("screen"));
+        Assert.True(PlayerController.instance.lightVisiblity < 0.5f);
+    }
+
+    [Fact]
+    public void TheWorldComesBackAsSaved()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        NewProfile(folder);
+        Take("Watch", "1 0 2");
+        Run("walk 0 0 4", "look House/TV", "press FunctionE", "axis Move Vertical -1 0.5", "axis Look Vertical 1 0.8", "press FunctionE");
+        Assert.False(vp_ThiefGrab.holdingSomething);
+        Vector3 placed = Saved("tv1").transform.position;
+        Run("walk -3 0 0", "look House/Bed", "press FunctionE", "wait 0.5", "click Canvas/Hud/SleepWindow(Clone)/Exit");
+        Start("house", folder);
+        Run("wait 2");
+        Assert.Null(Saved("watch1"));
+        Assert.Equal("Watch", PlayerInventory.itemsList.Single().itemAsset.name);
+        Assert.True(Vector3.Distance(placed, Saved("tv1").transform.position) < 0.01f);
+        Assert.Equal(new Vector3(-3f, 0f, 0f), PlayerController.instance.GetPlayerPosition());
+    }
+
+    [Fact]
+    public void GameOverRetriesFromTheCheckpointOrExits()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        NewProfile(folder);
+        Take("Watch", "1 0 2");
+        GameStatesController.GameOver(null, "You have been caught!");
+        Assert.Contains("Canvas/GameOver/Reason: You have been caught!", Run("wait 4", "screen"));
+        Run("press SpecialFunction", "wait 3");
+        Assert.Equal("house", SceneManager.GetActiveScene().name);
+        Assert.Empty(PlayerInventory.itemsList);
+        GameStatesController.GameOver(null, "You have been caught!");
+        Run("wait 4", "press FunctionC", "wait 3");
+        Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AchievementProgressIsCountedAndReachedOnTheNextLoad()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        NewProfile(folder);
+        Run("walk 0 0 4", "look House/TV", "press FunctionE", "wait 0.1", "axis Look Vertical 1 0.3", "hold Function1 0.1", "wait 1");
+        Assert.Null(Find("Vase"));
+        Assert.Equal(1f, Data.achievements[0].currentProgress);
+        Assert.False(Data.achievements[0].achieved);
+        Run("walk -3 0 0", "look House/Bed", "press FunctionE", "wait 0.5", "click Canvas/Hud/SleepWindow(Clone)/Exit");
+        Start("house", folder);
+        Run("wait 2");
+        Assert.True(Data.achievements[0].achieved);
+        Assert.Null(Saved("vase1"));
+    }
+
+    [Fact]
+    public void ConsoleCheatsChangeTheGame()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Console("freemoney");
+        Assert.Equal(10000, PlayerInventory.cash);
+        Console("nighttime");
+        Assert.Equal(0, WeatherController.instance.tenkoku.currentHour);
+        Console("allskills");
+        Assert.All(Data.skills, s => Assert.True(s.isLearned));
+        Console("2star");
+        Assert.Equal(2, PlayerController.instance.isPoliceStars);
+        Assert.True(PlayerController.instance.isPoliceIncoming);
+    }
+
+    [Fact]
+    public void OptionsLeaveToTheMenuTheCheckpointOrQuit()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        NewProfile(folder);
+        const string options = "Canvas/Pause/Menu/Options/";
+        Run("walk 3 3 3", "press FunctionESC", "click Canvas/Pause/Menu/OptionsTab", "click " + options + "LoadCheckpoint", "click Canvas/Question/OK", "wait 3");
+        Assert.Equal(Vector3.zero, PlayerController.instance.GetPlayerPosition());
+        Run("press FunctionESC", "click Canvas/Pause/Menu/OptionsTab", "click " + options + "Quit", "click Canvas/Question/Cancel");
+        Assert.False(Engine.quitRequested);
+        Run("click " + options + "MainMenu", "click Canvas/Question/OK", "wait 3");
+        Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
+        Start("house", folder);
+        Run("wait 2", "press FunctionESC", "click Canvas/Pause/Menu/OptionsTab", "click " + options + "Quit", "click Canvas/Question/OK");
+        Assert.True(Engine.quitRequested);
+    }
+}
