@@ -163,7 +163,7 @@ public class HouseTests
         Assert.True(tv.position.z < 4.5f);
         Run("axis Look Horizontal 1 0.3");
         Assert.NotEqual(0f, tv.eulerAngles.y);
-        Run("hold Function1 0.1", "wait 1");
+        Run("hold Function1 0.1", "wait 2");
         Assert.False(vp_ThiefGrab.holdingSomething);
         Assert.Equal(0f, tv.GetComponent<Rigidbody>().velocity.magnitude);
         Run("look House/TV", "press FunctionE", "axis Look Vertical 1 0.8", "press FunctionE");

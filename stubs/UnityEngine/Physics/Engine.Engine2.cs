@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics step in the player loop: bodies in motion fly under gravity and stop on the first
-// solid collider in their way (OnCollisionEnter on both); bodies at rest sleep until given a velocity; then triggers.
+// Stand-in for Unity's physics step in the player loop: bodies in motion move, fall under gravity unless they rest on
+// a solid collider (sliding to a stop on it), and stop at the first solid collider in their way (OnCollisionEnter on both); bodies at rest sleep
+// until given a velocity; then triggers.
 namespace UnityEngine
 {
     public static partial class Engine
@@ -11,18 +12,32 @@ namespace UnityEngine
             Physics.UpdateTriggers();
         }
 
+        // The nearest solid collider along a ray, not the body's own.
+        static bool Solid(Rigidbody body, Vector3 from, Vector3 direction, float distance, out RaycastHit hit)
+        {
+            hit = default;
+            bool found = false;
+            foreach (RaycastHit h in Physics.RaycastAll(new Ray(from, direction), distance, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+                if (h.collider.attachedRigidbody != body && !(h.collider is CharacterController) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
+            return found;
+        }
+
         static void Move(Rigidbody body, float dt)
         {
-            if (body.useGravity) body.velocity += Physics.gravity * dt;
-            Vector3 step = body.velocity * dt;
             Collider own = body.GetComponentInChildren<Collider>();
             Vector3 from = own != null ? own.bounds.center : body.transform.position;
-            float reach = own != null ? Vector3.Scale(own.bounds.extents, step.normalized).magnitude : 0f;
-            RaycastHit hit = default;
-            bool found = false;
-            foreach (RaycastHit h in Physics.RaycastAll(new Ray(from, step), step.magnitude + reach, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
-                if (h.collider.attachedRigidbody != body && !(h.collider is CharacterController) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
-            if (!found) { body.transform.position += step; return; }
+            Vector3 extents = own != null ? own.bounds.extents : Vector3.zero;
+            bool resting = Solid(body, from, Vector3.down, extents.y + 0.05f, out _);
+            if (body.useGravity && !(resting && body.velocity.y <= 0f)) body.velocity += Physics.gravity * dt;
+            else if (resting)  // friction with what it rests on: about 6 m/s² less sliding speed
+            {
+                Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
+                body.velocity = slide.normalized * Mathf.Max(0f, slide.magnitude - 6f * dt) + Vector3.up * Mathf.Max(0f, body.velocity.y);
+            }
+            Vector3 step = body.velocity * dt;
+            if (step == Vector3.zero) return;
+            float reach = Vector3.Scale(extents, step.normalized).magnitude;
+            if (!Solid(body, from, step, step.magnitude + reach, out RaycastHit hit)) { body.transform.position += step; return; }
             body.transform.position += step.normalized * Mathf.Max(0f, hit.distance - reach);
             var contact = new ContactPoint { point = hit.point, normal = hit.normal };
             body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = hit.collider, relativeVelocity = body.velocity, contacts = new[] { contact } }, SendMessageOptions.DontRequireReceiver);
