@@ -17,9 +17,13 @@ public static partial class Data
     public static SkillAsset backpackSkill;
     public static AnimationCurve expCurve, lightCurve;
 
-    // A serialized field that the asset keeps private, set as the inspector would.
-    public static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+    // A serialized field that the asset keeps private (maybe in a base class), set as the inspector would.
+    public static void Set(object target, string field, object value)
+    {
+        var t = target.GetType();
+        while (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public) == null) t = t.BaseType;
+        t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+    }
 
     static SkillAsset Skill(string name, int cost, int level = 1, SkillAsset pre = null)
     {
@@ -34,9 +38,9 @@ public static partial class Data
     }
 
     // An item with its prefab: the object that lies in the world, is taken into the bag and is dropped from it.
-    public static ItemAsset Item(string name, string category, float price, float weight, int toolId = 0, bool big = false)
+    public static ItemAsset Item(string name, string category, float price, float weight, int toolId = 0, bool big = false, ItemAsset item = null)
     {
-        var item = Asset<ItemAsset>(name);
+        item = item ?? Asset<ItemAsset>(name);
         item.localizedItemName = Text(name);
         item.itemCategory = categories.Find(c => c.name == category);
         item.itemType = toolId > 0 || category == "Tools" ? ItemAsset.ItemTypes.Tool : ItemAsset.ItemTypes.Loot;
@@ -117,5 +121,6 @@ public static partial class Data
         var vandal = Asset<AchievementAsset>("Vandal");
         vandal.achievementId = "ACHVANDAL";
         achievements = new List<AchievementAsset> { vandal };
+        CreateCars();
     }
 }

@@ -14,6 +14,7 @@ public static partial class Scenes
         weather.tenkoku = Add<TenkokuModule>(root, "Tenkoku");
         var pc = Add<PlayerController>(root, "PlayerController");
         Sounds(pc);
+        VehiclePrefabs(pc);
         pc.policePursuitTutorial = Data.tutorials[4];
         Player();
         Gui();
@@ -197,6 +198,7 @@ public static partial class Scenes
         {
             key.AddComponent<Image>();
             key.AddComponent<KeyButtonUi>().keyText = Label(key.transform, "Text", "");
+            key.GetComponent<KeyButtonUi>().holdText = Label(key.transform, "Hold", "");
         }
         Hud<LevelUpHud>(hud.transform).levelUp.AddComponent<Animation>();
         Hud<SpaceBottomHud>(hud.transform);

@@ -47,6 +47,7 @@ public static partial class Scenes
         gc.bigItemTutorial = Data.tutorials[2];
         gc.carAlarmTutorial = Data.tutorials[3];
         Sounds(gc);
+        CarAssets(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         Add<SaveController>(root, "SaveController");
@@ -57,6 +58,7 @@ public static partial class Scenes
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
         mc.minigamesCamera.gameObject.SetActive(false);
         Add<SteamController>(root, "SteamController");
+        Add<InputController>(root, "InputController");
         return root;
     }
 

@@ -24,6 +24,8 @@ public static partial class Scenes
         var breaks = vase.gameObject.AddComponent<DamageableObject>();
         Data.Set(breaks, "breakPrefab", Engine.Prefab("Shards"));
         breaks.achievementAsset = Data.achievements[0];
+        Van(room, 8f, 0f);
+        Garage(room);
     }
 
     // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.

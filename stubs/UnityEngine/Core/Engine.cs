@@ -133,14 +133,14 @@ namespace UnityEngine
         internal static void DestroyLater(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); if (!inFrame) { o.DestroyNow(); toDestroy.Remove(o); } }
         internal static void Schedule(float time, Action action) => timers.Add((time, action));
 
+        // As Unity's behaviour manager: the behaviours live when the pass starts (one enabled during it waits for the
+        // next pass), less those disabled or destroyed meanwhile.
         static void ForEachBehaviour(string message)
         {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.enabled && mb.awoken && !mb.isDestroyed && !toStart.Contains(mb) && go.activeInHierarchy) Call(mb, message);
-            }
+            var live = objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<MonoBehaviour>()
+                .Where(mb => mb.enabled && mb.awoken && !mb.isDestroyed && !toStart.Contains(mb)).ToArray();
+            foreach (MonoBehaviour mb in live)
+                if (mb.enabled && !mb.isDestroyed && mb.gameObject.activeInHierarchy) Call(mb, message);
         }
 
         static void RunTimers()

@@ -98,6 +98,34 @@ namespace UnityEngine
             return true;
         }
 
+        // A body's wheels on the ground carry it and drive it along its heading: motor torque over the radius pushes,
+        // brake torque over the radius slows the rolling speed down to a stop, the tyres don't slip sideways, and the
+        // steered wheels turn the body as a bicycle does (turn rate = speed x tan(mean steer) / wheelbase).
+        internal static bool Drive(Rigidbody body, float dt)
+        {
+            Transform t = body.transform;
+            float push = 0f, brake = 0f, steer = 0f, front = float.MinValue, rear = float.MaxValue;
+            int steered = 0, grounded = 0;
+            foreach (WheelCollider w in body.GetComponentsInChildren<WheelCollider>())
+            {
+                float z = t.InverseTransformPoint(w.transform.position).z;
+                front = Math.Max(front, z); rear = Math.Min(rear, z);
+                if (!w.GetGroundHit(out _)) continue;
+                grounded++;
+                push += w.motorTorque / w.radius * (float)Math.Cos(w.steerAngle * Mathf.Deg2Rad);
+                brake += Math.Abs(w.brakeTorque) / w.radius;
+                if (w.steerAngle != 0f) { steer += w.steerAngle; steered++; }
+            }
+            if (grounded == 0) return false;
+            float speed = Vector3.Dot(body.velocity, t.forward) + push / body.mass * dt, slow = brake / body.mass * dt;
+            speed = Math.Abs(speed) <= slow ? 0f : speed - Math.Sign(speed) * slow;
+            float turn = steered > 0 && front > rear ? speed * (float)Math.Tan(steer / steered * Mathf.Deg2Rad) / (front - rear) : 0f;
+            body.angularVelocity = t.up * turn;
+            t.rotation = Quaternion.AngleAxis(turn * dt * Mathf.Rad2Deg, t.up) * t.rotation;
+            body.velocity = t.forward * speed + t.up * Math.Max(0f, Vector3.Dot(body.velocity, t.up));
+            return true;
+        }
+
         public void GetWorldPose(out Vector3 pos, out Quaternion quat)
         {
             pos = transform.position;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's physics step in the player loop: bodies in motion move, fall under gravity unless they rest on
-// a solid collider (sliding to a stop on it), and stop at the first solid collider in their way (OnCollisionEnter on both); bodies at rest sleep
+// Stand-in for Unity's physics step in the player loop: bodies in motion move (slowed by their drag), fall under gravity
+// unless they rest on a solid collider (sliding to a stop on it) or roll on their wheels, and stop at the first solid collider in their way (OnCollisionEnter on both); bodies at rest sleep
 // until given a velocity; then triggers.
 namespace UnityEngine
 {
@@ -8,7 +8,10 @@ namespace UnityEngine
         static partial void StepPhysics()
         {
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
-                if (!body.isKinematic && body.velocity != Vector3.zero) Move(body, Time.deltaTime);
+            {
+                bool rolling = !body.isKinematic && WheelCollider.Drive(body, Time.deltaTime);
+                if (!body.isKinematic && body.velocity != Vector3.zero) Move(body, Time.deltaTime, rolling);
+            }
             Physics.UpdateTriggers();
         }
 
@@ -22,14 +25,15 @@ namespace UnityEngine
             return found;
         }
 
-        static void Move(Rigidbody body, float dt)
+        static void Move(Rigidbody body, float dt, bool rolling)
         {
             Collider own = body.GetComponentInChildren<Collider>();
             Vector3 from = own != null ? own.bounds.center : body.transform.position;
             Vector3 extents = own != null ? own.bounds.extents : Vector3.zero;
-            bool resting = Solid(body, from, Vector3.down, extents.y + 0.05f, out _);
+            bool resting = rolling || Solid(body, from, Vector3.down, extents.y + 0.05f, out _);
+            body.velocity *= 1f / (1f + body.drag * dt);
             if (body.useGravity && !(resting && body.velocity.y <= 0f)) body.velocity += Physics.gravity * dt;
-            else if (resting)  // friction with what it rests on: about 6 m/s² less sliding speed
+            else if (resting && !rolling)  // friction with what it rests on: about 6 m/s² less sliding speed
             {
                 Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
                 body.velocity = slide.normalized * Mathf.Max(0f, slide.magnitude - 6f * dt) + Vector3.up * Mathf.Max(0f, body.velocity.y);

@@ -1,0 +1,101 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Play;
+using Object = UnityEngine.Object;
+
+// Cars: the van at home, driving it, the lift in the garage.
+public class CarsTests
+{
+    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
+
+    static ControllableVehicle EnterVan()
+    {
+        Run("wait 1.5", "walk 5.5 0 0.6", "look House/Van/Body/DriverDoor", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        return PlayerController.currentControllableVehicle;
+    }
+
+    [Fact]
+    public void TheVanIsEnteredByItsKeyAndLeftWhereTheWayIsFree()
+    {
+        Start("house");
+        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 5.5 0 0.6", "look House/Van/Body/DriverDoor", "screen"));
+        Assert.Equal("Van", EnterVan().name);
+        Assert.Contains("You need to stop the car to exit!", Run("hold Accelerate 1.5", "press FunctionE", "screen"));
+        Assert.Contains("Exit is blocked!", Run("wait 3", "press FunctionE", "screen"));
+        Run("hold Reverse 1.5", "wait 3", "press FunctionE", "wait 1");
+        Assert.Null(PlayerController.currentControllableVehicle);
+        Assert.InRange(PlayerController.instance.GetPlayerPosition().x, 6f, 6.5f);
+    }
+
+    [Fact]
+    public void TheVanAcceleratesSteersBrakesAndReversesWithItsGauges()
+    {
+        Start("house");
+        var van = EnterVan();
+        Transform needle = GameObject.Find("Speedometer").transform, wheel = GameObject.Find("SteeringWheel").transform;
+        Run("hold Accelerate 2");
+        Assert.InRange(van.speed, 10f, 16f);
+        Assert.Equal(360f - van.speed, needle.localEulerAngles.z, 1);
+        Assert.True(van.mainVehicle.transform.position.z > 3f);
+        Run("hold SpecialFunction 0.5");
+        Assert.Equal(0f, van.speed);
+        Run("down Accelerate", "axis Move Horizontal 1 1");
+        Assert.InRange(wheel.localEulerAngles.z, 290f, 310f);
+        Run("up Accelerate");
+        Assert.InRange(van.mainVehicle.transform.eulerAngles.y, 10f, 90f);
+        Run("wait 3", "down Reverse", "wait 1");
+        Assert.True(van.localSpeed.z < -1f);
+        Assert.True(GameObject.Find("ReverseLights").GetComponent<CarLightController>().closeLight.activeSelf);
+    }
+
+    [Fact]
+    public void TheCarCameraSwitchesBetweenFirstAndThirdPersonAndLooksAround()
+    {
+        Start("house");
+        var van = EnterVan();
+        Run("press FunctionC");
+        Assert.IsType<VehicleTPPCamera>(van.currentCamera);
+        Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
+        Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
+        Run("press FunctionC", "axis Look Horizontal 1 0.5");
+        Assert.IsType<VehicleFPPCamera>(van.currentCamera);
+        Assert.InRange(van.currentCamera.transform.localEulerAngles.y, 30f, 120f);
+    }
+
+    [Fact]
+    public void AStolenCarIsPutOnTheLift()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Console("stealpickupnew");
+        Console("stealpickupold");
+        Assert.Equal("Pickup old car", PlayerInventory.currentDisassembledCar.name);
+        Assert.NotNull(Object.FindObjectOfType<CarDisasembleMiniGameController>());
+        string screen = Run("walk -16 0 3", "look House/Pickup new car 1", "press FunctionE", "screen");
+        Assert.Contains("RequestDoneHud/messageText: Pickup new car 1 is on the lift", screen);
+        Assert.Equal("Pickup new car 1", PlayerInventory.currentDisassembledCar.name);
+    }
+
+    [Fact]
+    public void TheCarOnTheLiftIsStrippedAndItsPartKept()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        Start("mainmenu", folder);
+        Run("wait 2", "click Canvas/MainMenu/ProfileSelect/Profile0/Select", "set Canvas/MainMenu/NewProfile/Name Alice", "click Canvas/MainMenu/NewProfile/OK");
+        Start("house", folder);
+        Run("wait 2");
+        Console("stealpickupold");
+        Run("walk -12 0 0", "look House/Lift/CarSpot/CarOnLift(Clone)", "press FunctionE", "wait 0.5", "hold Function1 0.1");
+        Assert.Contains("infoText2: [Unscrew]", Run("screen"));
+        string screen = Run("down Function1", "wait 1", "screen");
+        Assert.Contains("DetachingPartHud/nameText: Detaching: ", screen);
+        Assert.Matches(@"DetachingPartHud/amountText: [1-9]\d%", screen);
+        Assert.Contains("infoText2: [Put in storage]", Run("wait 4", "screen"));
+        Run("wait 2", "up Function1", "press FunctionE", "wait 1", "walk -3 0 0", "look House/Bed", "press FunctionE", "wait 0.5", "click Canvas/Hud/SleepWindow(Clone)/Exit");
+        Start("house", folder);
+        Run("wait 2");
+        Assert.False(GameObject.Find("Battery") != null);
+        Assert.Equal("Battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
+    }
+}
