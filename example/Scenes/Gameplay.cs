@@ -15,6 +15,7 @@ public static partial class Scenes
         Sounds(Add<PlayerController>(root, "PlayerController"));
         Player();
         Gui();
+        Minigames();
         return root;
     }
 
@@ -128,11 +129,16 @@ public static partial class Scenes
         pause.tutorialWindowContainer = tutorial.gameObject;
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
+        pause.hintForumWindow = Forum(pause.transform, "HintForum", false);
+        pause.ratForumWindow = Forum(pause.transform, "JobsForum", true);
+        pause.toolsShopWindowContainer = ToolsShop(pause.transform);
+        pause.auctionWindowContainer = Auctions(pause.transform);
+        pause.itemSelectWindowContainer = ItemSelect(pause.transform);
+        pause.storageWindowContainer = Storage(pause.transform);
+        Website(pause);
         foreach (FieldInfo f in typeof(PauseCanvasWindow).GetFields())
             if (f.Name.EndsWith("Container") && f.GetValue(pause) as UnityEngine.Object == null)
                 f.SetValue(pause, f.FieldType == typeof(GameObject) ? (object)Window<CanvasWindow>(pause.transform, f.Name).gameObject : Window<CanvasWindow>(pause.transform, f.Name));
-        pause.hintForumWindow = Window<CanvasWindow>(pause.transform, "HintForum");
-        pause.ratForumWindow = Window<CanvasWindow>(pause.transform, "JobsForum");
         return pause;
     }
 

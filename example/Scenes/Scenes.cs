@@ -42,6 +42,7 @@ public static partial class Scenes
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
         Sounds(gc);
+        HomeData(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         Add<SaveController>(root, "SaveController");

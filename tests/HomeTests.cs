@@ -1,0 +1,58 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// At home: the computer's website, the workbench, the storage chest, decorating; each run with no exception.
+public class HomeTests : IDisposable
+{
+    string errors = "";
+    readonly Action<string, LogType> log;
+    public HomeTests() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
+    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
+
+    const string Site = "Canvas/Pause/";
+    const string Hint = Site + "HintForum/hintElementSpot/House(Clone)/hintElementSpot/Hint(Clone)/";
+
+    // The house with an empty bag; saved to profile 0 (its story done, as the story's HUDs are not here) when asked.
+    static void Start(bool saved = false)
+    {
+        Play.Start("house");
+        SaveController.ClearValues();
+        (SaveController.currentProfileId, Data.houseBoughtStory.isDone) = (saved ? 0 : -1, saved);
+        Run("wait 1");
+    }
+
+    static string Run(params string[] commands) => Play.Run(commands);
+
+    static void OpenWebsite(string tab) => Run("walk -2 0 0", "look House/Computer", "press FunctionE", "wait 3", "click " + Site + "ToolsShop/Website/" + tab);
+
+    static void Give(params string[] items)
+    {
+        foreach (string item in items) PlayerInventory.instance.AddItem(Data.items.Find(i => i.name == item), 100f, item + "1", "");
+    }
+
+    [Fact]
+    public void BuyingAHouseHintOnTheForum()
+    {
+        Start();
+        OpenWebsite("Forum");
+        Assert.Contains("cannot click", Run("click " + Hint + "buyButton"));
+        PlayerInventory.cash = 150;
+        string screen = Run("wait 0.1", "click " + Hint + "buyButton", "wait 0.5", "screen");
+        Assert.Equal(50, PlayerInventory.cash);
+        Assert.True(Data.houses[0].hintAssets[0].isKnown);
+        Assert.Contains(Hint + "hintText: The back window is never locked.", screen);
+        Assert.Contains("Canvas/Hud/HintHud/hintTitleText: Hint Discovered", screen);
+    }
+
+    [Fact]
+    public void AcceptingAJobOnTheJobsForum()
+    {
+        Start();
+        OpenWebsite("Jobs");
+        string screen = Run("click " + Site + "JobsForum/hintElementSpot/Job(Clone)/acceptButton", "wait 0.5", "screen");
+        Assert.Contains(Site + "JobsForum/hintElementSpot/Job(Clone)/acceptedText/Text: Accepted", screen);
+        Assert.Contains("Canvas/Hud/HintHud/hintTitleText: Job Accepted", screen);
+        Assert.True(Data.houses[0].hintAssets[1].isKnown);
+    }
+}
