@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 // At home: the computer's website, the workbench, the storage chest, decorating; each run with no exception.
@@ -28,7 +29,7 @@ public class HomeTests : IDisposable
 
     static void Give(params string[] items)
     {
-        foreach (string item in items) PlayerInventory.instance.AddItem(Data.items.Find(i => i.name == item), 100f, item + "1", "");
+        foreach (string item in items) PlayerInventory.instance.AddItem(Data.items.Find(i => i.name == item), 100f, item + "1", "", false, true);
     }
 
     [Fact]
@@ -54,5 +55,42 @@ public class HomeTests : IDisposable
         Assert.Contains(Site + "JobsForum/hintElementSpot/Job(Clone)/acceptedText/Text: Accepted", screen);
         Assert.Contains("Canvas/Hud/HintHud/hintTitleText: Job Accepted", screen);
         Assert.True(Data.houses[0].hintAssets[1].isKnown);
+    }
+
+    [Fact]
+    public void BuyingThiefToolsInTheToolsShop()
+    {
+        Start();
+        PlayerInventory.cash = 100;
+        string shop = Site + "ToolsShop/", tool = "click " + shop + "itemsSpot/Tool(Clone)";
+        OpenWebsite("Tools");
+        Run("click " + shop + "buyButton");
+        Assert.Equal(50, PlayerInventory.cash);
+        Assert.Equal("Lockpick", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+        Assert.Contains(shop + "itemDescText:  Requires: Lockpicking", Run(tool + "#2", "screen"));
+        Assert.Contains("cannot click", Run("click " + shop + "buyButton"));
+        Assert.Contains("cannot click", Run(tool + "#3", "click " + shop + "buyButton"));
+        Give("TV", "Laptop");
+        string screen = Run(tool, "click " + shop + "buyButton", "screen");
+        Assert.Contains("Canvas/Question/Desc: Inventory full!", screen);
+        Assert.Equal(50, PlayerInventory.cash);
+    }
+
+    [Fact]
+    public void SellingToTheWantedList()
+    {
+        Start();
+        Give("Watch");
+        var chest = Object.FindObjectOfType<StorageObject>();
+        chest.AddItem(Data.items.Find(i => i.name == "Laptop"), 100f, "laptop2", "");
+        OpenWebsite("Wanted");
+        string auction = Site + "Auctions/auctionSpot/Auction(Clone)/";
+        Assert.Contains(auction + "itemSpot/RequiredItem(Clone)/itemText: Laptop", Run("screen"));
+        string screen = Run("click " + auction + "sellButton", "screen");
+        Assert.Equal(840, PlayerInventory.cash);
+        Assert.Empty(PlayerInventory.itemsList);
+        Assert.Empty(chest.itemsList);
+        Assert.True(Data.auctions[0].isDone);
+        Assert.DoesNotContain(auction, screen);
     }
 }
