@@ -93,4 +93,52 @@ public class HomeTests : IDisposable
         Assert.True(Data.auctions[0].isDone);
         Assert.DoesNotContain(auction, screen);
     }
+
+    static string Saved(string id) => BayatGames.SaveGameFree.SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Find(i => i.id == id)?.storagedIn;
+
+    [Fact]
+    public void MovingItemsBetweenTheBagAndTheChest()
+    {
+        Start(true);
+        Give("Watch", "Laptop");
+        string storage = "click " + Site + "Storage/", chest = "walk 0 0 -2|look House/Chest|press FunctionE";
+        Run(chest.Split('|'));
+        Run(storage + "Bag/StorageItem(Clone)", storage + "Bag/StorageItem(Clone)", storage + "Chest/StorageItem(Clone)#2", storage + "Close");
+        Assert.Equal("Laptop", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+        Assert.Equal("chest1", Saved("Watch1"));
+        Run(chest.Split('|'));
+        Run(storage + "Chest/StorageItem(Clone)/trashIcon", storage + "Close");
+        Assert.Empty(Object.FindObjectOfType<StorageObject>().itemsList);
+        Assert.Equal("stolenAndSold", Saved("Watch1"));
+    }
+
+    [Fact]
+    public void TakingJewelleryApartAtTheWorkbench()
+    {
+        Start();
+        Give("Necklace");
+        Assert.Contains(Site + "ItemSelect/itemNameText: Necklace", Run("walk 2 0 0", "look House/Jewelry", "press FunctionE", "screen"));
+        Run("click " + Site + "ItemSelect/selectButton", "wait 0.5");
+        Assert.IsType<CarDisasembleMiniGameController>(MinigamesContainer.instance.currentMinigame);
+        Run("hold Function1 2.5", "hold Function1 2.5", "wait 0.5");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        Assert.Equal("Gold", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+    }
+
+    [Fact]
+    public void PractisingTheAlarmPanelCallsNoPolice()
+    {
+        Start();
+        Run("walk 2 0 0", "look House/AlarmPanel", "press FunctionE", "wait 0.5");
+        var pins = MinigamesContainer.instance.currentMinigame.GetComponentsInChildren<AlarmCablesPin>();
+        int wrong = Array.FindIndex(pins, p => !p.isPower);
+        for (int i = 0; i < (wrong == 0 ? pins.Length : wrong); i++) Run("press Down");
+        string screen = Run("press Function1", "screen");
+        Assert.Contains("Alarmed: Alarm notified the police!", screen);
+        Assert.Contains("tutorialItems/Text: Training", screen);
+        Run("wait 4");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        Assert.Equal(0, PlayerController.instance.isPoliceStars);
+        Assert.False(PlayerController.instance.isPoliceIncoming);
+    }
 }

@@ -27,6 +27,7 @@ public static partial class Scenes
         p.layer = LayerMask.NameToLayer("LocalPlayer");
         p.transform.position = new Vector3(0f, 0f, 0f);
         p.AddComponent<CharacterController>();
+        p.AddComponent<AudioListener>();
         p.AddComponent<vp_FPController>();
         p.AddComponent<vp_ThiefInput>();
         var interact = p.AddComponent<vp_ThiefInteractManager>();
@@ -194,6 +195,7 @@ public static partial class Scenes
         {
             key.AddComponent<Image>();
             key.AddComponent<KeyButtonUi>().keyText = Label(key.transform, "Text", "");
+            key.GetComponent<KeyButtonUi>().holdText = Label(key.transform, "Hold", "");
         }
         Hud<LevelUpHud>(hud.transform).levelUp.AddComponent<Animation>();
         Hud<SpaceBottomHud>(hud.transform);

@@ -51,6 +51,7 @@ public static partial class Scenes
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
         mc.minigamesCamera.gameObject.SetActive(false);
         Add<SteamController>(root, "SteamController");
+        Add<InputController>(root, "InputController");
         return root;
     }
 

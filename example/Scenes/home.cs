@@ -31,6 +31,9 @@ public static partial class Scenes
         chest.AddComponent<UniqueId>().uniqueId = "chest1";
         chest.AddComponent<StorageObject>().limit = 50f;
         Thing(room, "Shelf", -3f, 0.8f, -3f, null, null).tag = "DecorFloor";
+        Place(room, "Necklace", "necklace1", 2f, 1f, -2.5f);
+        Place(room, "Smartphone", "smartphone1", 2f, 1f, 2.5f);
+        Place(room, "Vase", "vase1", -2f, 1f, -2.5f);
     }
 
     // A thing of the room to use: a box collider and a vp_Switch sending its message to the target (itself by default).
@@ -173,6 +176,8 @@ public static partial class Scenes
         item.trashIcon.AddComponent<Button>().onClick.AddPersistentListener(item, "Trash");
         w.takeButton.onClick.AddPersistentListener(w, "TakeItem");
         w.putButton.onClick.AddPersistentListener(w, "PutItem");
+        Localized(w.takeButton.transform, "Text", "Take");
+        Localized(w.putButton.transform, "Text", "Put");
         Btn(w.transform, "Close", "Back", w, "CloseWindow", 0, -450);
         return w;
     }
