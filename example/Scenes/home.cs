@@ -12,32 +12,30 @@ public static partial class Scenes
         gc.housesLocationAssets.AddRange(Data.locations);
     }
 
-    // The home's furniture: the computer (the website), the workbench (loot to process, minigames to practise), the chest and a shelf.
+    // The home's furniture: the computer (the website), the workbench's spots (loot to process, minigames to practise), the chest, a shelf.
     static void Home(GameObject room)
     {
-        var pc = Thing(room, "Computer", -3f, 1f, 0f, null, "OpenAuctionWindow");
+        var pc = Thing(room, "Computer", -3f, 1f, 0f, "OpenAuctionWindow");
         pc.AddComponent<AuctionComputerObject>();
         var seat = pc.AddComponent<PlayerAnimationScript>().cameraSpot = new GameObject("CameraSpot");
         seat.transform.SetParent(pc.transform, false);
         seat.transform.localPosition = new Vector3(0.8f, 0.5f, 0f);
         seat.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
-        var jewelry = Thing(room, "Jewelry", 3f, 1f, -1.5f, null, "OnUse").AddComponent<JewelryToolsSpot>();
+        var jewelry = Thing(room, "Jewelry", 3f, 1f, -1.5f, "OnUse").AddComponent<JewelryToolsSpot>();
         jewelry.carMinigame = JewelryMinigame(jewelry.transform);
-        var bench = Thing(room, "Hacking", 3f, 1f, -0.9f, null, "OnUse");
-        bench.AddComponent<JewelryToolsSpot>();
-        string[] practice = { "AlarmPanel", "SimpleLock", "Lock", "Safe" };
-        for (int i = 0; i < practice.Length; i++) Thing(room, practice[i], 3f, 1f, -0.3f + 0.6f * i, bench, "OnUse" + practice[i]);
-        var chest = Thing(room, "Chest", 0f, 0.5f, -3f, null, "OnOpenStorage");
+        string[] spots = { "Hacking", "AlarmPanel", "SimpleLock", "Lock", "Safe" };
+        for (int i = 0; i < spots.Length; i++) Thing(room, spots[i], 3f, 1f, -0.9f + 0.6f * i, i == 0 ? "OnUse" : "OnUse" + spots[i]).AddComponent<JewelryToolsSpot>();
+        var chest = Thing(room, "Chest", 0f, 0.5f, -3f, "OnOpenStorage");
         chest.AddComponent<UniqueId>().uniqueId = "chest1";
         chest.AddComponent<StorageObject>().limit = 50f;
-        Thing(room, "Shelf", -3f, 0.8f, -3f, null, null).tag = "DecorFloor";
+        Thing(room, "Shelf", -3f, 0.8f, -3f, null).tag = "DecorFloor";
         Place(room, "Necklace", "necklace1", 2f, 1f, -2.5f);
         Place(room, "Smartphone", "smartphone1", 2f, 1f, 2.5f);
         Place(room, "Vase", "vase1", -2f, 1f, -2.5f);
     }
 
-    // A thing of the room to use: a box collider and a vp_Switch sending its message to the target (itself by default).
-    static GameObject Thing(GameObject parent, string name, float x, float y, float z, GameObject target, string message)
+    // A thing of the room to use: a box collider and a vp_Switch sending its message to itself.
+    static GameObject Thing(GameObject parent, string name, float x, float y, float z, string message)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -45,7 +43,7 @@ public static partial class Scenes
         go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
         if (message == null) return go;
         var s = go.AddComponent<vp_Switch>();
-        s.Target = target ?? go;
+        s.Target = go;
         s.TargetMessage = message;
         s.InteractText = "Use";
         return go;
