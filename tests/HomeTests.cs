@@ -141,4 +141,20 @@ public class HomeTests : IDisposable
         Assert.Equal(0, PlayerController.instance.isPoliceStars);
         Assert.False(PlayerController.instance.isPoliceIncoming);
     }
+
+    [Fact]
+    public void PlacingADecorItemOnTheShelf()
+    {
+        Start(true);
+        Give("Vase");
+        string items = "click Canvas/Pause/Menu/Items/";
+        Run("press FunctionESC", "wait 0.5", items + "itemsSpot/ItemButton(Clone)", items + "holdButton", "wait 1");
+        Assert.True(vp_ThiefGrab.holdingSomething);
+        Run("walk -3 0 -2", "look House/Shelf", "press FunctionE", "wait 1");
+        SaveController.Save();
+        var saved = BayatGames.SaveGameFree.SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Find(i => i.id == "Vase1");
+        Assert.Equal("house", saved.storagedIn);
+        Assert.True(Vector3.Distance(new Vector3(-3f, 0.98f, -2.8f), saved.position) < 0.01f);
+        Assert.Empty(PlayerInventory.itemsList);
+    }
 }

@@ -7,6 +7,7 @@ public static partial class Data
     public static List<AuctionAsset> auctions;
     public static List<HouseAsset> houses;
     public static List<HouseLocationAsset> locations;
+    public static TutorialAsset bigItemTutorial;
 
     // At home: tools for sale, the wanted list, house hints and jobs for sale, jewellery and hackables to process, decor.
     static void CreateHome()
@@ -22,6 +23,9 @@ public static partial class Data
         phone.itemGroup = ItemAsset.ItemGroups.Hackables;
         phone.disassebleTo = Item("Unlocked smartphone", "Electronics", 180, 0.3f);
         Item("Vase", "Electronics", 80, 1f).isShelfPlaceble = true;
+        tutorials.Add(bigItemTutorial = Asset<TutorialAsset>("Big items"));
+        bigItemTutorial.tutorialTitle = "Big items";
+        bigItemTutorial.tutorialDesc = "Carry them in both hands, or place them.";
 
         var type = Asset<AuctionTypeAsset>("Collectors");
         type.localizedName = Text("Collectors");

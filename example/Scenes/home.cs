@@ -3,13 +3,14 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The home's data in the GameController: tools for sale, the wanted list, houses with hints and jobs for sale.
+    // The home's data in the GameController: tools for sale, the wanted list, houses with hints and jobs for sale; the carrying tip.
     static void HomeData(GameController gc)
     {
         gc.toolsForShopAssets.AddRange(Data.shopTools);
         gc.auctionsList.AddRange(Data.auctions);
         gc.housesAssets.AddRange(Data.houses);
         gc.housesLocationAssets.AddRange(Data.locations);
+        gc.bigItemTutorial = Data.bigItemTutorial;
     }
 
     // The home's furniture: the computer (the website), the workbench's spots (loot to process, minigames to practise), the chest, a shelf.

@@ -415,7 +415,6 @@ public class ItemsCanvasWindow : CanvasWindow
         }
 
         PlayerInventory.instance.SpawnHoldItem(this.currentItem);
-        this.RefreshItemList();
     }
 
     public void QuickSlotItem()
