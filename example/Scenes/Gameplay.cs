@@ -32,6 +32,7 @@ public static partial class Scenes
         interact.grabAnimationName = "Grab";
         p.AddComponent<vp_SimpleCrosshair>().m_ImageCrosshair = new Texture2D(8, 8);
         p.AddComponent<vp_FPWeaponHandler>();
+        p.AddComponent<AudioListener>();
         p.AddComponent<vp_PlayerInventory>();
         var inventory = p.AddComponent<PlayerInventory>();
         inventory.backPackSkills = new System.Collections.Generic.List<SkillAsset> { Data.backpackSkill };
@@ -109,7 +110,7 @@ public static partial class Scenes
         string[] names = { "Items", "Skills", "Notes", "Options" };
         pause.itemsWindow = Items(menu.transform);
         pause.skillsWindow = Skills(menu.transform);
-        pause.notesWindow = Window<CanvasWindow>(menu.transform, "Notes");
+        pause.notesWindow = Houses(menu.transform);
         pause.optionsWindow = Options(menu.transform);
         Btn(pause.optionsWindow.transform, "MainMenu", "Main menu", pause.optionsWindow, "OnChangeProfileButton", -200, -300);
         Btn(pause.optionsWindow.transform, "LoadCheckpoint", "Load checkpoint", pause.optionsWindow, "OnLoadCheckpointButton", 0, -300);
@@ -126,6 +127,7 @@ public static partial class Scenes
         Btn(tutorial.prevTutorialButton.transform, "Button", "Previous", tutorial, "PrevTutorial");
         Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
+        pause.dialogWindowContainer = Phone(pause.transform);
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
         foreach (FieldInfo f in typeof(PauseCanvasWindow).GetFields())
@@ -208,6 +210,7 @@ public static partial class Scenes
         indicators.indicatorPrefab = indicators.policeIndicatorPrefab = indicators.itemIndicatorPrefab = indicator;
         Hud<PhoneNotifyHud>(hud.transform).container.AddComponent<Animator>();
         Hud<HintableNotificationHud>(hud.transform);
+        StoryHud(hud.transform);
         var wheel = Hud<CircleUiController>(hud.transform, "ToolWheel");
         wheel.circle = wheel.gameObject.AddComponent<Xamin.CircleSelector>();
         wheel.circle.segments = new GameObject[4];

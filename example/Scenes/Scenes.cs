@@ -41,9 +41,12 @@ public static partial class Scenes
         gc.flashlightAsset = Data.items[1];
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        gc.housesAssets.AddRange(Data.houses);
+        gc.housesLocationAssets.AddRange(Data.locations);
         Sounds(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
+        tc.waypointsList.AddRange(Data.waypoints);
         Add<SaveController>(root, "SaveController");
         Add<GameStatesController>(root, "GameStatesController");
         var mc = Add<MinigamesContainer>(root, "MinigamesContainer");

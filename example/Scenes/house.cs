@@ -10,6 +10,7 @@ public static partial class Scenes
         Place(room, "Watch", "watch1", 1f, 1f, 3f);
         Place(room, "Laptop", "laptop1", -1f, 1f, 3f);
         Place(room, "TV", "tv1", 0f, 0.5f, 5f);
+        StoryHome();
     }
 
     // An item of the scene: its prefab put in place, with the id its save is kept under.

@@ -1,5 +1,5 @@
-// Stand-in for Unity's legacy Animation, AnimationState and AnimationClip: clip states with time running on the game
-// clock (scaled time), stopping at the clip's end as Unity's do; no pose is sampled.
+// Stand-in for Unity's legacy Animation, AnimationState, AnimationClip and AnimationEvent: clip states with time running
+// on the game clock (scaled time), stopping at the clip's end as Unity's do, firing the clip's events; no pose is sampled.
 using System;
 using System.Collections.Generic;
 
@@ -7,9 +7,17 @@ namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
     public class AnimationClip : Object
     {
         float end;
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public void AddEvent(AnimationEvent evt) => events.Add(evt);
         public WrapMode wrapMode;
         public float length => end;
 
@@ -65,6 +73,9 @@ namespace UnityEngine
         public bool playAutomatically = true;
         public WrapMode wrapMode;
         [NonSerialized] List<AnimationState> states;
+        int plays;
+
+        void OnEnable() { if (playAutomatically) Play(); }
 
         List<AnimationState> States
         {
@@ -93,10 +104,14 @@ namespace UnityEngine
             if (state == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
             foreach (AnimationState s in states) if (s != state) { s.enabled = false; s.time = 0f; }
             state.enabled = true;
+            int play = ++plays;
+            // An event is sent to the object's scripts when this play reaches its time.
+            foreach (AnimationEvent e in state.clip.events)
+                Engine.Schedule(Time.time + e.time, () => { if (play == plays && this != null && isActiveAndEnabled) SendMessage(e.functionName); });
             return true;
         }
 
-        public void Stop() { foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
+        public void Stop() { plays++; foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
         public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
     }
 }

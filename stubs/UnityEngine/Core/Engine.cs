@@ -215,10 +215,9 @@ namespace UnityEngine
         {
             if (c.awoken || c.isDestroyed || building) return;
             c.awoken = true;
-            if (!(c is MonoBehaviour)) return;
-            Call(c, "Awake");
+            if (c is MonoBehaviour) Call(c, "Awake");
             if (c is Behaviour b && b.enabled && !c.isDestroyed && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
-            toStart.Add(c);
+            if (c is MonoBehaviour) toStart.Add(c);
         }
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {

@@ -476,11 +476,11 @@ public class GameController : MonoBehaviour
                         }
                         if (storyAsset.isAutoShowDialog)
                         {
-                            if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog != null && !storyAsset.phoneDialog.isDone && GameStatesController.state == GameStatesController.States.Playing)
+                            if (SceneManager.GetActiveScene().name != mainMenuSceneName && !LoadingController.instance.isLoading && PlayerController.instance.ufpsController != null && storyAsset.phoneDialog != null && !storyAsset.phoneDialog.isDone && GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isPaused)
                             {
                             if (storyAsset.isTutorial || (Time.timeSinceLevelLoad > 3 && (SceneManager.GetActiveScene().name == "house" || SceneManager.GetActiveScene().name == "pawn" || SceneManager.GetActiveScene().name == "junkyard_done" || SceneManager.GetActiveScene().name == "hideout_scene")))
                             {
-                                GameGuiController.instance.OpenPhoneWindow(GameController.instance.currentStory.phoneDialog, false);
+                                GameGuiController.instance.OpenPhoneWindow(storyAsset.phoneDialog, false);
                             }
                         }
                         }
