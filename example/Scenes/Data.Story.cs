@@ -83,7 +83,7 @@ public static partial class Data
             new object[] { "Mrs Birch", 23, 7, "Bedroom", 7, 23, "Kitchen" });
         var tv = Hint(birch, "A big TV in the saloon", HouseHintAsset.HintTypes.Hint, true, 100);
         tv.photo = Photo("tv hint");
-        Hint(birch, "A spare key lies under the mat", HouseHintAsset.HintTypes.Hint);
+        var key = Hint(birch, "A spare key lies under the mat", HouseHintAsset.HintTypes.Hint);
         Hint(birch, "Bring back the neighbour's laptop", HouseHintAsset.HintTypes.Request, true, 250);
         var night = Hint(birch, "Mr Birch sleeps until 8", HouseHintAsset.HintTypes.Hint);
         night.unlocksHouseRoutines = birch;
@@ -98,8 +98,9 @@ public static partial class Data
         callsTutorial.localizedTutorialTitle = Text("Phone calls");
         callsTutorial.localizedTutorialDesc = Text("Answer the phone when it rings.");
         tutorials.Add(callsTutorial);
-        Story("Vinny's call", "Pick up the watch", Dialog("Vinny's call", false, "Hey kid, it's Vinny.", "I hear you need cash.", "Start with that watch on your table."))
-            .showTutorialAsset = callsTutorial;
+        var call = Story("Vinny's call", "Pick up the watch", Dialog("Vinny's call", false, "Hey kid, it's Vinny.", "I hear you need cash.", "Start with that watch on your table."));
+        call.showTutorialAsset = callsTutorial;
+        call.unlockHint = key;
         var quick = Dialog("Vinny's tip", true, "Got a tip on 12 Birch Lane.", "Meet me at the front door.");
         quick.unlocksHints.Add(tv);
         Story("Front door", "Go to the front door", quick);
