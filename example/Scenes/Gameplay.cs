@@ -35,7 +35,6 @@ public static partial class Scenes
         interact.grabAnimationName = "Grab";
         p.AddComponent<vp_SimpleCrosshair>().m_ImageCrosshair = new Texture2D(8, 8);
         p.AddComponent<vp_FPWeaponHandler>();
-        p.AddComponent<AudioListener>();
         p.AddComponent<vp_PlayerInventory>();
         var inventory = p.AddComponent<PlayerInventory>();
         inventory.backPackSkills = new System.Collections.Generic.List<SkillAsset> { Data.backpackSkill };
