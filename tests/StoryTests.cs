@@ -56,7 +56,7 @@ public class StoryTests
         Run("wait 1", "walk 1 0 2", "look House/Watch", "press FunctionE", "wait 1.5");
         Assert.True(Data.storyline[0].isDone);
         Assert.Equal("Front door", GameController.instance.currentStory.name);
-        Run("walk 0 0 -6", "wait 1");
+        Run("walk -3 0 -8", "wait 1");
         Assert.True(Data.storyline[1].isDone);
         Assert.Equal("The plan", GameController.instance.currentStory.name);
     }
@@ -92,7 +92,7 @@ public class StoryTests
     public void TheGarageCutscenePlaysAndEndsWithTheStoryDoneAndNewGamePlusUnlocked()
     {
         Home(3);
-        Assert.Contains("Story/Garage/Cutscene/Caption: The garage blows up!", Run("wait 1", "walk 6 0 0", "screen"));
+        Assert.Contains("Story/Garage/Cutscene/Caption: The garage blows up!", Run("wait 1", "walk 8 0 -2", "screen"));
         Assert.IsType<CutsceneMinigame>(MinigamesContainer.instance.currentMinigame);
         Run("wait 1.5");
         Assert.Null(MinigamesContainer.instance.currentMinigame);

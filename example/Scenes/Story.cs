@@ -99,7 +99,7 @@ public static partial class Scenes
         watch.itemsAsset = new[] { Data.items.Find(i => i.name == "Watch") };
         var door = Add<PositionStoryProgresser>(root, "FrontDoor");
         door.storyAsset = s[1];
-        door.transform.position = new Vector3(0f, 1f, -6f);
+        door.transform.position = new Vector3(-3f, 1f, -8f);
         door.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         var level = Add<LevelStoryProgresser>(root, "Level");
         level.storyAsset = s[2];
@@ -108,7 +108,7 @@ public static partial class Scenes
         boom.cutsceneType = CutsceneMinigame.CutsceneTypes.Boom;
         boom.runOnStory = s[3];
         boom.hasOwnCamera = true;
-        boom.transform.position = new Vector3(6f, 1f, 0f);
+        boom.transform.position = new Vector3(8f, 1f, -2f);
         boom.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         boom.container = UI("Cutscene", boom.transform);
         boom.container.SetActive(false);
