@@ -36,7 +36,7 @@ public static partial class Data
         return s;
     }
 
-    static HouseHintAsset Hint(HouseAsset house, string text, HouseHintAsset.HintTypes type, bool doable = false, int price = 0)
+    static HouseHintAsset HouseHint(HouseAsset house, string text, HouseHintAsset.HintTypes type, bool doable = false, int price = 0)
     {
         var h = Asset<HouseHintAsset>(house.name + ": " + text);
         h.localizedHintDescription = Text(text);
@@ -81,17 +81,17 @@ public static partial class Data
         houses = new List<HouseAsset>();
         var birch = HouseAt("12 Birch Lane", locations[0], new object[] { "Mr Birch", 22, 8, "Bedroom", 8, 17, "Outside", 17, 22, "Saloon" },
             new object[] { "Mrs Birch", 23, 7, "Bedroom", 7, 23, "Kitchen" });
-        var tv = Hint(birch, "A big TV in the saloon", HouseHintAsset.HintTypes.Hint, true, 100);
+        var tv = HouseHint(birch, "A big TV in the saloon", HouseHintAsset.HintTypes.Hint, true, 100);
         tv.photo = Photo("tv hint");
-        var key = Hint(birch, "A spare key lies under the mat", HouseHintAsset.HintTypes.Hint);
-        Hint(birch, "Bring back the neighbour's laptop", HouseHintAsset.HintTypes.Request, true, 250);
-        var night = Hint(birch, "Mr Birch sleeps until 8", HouseHintAsset.HintTypes.Hint);
+        var key = HouseHint(birch, "A spare key lies under the mat", HouseHintAsset.HintTypes.Hint);
+        HouseHint(birch, "Bring back the neighbour's laptop", HouseHintAsset.HintTypes.Request, true, 250);
+        var night = HouseHint(birch, "Mr Birch sleeps until 8", HouseHintAsset.HintTypes.Hint);
         night.unlocksHouseRoutines = birch;
         night.unlocksRoutineFirst = night.unlocksRoutineSecond = true;
         var maple = HouseAt("5 Maple Court", locations[0], new object[] { "Mrs Maple", 0, 12, "Bedroom", 12, 0, "Kitchen" });
-        Hint(maple, "A safe behind the painting", HouseHintAsset.HintTypes.Hint, true, 300);
+        HouseHint(maple, "A safe behind the painting", HouseHintAsset.HintTypes.Hint, true, 300);
         var mill = HouseAt("7 Mill Lane", locations[1], new object[] { "Mr Mill", 0, 24, "Saloon" });
-        Hint(mill, "Dogs in the yard", HouseHintAsset.HintTypes.Hint);
+        HouseHint(mill, "Dogs in the yard", HouseHintAsset.HintTypes.Hint);
 
         storyline = new List<StoryAsset>();
         callsTutorial = Asset<TutorialAsset>("Phone calls");
