@@ -14,14 +14,16 @@ public class HomeTests : IDisposable
     const string Site = "Canvas/Pause/";
     const string Hint = Site + "HintForum/hintElementSpot/House(Clone)/hintElementSpot/Hint(Clone)/";
 
-    // The house with an empty bag; saved to profile 0 (its story done, as the story's HUDs are not here) when asked.
+    // The house, saved to profile 0 with its story done when asked.
     static void Start(bool saved = false)
     {
         Play.Start("house");
-        SaveController.ClearValues();
-        (SaveController.currentProfileId, Data.houseBoughtStory.isDone) = (saved ? 0 : -1, saved);
+        if (saved) SaveController.currentProfileId = 0;
+        Data.stories.ForEach(s => s.isDone = saved);
         Run("wait 1");
     }
+
+    static HouseHintAsset OakHint(int i) => Data.houses.Find(h => h.name == "5 Oak Street").hintAssets[i];
 
     static string Run(params string[] commands) => Play.Run(commands);
 
@@ -41,8 +43,8 @@ public class HomeTests : IDisposable
         PlayerInventory.cash = 150;
         string screen = Run("wait 0.1", "click " + Hint + "buyButton", "wait 0.5", "screen");
         Assert.Equal(50, PlayerInventory.cash);
-        Assert.True(Data.houses[0].hintAssets[0].isKnown);
-        Assert.Contains(Hint + "hintText: The back window is never locked.", screen);
+        Assert.True(OakHint(0).isKnown);
+        Assert.Contains(Hint + "hintText: The back window is never locked", screen);
         Assert.Contains("Canvas/Hud/HintHud/hintTitleText: Hint Discovered", screen);
     }
 
@@ -54,7 +56,7 @@ public class HomeTests : IDisposable
         string screen = Run("click " + Site + "JobsForum/hintElementSpot/Job(Clone)/acceptButton", "wait 0.5", "screen");
         Assert.Contains(Site + "JobsForum/hintElementSpot/Job(Clone)/acceptedText/Text: Accepted", screen);
         Assert.Contains("Canvas/Hud/HintHud/hintTitleText: Job Accepted", screen);
-        Assert.True(Data.houses[0].hintAssets[1].isKnown);
+        Assert.True(OakHint(1).isKnown);
     }
 
     [Fact]
@@ -146,13 +148,13 @@ public class HomeTests : IDisposable
     public void PlacingADecorItemOnTheShelf()
     {
         Start(true);
-        Give("Vase");
+        Give("Figurine");
         string items = "click Canvas/Pause/Menu/Items/";
         Run("press FunctionESC", "wait 0.5", items + "itemsSpot/ItemButton(Clone)", items + "holdButton", "wait 1");
         Assert.True(vp_ThiefGrab.holdingSomething);
         Run("walk -3 0 -2", "look House/Shelf", "press FunctionE", "wait 1");
         SaveController.Save();
-        var saved = BayatGames.SaveGameFree.SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Find(i => i.id == "Vase1");
+        var saved = BayatGames.SaveGameFree.SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Find(i => i.id == "Figurine1");
         Assert.Equal("house", saved.storagedIn);
         Assert.True(Vector3.Distance(new Vector3(-3f, 0.98f, -2.8f), saved.position) < 0.01f);
         Assert.Empty(PlayerInventory.itemsList);

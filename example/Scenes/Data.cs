@@ -11,7 +11,7 @@ public static partial class Data
     public static List<SkillAsset> skills;
     public static List<ItemAsset> items;
     public static List<AchievementAsset> achievements;
-    public static StoryAsset houseBoughtStory;
+    public static StoryAsset houseBoughtStory, sleepStory, sleepStory2;
     public static List<ItemCategoryAsset> categories;
     public static List<SkillAsset> appraisalSkills;
     public static SkillAsset backpackSkill;
@@ -52,7 +52,7 @@ public static partial class Data
         prefab.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
         prefab.AddComponent<UniqueId>();
         prefab.AddComponent<ItemObject>().itemAsset = item;
-        prefab.AddComponent<vp_ThiefGrab>();
+        prefab.AddComponent<vp_ThiefGrab>().changeRotation = big;
         item.itemPrefab = prefab;
         items.Add(item);
         return item;
@@ -77,13 +77,17 @@ public static partial class Data
         LanguageTable.Load();
         foreach (string key in LanguageTable.keys) Text(key);
         houseBoughtStory = Asset<StoryAsset>("House bought");
+        sleepStory = Asset<StoryAsset>("Sleep");
+        sleepStory2 = Asset<StoryAsset>("Sleep again");
         stories = new List<StoryAsset> { houseBoughtStory };
         tutorials = new List<TutorialAsset>();
-        foreach (string[] t in new[] { new[] { "Lockpicking", "Hold the pick still and turn the lock slowly." }, new[] { "Sneaking", "Crouch to make less noise." } })
+        foreach (string[] t in new[] { new[] { "Lockpicking", "Hold the pick still and turn the lock slowly." }, new[] { "Sneaking", "Crouch to make less noise." }, new[] { "Big items", "Carry big items to your van." }, new[] { "Car alarm", "Forcing a car's door sets off its alarm." }, new[] { "Police pursuit", "Get out of their sight." } })
         {
             var tut = Asset<TutorialAsset>(t[0]);
             tut.tutorialTitle = t[0];
             tut.tutorialDesc = t[1];
+            tut.localizedTutorialTitle = Text(t[0]);
+            tut.localizedTutorialDesc = Text(t[1]);
             tutorials.Add(tut);
         }
         skills = new List<SkillAsset>();
@@ -99,16 +103,21 @@ public static partial class Data
             categories.Add(category);
         }
         items = new List<ItemAsset>();
-        Item("Lockpick", "Tools", 50, 0.1f);
+        Item("Lockpick", "Tools", 50, 0.1f).itemTutorialAsset = tutorials[0];
         Item("Flashlight", "Tools", 40, 0.5f, 1);
         Item("Night vision", "Tools", 400, 0.8f, 2);
         Item("Binoculars", "Tools", 120, 0.7f, 3);
         Item("Watch", "Jewelry", 120, 0.2f);
         Item("Laptop", "Electronics", 300, 2f);
+        Item("Microwave", "Electronics", 80, 9f);
+        Item("Vase", "Jewelry", 30, 3f).itemPrefab.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1.6f, 0.4f);
         Item("TV", "Electronics", 400, 8f, 0, true);
         expCurve = new AnimationCurve(new Keyframe(1f, 0f), new Keyframe(2f, 100f), new Keyframe(40f, 20000f));
         lightCurve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(6f, 0.2f), new Keyframe(12f, 1f), new Keyframe(20f, 0.3f), new Keyframe(24f, 0.1f));
-        achievements = new List<AchievementAsset>();
+        var vandal = Asset<AchievementAsset>("Vandal");
+        vandal.achievementId = "ACHVANDAL";
+        achievements = new List<AchievementAsset> { vandal };
+        CreateStory();
         CreateHome();
     }
 }

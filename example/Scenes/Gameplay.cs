@@ -12,7 +12,9 @@ public static partial class Scenes
         var root = Controllers();
         var weather = Add<WeatherController>(root, "WeatherController");
         weather.tenkoku = Add<TenkokuModule>(root, "Tenkoku");
-        Sounds(Add<PlayerController>(root, "PlayerController"));
+        var pc = Add<PlayerController>(root, "PlayerController");
+        Sounds(pc);
+        pc.policePursuitTutorial = Data.tutorials[4];
         Player();
         Gui();
         Minigames();
@@ -48,6 +50,13 @@ public static partial class Scenes
         var weaponCam = Add<Camera>(cam.gameObject, "WeaponCamera");
         weaponCam.gameObject.AddComponent<ZoomPostprocessingController>();
         interact.weaponCamera = weaponCam;
+        var light = Add<Light>(cam.gameObject, "Flashlight");
+        light.enabled = false;
+        light.gameObject.AddComponent<FlashlightObject>();
+        var nv = cam.gameObject.AddComponent<NightVisionPostprocessingController>();
+        nv.amplify = cam.gameObject.AddComponent<AmplifyColorBase>();
+        nv.grain = cam.gameObject.AddComponent<AmplifyBloom.AmplifyBloomEffect>();
+        nv.amplify.enabled = nv.grain.enabled = false;
         foreach (string hand in new[] { "LeftHand", "RightHand" })
         {
             var h = Add<FppHandController>(cam.gameObject, hand);
@@ -63,7 +72,6 @@ public static partial class Scenes
         {
             var w = Add<vp_FPWeapon>(cam.gameObject, tool);
             w.gameObject.SetActive(false);
-            if (tool == "1Flashlight") w.gameObject.AddComponent<FlashlightObject>();
         }
     }
 
@@ -88,7 +96,7 @@ public static partial class Scenes
         {
             if (f.DeclaringType.Assembly != typeof(PlayerController).Assembly || f.Name.EndsWith("Prefab") || f.GetValue(c) as UnityEngine.Object != null) continue;
             if (f.FieldType == typeof(GameObject)) f.SetValue(c, UI(f.Name, c.transform));
-            else if (typeof(Graphic).IsAssignableFrom(f.FieldType) || typeof(Selectable).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(CanvasGroup) || f.FieldType == typeof(Animation) || f.FieldType == typeof(RectTransform))
+            else if (typeof(Graphic).IsAssignableFrom(f.FieldType) || typeof(Selectable).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(CanvasGroup) || f.FieldType == typeof(ScrollRect) || f.FieldType == typeof(Animation) || f.FieldType == typeof(RectTransform))
                 f.SetValue(c, f.FieldType == typeof(RectTransform) ? UI(f.Name, c.transform).transform : UI(f.Name, c.transform).AddComponent(f.FieldType));
         }
         return c;
@@ -111,7 +119,7 @@ public static partial class Scenes
         string[] names = { "Items", "Skills", "Notes", "Options" };
         pause.itemsWindow = Items(menu.transform);
         pause.skillsWindow = Skills(menu.transform);
-        pause.notesWindow = Window<CanvasWindow>(menu.transform, "Notes");
+        pause.notesWindow = Houses(menu.transform);
         pause.optionsWindow = Options(menu.transform);
         Btn(pause.optionsWindow.transform, "MainMenu", "Main menu", pause.optionsWindow, "OnChangeProfileButton", -200, -300);
         Btn(pause.optionsWindow.transform, "LoadCheckpoint", "Load checkpoint", pause.optionsWindow, "OnLoadCheckpointButton", 0, -300);
@@ -128,6 +136,7 @@ public static partial class Scenes
         Btn(tutorial.prevTutorialButton.transform, "Button", "Previous", tutorial, "PrevTutorial");
         Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
+        pause.dialogWindowContainer = Phone(pause.transform);
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
         pause.hintForumWindow = Forum(pause.transform, "HintForum", false);
@@ -216,6 +225,7 @@ public static partial class Scenes
         indicators.indicatorPrefab = indicators.policeIndicatorPrefab = indicators.itemIndicatorPrefab = indicator;
         Hud<PhoneNotifyHud>(hud.transform).container.AddComponent<Animator>();
         Hud<HintableNotificationHud>(hud.transform);
+        StoryHud(hud.transform);
         var wheel = Hud<CircleUiController>(hud.transform, "ToolWheel");
         wheel.circle = wheel.gameObject.AddComponent<Xamin.CircleSelector>();
         wheel.circle.segments = new GameObject[4];
@@ -223,11 +233,11 @@ public static partial class Scenes
         {
             wheel.circle.segments[i] = UI("Slot" + i, wheel.transform);
             wheel.circle.segments[i].AddComponent<CircleUIElement>().slotId = i;
+            wheel.circle.segments[i].AddComponent<Button>().onClick.AddPersistentListener(wheel, "OnButton" + (i + 1));
         }
         var console = Hud<ConsoleHud>(hud.transform);
         console.iField = UI("Input", console.transform).AddComponent<InputField>();
         console.iField.textComponent = Label(console.iField.transform, "Text", "");
-        console.gameObject.SetActive(false);
 
         gui.pauseCanvas = Pause(canvas.transform);
         gui.gameOverCanvas = Window<GameOverCanvasWindow>(canvas.transform, "GameOver");

@@ -3,14 +3,11 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The home's data in the GameController: tools for sale, the wanted list, houses with hints and jobs for sale; the carrying tip.
+    // The home's data in the GameController: tools for sale, the wanted list.
     static void HomeData(GameController gc)
     {
         gc.toolsForShopAssets.AddRange(Data.shopTools);
         gc.auctionsList.AddRange(Data.auctions);
-        gc.housesAssets.AddRange(Data.houses);
-        gc.housesLocationAssets.AddRange(Data.locations);
-        gc.bigItemTutorial = Data.bigItemTutorial;
     }
 
     // The home's furniture: the computer (the website), the workbench's spots (loot to process, minigames to practise), the chest, a shelf.
@@ -32,7 +29,7 @@ public static partial class Scenes
         Thing(room, "Shelf", -3f, 0.8f, -3f, null).tag = "DecorFloor";
         Place(room, "Necklace", "necklace1", 2f, 1f, -2.5f);
         Place(room, "Smartphone", "smartphone1", 2f, 1f, 2.5f);
-        Place(room, "Vase", "vase1", -2f, 1f, -2.5f);
+        Place(room, "Figurine", "figurine1", -2f, 1f, -2.5f);
     }
 
     // A thing of the room to use: a box collider and a vp_Switch sending its message to itself.
@@ -69,7 +66,7 @@ public static partial class Scenes
         return m;
     }
 
-    // The website's windows over the pause canvas, each with the site's tabs; the HUDs that show a bought hint or an accepted job.
+    // The website's windows over the pause canvas, each with the site's tabs.
     static void Website(PauseCanvasWindow pause)
     {
         var gui = pause.GetComponentInParent<GameGuiController>();
@@ -89,8 +86,6 @@ public static partial class Scenes
             }
             Btn(site.transform, "Close", "Back", site, "CloseWindow", 0, -450);
         }
-        Anim(Hud<HintHud>(gui.hudCanvas.transform).animationContainer, "show");
-        Hud<QuickPhoneHud>(gui.hudCanvas.transform).cGroup.alpha = 0f;
     }
 
     static HintForumWindow Forum(Transform parent, string name, bool jobs)

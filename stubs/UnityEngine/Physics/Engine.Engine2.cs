@@ -1,8 +1,48 @@
-// Stand-in for Unity's physics step in the player loop: trigger messages once a frame.
+// Stand-in for Unity's physics step in the player loop: bodies in motion move, fall under gravity unless they rest on
+// a solid collider (sliding to a stop on it), and stop at the first solid collider in their way (OnCollisionEnter on both); bodies at rest sleep
+// until given a velocity; then triggers.
 namespace UnityEngine
 {
     public static partial class Engine
     {
-        static partial void StepPhysics() => Physics.UpdateTriggers();
+        static partial void StepPhysics()
+        {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+                if (!body.isKinematic && body.velocity != Vector3.zero) Move(body, Time.deltaTime);
+            Physics.UpdateTriggers();
+        }
+
+        // The nearest solid collider along a ray, not the body's own.
+        static bool Solid(Rigidbody body, Vector3 from, Vector3 direction, float distance, out RaycastHit hit)
+        {
+            hit = default;
+            bool found = false;
+            foreach (RaycastHit h in Physics.RaycastAll(new Ray(from, direction), distance, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+                if (h.collider.attachedRigidbody != body && !(h.collider is CharacterController) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
+            return found;
+        }
+
+        static void Move(Rigidbody body, float dt)
+        {
+            Collider own = body.GetComponentInChildren<Collider>();
+            Vector3 from = own != null ? own.bounds.center : body.transform.position;
+            Vector3 extents = own != null ? own.bounds.extents : Vector3.zero;
+            bool resting = Solid(body, from, Vector3.down, extents.y + 0.05f, out _);
+            if (body.useGravity && !(resting && body.velocity.y <= 0f)) body.velocity += Physics.gravity * dt;
+            else if (resting)  // friction with what it rests on: about 6 m/s² less sliding speed
+            {
+                Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
+                body.velocity = slide.normalized * Mathf.Max(0f, slide.magnitude - 6f * dt) + Vector3.up * Mathf.Max(0f, body.velocity.y);
+            }
+            Vector3 step = body.velocity * dt;
+            if (step == Vector3.zero) return;
+            float reach = Vector3.Scale(extents, step.normalized).magnitude;
+            if (!Solid(body, from, step, step.magnitude + reach, out RaycastHit hit)) { body.transform.position += step; return; }
+            body.transform.position += step.normalized * Mathf.Max(0f, hit.distance - reach);
+            var contact = new ContactPoint { point = hit.point, normal = hit.normal };
+            body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = hit.collider, relativeVelocity = body.velocity, contacts = new[] { contact } }, SendMessageOptions.DontRequireReceiver);
+            hit.collider.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own, relativeVelocity = -body.velocity, contacts = new[] { contact } }, SendMessageOptions.DontRequireReceiver);
+            body.velocity = Vector3.zero;
+        }
     }
 }
