@@ -415,6 +415,7 @@ public class ItemsCanvasWindow : CanvasWindow
         }
 
         PlayerInventory.instance.SpawnHoldItem(this.currentItem);
+        this.RefreshItemList();
     }
 
     public void QuickSlotItem()
