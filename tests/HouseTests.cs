@@ -122,9 +122,9 @@ public class HouseTests
         Run("wait 1.5");
         Take("Lockpick", "5 0 2");
         Run("walk 0 0 4", "look House/TV", "press FunctionE", "wait 0.2", "press FunctionE");
-        Assert.Contains("Tutorial/tutorialTitle: Big items", Run("wait 0.5", "press Tutorial", "screen"));
-        Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("press Left", "screen"));
+        Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("wait 2", "press Tutorial", "screen"));
         Assert.Contains("Tutorial/tutorialTitle: Big items", Run("click Canvas/Pause/Tutorial/nextTutorialButton/Button", "screen"));
+        Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("press Left", "screen"));
     }
 
     [Fact]

@@ -121,6 +121,8 @@ public static partial class Data
         var vandal = Asset<AchievementAsset>("Vandal");
         vandal.achievementId = "ACHVANDAL";
         achievements = new List<AchievementAsset> { vandal };
+        CreateStory();
+        CreateHome();
         CreateCars();
     }
 }

@@ -18,6 +18,7 @@ public static partial class Scenes
         pc.policePursuitTutorial = Data.tutorials[4];
         Player();
         Gui();
+        Minigames();
         return root;
     }
 
@@ -119,7 +120,7 @@ public static partial class Scenes
         string[] names = { "Items", "Skills", "Notes", "Options" };
         pause.itemsWindow = Items(menu.transform);
         pause.skillsWindow = Skills(menu.transform);
-        pause.notesWindow = Window<CanvasWindow>(menu.transform, "Notes");
+        pause.notesWindow = Houses(menu.transform);
         pause.optionsWindow = Options(menu.transform);
         Btn(pause.optionsWindow.transform, "MainMenu", "Main menu", pause.optionsWindow, "OnChangeProfileButton", -200, -300);
         Btn(pause.optionsWindow.transform, "LoadCheckpoint", "Load checkpoint", pause.optionsWindow, "OnLoadCheckpointButton", 0, -300);
@@ -136,13 +137,19 @@ public static partial class Scenes
         Btn(tutorial.prevTutorialButton.transform, "Button", "Previous", tutorial, "PrevTutorial");
         Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
+        pause.dialogWindowContainer = Phone(pause.transform);
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
+        pause.hintForumWindow = Forum(pause.transform, "HintForum", false);
+        pause.ratForumWindow = Forum(pause.transform, "JobsForum", true);
+        pause.toolsShopWindowContainer = ToolsShop(pause.transform);
+        pause.auctionWindowContainer = Auctions(pause.transform);
+        pause.itemSelectWindowContainer = ItemSelect(pause.transform);
+        pause.storageWindowContainer = Storage(pause.transform);
+        Website(pause);
         foreach (FieldInfo f in typeof(PauseCanvasWindow).GetFields())
             if (f.Name.EndsWith("Container") && f.GetValue(pause) as UnityEngine.Object == null)
                 f.SetValue(pause, f.FieldType == typeof(GameObject) ? (object)Window<CanvasWindow>(pause.transform, f.Name).gameObject : Window<CanvasWindow>(pause.transform, f.Name));
-        pause.hintForumWindow = Window<CanvasWindow>(pause.transform, "HintForum");
-        pause.ratForumWindow = Window<CanvasWindow>(pause.transform, "JobsForum");
         return pause;
     }
 
@@ -219,6 +226,7 @@ public static partial class Scenes
         indicators.indicatorPrefab = indicators.policeIndicatorPrefab = indicators.itemIndicatorPrefab = indicator;
         Hud<PhoneNotifyHud>(hud.transform).container.AddComponent<Animator>();
         Hud<HintableNotificationHud>(hud.transform);
+        StoryHud(hud.transform);
         var wheel = Hud<CircleUiController>(hud.transform, "ToolWheel");
         wheel.circle = wheel.gameObject.AddComponent<Xamin.CircleSelector>();
         wheel.circle.segments = new GameObject[4];

@@ -42,14 +42,18 @@ public static partial class Scenes
         gc.flashlightAsset = Data.items[1];
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        gc.housesAssets.AddRange(Data.houses);
+        gc.housesLocationAssets.AddRange(Data.locations);
         gc.sleepStoryAsset = Data.sleepStory;
         gc.sleepStoryAsset2 = Data.sleepStory2;
         gc.bigItemTutorial = Data.tutorials[2];
         gc.carAlarmTutorial = Data.tutorials[3];
         Sounds(gc);
+        HomeData(gc);
         CarAssets(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
+        tc.waypointsList.AddRange(Data.waypoints);
         Add<SaveController>(root, "SaveController");
         var states = Add<GameStatesController>(root, "GameStatesController");
         states.gameOverPost = Anim(UI("GameOverPost", states.transform), "game over").gameObject;

@@ -186,9 +186,7 @@ public static partial class Scenes
             use.Target = parked;
             use.TargetMessage = "PrepareForDisassembly";
         }
-        var hud = Object.FindObjectOfType<GameGuiController>().hudCanvas.transform;
-        Hud<DetachingPartHud>(hud);
-        Anim(Hud<RequestDoneHud>(hud).gameObject, "show");
+        Hud<DetachingPartHud>(Object.FindObjectOfType<GameGuiController>().hudCanvas.transform);
     }
 
     // A stolen car as it stands on the lift: E on it starts taking it apart (a minigame with its own camera, turned

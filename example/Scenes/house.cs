@@ -24,6 +24,8 @@ public static partial class Scenes
         var breaks = vase.gameObject.AddComponent<DamageableObject>();
         Data.Set(breaks, "breakPrefab", Engine.Prefab("Shards"));
         breaks.achievementAsset = Data.achievements[0];
+        StoryHome();
+        Home(room);
         Van(room, 8f, 0f);
         Garage(room);
     }
