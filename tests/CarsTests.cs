@@ -4,22 +4,31 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// Cars: the van at home, driving it, the lift in the garage.
+// Cars: the van at home, driving it, stealing a car, the lift in the garage.
 public class CarsTests
 {
+    const string Car = "House/Pickup old car/Body/";
     static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
 
     static ControllableVehicle EnterVan()
     {
-        Run("wait 1.5", "walk 5.5 0 0.6", "look House/Van/Body/DriverDoor", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Run("wait 1.5", "walk 5.4 0 0.6", "look House/Van/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
         return PlayerController.currentControllableVehicle;
+    }
+
+    // At the alarm box under the bonnet: the alarm-removal minigame, its button pressed now and then until it is done.
+    static string CutAlarm()
+    {
+        string screen = Run("walk 15 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
+        for (int i = 0; i < 20; i++) Run("press Function1", "wait 0.2");
+        return screen;
     }
 
     [Fact]
     public void TheVanIsEnteredByItsKeyAndLeftWhereTheWayIsFree()
     {
         Start("house");
-        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 5.5 0 0.6", "look House/Van/Body/DriverDoor", "screen"));
+        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 5.4 0 0.6", "look House/Van/Body/DriverSeat", "screen"));
         Assert.Equal("Van", EnterVan().name);
         Assert.Contains("You need to stop the car to exit!", Run("hold Accelerate 1.5", "press FunctionE", "screen"));
         Assert.Contains("Exit is blocked!", Run("wait 3", "press FunctionE", "screen"));
@@ -97,5 +106,57 @@ public class CarsTests
         Run("wait 2");
         Assert.False(GameObject.Find("Battery") != null);
         Assert.Equal("Battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
+    }
+
+    [Fact]
+    public void TheCarStealerRemembersACarsKeyWhichThenOpensAndStartsTheCar()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Console("thieftools");
+        Run("press FunctionESC", "press Right", "press Down", "click Canvas/Pause/Menu/Items/quickslotButton", "click Canvas/Hud/ToolWheel/Slot1", "press FunctionESC", "wait 0.5", "press ScrollUp");
+        Assert.Contains("4CarStealer/greenReady", Run("walk 15 0 13", "wait 0.5", "screen"));
+        Assert.Contains("4CarStealer/redLight", Run("press Function1", "screen"));
+        Assert.Equal("Pickup old car key", PlayerController.carStealKeyRemembered.name);
+        Run("walk 12.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
+    }
+
+    [Fact]
+    public void ACarsAlarmGoesOffAtItsDoorAndIsCutAtItsAlarmBox()
+    {
+        Start("house");
+        var alarm = Object.FindObjectOfType<CarAlarmController>();
+        Run("wait 1.5", "walk 12.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
+        Assert.True(alarm.alarmVisuals.activeSelf);
+        Assert.All(alarm.carLights, light => Assert.True(light.isAlarmOn));
+        Assert.Contains("AlarmRemovalUi(Clone)/checkMark1/Text: OK", CutAlarm());
+        Assert.False(alarm.alarmVisuals.activeSelf);
+        Assert.All(alarm.carLights, light => Assert.False(light.isAlarmOn));
+        Assert.False(alarm.disableAlarmMinigameSwitch.activeSelf);
+    }
+
+    [Fact]
+    public void ACarIsBrokenIntoHotwiredAndDrivenAway()
+    {
+        Start("house");
+        Run("wait 1.5");
+        Console("thieftools");
+        var door = Object.FindObjectOfType<CarAlarmController>().doorObject;
+        CutAlarm();
+        Run("walk 12.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
+        Assert.True(door.opened);
+        Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "wait 0.5", "press FunctionE", "wait 1");
+        var hotwire = (HotwireMinigameController)MinigamesContainer.instance.currentMinigame;
+        var wires = hotwire.metalObjectsArrayRow0.Concat(hotwire.metalObjectsArrayRow1).ToList();
+        foreach (int i in wires.Where(w => w.GetIsElectric()).Select(w => wires.IndexOf(w)))
+        {
+            Run(i < 3 ? "press Up" : "press Down", "press Left", "press Left");
+            for (int c = 0; c < i % 3; c++) Run("press Right");
+            Run("press Function1");
+        }
+        Run("wait 2", "hold Accelerate 1");
+        Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
+        Assert.True(PlayerController.instance.GetPlayerPosition().z > 1f);
     }
 }

@@ -6,8 +6,10 @@ public static partial class Data
     public static VehicleAsset vanAsset;
     public static List<StealableCarAsset> stealableCars;
     public static CarPartConfig battery, screw;
+    public static ItemAsset carLockpick, carStealer;
 
-    // The player's van, the cars to steal (named as the console's cheats name them) and the car parts they give.
+    // The player's van, the tools for cars, the cars to steal (named as the console's cheats name them) with their
+    // radio keys, and the car parts they give.
     static void CreateCars()
     {
         vanAsset = Asset<VehicleAsset>("Van");
@@ -18,11 +20,15 @@ public static partial class Data
         screw = Asset<CarPartConfig>("Screw");
         screw.localizedItemName = Text("Screw");
         screw.isGoingToStorage = false;
+        carLockpick = Item("Car lockpick", "Tools", 150, 0.3f);
+        carStealer = Item("Car stealer", "Tools", 300, 0.5f, 4);
         stealableCars = new List<StealableCarAsset>();
         foreach (string name in new[] { "Pickup old car", "Pickup new car 1" })
         {
             var car = Asset<StealableCarAsset>(name);
             car.localizedCarName = Text(name);
+            car.keyAsset = Item(name + " key", "Tools", 0, 0.1f);
+            car.keyAsset.itemPrefab.GetComponent<ItemObject>().isRadioKey = car.hasRadioKey = true;
             stealableCars.Add(car);
         }
     }

@@ -14,11 +14,11 @@ public static partial class Scenes
         weather.tenkoku = Add<TenkokuModule>(root, "Tenkoku");
         var pc = Add<PlayerController>(root, "PlayerController");
         Sounds(pc);
-        VehiclePrefabs(pc);
         pc.policePursuitTutorial = Data.tutorials[4];
         Player();
         Gui();
         Minigames();
+        Cars(pc);
         return root;
     }
 

@@ -89,6 +89,7 @@ public static partial class Scenes
         {
             sound = Engine.Prefab("Sound");
             sound.AddComponent<AudioSource>();
+            sound.AddComponent<AudioSourceController>();
             sound.AddComponent<AutodestructParticleSystem>().counter = 200f;
         }
         foreach (var f in c.GetType().GetFields())

@@ -7,11 +7,13 @@ public static partial class Scenes
     {
         gc.vehicleAssets.Add(Data.vanAsset);
         gc.stealableCarsList.AddRange(Data.stealableCars);
+        gc.itemsForCheat.AddRange(new[] { Data.carLockpick, Data.carStealer });
         foreach (StealableCarAsset car in Data.stealableCars) car.disassemblePrefab = car.disassemblePrefab ?? CarOnLift();
     }
 
-    // What a gameplay scene's PlayerController holds for cars: the driver's body, the drift smoke and the skid trail.
-    static void VehiclePrefabs(PlayerController pc)
+    // What every gameplay scene holds for cars: the PlayerController's driver, drift smoke and skid trail, the car
+    // stealer in the player's hand, the detaching HUD and the minigames of breaking into a car.
+    static void Cars(PlayerController pc)
     {
         pc.driverPrefab = Engine.Prefab("Driver");
         Add<MeshRenderer>(pc.driverPrefab, "Body").gameObject.AddComponent<DollController>();
@@ -19,6 +21,48 @@ public static partial class Scenes
         pc.smokeDriftParticle.AddComponent<ParticleSystem>();
         pc.smokeDriftParticle.AddComponent<AudioSourceController>();
         pc.skidDriftParticle = Engine.Prefab("SkidTrail");
+        var stealer = Add<CarStealerTool>(GameObject.Find("ThiefPlayer/FPSCamera"), "4CarStealer");
+        stealer.gameObject.AddComponent<vp_FPWeapon>();
+        stealer.gameObject.SetActive(false);
+        stealer.successSound = sound;
+        foreach (string light in new[] { "greenFar", "greenMid", "greenClose", "greenReady", "redLight" })
+            typeof(CarStealerTool).GetField(light).SetValue(stealer, Label(stealer.transform, light, light).gameObject);
+        var hud = Object.FindObjectOfType<GameGuiController>().hudCanvas.transform;
+        Hud<DetachingPartHud>(hud);
+        var hotwire = Minigame<HotwireMinigameController>(MinigamesContainer.MinigameTypes.Hotwire);
+        hotwire.sparksPrefab = sound;
+        hotwire.cableStart = Child(hotwire.gameObject, "CableStart", 0f, -50f, 0f);
+        hotwire.cableMiddle = Child(hotwire.gameObject, "CableMiddle", 0f, -50f, 0f);
+        hotwire.cableEnd = Child(hotwire.gameObject, "CableEnd", 0f, -50f, 0f);
+        var inputs = new System.Collections.Generic.List<MetalObjectInput>();
+        for (int i = 0; i < 6; i++)
+        {
+            var wire = Child(hotwire.gameObject, "Wire" + i, i % 3 * 0.2f, -50f, i / 3 * -0.2f);
+            wire.layer = LayerMask.NameToLayer("Minigames");
+            wire.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.1f);
+            wire.AddComponent<MeshRenderer>();
+            inputs.Add(wire.AddComponent<MetalObjectInput>());
+        }
+        Data.Set(hotwire, "metalObjectsInputs", inputs);
+        hotwire.metalObjectsArrayRow0 = inputs.GetRange(0, 3).ToArray();
+        hotwire.metalObjectsArrayRow1 = inputs.GetRange(3, 3).ToArray();
+        hotwire.cameraSpot.localPosition = new Vector3(0.2f, -49f, -0.1f);
+        var alarm = Minigame<AlarmRemoveMinigameController>(MinigamesContainer.MinigameTypes.AlarmRemoval);
+        alarm.gameObject.AddComponent<AudioSource>();
+        alarm.pointA = Child(alarm.gameObject, "A", -0.3f, -50f, 0f);
+        alarm.pointAMoved = Child(alarm.gameObject, "AMoved", -0.1f, -50f, 0f);
+        alarm.pointB = Child(alarm.gameObject, "B", 0.3f, -50f, 0f);
+        alarm.pointBMoved = Child(alarm.gameObject, "BMoved", 0.1f, -50f, 0f);
+        alarm.movablePart = Child(alarm.gameObject, "Marker", 0f, -50f, 0f);
+        Data.Set(alarm, "hotSpot", Child(alarm.gameObject, "HotSpot", 0f, -50f, 0f));
+        alarm.minigameUiPrefab = Engine.Prefab("AlarmRemovalUi");
+        alarm.minigameUiPrefab.AddComponent<RectTransform>();
+        var power = Wire(alarm.minigameUiPrefab.AddComponent<AlarmPowerMinigameHud>());
+        foreach (GameObject mark in new[] { power.checkMark1, power.checkMark2, power.checkMark3 }) Label(mark.transform, "Text", "OK").transform.parent.gameObject.SetActive(false);
+        var drill = Minigame<CarLaserTrackKeyMinigameController>(MinigamesContainer.MinigameTypes.CarLockKey, Data.carLockpick);
+        drill.gameObject.AddComponent<AudioSource>();
+        Data.Set(drill, "laserTrackKeyObject", drill.minigameContentContainer = Child(drill.gameObject, "Lock", 0f, 0f, 0f));
+        drill.animationDrill = Anim(Child(drill.gameObject, "Drill", 0f, 0f, 0f), "drill");
     }
 
     // A car as the game's vehicle prefabs hold it: the ControllableVehicle, its body (MainVehicle with the Rigidbody)
@@ -114,11 +158,11 @@ public static partial class Scenes
         return lights;
     }
 
-    // The driver's door: pressing E there seats the player (the car-steal minigame, its own camera looking around the
-    // inside); what is clicked inside (the key, the wires) starts the car. Returns the inside, to put those in.
+    // The driver's seat, by the door: pressing E there seats the player (the car-steal minigame, its own camera looking
+    // around the inside); what is clicked inside (the key, the wires) starts the car.
     static CarStealMinigameController Seat(ControllableVehicle car)
     {
-        var door = Child(car.mainVehicle.gameObject, "DriverDoor", -1.05f, 1.1f, 0.6f);
+        var door = Child(car.mainVehicle.gameObject, "DriverSeat", -1.15f, 1.1f, 0.6f);
         door.AddComponent<BoxCollider>().size = new Vector3(0.1f, 1.2f, 1.2f);
         var use = door.AddComponent<vp_Switch>();
         use.Target = door;
@@ -127,7 +171,7 @@ public static partial class Scenes
         var seat = door.AddComponent<CarStealMinigameController>();
         seat.doneMessageObject = car.gameObject;
         seat.hasOwnCamera = true;
-        seat.minigameContentContainer = Child(door, "Inside", 1.05f, -1.1f, -0.6f);
+        seat.minigameContentContainer = Child(door, "Inside", 1.15f, -1.1f, -0.6f);
         seat.minigameContentContainer.SetActive(false);
         var look = Child(seat.minigameContentContainer, "SeatCamera", -0.45f, 1.5f, 0.6f).AddComponent<MinigameMouseLook>();
         seat.camera = look.gameObject.AddComponent<Camera>();
@@ -156,6 +200,45 @@ public static partial class Scenes
         trunk.AddComponent<CarBigItemSpot>();
         Add<CarBigItemSubSpot>(trunk, "Slot");
         return van;
+    }
+
+    // A car to steal: its driver's door is locked (the car lockpick opens it) and wired to the alarm, which a radio key
+    // nearby disarms, or the alarm box under the bonnet; inside, the key in the ignition or the wires under the wheel start it.
+    static ControllableVehicle StealCar(GameObject parent, StealableCarAsset asset, float x, float z)
+    {
+        var car = Car(parent, asset.name, x, z);
+        car.stealableCarAsset = asset;
+        var door = Child(car.mainVehicle.gameObject, "DriverDoor", -1.05f, 1.1f, 0.6f).AddComponent<DoorObject>();
+        door.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.1f, 1.2f, 1.2f);
+        door.doorLockType = DoorObject.DoorLockTypes.CarLockKey;
+        door.locked = true;
+        door.particleSpot = door.gameObject;
+        var anim = door.gameObject.AddComponent<Animation>();
+        foreach (var clip in new[] { door.openAnimation = new AnimationClip { name = "Open" }, door.closeAnimation = new AnimationClip { name = "Close" } }) anim.AddClip(clip, clip.name);
+        var use = door.gameObject.AddComponent<vp_Switch>();
+        use.Target = door.gameObject;
+        use.TargetMessage = "ToggleOpen";
+        var alarm = door.carAlarm = Child(car.mainVehicle.gameObject, "Alarm", 0f, 1f, 1.8f).AddComponent<CarAlarmController>();
+        alarm.isEnabled = true;
+        alarm.doorObject = door;
+        alarm.alarmVisuals = Child(alarm.gameObject, "Siren", 0f, 0f, 0f);
+        alarm.alarmVisuals.AddComponent<AudioSourceController>().canAlertHumans = true;
+        alarm.alarmVisuals.SetActive(false);
+        alarm.playerAnimationScript = alarm.gameObject.AddComponent<PlayerAnimationScript>();
+        var box = alarm.disableAlarmMinigameSwitch = Child(car.mainVehicle.gameObject, "AlarmBox", 0f, 1.1f, 2.35f);
+        box.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.4f, 0.1f);
+        var cut = box.AddComponent<vp_Switch>();
+        cut.Target = alarm.gameObject;
+        cut.TargetMessage = "StartAlarmRemoveMinigame";
+        var seat = Seat(car);
+        var sw = seat.GetComponent<CarMinigameSwitch>();
+        sw.requiredDoorObject = door;
+        sw.requiredOpen = true;
+        var key = Inside<ObjectPuzzle>(seat, "Ignition", 0.3f, 1.5f, 0.6f);
+        Data.Set(key, "miniGameController", seat);
+        Data.Set(key, "requiredItemPuzzleAsset", asset.keyAsset);
+        Inside<SubMinigameObject>(seat, "Wires", -0.45f, 1.5f, 1.4f);
+        return car;
     }
 
     // The garage's lift: a stolen car parked beside it is put on it (E on the car, or the console's cheats) and taken

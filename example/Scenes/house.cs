@@ -28,6 +28,8 @@ public static partial class Scenes
         Home(room);
         Van(room, 8f, 0f);
         Garage(room);
+        StealCar(room, Data.stealableCars[0], 15f, 0f);
+        Place(room, "Pickup old car key", "pickupkey1", 15f, 1f, 10f);
     }
 
     // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.
