@@ -3,17 +3,20 @@ using UnityEngine;
 
 public static partial class Data
 {
-    public static VehicleAsset vanAsset;
+    public static VehicleAsset vanAsset, pickupForSale;
     public static List<StealableCarAsset> stealableCars;
     public static CarPartConfig battery, screw;
     public static ItemAsset carLockpick, carStealer;
 
-    // The player's van, the tools for cars, the cars to steal (named as the console's cheats name them) with their
+    // The player's van and a pickup for sale, the tools for cars, the cars to steal (named as the console's cheats name them) with their
     // radio keys, and the car parts they give.
     static void CreateCars()
     {
         vanAsset = Asset<VehicleAsset>("Van");
         vanAsset.isBought = vanAsset.isBoughtOnDefault = true;
+        pickupForSale = Asset<VehicleAsset>("Pickup");
+        pickupForSale.id = 1;
+        pickupForSale.price = 5000;
         categories.Add(Asset<ItemCategoryAsset>("Car parts"));
         categories[categories.Count - 1].localizedCategoryName = Text("Car parts");
         battery = (CarPartConfig)Item("Battery", "Car parts", 60, 4f, 0, false, Asset<CarPartConfig>("Battery"));

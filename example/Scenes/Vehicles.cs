@@ -5,7 +5,7 @@ public static partial class Scenes
     // The cars the GameController lists: the player's vehicles and the cars to steal.
     static void CarAssets(GameController gc)
     {
-        gc.vehicleAssets.Add(Data.vanAsset);
+        gc.vehicleAssets.AddRange(new[] { Data.vanAsset, Data.pickupForSale });
         gc.stealableCarsList.AddRange(Data.stealableCars);
         gc.itemsForCheat.AddRange(new[] { Data.carLockpick, Data.carStealer });
         foreach (StealableCarAsset car in Data.stealableCars) car.disassemblePrefab = car.disassemblePrefab ?? CarOnLift();
@@ -200,6 +200,18 @@ public static partial class Scenes
         trunk.AddComponent<CarBigItemSpot>();
         Add<CarBigItemSubSpot>(trunk, "Slot");
         return van;
+    }
+
+    // A car for sale at the pawn shop: a vehicle of the player's not bought yet (shown only there, its seat refused);
+    // looking at it shows its price.
+    static void CarForSale(GameObject parent, float x, float z)
+    {
+        var car = Car(parent, "PickupForSale", x, z);
+        car.thiefsVehicle = true;
+        car.vehicleAsset = Data.pickupForSale;
+        Seat(car);
+        car.mainVehicle.gameObject.AddComponent<VehiclePurchaseContainer>().vehicleAsset = car.vehicleAsset;
+        car.mainVehicle.gameObject.AddComponent<vp_Switch>();
     }
 
     // A car to steal: its driver's door is locked (the car lockpick opens it) and wired to the alarm, which a radio key
