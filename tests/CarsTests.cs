@@ -12,14 +12,14 @@ public class CarsTests
 
     static ControllableVehicle EnterVan()
     {
-        Run("wait 1.5", "walk 5.4 0 0.6", "look House/Van/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Run("wait 1.5", "walk 9.4 0 0.6", "look House/Van/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
         return PlayerController.currentControllableVehicle;
     }
 
     // At the alarm box under the bonnet: the alarm-removal minigame, its button pressed now and then until it is done.
     static string CutAlarm()
     {
-        string screen = Run("walk 15 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
+        string screen = Run("walk 18 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
         for (int i = 0; i < 20; i++) Run("press Function1", "wait 0.2");
         return screen;
     }
@@ -28,13 +28,13 @@ public class CarsTests
     public void TheVanIsEnteredByItsKeyAndLeftWhereTheWayIsFree()
     {
         Start("house");
-        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 5.4 0 0.6", "look House/Van/Body/DriverSeat", "screen"));
+        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 9.4 0 0.6", "look House/Van/Body/DriverSeat", "screen"));
         Assert.Equal("Van", EnterVan().name);
         Assert.Contains("You need to stop the car to exit!", Run("hold Accelerate 1.5", "press FunctionE", "screen"));
         Assert.Contains("Exit is blocked!", Run("wait 3", "press FunctionE", "screen"));
         Run("hold Reverse 1.5", "wait 3", "press FunctionE", "wait 1");
         Assert.Null(PlayerController.currentControllableVehicle);
-        Assert.InRange(PlayerController.instance.GetPlayerPosition().x, 6f, 6.5f);
+        Assert.InRange(PlayerController.instance.GetPlayerPosition().x, 10f, 10.5f);
     }
 
     [Fact]
@@ -63,9 +63,10 @@ public class CarsTests
     {
         Start("house");
         var van = EnterVan();
-        Run("press FunctionC");
+        Run("press FunctionC", "wait 0.5");
         Assert.IsType<VehicleTPPCamera>(van.currentCamera);
         Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
+        Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 3f, 10f);
         Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
         Run("press FunctionC", "axis Look Horizontal 1 0.5");
         Assert.IsType<VehicleFPPCamera>(van.currentCamera);
@@ -115,10 +116,10 @@ public class CarsTests
         Run("wait 1.5");
         Console("thieftools");
         Run("press FunctionESC", "press Right", "press Down", "click Canvas/Pause/Menu/Items/quickslotButton", "click Canvas/Hud/ToolWheel/Slot1", "press FunctionESC", "wait 0.5", "press ScrollUp");
-        Assert.Contains("4CarStealer/greenReady", Run("walk 15 0 13", "wait 0.5", "screen"));
+        Assert.Contains("4CarStealer/greenReady", Run("walk 18 0 13", "wait 0.5", "screen"));
         Assert.Contains("4CarStealer/redLight", Run("press Function1", "screen"));
         Assert.Equal("Pickup old car key", PlayerController.carStealKeyRemembered.name);
-        Run("walk 12.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Run("walk 16.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
         Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
     }
 
@@ -127,7 +128,7 @@ public class CarsTests
     {
         Start("house");
         var alarm = Object.FindObjectOfType<CarAlarmController>();
-        Run("wait 1.5", "walk 12.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
+        Run("wait 1.5", "walk 16.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
         Assert.True(alarm.alarmVisuals.activeSelf);
         Assert.All(alarm.carLights, light => Assert.True(light.isAlarmOn));
         Assert.Contains("AlarmRemovalUi(Clone)/checkMark1/Text: OK", CutAlarm());
@@ -144,7 +145,7 @@ public class CarsTests
         Console("thieftools");
         var door = Object.FindObjectOfType<CarAlarmController>().doorObject;
         CutAlarm();
-        Run("walk 12.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
+        Run("walk 16.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
         Assert.True(door.opened);
         Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "wait 0.5", "press FunctionE", "wait 1");
         var hotwire = (HotwireMinigameController)MinigamesContainer.instance.currentMinigame;

@@ -8,12 +8,18 @@ public static partial class Data
     public static CarPartConfig battery, screw;
     public static ItemAsset carLockpick, carStealer;
 
-    // The player's van and a pickup for sale, the tools for cars, the cars to steal (named as the console's cheats name them) with their
+    // The player's van (and its parts) and a pickup for sale, the tools for cars, the cars to steal (named as the console's cheats name them) with their
     // radio keys, and the car parts they give.
     static void CreateCars()
     {
         vanAsset = Asset<VehicleAsset>("Van");
         vanAsset.isBought = vanAsset.isBoughtOnDefault = true;
+        foreach (string name in new[] { "Van wheel", "Van engine" })
+        {
+            var part = Asset<VehiclePartAsset>(name);
+            part.vehicle = vanAsset;
+            vanAsset.parts.Add(part);
+        }
         pickupForSale = Asset<VehicleAsset>("Pickup");
         pickupForSale.id = 1;
         pickupForSale.price = 5000;

@@ -105,7 +105,7 @@ public static partial class Scenes
         var fpp = Child(cockpit, "DriverCamera", 0f, 0.3f, -0.6f).AddComponent<VehicleFPPCamera>();
         fpp.activeOnDefault = true;
         var tpp = Add<VehicleTPPCamera>(Child(body, "ThirdPersonPivot", 0f, 1.5f, 0f), "ThirdPersonCamera");
-        tpp.target = body.transform;
+        tpp.target = tpp.transform.parent;
         foreach (VehicleCamera cam in new VehicleCamera[] { fpp, tpp })
         {
             cam.gameObject.AddComponent<Camera>().enabled = false;
@@ -193,9 +193,12 @@ public static partial class Scenes
         var van = Car(parent, "Van", x, z);
         van.thiefsVehicle = true;
         van.vehicleAsset = Data.vanAsset;
+        foreach (VehiclePart part in van.GetComponentsInChildren<VehiclePart>())
+            part.partAsset = part is WheelVehiclePart ? Data.vanAsset.parts[0] : part is GearedEngineVehiclePart ? Data.vanAsset.parts[1] : null;
         var seat = Seat(van);
         Data.Set(Inside<ObjectPuzzle>(seat, "Key", 0.3f, 1.5f, 0.6f), "miniGameController", seat);
         var trunk = Child(van.mainVehicle.gameObject, "Trunk", 0f, 1.1f, -1.5f);
+        trunk.layer = LayerMask.NameToLayer("Ignore Raycast");
         trunk.AddComponent<BoxCollider>().isTrigger = true;
         trunk.AddComponent<CarBigItemSpot>();
         Add<CarBigItemSubSpot>(trunk, "Slot");
@@ -257,7 +260,7 @@ public static partial class Scenes
     // apart there, its parts going to the storage beside it; a wall ahead of the van.
     static void Garage(GameObject room)
     {
-        var wall = Child(room, "GarageWall", 6.3f, 1.5f, 9f).AddComponent<BoxCollider>();
+        var wall = Child(room, "GarageWall", 10.3f, 1.5f, 9f).AddComponent<BoxCollider>();
         wall.size = new Vector3(0.6f, 3f, 6f);
         var lift = Child(room, "Lift", -10f, 0f, 0f).AddComponent<CarsDisassembleController>();
         lift.carSpot = Child(lift.gameObject, "CarSpot", 0f, 0.5f, 0f);
@@ -281,7 +284,6 @@ public static partial class Scenes
             use.Target = parked;
             use.TargetMessage = "PrepareForDisassembly";
         }
-        Hud<DetachingPartHud>(Object.FindObjectOfType<GameGuiController>().hudCanvas.transform);
     }
 
     // A stolen car as it stands on the lift: E on it starts taking it apart (a minigame with its own camera, turned

@@ -26,10 +26,10 @@ public static partial class Scenes
         breaks.achievementAsset = Data.achievements[0];
         StoryHome();
         Home(room);
-        Van(room, 8f, 0f);
+        Van(room, 12f, 0f);
         Garage(room);
-        StealCar(room, Data.stealableCars[0], 15f, 0f);
-        Place(room, "Pickup old car key", "pickupkey1", 15f, 1f, 10f);
+        StealCar(room, Data.stealableCars[0], 18f, 0f);
+        Place(room, "Pickup old car key", "pickupkey1", 18f, 1f, 10f);
     }
 
     // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.
