@@ -25,7 +25,7 @@ public static partial class Scenes
         p.tag = "Player";
         p.layer = LayerMask.NameToLayer("LocalPlayer");
         p.transform.position = new Vector3(0f, 0f, 0f);
-        p.AddComponent<CharacterController>();
+        p.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         p.AddComponent<vp_FPController>();
         p.AddComponent<vp_ThiefInput>();
         var interact = p.AddComponent<vp_ThiefInteractManager>();

@@ -20,6 +20,9 @@ public static partial class Scenes
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
         Engine.RegisterScene("house", House);
+        Engine.RegisterScene("neighborhood1", () => Heist("neighborhood1"));
+        Engine.RegisterScene("neighborhood2", () => Heist("neighborhood2"));
+        Engine.RegisterScene("factory", () => Heist("factory"));
     }
 
     // Objects every scene holds: the controllers the game finds with FindObjectOfType.
@@ -41,6 +44,7 @@ public static partial class Scenes
         gc.flashlightAsset = Data.items[1];
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        foreach (List<HouseAsset> houses in Data.heistHouses.Values) gc.housesAssets.AddRange(houses);
         Sounds(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
@@ -76,6 +80,7 @@ public static partial class Scenes
         {
             sound = Engine.Prefab("Sound");
             sound.AddComponent<AudioSource>();
+            sound.AddComponent<AudioSourceController>();
             sound.AddComponent<AutodestructParticleSystem>().counter = 200f;
         }
         foreach (var f in c.GetType().GetFields())

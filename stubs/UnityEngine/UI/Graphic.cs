@@ -16,7 +16,8 @@ namespace UnityEngine.UI
         static Material s_DefaultMaterial;
         // Without a material of its own a graphic uses the shared default UI material, as in Unity.
         public virtual Material material { get { return m_Material != null ? m_Material : s_DefaultMaterial ??= new Material(Shader.Find("UI/Default")); } set { m_Material = value; } }
-        public RectTransform rectTransform => transform as RectTransform;
+        // Unity gives a graphic's object a RectTransform (it requires one).
+        public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
     }
 
     public abstract class MaskableGraphic : Graphic { }

@@ -1,0 +1,228 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    // A heist map: a street of houses, a pedestrian, the police station at its west end; the player on foot in the street.
+    static void Heist(string scene)
+    {
+        var root = Gameplay();
+        var pc = root.GetComponentInChildren<PlayerController>();
+        foreach (string w in Data.waypointNames) root.GetComponentInChildren<TranslationController>().waypointsList.Add(new TranslationController.TranslationWaypoint { objectName = w, translation = w });
+        pc.policePursuitTutorial = Data.policePursuitTutorial;
+        pc.noiseDetectionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(9f, 1.5f), new Keyframe(25f, 4f), new Keyframe(45f, 10f));
+        var marker = Engine.Prefab("Marker");
+        marker.layer = 2;
+        marker.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+        marker.AddComponent<MarkerObject>();
+        new GameObject("Glow").transform.SetParent(marker.transform, false);
+        pc.hintMarker = pc.storyHintMarker = pc.requestHintMarker = marker;
+        var post = new GameObject("GameOverPost");
+        Anim(post, "GameOver");
+        post.SetActive(false);
+        root.GetComponentInChildren<GameStatesController>().gameOverPost = post;
+        var detected = Add<DetectedCameraController>(root, "DetectedCamera");
+        detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
+        detected.cameraObject.enabled = false;
+        HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
+        var houses = Data.heistHouses[scene];
+        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f));
+        Police(pc);
+    }
+
+    // The HUD parts of a heist: hints and routines found, the house's notes, the police and electricians' countdown.
+    static void HeistHud(Transform hud)
+    {
+        Anim(Hud<RequestDoneHud>(hud).gameObject, "show");
+        Anim(Hud<HintHud>(hud).animationContainer, "show");
+        Hud<QuickPhoneHud>(hud).cGroup.alpha = 0f;
+        var quests = Hud<QuestHintHud>(hud);
+        quests.storyQuestText.gameObject.AddComponent<Animation>();
+        quests.houseParanoid.gameObject.AddComponent<Animation>();
+        quests.questUiElementPrefab = Engine.Prefab("Quest");
+        Wire(quests.questUiElementPrefab.AddComponent<QuestHintUiElement>());
+        quests.tenantRoutinePrefab = Engine.Prefab("Tenant");
+        var tenant = Wire(quests.tenantRoutinePrefab.AddComponent<TenantUiElement>());
+        tenant.hourMarker.AddComponent<Image>();
+        tenant.timelinePrefab = Engine.Prefab("Hour");
+        tenant.timelinePrefab.AddComponent<Image>();
+        var police = Hud<PoliceArrivesHud>(hud);
+        Anim(police.gameObject, "show");
+        string stars = "";
+        foreach (GameObject star in new[] { police.oneStar, police.twoStars, police.threeStars }) Label(star.transform, "Text", stars += "*");
+    }
+
+    static GameObject Box(Transform parent, string name, float x, float y, float z, float sx, float sy, float sz, int layer = 0, bool trigger = false)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(x, y, z);
+        go.layer = layer;
+        var box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(sx, sy, sz);
+        box.isTrigger = trigger;
+        return go;
+    }
+
+    // A door, window or switch that opens with the interact key, its state saved under its id.
+    static DoorObject Door(Transform parent, string name, string id, float x, float y, float z, float sx, float sy, float sz, int layer, DoorObject.DoorLockTypes type, bool locked)
+    {
+        var go = Box(parent, name, x, y, z, sx, sy, sz, layer);
+        var d = go.AddComponent<DoorObject>();
+        d.doorLockType = type;
+        d.locked = locked;
+        d.isWindowOrDoor = type != DoorObject.DoorLockTypes.None;
+        var a = go.AddComponent<Animation>();
+        foreach (AnimationClip c in new[] { d.openAnimation = new AnimationClip { name = "Open" }, d.closeAnimation = new AnimationClip { name = "Close" } }) a.AddClip(c, c.name);
+        go.AddComponent<UniqueId>().uniqueId = id + name;
+        var s = go.AddComponent<vp_Switch>();
+        s.Target = go;
+        s.TargetMessage = "ToggleOpen";
+        return d;
+    }
+
+    // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, the power
+    // switch on its side, its waypoints, detection zones and a tenant. The street runs along its front (south).
+    static void HeistHouse(HouseAsset asset, Vector3 at)
+    {
+        var go = new GameObject(asset.name);
+        go.transform.position = at;
+        var t = go.transform;
+        var hc = go.AddComponent<HouseController>();
+        hc.houseAsset = asset;
+        hc.middleDistanceObjectsContainer = new GameObject("Middle");
+        hc.middleDistanceObjectsContainer.transform.SetParent(t, false);
+        var m = hc.middleDistanceObjectsContainer.transform;
+        hc.insideObjectsContainer = new GameObject("Inside");
+        hc.insideObjectsContainer.transform.SetParent(t, false);
+        hc.nearShowHintCollider = Box(t, "Near", 0f, 1f, 0f, 26f, 6f, 34f, 2, true).GetComponent<BoxCollider>();
+        Box(t, "Garden", 0f, 1f, 4f, 16f, 4f, 18f, 2, true).AddComponent<DetectionZoneObject>();
+        Box(t, "FrontYard", 0f, 1f, -7.5f, 16f, 4f, 5f, 2, true).AddComponent<DetectionZoneObject>().isFrontYard = true;
+        Box(t, "Interior", 0f, 1f, 0f, 10f, 4f, 10f, 2, true).AddComponent<InteriorZoneController>();
+        hc.policeSpawnSpot = Box(t, "PoliceSpot", 0f, 0f, -12f, 0f, 0f, 0f, 2, true);
+        int house = LayerMask.NameToLayer("House");
+        Box(t, "WallWest", -5f, 1.5f, 0f, 0.2f, 3f, 10f, house);
+        Box(t, "WallEast", 5f, 1.5f, 0f, 0.2f, 3f, 10f, house);
+        foreach (float x in new[] { -2.8f, 2.8f }) Box(t, "WallSouth", x, 1.5f, -5f, 4.4f, 3f, 0.2f, house);
+        foreach (float x in new[] { -3f, 3f }) Box(t, "WallNorth", x, 1.5f, 5f, 4f, 3f, 0.2f, house);
+        string id = asset.name + "/";
+        Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.HardKey, true);
+        var window = Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true);
+        var glass = Sound(Engine.Prefab("GlassBreak"));
+        glass.isGlass = glass.canAlertHumans = true;
+        glass.alertAmount = 10000f;
+        window.breakPrefab = glass.gameObject;
+        hc.mainPowerSwitch = Door(t, "PowerSwitch", id, 5.2f, 1.2f, 0f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
+        var sensor = Box(m, "GlassSensor", 0f, 2.7f, 4.6f, 0.1f, 0.1f, 0.1f).AddComponent<SoundDetector>();
+        sensor.diod = new GameObject("Diod");
+        sensor.diod.transform.SetParent(sensor.transform, false);
+        Sound(sensor.gameObject).isSourceEnabled = false;
+        Lamp(m, "CeilingLamp", 2f, 2.8f, 0f, false);
+        Lamp(m, "PorchLamp", 0f, 2.8f, -5.5f, true);
+        var radio = Box(m, "Radio", -4.5f, 1f, -3f, 0.3f, 0.2f, 0.2f).AddComponent<RadioController>();
+        radio.audioSource = radio.gameObject.AddComponent<AudioSource>();
+        var tv = Box(m, "TV", 4.5f, 1f, -2f, 0.2f, 0.6f, 1f).AddComponent<TvItemObject>();
+        tv.itemAsset = Data.items.Find(i => i.name == "TV");
+        tv.meshRendererForTv = tv.gameObject.AddComponent<MeshRenderer>();
+        tv.meshRendererForTv.sharedMaterial = new Material(Shader.Find("Standard"));
+        tv.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        tv.gameObject.AddComponent<UniqueId>().uniqueId = id + "TV";
+        Place(hc.insideObjectsContainer, "Watch", id + "watch", -3f, 0.8f, 3.5f);
+        Place(hc.insideObjectsContainer, "Laptop", id + "laptop", 3f, 0.8f, 2f);
+        var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
+        cam.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        cam.houseHintAsset = asset.hintAssets[0];
+        new GameObject("Lens").transform.SetParent(cam.transform, false);
+        cam.transform.GetChild(0).gameObject.SetActive(false);
+        cam.enableDiod = new GameObject("Diod");
+        cam.enableDiod.transform.SetParent(cam.transform, false);
+        cam.thiefDetector = Add<ThiefDetectorObject>(cam.gameObject, "Eye");
+        cam.thiefDetector.transform.localPosition = new Vector3(0f, 0f, 0.4f);
+        cam.thiefDetector.cctvCameraObject = cam;
+        Sounds(cam);
+        foreach (var w in new[] { ("Bedroom", -3f, 3f), ("Kitchen", -3f, -2f), ("Saloon", 3f, -2f), ("Outside", 0f, -9f) })
+        {
+            var wp = Add<HouseWaypoint>(go, w.Item1);
+            wp.transform.localPosition = new Vector3(w.Item2, 0f, w.Item3);
+            Add<HouseSubWaypoint>(wp.gameObject, w.Item1 == "Outside" ? "Outside" : "Spot");
+        }
+        var tenant = Human(go, "Tenant");
+        tenant.routineAsset = asset.routines[0];
+        tenant.GetComponentInChildren<HumanObject>().gameObject.AddComponent<HintedObject>().temporaryHint = true;
+    }
+
+    // An AudioSourceController, as on the game's sound objects.
+    static AudioSourceController Sound(GameObject go)
+    {
+        go.AddComponent<AudioSource>();
+        return go.AddComponent<AudioSourceController>();
+    }
+
+    // A lamp with its light, which a switch on the lamp toggles; a porch lamp lights by night only.
+    static void Lamp(Transform parent, string name, float x, float y, float z, bool nightOnly)
+    {
+        var lamp = Box(parent, name, x, y, z, 0.3f, 0.2f, 0.3f).AddComponent<LightToggleObject>();
+        lamp.glowMesh = lamp.gameObject.AddComponent<MeshRenderer>();
+        lamp.glowMesh.sharedMaterial = new Material(Shader.Find("Standard"));
+        var s = lamp.gameObject.AddComponent<vp_Switch>();
+        s.Target = lamp.gameObject;
+        s.TargetMessage = "Toggle";
+        var light = Add<LightDynamicController>(lamp.gameObject, "Light");
+        light.isNightOnly = nightOnly;
+        light.isLightOn = !nightOnly;
+        light.farLight = Add<Light>(light.gameObject, "Far").gameObject;
+        light.closeLight = Add<Light>(light.gameObject, "Close").gameObject;
+        light.closeLight.GetComponent<Light>().range = 5f;
+    }
+
+    // A person: the body the player marks, the eyes that see, the animated model; walked by the A* agent.
+    static HumanAIObject Human(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        go.AddComponent<Pathfinding.Seeker>();
+        var ai = go.AddComponent<HumanAIObject>();
+        ai.target = new GameObject(name + "Target").transform;
+        ai.target.SetParent(go.transform, false);
+        Box(go.transform, "Body", 0f, 1f, 0f, 1.2f, 2f, 1.2f).AddComponent<HumanObject>();
+        var model = new GameObject("Model");
+        model.transform.SetParent(go.transform, false);
+        ai.animator = model.AddComponent<Animator>();
+        model.AddComponent<InverseKinematicsController>();
+        model.AddComponent<SkinnedMeshRenderer>();
+        var eyes = Add<ThiefDetectorObject>(go, "Eyes");
+        eyes.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+        eyes.humanAiObject = ai;
+        Sounds(ai);
+        ai.walkingParticle = sound;
+        return ai;
+    }
+
+    // The police: a car at the station west of the street with the street's waypoints, the policeman, the helicopter.
+    static void Police(PlayerController pc)
+    {
+        var police = new GameObject("Police");
+        PoliceWaypoint last = null;
+        var car = Box(police.transform, "PoliceCar", -150f, 0.75f, 5f, 2f, 1.5f, 4.5f).AddComponent<PoliceCarController>();
+        for (float x = -140f; x <= 150f; x += 20f)
+        {
+            var wp = Add<PoliceWaypoint>(police, "Waypoint");
+            wp.transform.position = new Vector3(x, 0.75f, 5f);
+            if (last != null) { last.joinedWaypoints.Add(wp); wp.joinedWaypoints.Add(last); }
+            car.waypoints.Add(last = wp);
+            car.patrolWaypoints.Add(wp);
+        }
+        Box(last.transform, "LastWaypoint", 0f, 0f, 0f, 6f, 4f, 6f, 2, true).AddComponent<LastWaypoint>();
+        car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        var smart = car.gameObject.AddComponent<ISMART>();
+        smart.PoliceLights = new GameObject("Lights");
+        smart.PoliceLights.transform.SetParent(car.transform, false);
+        Sounds(car);
+        pc.policeCars.Add(car);
+        var policeman = Human(police, "Policeman");
+        policeman.isPolice = true;
+        policeman.maxSpeed = 3f;
+        Add<HelicopterController>(police, "Helicopter");
+    }
+}
