@@ -5,7 +5,7 @@ public static partial class Data
 {
     public static Dictionary<string, List<HouseAsset>> heistHouses;
     public static TutorialAsset policePursuitTutorial;
-    public static readonly string[] waypointNames = { "Bedroom", "Kitchen", "Saloon", "Outside", "Unknown" };
+    public static readonly string[] waypointNames = { "Bedroom", "Kitchen", "Saloon", "Garden", "Outside", "Unknown" };
 
     // The heist maps' houses, by scene: each with the hint its camera gives and its tenant's day.
     static void CreateHeist()
@@ -17,7 +17,7 @@ public static partial class Data
         tutorials.Add(policePursuitTutorial);
         heistHouses = new Dictionary<string, List<HouseAsset>>
         {
-            ["neighborhood1"] = new List<HouseAsset> { House("Oak Street 1", "Bedroom", 8, "Kitchen", 12, "Saloon", 20, "Bedroom"), House("Oak Street 3", "Bedroom", 9, "Outside", 17, "Saloon", 23, "Bedroom") },
+            ["neighborhood1"] = new List<HouseAsset> { House("Oak Street 1", "Bedroom", 8, "Kitchen", 11, "Garden", 14, "Saloon", 20, "Bedroom"), House("Oak Street 3", "Bedroom", 9, "Outside", 17, "Saloon", 23, "Bedroom") },
             ["neighborhood2"] = new List<HouseAsset> { House("Elm Street 2", "Bedroom", 7, "Kitchen", 10, "Outside", 18, "Saloon", 22, "Bedroom") },
             ["factory"] = new List<HouseAsset> { House("Factory hall", "Outside", 7, "Saloon", 19, "Outside") },
         };

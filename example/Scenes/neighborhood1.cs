@@ -140,7 +140,7 @@ public static partial class Scenes
         cam.thiefDetector.transform.localPosition = new Vector3(0f, 0f, 0.4f);
         cam.thiefDetector.cctvCameraObject = cam;
         Sounds(cam);
-        foreach (var w in new[] { ("Bedroom", -3f, 3f), ("Kitchen", -3f, -2f), ("Saloon", 3f, -2f), ("Outside", 0f, -9f) })
+        foreach (var w in new[] { ("Bedroom", -3f, 3f), ("Kitchen", -3f, -2f), ("Saloon", 3f, -2f), ("Garden", 6.5f, 2f), ("Outside", 0f, -9f) })
         {
             var wp = Add<HouseWaypoint>(go, w.Item1);
             wp.transform.localPosition = new Vector3(w.Item2, 0f, w.Item3);

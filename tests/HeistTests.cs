@@ -1,0 +1,33 @@
+using UnityEngine;
+using Xunit;
+
+// The heist map neighborhood1: scouting, tenants' routines, being heard and seen, the police, the power switch.
+public class HeistTests
+{
+    const string House = "Oak Street 1/";
+
+    // A new run of neighborhood1 at that hour, without a profile; then the player's commands.
+    static string Start(int hour, params string[] commands)
+    {
+        SaveController.currentProfileId = -1;
+        WeatherController.hours = hour;
+        WeatherController.minutes = 0;
+        Play.Start("neighborhood1");
+        return Play.Run(commands);
+    }
+
+    [Fact]
+    public void ScoutingThroughBinocularsMarksATenantAndAHint()
+    {
+        Start(12);
+        var binoculars = new PlayerInventory.InventoryItem(Data.items.Find(i => i.name == "Binoculars"), 100f, "b1", "");
+        PlayerInventory.itemsList.Add(binoculars);
+        PlayerInventory.slottedItems = new[] { null, binoculars, null, null };
+        string screen = Play.Run("wait 1", "walk 45 0 0", "press ScrollUp", "look " + House + "Tenant/Body", "press Function3", "screen",
+            "hold Function1+Function3 0.2", "look " + House + "Camera", "hold Function1+Function3 0.2", "wait 1", "screen");
+        Assert.DoesNotContain("TENANT ROUTINE DISCOVERED", screen.Split("windows")[0]);
+        Assert.Contains("Canvas/Hud/RequestDoneHud/messageText: TENANT ROUTINE DISCOVERED", screen);
+        Assert.Contains("Canvas/Hud/HintHud/hintText: A camera watches the garden of Oak Street 1", screen);
+        Assert.True(Data.heistHouses["neighborhood1"][0].hintAssets[0].isKnown);
+    }
+}
