@@ -6,12 +6,12 @@ public class HeistTests
 {
     const string House = "Oak Street 1/";
 
-    // A new run of neighborhood1 at that hour, without a profile; then the player's commands.
-    static string Start(int hour, params string[] commands)
+    // A new run of neighborhood1 at that time of day (hours), without a profile; then the player's commands.
+    static string Start(float time, params string[] commands)
     {
         SaveController.currentProfileId = -1;
-        WeatherController.hours = hour;
-        WeatherController.minutes = 0;
+        WeatherController.hours = (int)time;
+        WeatherController.minutes = (int)(time % 1f * 60f);
         Play.Start("neighborhood1");
         return Play.Run(commands);
     }
@@ -29,5 +29,19 @@ public class HeistTests
         Assert.Contains("Canvas/Hud/RequestDoneHud/messageText: TENANT ROUTINE DISCOVERED", screen);
         Assert.Contains("Canvas/Hud/HintHud/hintText: A camera watches the garden of Oak Street 1", screen);
         Assert.True(Data.heistHouses["neighborhood1"][0].hintAssets[0].isKnown);
+    }
+
+    [Fact]
+    public void TenantGoesWhereItsRoutineSaysAtEachHour()
+    {
+        Start(10.95f, "wait 1");
+        var tenant = GameObject.Find(House + "Tenant").GetComponent<HumanAIObject>();
+        Assert.Equal("Kitchen", tenant.currentWaypoint.name);
+        Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
+        string screen = Play.Run("wait 12", "walk 12 0 22", "look " + House + "Tenant/Body", "press Function3", "wait 1", "screen");
+        Assert.Equal("Garden", tenant.currentWaypoint.name);
+        Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
+        Assert.Contains("Canvas/Hud/TimeHud/timeText: 11:1", screen);
+        Assert.Contains("QuestHintHud/tenantRoutineSpot/Tenant(Clone)/currentWaypointText: Garden", screen);
     }
 }
