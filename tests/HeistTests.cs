@@ -44,4 +44,22 @@ public class HeistTests
         Assert.Contains("Canvas/Hud/TimeHud/timeText: 11:1", screen);
         Assert.Contains("QuestHintHud/tenantRoutineSpot/Tenant(Clone)/currentWaypointText: Garden", screen);
     }
+
+    [Fact]
+    public void NoiseNearATenantIsHeardAndBreakingGlassNearASensorCallsThePolice()
+    {
+        string screen = Start(9, "wait 1", "walk -6.5 0 21", "look " + House + "Middle/SideDoor", "hold FunctionE 1", "screen");
+        var tenant = GameObject.Find(House + "Tenant").GetComponent<HumanAIObject>();
+        Assert.False(tenant.isAlerted);
+        Assert.DoesNotContain("Heard", screen);
+        screen = Play.Run("press FunctionE", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
+        Assert.True(tenant.isAlerted);
+        Assert.Equal(-5f, tenant.target.position.x, 1);
+        const string other = "Oak Street 3/";
+        screen = Play.Run("walk 40 0 36.5", "look " + other + "Brick", "press FunctionE", "wait 1", "walk 40 0 31", "look " + other + "Middle/BackWindow", "press FunctionE", "wait 1", "screen");
+        Assert.True(GameObject.Find(other + "Middle/BackWindow").GetComponent<DoorObject>().broken);
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/twoStars/Text: **", screen);
+    }
 }

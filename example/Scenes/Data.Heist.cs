@@ -5,6 +5,7 @@ public static partial class Data
 {
     public static Dictionary<string, List<HouseAsset>> heistHouses;
     public static TutorialAsset policePursuitTutorial;
+    public static AchievementAsset windowsAchievement;
     public static readonly string[] waypointNames = { "Bedroom", "Kitchen", "Saloon", "Garden", "Outside", "Unknown" };
 
     // The heist maps' houses, by scene: each with the hint its camera gives and its tenant's day.
@@ -15,6 +16,11 @@ public static partial class Data
         policePursuitTutorial.tutorialTitle = "Police pursuit";
         policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";
         tutorials.Add(policePursuitTutorial);
+        windowsAchievement = Asset<AchievementAsset>("Broken windows");
+        var brick = Item("Brick", "Tools", 0, 1f);
+        brick.isHoldOnly = true;
+        brick.itemPrefab.GetComponent<ItemObject>().brickAchievement = Asset<AchievementAsset>("Brick thrower");
+        achievements.AddRange(new[] { windowsAchievement, brick.itemPrefab.GetComponent<ItemObject>().brickAchievement });
         heistHouses = new Dictionary<string, List<HouseAsset>>
         {
             ["neighborhood1"] = new List<HouseAsset> { House("Oak Street 1", "Bedroom", 8, "Kitchen", 11, "Garden", 14, "Saloon", 20, "Bedroom"), House("Oak Street 3", "Bedroom", 9, "Outside", 17, "Saloon", 23, "Bedroom") },

@@ -188,6 +188,7 @@ public static partial class Scenes
         {
             key.AddComponent<Image>();
             key.AddComponent<KeyButtonUi>().keyText = Label(key.transform, "Text", "");
+            key.GetComponent<KeyButtonUi>().holdText = Label(key.transform, "Hold", "");
         }
         Hud<LevelUpHud>(hud.transform).levelUp.AddComponent<Animation>();
         Hud<SpaceBottomHud>(hud.transform);

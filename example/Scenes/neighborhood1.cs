@@ -25,8 +25,15 @@ public static partial class Scenes
         detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
         detected.cameraObject.enabled = false;
         HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
+        var doorSound = Engine.Prefab("DoorSound");
+        Sound(doorSound).canAlertHumans = true;
+        doorSound.GetComponent<AudioSourceController>().alertAmount = 6000f;
+        doorSound.AddComponent<AutodestructParticleSystem>().counter = 200f;
+        root.GetComponentInChildren<GameController>().windowsAchievementAsset = Data.windowsAchievement;
+        Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
+        Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses[scene];
-        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f));
+        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound);
         Police(pc);
     }
 
@@ -83,7 +90,7 @@ public static partial class Scenes
 
     // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, the power
     // switch on its side, its waypoints, detection zones and a tenant. The street runs along its front (south).
-    static void HeistHouse(HouseAsset asset, Vector3 at)
+    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound)
     {
         var go = new GameObject(asset.name);
         go.transform.position = at;
@@ -101,12 +108,15 @@ public static partial class Scenes
         Box(t, "Interior", 0f, 1f, 0f, 10f, 4f, 10f, 2, true).AddComponent<InteriorZoneController>();
         hc.policeSpawnSpot = Box(t, "PoliceSpot", 0f, 0f, -12f, 0f, 0f, 0f, 2, true);
         int house = LayerMask.NameToLayer("House");
-        Box(t, "WallWest", -5f, 1.5f, 0f, 0.2f, 3f, 10f, house);
+        Box(t, "WallWest", -5f, 1.5f, -2.3f, 0.2f, 3f, 5.4f, house);
+        Box(t, "WallWest", -5f, 1.5f, 3.3f, 0.2f, 3f, 3.4f, house);
         Box(t, "WallEast", 5f, 1.5f, 0f, 0.2f, 3f, 10f, house);
         foreach (float x in new[] { -2.8f, 2.8f }) Box(t, "WallSouth", x, 1.5f, -5f, 4.4f, 3f, 0.2f, house);
         foreach (float x in new[] { -3f, 3f }) Box(t, "WallNorth", x, 1.5f, 5f, 4f, 3f, 0.2f, house);
         string id = asset.name + "/";
         Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.HardKey, true);
+        var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.SimpleKey, false);
+        side.customOpenSound = side.customCloseSound = doorSound;
         var window = Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true);
         var glass = Sound(Engine.Prefab("GlassBreak"));
         glass.isGlass = glass.canAlertHumans = true;
@@ -127,8 +137,9 @@ public static partial class Scenes
         tv.meshRendererForTv.sharedMaterial = new Material(Shader.Find("Standard"));
         tv.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         tv.gameObject.AddComponent<UniqueId>().uniqueId = id + "TV";
-        Place(hc.insideObjectsContainer, "Watch", id + "watch", -3f, 0.8f, 3.5f);
-        Place(hc.insideObjectsContainer, "Laptop", id + "laptop", 3f, 0.8f, 2f);
+        Place(hc.insideObjectsContainer, "Watch", id + "watch", at.x - 3f, 0.8f, at.z + 3.5f);
+        Place(hc.insideObjectsContainer, "Laptop", id + "laptop", at.x + 3f, 0.8f, at.z + 2f);
+        Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
         cam.houseHintAsset = asset.hintAssets[0];

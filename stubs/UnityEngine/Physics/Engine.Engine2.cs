@@ -1,8 +1,12 @@
-// Stand-in for Unity's physics step in the player loop: trigger messages once a frame.
+// Stand-in for Unity's physics step in the player loop: bodies in flight, then trigger messages, once a frame.
 namespace UnityEngine
 {
     public static partial class Engine
     {
-        static partial void StepPhysics() => Physics.UpdateTriggers();
+        static partial void StepPhysics()
+        {
+            Physics.MoveBodies();
+            Physics.UpdateTriggers();
+        }
     }
 }

@@ -62,6 +62,27 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Hits(ray, maxDistance, layerMask, queryTriggerInteraction, null).ToArray();
 
+        // A body in flight (not kinematic, moving) falls and flies on; meeting a solid collider it stops there, and both
+        // get OnCollisionEnter.
+        internal static void MoveBodies()
+        {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                if (body.isKinematic || body.velocity == Vector3.zero) continue;
+                if (body.useGravity) body.velocity += new Vector3(0f, -9.81f, 0f) * Time.deltaTime;
+                Vector3 step = body.velocity * Time.deltaTime;
+                if (!Cast(new Ray(body.transform.position, step), step.magnitude, DefaultRaycastLayers, QueryTriggerInteraction.Ignore, null, out RaycastHit hit))
+                {
+                    body.transform.position += step;
+                    continue;
+                }
+                body.transform.position = hit.point;
+                body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = hit.collider, relativeVelocity = body.velocity }, SendMessageOptions.DontRequireReceiver);
+                hit.collider.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = body.GetComponentInChildren<Collider>(), relativeVelocity = -body.velocity }, SendMessageOptions.DontRequireReceiver);
+                body.velocity = Vector3.zero;
+            }
+        }
+
         // Called once a frame by the frame loop: pairs of overlapping colliders, one a trigger and one on a body, get
         // OnTriggerEnter on the first frame, OnTriggerStay after and OnTriggerExit when they part, on both objects.
         internal static void UpdateTriggers()
