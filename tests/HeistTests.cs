@@ -62,4 +62,26 @@ public class HeistTests
         Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
         Assert.Contains("Canvas/Hud/PoliceArrivesHud/twoStars/Text: **", screen);
     }
+
+    [Fact]
+    public void DetectionRisesInSightOfAPedestrianACameraOrATenantAndFallsOutOfIt()
+    {
+        string screen = Start(12, "wait 1", "walk -6.5 0 17", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Trespassing", screen);
+        float seen = PlayerController.instance.detectionPercent;
+        Assert.True(seen > 10f);
+        Play.Run("walk -6.5 0 0", "wait 1");
+        Assert.True(PlayerController.instance.detectionPercent < seen);
+        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 0.3", "screen"));
+        seen = PlayerController.instance.detectionPercent;
+        Assert.True(seen > 20f);
+        Play.Run("walk 7.5 0 0", "wait 1");
+        Assert.True(PlayerController.instance.detectionPercent < seen);
+        var tenant = GameObject.Find(House + "Tenant").GetComponent<HumanAIObject>();
+        Play.Run("wait 3", "walk 6.5 0 32.8", "wait 0.5");
+        seen = tenant.alertAmount;
+        Assert.True(seen > 20f);
+        Play.Run("walk 6.5 0 40", "wait 1");
+        Assert.True(tenant.alertAmount < seen);
+    }
 }

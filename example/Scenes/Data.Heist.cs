@@ -6,6 +6,7 @@ public static partial class Data
     public static Dictionary<string, List<HouseAsset>> heistHouses;
     public static TutorialAsset policePursuitTutorial;
     public static AchievementAsset windowsAchievement;
+    public static VehicleAsset van;
     public static readonly string[] waypointNames = { "Bedroom", "Kitchen", "Saloon", "Garden", "Outside", "Unknown" };
 
     // The heist maps' houses, by scene: each with the hint its camera gives and its tenant's day.
@@ -16,6 +17,9 @@ public static partial class Data
         policePursuitTutorial.tutorialTitle = "Police pursuit";
         policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";
         tutorials.Add(policePursuitTutorial);
+        van = Asset<VehicleAsset>("Van");
+        van.isBought = true;
+        van.storageBigItemName = "van";
         windowsAchievement = Asset<AchievementAsset>("Broken windows");
         var brick = Item("Brick", "Tools", 0, 1f);
         brick.isHoldOnly = true;

@@ -35,6 +35,21 @@ public static partial class Scenes
         var houses = Data.heistHouses[scene];
         for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound);
         Police(pc);
+        var van = new GameObject("Van").AddComponent<ControllableVehicle>();
+        van.thiefsVehicle = true;
+        van.vehicleAsset = Data.van;
+        var body = Box(van.transform, "Body", -20f, 0.9f, 2f, 2f, 1.8f, 4.5f);
+        body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<MainVehicle>();
+        new GameObject("CenterOfMass", typeof(VehicleCenterOfMass)).transform.SetParent(body.transform, false);
+        Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true).AddComponent<CarBigItemSpot>();
+        var walker = new GameObject("Pedestrian");
+        walker.transform.SetParent(new GameObject("TrafficCarsContainer").transform, false);
+        walker.transform.position = new Vector3(-12f, 0f, 8f);
+        walker.AddComponent<TSTrafficAI>();
+        Sounds(walker.AddComponent<PedestrianController>());
+        Person(walker).pedestrianController = walker.GetComponent<PedestrianController>();
     }
 
     // The HUD parts of a heist: hints and routines found, the house's notes, the police and electricians' countdown.
@@ -141,7 +156,7 @@ public static partial class Scenes
         Place(hc.insideObjectsContainer, "Laptop", id + "laptop", at.x + 3f, 0.8f, at.z + 2f);
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
-        cam.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
         cam.houseHintAsset = asset.hintAssets[0];
         new GameObject("Lens").transform.SetParent(cam.transform, false);
         cam.transform.GetChild(0).gameObject.SetActive(false);
@@ -197,17 +212,24 @@ public static partial class Scenes
         ai.target = new GameObject(name + "Target").transform;
         ai.target.SetParent(go.transform, false);
         Box(go.transform, "Body", 0f, 1f, 0f, 1.2f, 2f, 1.2f).AddComponent<HumanObject>();
+        Person(go).humanAiObject = ai;
+        ai.animator = go.GetComponentInChildren<Animator>();
+        Sounds(ai);
+        ai.walkingParticle = sound;
+        return ai;
+    }
+
+    // A person's animated model and the eyes that see the player.
+    static ThiefDetectorObject Person(GameObject go)
+    {
         var model = new GameObject("Model");
         model.transform.SetParent(go.transform, false);
-        ai.animator = model.AddComponent<Animator>();
+        model.AddComponent<Animator>();
         model.AddComponent<InverseKinematicsController>();
         model.AddComponent<SkinnedMeshRenderer>();
         var eyes = Add<ThiefDetectorObject>(go, "Eyes");
         eyes.transform.localPosition = new Vector3(0f, 1.6f, 0f);
-        eyes.humanAiObject = ai;
-        Sounds(ai);
-        ai.walkingParticle = sound;
-        return ai;
+        return eyes;
     }
 
     // The police: a car at the station west of the street with the street's waypoints, the policeman, the helicopter.
