@@ -84,4 +84,23 @@ public class HeistTests
         Play.Run("walk 6.5 0 40", "wait 1");
         Assert.True(tenant.alertAmount < seen);
     }
+
+    [Fact]
+    public void PoliceComeAtFullDetectionCatchThePlayerOrLeaveWhenHeStaysAway()
+    {
+        const string seen = "walk 7.5 0 16";
+        string screen = Start(12, "wait 1", seen, "wait 1.5", "screen");
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/twoStars/Text: **", screen);
+        var car = PlayerController.instance.policeCars[0];
+        Play.Run("wait 15");
+        Assert.Equal(new Vector3(0f, 0.75f, 5f), car.transform.position);
+        Assert.Contains("windows: GameOver", Play.Run("wait 10", "screen"));
+        Start(12, "wait 1", seen, "wait 1.5", "walk 0 0 45", "wait 1.5", "walk 100 0 -100", "wait 20");
+        Assert.True(PlayerController.instance.policeman.gameObject.activeSelf);
+        screen = Play.Run("wait 40", "screen");
+        Assert.Equal(0, PlayerController.instance.isPoliceStars);
+        Assert.DoesNotContain("PoliceArrivesHud", screen);
+        Assert.Contains("windows: Hud", screen);
+    }
 }
