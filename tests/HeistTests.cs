@@ -103,4 +103,24 @@ public class HeistTests
         Assert.DoesNotContain("PoliceArrivesHud", screen);
         Assert.Contains("windows: Hud", screen);
     }
+
+    [Fact]
+    public void CuttingThePowerTurnsLightsAndCamerasOffUntilTheElectriciansFixIt()
+    {
+        Start(22, "wait 1");
+        var porch = GameObject.Find(House + "Middle/PorchLamp/Light").GetComponent<LightDynamicController>();
+        var camera = GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>();
+        Assert.True(porch.isLightOn);
+        string screen = Play.Run("walk 6.5 0 20", "look " + House + "PowerSwitch", "press FunctionE", "wait 1", "screen");
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Electricity will be fixed in:", screen);
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/countText: 239", screen);
+        Assert.False(porch.isLightOn);
+        Play.Run("walk 7.5 0 16", "wait 1");
+        Assert.False(camera.cctvOn);
+        Assert.Equal(0f, PlayerController.instance.detectionPercent);
+        screen = Play.Run("walk 0 0 0", "wait 240", "screen");
+        Assert.DoesNotContain("Electricity will be fixed in", screen);
+        Assert.True(porch.isLightOn);
+        Assert.True(camera.cctvOn);
+    }
 }

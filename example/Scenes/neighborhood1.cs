@@ -33,7 +33,7 @@ public static partial class Scenes
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses[scene];
-        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound);
+        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound, i == 0);
         Police(pc);
         var van = new GameObject("Van").AddComponent<ControllableVehicle>();
         van.thiefsVehicle = true;
@@ -103,9 +103,9 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, the power
-    // switch on its side, its waypoints, detection zones and a tenant. The street runs along its front (south).
-    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound)
+    // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, its waypoints,
+    // detection zones and a tenant; the first house of a map has the power switch on its side. The street runs south of it.
+    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, bool powerSwitch)
     {
         var go = new GameObject(asset.name);
         go.transform.position = at;
@@ -137,7 +137,7 @@ public static partial class Scenes
         glass.isGlass = glass.canAlertHumans = true;
         glass.alertAmount = 10000f;
         window.breakPrefab = glass.gameObject;
-        hc.mainPowerSwitch = Door(t, "PowerSwitch", id, 5.2f, 1.2f, 0f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
+        if (powerSwitch) hc.mainPowerSwitch = Door(t, "PowerSwitch", id, 5.2f, 1.2f, 0f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
         var sensor = Box(m, "GlassSensor", 0f, 2.7f, 4.6f, 0.1f, 0.1f, 0.1f).AddComponent<SoundDetector>();
         sensor.diod = new GameObject("Diod");
         sensor.diod.transform.SetParent(sensor.transform, false);
