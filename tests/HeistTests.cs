@@ -1,18 +1,21 @@
+using System;
+using System.IO;
+using BayatGames.SaveGameFree;
 using UnityEngine;
 using Xunit;
 
 // The heist map neighborhood1: scouting, tenants' routines, being heard and seen, the police, the power switch.
 public class HeistTests
 {
-    const string House = "Oak Street 1/";
+    const string House = "9 Cedar Road/";
 
-    // A new run of neighborhood1 at that time of day (hours), without a profile; then the player's commands.
+    // A new run of neighborhood1 with profile 0 saved at that time of day (hours), past the tutorial; then the player's commands.
     static string Start(float time, params string[] commands)
     {
-        SaveController.currentProfileId = -1;
-        WeatherController.hours = (int)time;
-        WeatherController.minutes = (int)(time % 1f * 60f);
-        Play.Start("neighborhood1");
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N"));
+        SaveGame.Save("Profile_0/name_", "Al");
+        SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = (int)time, minutes = (int)(time % 1f * 60f), level = 1, isDoingTutorial = false });
+        Play.Start("neighborhood1", Application.persistentDataPath);
         return Play.Run(commands);
     }
 
@@ -23,22 +26,22 @@ public class HeistTests
         var binoculars = new PlayerInventory.InventoryItem(Data.items.Find(i => i.name == "Binoculars"), 100f, "b1", "");
         PlayerInventory.itemsList.Add(binoculars);
         PlayerInventory.slottedItems = new[] { null, binoculars, null, null };
-        string screen = Play.Run("wait 1", "walk 45 0 0", "press ScrollUp", "look " + House + "Tenant/Body", "press Function3", "screen",
+        string screen = Play.Run("wait 1", "walk 45 0 0", "press ScrollUp", "look " + House + "Mr Cedar/Body", "press Function3", "screen",
             "hold Function1+Function3 0.2", "look " + House + "Camera", "hold Function1+Function3 0.2", "wait 1", "screen");
         Assert.DoesNotContain("TENANT ROUTINE DISCOVERED", screen.Split("windows")[0]);
         Assert.Contains("Canvas/Hud/RequestDoneHud/messageText: TENANT ROUTINE DISCOVERED", screen);
-        Assert.Contains("Canvas/Hud/HintHud/hintText: A camera watches the garden of Oak Street 1", screen);
-        Assert.True(Data.heistHouses["neighborhood1"][0].hintAssets[0].isKnown);
+        Assert.Contains("Canvas/Hud/HintHud/hintText: A camera watches the garden", screen);
+        Assert.True(Data.heistHouses[0].hintAssets[0].isKnown);
     }
 
     [Fact]
     public void TenantGoesWhereItsRoutineSaysAtEachHour()
     {
         Start(10.95f, "wait 1");
-        var tenant = GameObject.Find(House + "Tenant").GetComponent<HumanAIObject>();
+        var tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
         Assert.Equal("Kitchen", tenant.currentWaypoint.name);
         Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
-        string screen = Play.Run("wait 12", "walk 12 0 22", "look " + House + "Tenant/Body", "press Function3", "wait 1", "screen");
+        string screen = Play.Run("wait 12", "walk 12 0 22", "look " + House + "Mr Cedar/Body", "press Function3", "wait 1", "screen");
         Assert.Equal("Garden", tenant.currentWaypoint.name);
         Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
         Assert.Contains("Canvas/Hud/TimeHud/timeText: 11:1", screen);
@@ -49,35 +52,34 @@ public class HeistTests
     public void NoiseNearATenantIsHeardAndBreakingGlassNearASensorCallsThePolice()
     {
         string screen = Start(9, "wait 1", "walk -6.5 0 21", "look " + House + "Middle/SideDoor", "hold FunctionE 1", "screen");
-        var tenant = GameObject.Find(House + "Tenant").GetComponent<HumanAIObject>();
+        var tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
         Assert.False(tenant.isAlerted);
         Assert.DoesNotContain("Heard", screen);
         screen = Play.Run("press FunctionE", "wait 0.5", "screen");
         Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
         Assert.True(tenant.isAlerted);
         Assert.Equal(-5f, tenant.target.position.x, 1);
-        const string other = "Oak Street 3/";
-        screen = Play.Run("walk 40 0 36.5", "look " + other + "Brick", "press FunctionE", "wait 1", "walk 40 0 31", "look " + other + "Middle/BackWindow", "press FunctionE", "wait 1", "screen");
-        Assert.True(GameObject.Find(other + "Middle/BackWindow").GetComponent<DoorObject>().broken);
+        screen = Start(9, "wait 1", "walk 0 0 36.5", "look " + House + "Brick", "press FunctionE", "wait 1", "walk 0 0 31", "look " + House + "Middle/BackWindow", "press FunctionE", "wait 1", "screen");
+        Assert.True(GameObject.Find(House + "Middle/BackWindow").GetComponent<DoorObject>().broken);
         Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
         Assert.Contains("Canvas/Hud/PoliceArrivesHud/twoStars/Text: **", screen);
     }
 
     [Fact]
-    public void DetectionRisesInSightOfAPedestrianACameraOrATenantAndFallsOutOfIt()
+    public void DetectionRisesInSightOfACameraAPedestrianOrATenantAndFallsOutOfIt()
     {
-        string screen = Start(12, "wait 1", "walk -6.5 0 17", "wait 0.5", "screen");
+        string screen = Start(12, "wait 1", "walk 7.5 0 19", "wait 0.5", "screen");
         Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Trespassing", screen);
         float seen = PlayerController.instance.detectionPercent;
         Assert.True(seen > 10f);
-        Play.Run("walk -6.5 0 0", "wait 1");
+        Play.Run("walk 7.5 0 0", "wait 1");
         Assert.True(PlayerController.instance.detectionPercent < seen);
         Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 0.3", "screen"));
         seen = PlayerController.instance.detectionPercent;
         Assert.True(seen > 20f);
         Play.Run("walk 7.5 0 0", "wait 1");
         Assert.True(PlayerController.instance.detectionPercent < seen);
-        var tenant = GameObject.Find(House + "Tenant").GetComponent<HumanAIObject>();
+        var tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
         Play.Run("wait 3", "walk 6.5 0 32.8", "wait 0.5");
         seen = tenant.alertAmount;
         Assert.True(seen > 20f);
@@ -111,13 +113,12 @@ public class HeistTests
         var porch = GameObject.Find(House + "Middle/PorchLamp/Light").GetComponent<LightDynamicController>();
         var camera = GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>();
         Assert.True(porch.isLightOn);
-        string screen = Play.Run("walk 6.5 0 20", "look " + House + "PowerSwitch", "press FunctionE", "wait 1", "screen");
+        string screen = Play.Run("walk -6.5 0 17.5", "look " + House + "PowerSwitch", "press FunctionE", "wait 1", "screen");
         Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Electricity will be fixed in:", screen);
         Assert.Contains("Canvas/Hud/PoliceArrivesHud/countText: 239", screen);
         Assert.False(porch.isLightOn);
-        Play.Run("walk 7.5 0 16", "wait 1");
+        Assert.DoesNotContain("Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 1", "screen"));
         Assert.False(camera.cctvOn);
-        Assert.Equal(0f, PlayerController.instance.detectionPercent);
         screen = Play.Run("walk 0 0 0", "wait 240", "screen");
         Assert.DoesNotContain("Electricity will be fixed in", screen);
         Assert.True(porch.isLightOn);

@@ -3,16 +3,24 @@ using UnityEngine;
 
 public static partial class Data
 {
-    public static Dictionary<string, List<HouseAsset>> heistHouses;
+    public static List<HouseAsset> heistHouses;
     public static TutorialAsset policePursuitTutorial;
     public static AchievementAsset windowsAchievement;
     public static VehicleAsset van;
-    public static readonly string[] waypointNames = { "Bedroom", "Kitchen", "Saloon", "Garden", "Outside", "Unknown" };
 
-    // The heist maps' houses, by scene: each with the hint its camera gives and its tenant's day.
+    // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
+    // factory's site, the van, the brick and the police pursuit tutorial.
     static void CreateHeist()
     {
-        foreach (string w in waypointNames) Text(w);
+        var park = Asset<HouseLocationAsset>("Industrial park");
+        park.localizedLocationName = Text("Industrial park");
+        park.sceneName = "factory";
+        locations.Add(park);
+        var cedar = HouseAt("9 Cedar Road", locations[0], new object[] { "Mr Cedar", 0, 8, "Bedroom", 8, 11, "Kitchen", 11, 14, "Garden", 14, 20, "Saloon", 20, 24, "Bedroom" });
+        HouseHint(cedar, "A camera watches the garden", HouseHintAsset.HintTypes.Hint);
+        var hall = HouseAt("Factory hall", park, new object[] { "Guard", 0, 7, "Outside", 7, 19, "Saloon", 19, 24, "Outside" });
+        HouseHint(hall, "A camera watches the yard", HouseHintAsset.HintTypes.Hint);
+        heistHouses = new List<HouseAsset> { cedar, hall };
         policePursuitTutorial = Asset<TutorialAsset>("Police pursuit");
         policePursuitTutorial.tutorialTitle = "Police pursuit";
         policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";
@@ -25,27 +33,5 @@ public static partial class Data
         brick.isHoldOnly = true;
         brick.itemPrefab.GetComponent<ItemObject>().brickAchievement = Asset<AchievementAsset>("Brick thrower");
         achievements.AddRange(new[] { windowsAchievement, brick.itemPrefab.GetComponent<ItemObject>().brickAchievement });
-        heistHouses = new Dictionary<string, List<HouseAsset>>
-        {
-            ["neighborhood1"] = new List<HouseAsset> { House("Oak Street 1", "Bedroom", 8, "Kitchen", 11, "Garden", 14, "Saloon", 20, "Bedroom"), House("Oak Street 3", "Bedroom", 9, "Outside", 17, "Saloon", 23, "Bedroom") },
-            ["neighborhood2"] = new List<HouseAsset> { House("Elm Street 2", "Bedroom", 7, "Kitchen", 10, "Outside", 18, "Saloon", 22, "Bedroom") },
-            ["factory"] = new List<HouseAsset> { House("Factory hall", "Outside", 7, "Saloon", 19, "Outside") },
-        };
-    }
-
-    // A house: its address, a hint (a camera watches the garden) and a tenant whose day is places between hours.
-    static HouseAsset House(string address, params object[] day)
-    {
-        var house = Asset<HouseAsset>(address);
-        house.localizedAdressName = Text(address);
-        var hint = Asset<HouseHintAsset>(address + " camera");
-        hint.localizedHintDescription = Text("A camera watches the garden of " + address);
-        hint.hintPrice = 50;
-        house.hintAssets.Add(hint);
-        var routine = Asset<HumanRoutineAsset>(address + " tenant");
-        for (int i = 0; i < day.Length; i += 2)
-            routine.routines.Add(new HumanRoutineAsset.RoutineElement { hourStart = i == 0 ? 0 : (int)day[i - 1], hourEnd = i + 1 < day.Length ? (int)day[i + 1] : 24, waypointName = (string)day[i] });
-        house.routines.Add(routine);
-        return house;
     }
 }

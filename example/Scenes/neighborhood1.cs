@@ -8,7 +8,6 @@ public static partial class Scenes
     {
         var root = Gameplay();
         var pc = root.GetComponentInChildren<PlayerController>();
-        foreach (string w in Data.waypointNames) root.GetComponentInChildren<TranslationController>().waypointsList.Add(new TranslationController.TranslationWaypoint { objectName = w, translation = w });
         pc.policePursuitTutorial = Data.policePursuitTutorial;
         pc.noiseDetectionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(9f, 1.5f), new Keyframe(25f, 4f), new Keyframe(45f, 10f));
         var marker = Engine.Prefab("Marker");
@@ -17,23 +16,20 @@ public static partial class Scenes
         marker.AddComponent<MarkerObject>();
         new GameObject("Glow").transform.SetParent(marker.transform, false);
         pc.hintMarker = pc.storyHintMarker = pc.requestHintMarker = marker;
-        var post = new GameObject("GameOverPost");
-        Anim(post, "GameOver");
-        post.SetActive(false);
-        root.GetComponentInChildren<GameStatesController>().gameOverPost = post;
         var detected = Add<DetectedCameraController>(root, "DetectedCamera");
         detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
         detected.cameraObject.enabled = false;
         HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
         var doorSound = Engine.Prefab("DoorSound");
         Sound(doorSound).canAlertHumans = true;
-        doorSound.GetComponent<AudioSourceController>().alertAmount = 6000f;
+        doorSound.GetComponent<AudioSourceController>().alertAmount = 9000f;
         doorSound.AddComponent<AutodestructParticleSystem>().counter = 200f;
         root.GetComponentInChildren<GameController>().windowsAchievementAsset = Data.windowsAchievement;
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
-        var houses = Data.heistHouses[scene];
-        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound, i == 0);
+        var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
+        houses.AddRange(Data.houses.FindAll(h => h.houseLocationAsset.sceneName == scene && !houses.Contains(h)));
+        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound);
         Police(pc);
         var van = new GameObject("Van").AddComponent<ControllableVehicle>();
         van.thiefsVehicle = true;
@@ -46,28 +42,15 @@ public static partial class Scenes
         Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true).AddComponent<CarBigItemSpot>();
         var walker = new GameObject("Pedestrian");
         walker.transform.SetParent(new GameObject("TrafficCarsContainer").transform, false);
-        walker.transform.position = new Vector3(-12f, 0f, 8f);
+        walker.transform.position = new Vector3(14f, 0f, 8f);
         walker.AddComponent<TSTrafficAI>();
         Sounds(walker.AddComponent<PedestrianController>());
         Person(walker).pedestrianController = walker.GetComponent<PedestrianController>();
     }
 
-    // The HUD parts of a heist: hints and routines found, the house's notes, the police and electricians' countdown.
+    // The heist's HUD part: the police (reason and stars) and the electricians' countdown.
     static void HeistHud(Transform hud)
     {
-        Anim(Hud<RequestDoneHud>(hud).gameObject, "show");
-        Anim(Hud<HintHud>(hud).animationContainer, "show");
-        Hud<QuickPhoneHud>(hud).cGroup.alpha = 0f;
-        var quests = Hud<QuestHintHud>(hud);
-        quests.storyQuestText.gameObject.AddComponent<Animation>();
-        quests.houseParanoid.gameObject.AddComponent<Animation>();
-        quests.questUiElementPrefab = Engine.Prefab("Quest");
-        Wire(quests.questUiElementPrefab.AddComponent<QuestHintUiElement>());
-        quests.tenantRoutinePrefab = Engine.Prefab("Tenant");
-        var tenant = Wire(quests.tenantRoutinePrefab.AddComponent<TenantUiElement>());
-        tenant.hourMarker.AddComponent<Image>();
-        tenant.timelinePrefab = Engine.Prefab("Hour");
-        tenant.timelinePrefab.AddComponent<Image>();
         var police = Hud<PoliceArrivesHud>(hud);
         Anim(police.gameObject, "show");
         string stars = "";
@@ -104,8 +87,8 @@ public static partial class Scenes
     }
 
     // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, its waypoints,
-    // detection zones and a tenant; the first house of a map has the power switch on its side. The street runs south of it.
-    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, bool powerSwitch)
+    // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
+    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound)
     {
         var go = new GameObject(asset.name);
         go.transform.position = at;
@@ -137,7 +120,8 @@ public static partial class Scenes
         glass.isGlass = glass.canAlertHumans = true;
         glass.alertAmount = 10000f;
         window.breakPrefab = glass.gameObject;
-        if (powerSwitch) hc.mainPowerSwitch = Door(t, "PowerSwitch", id, 5.2f, 1.2f, 0f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
+        bool own = Data.heistHouses.Contains(asset);
+        if (own) hc.mainPowerSwitch = Door(t, "PowerSwitch", id, -5.2f, 1.2f, -2.5f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
         var sensor = Box(m, "GlassSensor", 0f, 2.7f, 4.6f, 0.1f, 0.1f, 0.1f).AddComponent<SoundDetector>();
         sensor.diod = new GameObject("Diod");
         sensor.diod.transform.SetParent(sensor.transform, false);
@@ -157,7 +141,7 @@ public static partial class Scenes
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
-        cam.houseHintAsset = asset.hintAssets[0];
+        if (own) cam.houseHintAsset = asset.hintAssets[0];
         new GameObject("Lens").transform.SetParent(cam.transform, false);
         cam.transform.GetChild(0).gameObject.SetActive(false);
         cam.enableDiod = new GameObject("Diod");
@@ -172,9 +156,12 @@ public static partial class Scenes
             wp.transform.localPosition = new Vector3(w.Item2, 0f, w.Item3);
             Add<HouseSubWaypoint>(wp.gameObject, w.Item1 == "Outside" ? "Outside" : "Spot");
         }
-        var tenant = Human(go, "Tenant");
-        tenant.routineAsset = asset.routines[0];
-        tenant.GetComponentInChildren<HumanObject>().gameObject.AddComponent<HintedObject>().temporaryHint = true;
+        foreach (HumanRoutineAsset routine in asset.routines)
+        {
+            var tenant = Human(go, routine.name);
+            tenant.routineAsset = routine;
+            tenant.GetComponentInChildren<HumanObject>().gameObject.AddComponent<HintedObject>().temporaryHint = true;
+        }
     }
 
     // An AudioSourceController, as on the game's sound objects.

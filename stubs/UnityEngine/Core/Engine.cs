@@ -180,7 +180,10 @@ namespace UnityEngine
             while (!co.done)
             {
                 IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); co.done = true; break; }  // as in Unity: logged, the coroutine ends
+                if (!more)
                 {
                     co.stack.Pop();
                     if (co.stack.Count == 0) co.done = true;
@@ -215,10 +218,9 @@ namespace UnityEngine
         {
             if (c.awoken || c.isDestroyed || building) return;
             c.awoken = true;
-            if (!(c is MonoBehaviour)) return;
-            Call(c, "Awake");
+            if (c is MonoBehaviour) Call(c, "Awake");
             if (c is Behaviour b && b.enabled && !c.isDestroyed && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
-            toStart.Add(c);
+            if (c is MonoBehaviour) toStart.Add(c);
         }
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
