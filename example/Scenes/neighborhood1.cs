@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -104,7 +103,6 @@ public static partial class Scenes
         Box(t, "Garden", 0f, 1f, 4f, 16f, 4f, 18f, 2, true).AddComponent<DetectionZoneObject>();
         Box(t, "FrontYard", 0f, 1f, -7.5f, 16f, 4f, 5f, 2, true).AddComponent<DetectionZoneObject>().isFrontYard = true;
         Box(t, "Interior", 0f, 1f, 0f, 10f, 4f, 10f, 2, true).AddComponent<InteriorZoneController>();
-        hc.policeSpawnSpot = Box(t, "PoliceSpot", 0f, 0f, -12f, 0f, 0f, 0f, 2, true);
         int house = LayerMask.NameToLayer("House");
         Box(t, "WallWest", -5f, 1.5f, -2.3f, 0.2f, 3f, 5.4f, house);
         Box(t, "WallWest", -5f, 1.5f, 3.3f, 0.2f, 3f, 3.4f, house);
@@ -142,8 +140,9 @@ public static partial class Scenes
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
         if (own) cam.houseHintAsset = asset.hintAssets[0];
-        new GameObject("Lens").transform.SetParent(cam.transform, false);
-        cam.transform.GetChild(0).gameObject.SetActive(false);
+        var lens = new GameObject("Lens");
+        lens.transform.SetParent(cam.transform, false);
+        lens.SetActive(false);
         cam.enableDiod = new GameObject("Diod");
         cam.enableDiod.transform.SetParent(cam.transform, false);
         cam.thiefDetector = Add<ThiefDetectorObject>(cam.gameObject, "Eye");
