@@ -65,7 +65,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void GoalsShowTheStoryTheFavouriteHouseAndADiscoveredHint()
+    public void GoalsShowTheStoryTheFavouriteOrNearestHouseAndADiscoveredHint()
     {
         Home(0, true, true, true);
         string screen = Run("wait 2", "screen");
@@ -74,6 +74,9 @@ public class StoryTests
         Assert.Contains("Goal(Clone)/hintText: A big TV in the saloon ( Loot )", screen);
         Assert.Contains("HintHud/hintTitleText: Hint Discovered", screen);
         Assert.Contains("HintHud/hintText: A spare key lies under the mat", screen);
+        Play.Start("neighborhood1");
+        Assert.Contains("QuestHintHud/houseName: 9 Cedar Road", Run("wait 3", "walk 0 0 12", "wait 3", "screen"));
+        Assert.Contains("QuestHintHud/houseName: 12 Birch Lane", Run("walk 40 0 12", "wait 3", "screen"));
     }
 
     [Fact]
