@@ -4,10 +4,20 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// Cars: the van at home, driving it, stealing a car, the lift in the garage.
+// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1.
 public class CarsTests
 {
-    const string Car = "House/Pickup old car/Body/";
+    const string Car = "Street/Pickup old car/Body/";
+
+    // neighborhood1 at night (3 am), with profile 0 past the tutorial: the car to steal in the street.
+    static void Heist()
+    {
+        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        BayatGames.SaveGameFree.SaveGame.Save("Profile_0/name_", "Al");
+        BayatGames.SaveGameFree.SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = 3, level = 1, isDoingTutorial = false });
+        Start("neighborhood1", Application.persistentDataPath);
+        Run("wait 1.5");
+    }
     static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
 
     static ControllableVehicle EnterVan()
@@ -19,7 +29,7 @@ public class CarsTests
     // At the alarm box under the bonnet: the alarm-removal minigame, its button pressed now and then until it is done.
     static string CutAlarm()
     {
-        string screen = Run("walk 18 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
+        string screen = Run("walk 20 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
         for (int i = 0; i < 20; i++) Run("press Function1", "wait 0.2");
         return screen;
     }
@@ -112,23 +122,22 @@ public class CarsTests
     [Fact]
     public void TheCarStealerRemembersACarsKeyWhichThenOpensAndStartsTheCar()
     {
-        Start("house");
-        Run("wait 1.5");
+        Heist();
         Console("thieftools");
         Run("press FunctionESC", "press Right", "press Down", "click Canvas/Pause/Menu/Items/quickslotButton", "click Canvas/Hud/ToolWheel/Slot1", "press FunctionESC", "wait 0.5", "press ScrollUp");
-        Assert.Contains("4CarStealer/greenReady", Run("walk 18 0 13", "wait 0.5", "screen"));
+        Assert.Contains("4CarStealer/greenReady", Run("walk 6.5 0 21", "wait 0.5", "screen"));
         Assert.Contains("4CarStealer/redLight", Run("press Function1", "screen"));
         Assert.Equal("Pickup old car key", PlayerController.carStealKeyRemembered.name);
-        Run("walk 16.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Run("walk 18.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
         Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
     }
 
     [Fact]
     public void ACarsAlarmGoesOffAtItsDoorAndIsCutAtItsAlarmBox()
     {
-        Start("house");
+        Heist();
         var alarm = Object.FindObjectOfType<CarAlarmController>();
-        Run("wait 1.5", "walk 16.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
+        Run("walk 18.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
         Assert.True(alarm.alarmVisuals.activeSelf);
         Assert.All(alarm.carLights, light => Assert.True(light.isAlarmOn));
         Assert.Contains("AlarmRemovalUi(Clone)/checkMark1/Text: OK", CutAlarm());
@@ -140,12 +149,11 @@ public class CarsTests
     [Fact]
     public void ACarIsBrokenIntoHotwiredAndDrivenAway()
     {
-        Start("house");
-        Run("wait 1.5");
+        Heist();
         Console("thieftools");
         var door = Object.FindObjectOfType<CarAlarmController>().doorObject;
         CutAlarm();
-        Run("walk 16.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
+        Run("walk 18.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
         Assert.True(door.opened);
         Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "wait 0.5", "press FunctionE", "wait 1");
         var hotwire = (HotwireMinigameController)MinigamesContainer.instance.currentMinigame;

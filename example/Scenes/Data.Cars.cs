@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static partial class Data
 {
-    public static VehicleAsset vanAsset, pickupForSale;
+    public static VehicleAsset pickupForSale;
     public static List<StealableCarAsset> stealableCars;
     public static CarPartConfig battery, screw;
     public static ItemAsset carLockpick, carStealer;
@@ -12,13 +12,12 @@ public static partial class Data
     // radio keys, and the car parts they give.
     static void CreateCars()
     {
-        vanAsset = Asset<VehicleAsset>("Van");
-        vanAsset.isBought = vanAsset.isBoughtOnDefault = true;
+        van.isBoughtOnDefault = true;
         foreach (string name in new[] { "Van wheel", "Van engine" })
         {
             var part = Asset<VehiclePartAsset>(name);
-            part.vehicle = vanAsset;
-            vanAsset.parts.Add(part);
+            part.vehicle = van;
+            van.parts.Add(part);
         }
         pickupForSale = Asset<VehicleAsset>("Pickup");
         pickupForSale.id = 1;

@@ -123,6 +123,7 @@ public static partial class Data
         achievements = new List<AchievementAsset> { vandal };
         CreateStory();
         CreateHome();
+        CreateHeist();
         CreateCars();
     }
 }

@@ -21,6 +21,9 @@ public static partial class Scenes
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
         Engine.RegisterScene("house", House);
+        Engine.RegisterScene("neighborhood1", () => Heist("neighborhood1"));
+        Engine.RegisterScene("neighborhood2", () => Heist("neighborhood2"));
+        Engine.RegisterScene("factory", () => Heist("factory"));
     }
 
     // Objects every scene holds: the controllers the game finds with FindObjectOfType.

@@ -5,7 +5,7 @@ public static partial class Scenes
     // The cars the GameController lists: the player's vehicles and the cars to steal.
     static void CarAssets(GameController gc)
     {
-        gc.vehicleAssets.AddRange(new[] { Data.vanAsset, Data.pickupForSale });
+        gc.vehicleAssets.AddRange(new[] { Data.van, Data.pickupForSale });
         gc.stealableCarsList.AddRange(Data.stealableCars);
         gc.itemsForCheat.AddRange(new[] { Data.carLockpick, Data.carStealer });
         foreach (StealableCarAsset car in Data.stealableCars) car.disassemblePrefab = car.disassemblePrefab ?? CarOnLift();
@@ -192,9 +192,9 @@ public static partial class Scenes
     {
         var van = Car(parent, "Van", x, z);
         van.thiefsVehicle = true;
-        van.vehicleAsset = Data.vanAsset;
+        van.vehicleAsset = Data.van;
         foreach (VehiclePart part in van.GetComponentsInChildren<VehiclePart>())
-            part.partAsset = part is WheelVehiclePart ? Data.vanAsset.parts[0] : part is GearedEngineVehiclePart ? Data.vanAsset.parts[1] : null;
+            part.partAsset = part is WheelVehiclePart ? Data.van.parts[0] : part is GearedEngineVehiclePart ? Data.van.parts[1] : null;
         var seat = Seat(van);
         Data.Set(Inside<ObjectPuzzle>(seat, "Key", 0.3f, 1.5f, 0.6f), "miniGameController", seat);
         var trunk = Child(van.mainVehicle.gameObject, "Trunk", 0f, 1.1f, -1.5f);
@@ -215,6 +215,15 @@ public static partial class Scenes
         Seat(car);
         car.mainVehicle.gameObject.AddComponent<VehiclePurchaseContainer>().vehicleAsset = car.vehicleAsset;
         car.mainVehicle.gameObject.AddComponent<vp_Switch>();
+    }
+
+    // The car to steal on a heist map, in the street before the first house, where its key lies by the east wall.
+    static void CarToSteal(string scene)
+    {
+        if (scene != "neighborhood1") return;
+        var street = new GameObject("Street");
+        StealCar(street, Data.stealableCars[0], 20f, 0f);
+        Place(street, "Pickup old car key", "carkey1", 4f, 0.8f, 22f);
     }
 
     // A car to steal: its driver's door is locked (the car lockpick opens it) and wired to the alarm, which a radio key

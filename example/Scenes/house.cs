@@ -28,8 +28,6 @@ public static partial class Scenes
         Home(room);
         Van(room, 12f, 0f);
         Garage(room);
-        StealCar(room, Data.stealableCars[0], 18f, 0f);
-        Place(room, "Pickup old car key", "pickupkey1", 18f, 1f, 10f);
     }
 
     // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Data
+{
+    public static List<HouseAsset> heistHouses;
+    public static TutorialAsset policePursuitTutorial;
+    public static AchievementAsset windowsAchievement;
+    public static VehicleAsset van;
+
+    // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
+    // factory's site, the van, the brick and the police pursuit tutorial.
+    static void CreateHeist()
+    {
+        var park = Asset<HouseLocationAsset>("Industrial park");
+        park.localizedLocationName = Text("Industrial park");
+        park.sceneName = "factory";
+        locations.Add(park);
+        var cedar = HouseAt("9 Cedar Road", locations[0], new object[] { "Mr Cedar", 0, 8, "Bedroom", 8, 11, "Kitchen", 11, 14, "Garden", 14, 20, "Saloon", 20, 24, "Bedroom" });
+        HouseHint(cedar, "A camera watches the garden", HouseHintAsset.HintTypes.Hint);
+        var hall = HouseAt("Factory hall", park, new object[] { "Guard", 0, 7, "Outside", 7, 19, "Saloon", 19, 24, "Outside" });
+        HouseHint(hall, "A camera watches the yard", HouseHintAsset.HintTypes.Hint);
+        heistHouses = new List<HouseAsset> { cedar, hall };
+        policePursuitTutorial = Asset<TutorialAsset>("Police pursuit");
+        policePursuitTutorial.tutorialTitle = "Police pursuit";
+        policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";
+        tutorials.Add(policePursuitTutorial);
+        van = Asset<VehicleAsset>("Van");
+        van.isBought = true;
+        van.storageBigItemName = "van";
+        windowsAchievement = Asset<AchievementAsset>("Broken windows");
+        var brick = Item("Brick", "Tools", 0, 1f);
+        brick.isHoldOnly = true;
+        brick.itemPrefab.GetComponent<ItemObject>().brickAchievement = Asset<AchievementAsset>("Brick thrower");
+        achievements.AddRange(new[] { windowsAchievement, brick.itemPrefab.GetComponent<ItemObject>().brickAchievement });
+    }
+}
