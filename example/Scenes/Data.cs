@@ -106,6 +106,7 @@ public static partial class Data
         Item("Watch", "Jewelry", 120, 0.2f);
         Item("Laptop", "Electronics", 300, 2f);
         Item("TV", "Electronics", 400, 8f, 0, true);
+        CreateTravel();
         expCurve = new AnimationCurve(new Keyframe(1f, 0f), new Keyframe(2f, 100f), new Keyframe(40f, 20000f));
         lightCurve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(6f, 0.2f), new Keyframe(12f, 1f), new Keyframe(20f, 0.3f), new Keyframe(24f, 0.1f));
         achievements = new List<AchievementAsset>();

@@ -15,6 +15,7 @@ public static partial class Scenes
         Sounds(Add<PlayerController>(root, "PlayerController"));
         Player();
         Gui();
+        Van();
         return root;
     }
 
@@ -26,6 +27,7 @@ public static partial class Scenes
         p.layer = LayerMask.NameToLayer("LocalPlayer");
         p.transform.position = new Vector3(0f, 0f, 0f);
         p.AddComponent<CharacterController>();
+        p.AddComponent<AudioListener>();
         p.AddComponent<vp_FPController>();
         p.AddComponent<vp_ThiefInput>();
         var interact = p.AddComponent<vp_ThiefInteractManager>();
@@ -126,6 +128,10 @@ public static partial class Scenes
         Btn(tutorial.prevTutorialButton.transform, "Button", "Previous", tutorial, "PrevTutorial");
         Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
+        pause.travelWindowContainer = TravelWindow(pause.transform);
+        pause.summaryWindowContainer = SummaryWindow(canvas);
+        pause.shopWindowContainer = ShopWindow(pause.transform);
+        pause.houseRipoffShopWindowContainer = RipoffWindow(pause.transform);
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
         foreach (FieldInfo f in typeof(PauseCanvasWindow).GetFields())
@@ -222,6 +228,7 @@ public static partial class Scenes
         console.gameObject.SetActive(false);
 
         gui.pauseCanvas = Pause(canvas.transform);
+        gui.summaryWindowContainer = gui.pauseCanvas.summaryWindowContainer;
         gui.gameOverCanvas = Window<GameOverCanvasWindow>(canvas.transform, "GameOver");
         Label(gui.gameOverCanvas.transform, "Reason", "", 0, 100);
         Btn(gui.gameOverCanvas.transform, "Retry", "Load checkpoint", gui.gameOverCanvas, "LoadCheckpoint", -100, 0);

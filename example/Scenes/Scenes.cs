@@ -20,6 +20,9 @@ public static partial class Scenes
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
         Engine.RegisterScene("house", House);
+        Engine.RegisterScene("pawn", Pawn);
+        Engine.RegisterScene("junkyard_done", Junkyard);
+        Engine.RegisterScene("hideout_scene", Hideout);
     }
 
     // Objects every scene holds: the controllers the game finds with FindObjectOfType.
@@ -41,6 +44,7 @@ public static partial class Scenes
         gc.flashlightAsset = Data.items[1];
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        TravelAssets(gc);
         Sounds(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
@@ -76,6 +80,7 @@ public static partial class Scenes
         {
             sound = Engine.Prefab("Sound");
             sound.AddComponent<AudioSource>();
+            sound.AddComponent<AudioSourceController>();
             sound.AddComponent<AutodestructParticleSystem>().counter = 200f;
         }
         foreach (var f in c.GetType().GetFields())

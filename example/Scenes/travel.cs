@@ -1,0 +1,113 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    // The shops' goods, the stealable cars, the van and the travel window's unlocks, as the GameController holds them.
+    static void TravelAssets(GameController gc)
+    {
+        gc.lootCategoryForShops = Data.loot;
+        gc.furnitureForShopAssets.AddRange(Data.furniture);
+        gc.paintsForShopAssets.AddRange(Data.paints);
+        gc.stealableCarsList.Add(Data.sedan);
+        gc.vehicleAssets.Add(Data.van);
+        gc.secondNStoryDialog = Data.secondHoodDialog;
+        gc.pawnShopSellStoryAsset = Data.pawnSellStory;
+    }
+
+    // The player's van: body, driver's camera, exit zone, trunk, back door, the map on its side that opens the travel
+    // window, and the cutscene of coming back from a heist.
+    static ControllableVehicle Van(float x = 0f, float z = -6f)
+    {
+        var go = new GameObject("Van");
+        go.transform.position = new Vector3(x, 0f, z);
+        var van = go.AddComponent<ControllableVehicle>();
+        van.thiefsVehicle = true;
+        van.vehicleAsset = Data.van;
+        go.AddComponent<TravelObject>();
+        var body = Add<MainVehicle>(go, "Body");
+        body.transform.localPosition = new Vector3(0f, 1f, 0f);
+        body.gameObject.AddComponent<Rigidbody>();
+        body.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 5f);
+        Add<VehicleCenterOfMass>(go, "CenterOfMass");
+        var cam = Add<VehicleFPPCamera>(go, "DriverCamera");
+        cam.activeOnDefault = true;
+        cam.transform.localPosition = new Vector3(-0.5f, 1.6f, 1f);
+        cam.gameObject.AddComponent<Camera>().enabled = false;
+        cam.gameObject.AddComponent<AudioListener>().enabled = false;
+        var exit = Add<BoxCollider>(go, "ExitZone");
+        exit.isTrigger = true;
+        exit.transform.localPosition = new Vector3(-2f, 1f, 1f);
+        exit.gameObject.AddComponent<VehicleExitZone>();
+        var door = Add<DoorObject>(go, "BackDoor");
+        door.transform.localPosition = new Vector3(0f, 1f, -2.55f);
+        door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.8f, 0.1f);
+        var anim = door.gameObject.AddComponent<Animation>();
+        anim.AddClip(door.openAnimation = new AnimationClip { name = "VanDoorOpen" }, "VanDoorOpen");
+        anim.AddClip(door.closeAnimation = new AnimationClip { name = "VanDoorClose" }, "VanDoorClose");
+        van.openOnExitDoor = door;
+        var trunk = Add<CarBigItemSpot>(go, "Trunk");
+        trunk.transform.localPosition = new Vector3(0f, 1f, -1.5f);
+        var box = trunk.gameObject.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(1.8f, 1.5f, 2f);
+        trunk.backDoor = door;
+        Add<CarBigItemSubSpot>(trunk.gameObject, "Slot");
+        var map = Add<vp_Switch>(go, "Map");
+        map.transform.localPosition = new Vector3(1.05f, 1.2f, -1.5f);
+        map.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.4f, 0.6f);
+        map.Target = go;
+        map.TargetMessage = "OpenTravelMenu";
+        var cutscene = Add<CutsceneMinigame>(go, "ArrivalCutscene");
+        cutscene.cutsceneType = CutsceneMinigame.CutsceneTypes.AfterMission;
+        cutscene.hasOwnCamera = true;
+        cutscene.container = UI("Container", cutscene.transform);
+        cutscene.camera = cutscene.container.AddComponent<Camera>();
+        cutscene.container.SetActive(false);
+        return van;
+    }
+
+    static GameObject TravelWindow(Transform parent)
+    {
+        var t = Window<TravelCanvasWindow>(parent, "Travel");
+        var hoods = (t.containerNeighborhoods = UI("Neighborhoods", t.transform)).transform;
+        Btn(hoods, "Neighborhood1", "Neighborhood", t, "TravelToHood", 0, 300);
+        t.n2Button = Btn(hoods, "Neighborhood2", "Second neighborhood", t, "TravelToHood2", 0, 250).gameObject;
+        t.industrialButton = Btn(hoods, "Factory", "Factory", t, "TravelToHood3", 0, 200).gameObject;
+        t.homeButton = Btn(t.transform, "Home", "Home", t, "TravelToHome", 0, 150).gameObject;
+        t.pawnShopButton = Btn(t.transform, "Pawn", "Pawn shop", t, "TravelToPawn", 0, 100).gameObject;
+        t.junkyardButton = Btn(t.transform, "Junkyard", "Junkyard", t, "TravelToJunkyard", 0, 50).gameObject;
+        t.hideoutButton = Btn(t.transform, "Hideout", "Hideout", t, "TravelToHideout", 0, 0).gameObject;
+        t.highlightButton = UI("Highlight", t.transform);
+        t.industrialUnlockStory = Data.industrialStory;
+        Btn(t.transform, "Close", "Back", t, "CloseWindow", 0, -100);
+        return t.gameObject;
+    }
+
+    // The post-heist summary: what was stolen, the XP, the stars and the grade.
+    static GameObject SummaryWindow(Transform canvas)
+    {
+        var s = Window<SummaryCanvasWindow>(canvas, "Summary");
+        Sounds(s);
+        Wire(s);
+        s.cashAchievement1 = Data.cashAchievements[0];
+        s.cashAchievement2 = Data.cashAchievements[1];
+        s.cashAchievement3 = Data.cashAchievements[2];
+        s.cashAchievement4 = Data.cashAchievements[3];
+        s.closeButton.AddComponent<Button>().onClick.AddPersistentListener(s, "CloseWindow");
+        Localized(s.closeButton.transform, "Text", "Continue");
+        s.summaryItemPrefab = Engine.Prefab("SummaryItem");
+        s.summaryItemPrefab.AddComponent<RectTransform>();
+        Wire(s.summaryItemPrefab.AddComponent<SummaryListUiElement>());
+        return s.gameObject;
+    }
+
+    // A list button for an item of a shop window.
+    static GameObject ItemButton<T>(string name) where T : Button
+    {
+        var b = Engine.Prefab(name);
+        b.AddComponent<RectTransform>();
+        b.AddComponent<T>().onClick.AddPersistentListener(Wire(b.AddComponent<ItemUiButton>()), "Select");
+        return b;
+    }
+}
