@@ -10,6 +10,7 @@ public static partial class Data
     public static DialogAsset secondHoodDialog;
     public static StoryAsset industrialStory, pawnSellStory;
     public static List<AchievementAsset> cashAchievements;
+    public static TutorialAsset bigItemTutorial;
 
     // Loot with prices (the shops buy the "Loot" category), car parts, a stealable car, furniture, paints and the van.
     static void CreateTravel()
@@ -43,6 +44,9 @@ public static partial class Data
         secondHoodDialog = Asset<DialogAsset>("Second neighborhood");
         industrialStory = Asset<StoryAsset>("Factory unlocked");
         pawnSellStory = Asset<StoryAsset>("Sell at the pawn shop");
+        tutorials.Add(bigItemTutorial = Asset<TutorialAsset>("Big items"));
+        bigItemTutorial.tutorialTitle = "Big items";
+        bigItemTutorial.tutorialDesc = "Carry big items with both hands; they go in the van's trunk.";
         cashAchievements = new List<AchievementAsset>();
         for (int i = 1; i <= 4; i++) cashAchievements.Add(Asset<AchievementAsset>("Cash " + i));
     }

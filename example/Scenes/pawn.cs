@@ -9,10 +9,10 @@ public static partial class Scenes
         Gameplay();
         Counter(false);
         var spot = new GameObject("BigItemSpot", typeof(BigItemPawnSpot));
-        spot.transform.position = new Vector3(2.5f, 0.5f, 3f);
+        spot.transform.position = new Vector3(2.5f, 1f, 3f);
         var box = spot.AddComponent<BoxCollider>();
         box.isTrigger = true;
-        box.size = new Vector3(1.5f, 1f, 1.5f);
+        box.size = new Vector3(1.5f, 2f, 1.5f);
     }
 
     // A shop counter: the shopkeeper's window opens on use.

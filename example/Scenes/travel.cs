@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The shops' goods, the stealable cars, the van and the travel window's unlocks, as the GameController holds them.
+    // The shops' goods, the stealable cars, the van, the travel window's unlocks and the big-item tip, as the GameController holds them.
     static void TravelAssets(GameController gc)
     {
         gc.lootCategoryForShops = Data.loot;
@@ -13,6 +13,7 @@ public static partial class Scenes
         gc.vehicleAssets.Add(Data.van);
         gc.secondNStoryDialog = Data.secondHoodDialog;
         gc.pawnShopSellStoryAsset = Data.pawnSellStory;
+        gc.bigItemTutorial = Data.bigItemTutorial;
     }
 
     // The player's van: body, driver's camera, exit zone, trunk, back door, the map on its side that opens the travel

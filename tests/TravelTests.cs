@@ -1,0 +1,89 @@
+using System.Linq;
+using BayatGames.SaveGameFree;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Travel, the post-heist summary, the pawn shop, the junkyard and the hideout, driven through the host.
+public class TravelTests
+{
+    const string Menu = "Canvas/MainMenu/";
+
+    // A saved profile, its story done (scene, position, level, cash, the bag) continued from the main menu.
+    static TravelTests() { var w = new System.IO.StreamWriter("/tmp/travel.log") { AutoFlush = true }; System.Console.SetOut(w); }
+    static string Load(string scene, SaveController.SavePlayerData data, Vector3 position, params SaveController.SaveItem[] items)
+    {
+        Play.Start("mainmenu");
+        SaveGame.Save("Profile_0/name_", "Tess");
+        SaveGame.Save("Profile_0/scene_", scene);
+        SaveGame.Save("Profile_0/position_", position);
+        data.hour = 12;
+        data.isDoingTutorial = false;
+        data.savedStory.AddRange(Data.stories.Select(s => new SaveController.SaveStory { id = s.name, isDone = true, dialogWasShown = true }));
+        SaveGame.Save("Profile_0/playerdata", data);
+        var saved = new SaveController.SaveItems();
+        saved.savedItems.AddRange(items);
+        SaveGame.Save("Profile_0/items", saved);
+        return Play.Run("wait 2", "click " + Menu + "ProfileSelect/Profile0/Select", "click " + Menu + "GameMode/Start", "wait 3");
+    }
+
+    static SaveController.SaveItem Bag(string item, string car = "") =>
+        new SaveController.SaveItem(item + "1", Vector3.zero, Vector3.zero, true, 100f, item, "inventory", "", car);
+
+    [Fact]
+    public void ContinuingAProfileLandsInItsSavedSceneWhereTheSavePutThePlayer()
+    {
+        Load("pawn", new SaveController.SavePlayerData { cash = 250, level = 3 }, new Vector3(1f, 0f, -2f));
+        Assert.Equal("scene: pawn profile: 0 cash: 250 level: 3 position: (1.00, 0.00, -2.00)\n", Play.Run("scene"));
+    }
+
+    [Fact]
+    public void TheVanTakesThePlayerToAnUnlockedPlaceAfterSaving()
+    {
+        Load("house", new SaveController.SavePlayerData { level = 22 }, Vector3.zero);
+        string screen = Play.Run("walk 2.5 0 -7.5", "look Van/Map", "press FunctionE", "screen");
+        Assert.Contains("Canvas/Pause/Travel/Hideout/Text: Hideout", screen);
+        Assert.DoesNotContain("Travel/Neighborhoods/Factory", screen);
+        Assert.DoesNotContain("Travel/Home", screen);
+        Play.Run("click Canvas/Pause/Travel/Hideout", "wait 3");
+        Assert.Equal("hideout_scene", SceneManager.GetActiveScene().name);
+        Assert.Equal(new Vector3(2.5f, 0f, -7.5f), SaveGame.Load<Vector3>("Profile_0/position_"));
+    }
+
+    [Fact]
+    public void PawnShopBuysLootFromTheBagAndABigItemFromItsSpot()
+    {
+        var fridge = new SaveController.SaveItem("fridge1", new Vector3(2.5f, 0.5f, 0f), Vector3.zero, false, 100f, "Fridge", "pawn", "", "");
+        Load("pawn", new SaveController.SavePlayerData { cash = 100, level = 5 }, Vector3.zero, Bag("Camera"), Bag("Car battery"), fridge);
+        Play.Run("walk 1.5 0 0", "look Fridge(Clone)", "press FunctionE", "walk 2.5 0 1.5", "look BigItemSpot", "wait 1");
+        Assert.Equal("Fridge(Clone)", Object.FindObjectOfType<BigItemPawnSpot>().slottedItem.name);
+        string screen = Play.Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen");
+        Assert.Contains("Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)/itemName: Fridge", screen);
+        Assert.Contains("Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)/itemName: Camera", screen);
+        screen = Play.Run("click Canvas/Pause/Shop/sellButton", "click Canvas/Pause/Shop/sellButton", "screen");
+        Assert.Contains("Canvas/Pause/Shop/itemDescText: Shop wont buy car parts", screen);
+        Assert.DoesNotContain("sellButton", screen);
+        Assert.Equal("Car battery", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+        Play.Run("click Canvas/Pause/Shop/Close");
+        Assert.Equal(750, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").cash);
+        Assert.All(SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Where(i => i.id != "Car battery1"), i => Assert.Equal("stolenAndSold", i.storagedIn));
+    }
+
+    [Fact]
+    public void JunkyardBuysCarPartsStolenCarsAndScrap()
+    {
+        var data = new SaveController.SavePlayerData { level = 5 };
+        data.savedStealableCar.Add(new SaveController.SaveStealableCar { id = "Sedan", wasStolen = true });
+        Load("junkyard_done", data, Vector3.zero, Bag("Car battery", "Sedan"), Bag("Scrap metal"), Bag("Camera"));
+        string shop = "Canvas/Pause/Shop/";
+        Assert.Contains(shop + "itemsSpot/ShopItem(Clone)/itemName: Car battery Sedan", Play.Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen"));
+        Assert.Contains(shop + "itemNameText: Sedan", Play.Run("click " + shop + "sellButton", "click " + shop + "Categories/Cars", "screen"));
+        string other = Play.Run("click " + shop + "sellButton", "click " + shop + "Categories/Other", "screen");
+        Assert.Contains(shop + "itemsSpot/ShopItem(Clone)/itemName: Scrap metal", other);
+        Assert.DoesNotContain("itemName: Camera", other);
+        Play.Run("click " + shop + "sellButton", "click " + shop + "Close");
+        Assert.Equal(855, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").cash);
+        Assert.False(Data.sedan.wasStolen);
+        Assert.Equal("Camera", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+    }
+}
