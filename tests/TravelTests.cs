@@ -24,8 +24,10 @@ public class TravelTests
         var saved = new SaveController.SaveItems();
         saved.savedItems.AddRange(items);
         SaveGame.Save("Profile_0/items", saved);
-        return Play.Run("wait 2", "click " + Menu + "ProfileSelect/Profile0/Select", "click " + Menu + "GameMode/Start", "wait 3");
+        return Continue();
     }
+
+    static string Continue() => Play.Run("wait 2", "click " + Menu + "ProfileSelect/Profile0/Select", "click " + Menu + "GameMode/Start", "wait 3");
 
     static SaveController.SaveItem Bag(string item, string car = "") =>
         new SaveController.SaveItem(item + "1", Vector3.zero, Vector3.zero, true, 100f, item, "inventory", "", car);
@@ -85,5 +87,36 @@ public class TravelTests
         Assert.Equal(855, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").cash);
         Assert.False(Data.sedan.wasStolen);
         Assert.Equal("Camera", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+    }
+
+    [Fact]
+    public void HideoutShopDeliversFurnitureAndPaint()
+    {
+        Load("hideout_scene", new SaveController.SavePlayerData { cash = 1000, level = 22 }, Vector3.zero);
+        string shop = "Canvas/Pause/HouseRipoff/";
+        Play.Run("walk -1 0 1", "look Laptop", "press FunctionE", "click " + shop + "buyButton", "click " + shop + "buyButton");
+        Assert.Contains("Canvas/Question/Desc: Delivery spot full", Play.Run("click " + shop + "buyButton", "screen"));
+        Play.Run("click Canvas/Question/OK", "click " + shop + "Paints", "click " + shop + "buyButton", "click " + shop + "Close");
+        Assert.Equal(350, PlayerInventory.cash);
+        Assert.Equal("Blue paint", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+        var saved = SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems;
+        Assert.Equal(new[] { 0f, 2f }, saved.Where(i => i.itemAssetName == "Sofa" && i.storagedIn == "hideout_scene").Select(i => i.position.z).OrderBy(z => z));
+    }
+
+    [Fact]
+    public void PaintInHandPapersAHideoutWall()
+    {
+        Load("hideout_scene", new SaveController.SavePlayerData { level = 22 }, new Vector3(-3f, 0f, 3.5f), Bag("Blue paint"));
+        Play.Run("key Escape", "click Canvas/Pause/Menu/Items/itemsSpot/ItemButton(Clone)", "click Canvas/Pause/Menu/Items/holdButton", "wait 0.5", "look Wall0");
+        var wall = GameObject.Find("Wall0");
+        Assert.Equal("Blue wallpaper (Instance)", wall.GetComponent<MeshRenderer>().material.name);
+        Assert.Equal("Plaster", wall.GetComponent<HideoutWallElement>().baseMaterial.name);
+        Play.Run("press FunctionE", "wait 0.5");
+        Assert.Empty(PlayerInventory.itemsList);
+        Assert.Contains(SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").wallsSaved, w => w.id == "hideoutwall0" && w.wallpaperName == "Blue wallpaper");
+        Play.Start("mainmenu", Application.persistentDataPath);
+        Continue();
+        Assert.Equal("Blue wallpaper", GameObject.Find("Wall0").GetComponent<HideoutWallElement>().baseMaterial.name);
+        Assert.Equal("Plaster", GameObject.Find("Wall1").GetComponent<HideoutWallElement>().baseMaterial.name);
     }
 }

@@ -30,7 +30,7 @@ public static partial class Data
         sedan = Asset<StealableCarAsset>("Sedan");
         sedan.localizedCarName = Text("Sedan");
         sedan.junkPrice = 800;
-        furniture = new List<ItemAsset> { Item("Sofa", "Decor", 300, 30f, 0, true), Item("Bookshelf", "Decor", 200, 25f, 0, true) };
+        furniture = new List<ItemAsset> { Item("Sofa", "Decor", 300, 5f, 0, true), Item("Bookshelf", "Decor", 200, 4f, 0, true) };
         paints = new List<ItemAsset> { Item("Blue paint", "Decor", 50, 1f), Item("Red paint", "Decor", 60, 1f) };
         foreach (ItemAsset f in furniture) f.isFurniture = true;
         foreach (ItemAsset p in paints)

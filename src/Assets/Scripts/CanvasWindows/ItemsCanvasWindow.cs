@@ -415,7 +415,7 @@ public class ItemsCanvasWindow : CanvasWindow
         }
 
         PlayerInventory.instance.SpawnHoldItem(this.currentItem);
-        this.RefreshItemList();
+        if (gameObject.activeInHierarchy) this.RefreshItemList();
     }
 
     public void QuickSlotItem()
