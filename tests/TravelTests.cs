@@ -43,13 +43,13 @@ public class TravelTests
     public void TheVanTakesThePlayerToAnUnlockedPlaceAfterSaving()
     {
         Load("house", new SaveController.SavePlayerData { level = 22 }, Vector3.zero);
-        string screen = Play.Run("walk 2.5 0 -7.5", "look Van/Map", "press FunctionE", "screen");
+        string screen = Play.Run("walk 12.5 0 -7.5", "look Van/Map", "press FunctionE", "screen");
         Assert.Contains("Canvas/Pause/Travel/Hideout/Text: Hideout", screen);
         Assert.DoesNotContain("Travel/Neighborhoods/Factory", screen);
         Assert.DoesNotContain("Travel/Home", screen);
         Play.Run("click Canvas/Pause/Travel/Hideout", "wait 3");
         Assert.Equal("hideout_scene", SceneManager.GetActiveScene().name);
-        Assert.Equal(new Vector3(2.5f, 0f, -7.5f), SaveGame.Load<Vector3>("Profile_0/position_"));
+        Assert.Equal(new Vector3(12.5f, 0f, -7.5f), SaveGame.Load<Vector3>("Profile_0/position_"));
     }
 
     [Fact]

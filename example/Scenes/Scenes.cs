@@ -15,8 +15,9 @@ public static partial class Scenes
     public static void Register()
     {
         LanguageTable.path = System.IO.Path.Combine(AppContext.BaseDirectory, "Localization.json");
-        Data.Create();
         sound = null;
+        Data.Create();
+        foreach (ItemAsset item in Data.items) Sounds(item.itemPrefab.GetComponent<ItemObject>());
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
         Engine.RegisterScene("house", House);
@@ -44,12 +45,18 @@ public static partial class Scenes
         gc.flashlightAsset = Data.items[1];
         gc.nightvisionAsset = Data.items[2];
         gc.houseBoughtStory = Data.houseBoughtStory;
+        gc.sleepStoryAsset = Data.sleepStory;
+        gc.sleepStoryAsset2 = Data.sleepStory2;
+        gc.bigItemTutorial = Data.tutorials[2];
+        gc.carAlarmTutorial = Data.tutorials[3];
         TravelAssets(gc);
         Sounds(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         Add<SaveController>(root, "SaveController");
-        Add<GameStatesController>(root, "GameStatesController");
+        var states = Add<GameStatesController>(root, "GameStatesController");
+        states.gameOverPost = Anim(UI("GameOverPost", states.transform), "game over").gameObject;
+        states.gameOverPost.SetActive(false);
         var mc = Add<MinigamesContainer>(root, "MinigamesContainer");
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
         mc.minigamesCamera.gameObject.SetActive(false);

@@ -7,6 +7,7 @@ public static partial class Scenes
     static void Hideout()
     {
         Gameplay();
+        Floor();
         var laptop = new GameObject("Laptop");
         laptop.transform.position = new Vector3(-1f, 1f, 2f);
         laptop.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.1f, 0.3f);
@@ -45,7 +46,6 @@ public static partial class Scenes
         Wire(r);
         r.buyButton.onClick.AddPersistentListener(r, "BuyItem");
         Localized(r.buyButton.transform, "Text", "Buy");
-        r.scrollRect = r.itemsSpot.AddComponent<ScrollRect>();
         r.itemButtonPrefab = ItemButton<ButtonTexted>("RipoffItem");
         Btn(r.transform, "Close", "Back", r, "CloseWindow", 0, -450);
         return r;

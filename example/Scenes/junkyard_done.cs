@@ -4,6 +4,7 @@ public static partial class Scenes
     static void Junkyard()
     {
         Gameplay();
+        Floor();
         Counter(true);
     }
 }

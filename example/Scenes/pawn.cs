@@ -7,6 +7,7 @@ public static partial class Scenes
     static void Pawn()
     {
         Gameplay();
+        Floor();
         Counter(false);
         var spot = new GameObject("BigItemSpot", typeof(BigItemPawnSpot));
         spot.transform.position = new Vector3(2.5f, 1f, 3f);
@@ -39,7 +40,6 @@ public static partial class Scenes
         Object.Destroy(s.currentButton);
         s.sellButton.onClick.AddPersistentListener(s, "SellItem");
         Localized(s.sellButton.transform, "Text", "Sell");
-        s.scrollRect = s.itemsSpot.AddComponent<ScrollRect>();
         s.itemButtonPrefab = ItemButton<Button>("ShopItem");
         Btn(s.transform, "Close", "Back", s, "CloseWindow", 0, -450);
         return s;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The shops' goods, the stealable cars, the van, the travel window's unlocks and the big-item tip, as the GameController holds them.
+    // The shops' goods, the stealable cars, the van, and the travel window's unlocks, as the GameController holds them.
     static void TravelAssets(GameController gc)
     {
         gc.lootCategoryForShops = Data.loot;
@@ -13,12 +13,11 @@ public static partial class Scenes
         gc.vehicleAssets.Add(Data.van);
         gc.secondNStoryDialog = Data.secondHoodDialog;
         gc.pawnShopSellStoryAsset = Data.pawnSellStory;
-        gc.bigItemTutorial = Data.bigItemTutorial;
     }
 
     // The player's van: body, driver's camera, exit zone, trunk, back door, the map on its side that opens the travel
     // window, and the cutscene of coming back from a heist.
-    static ControllableVehicle Van(float x = 0f, float z = -6f)
+    static ControllableVehicle Van(float x = 10f, float z = -6f)
     {
         var go = new GameObject("Van");
         go.transform.position = new Vector3(x, 0f, z);
@@ -66,6 +65,15 @@ public static partial class Scenes
         cutscene.camera = cutscene.container.AddComponent<Camera>();
         cutscene.container.SetActive(false);
         return van;
+    }
+
+    // The ground of a place, 40 m square.
+    static void Floor()
+    {
+        var floor = new GameObject("Floor", typeof(BoxCollider));
+        floor.layer = LayerMask.NameToLayer("House");
+        floor.GetComponent<BoxCollider>().size = new Vector3(40f, 0.2f, 40f);
+        floor.transform.position = new Vector3(0f, -0.1f, 0f);
     }
 
     static GameObject TravelWindow(Transform parent)
