@@ -119,4 +119,20 @@ public class TravelTests
         Assert.Equal("Blue wallpaper", GameObject.Find("Wall0").GetComponent<HideoutWallElement>().baseMaterial.name);
         Assert.Equal("Plaster", GameObject.Find("Wall1").GetComponent<HideoutWallElement>().baseMaterial.name);
     }
+
+    [Fact]
+    public void BackFromAHeistTheSummaryRatesTheLootAndLevelsUp()
+    {
+        var camera = new SaveController.SaveItem("camera1", new Vector3(11f, 1f, -9f), Vector3.zero, false, 100f, "Camera", "neighborhood1", "", "");
+        Load("neighborhood1", new SaveController.SavePlayerData { level = 1 }, new Vector3(11f, 0f, -10.5f), camera);
+        Play.Run("look Camera(Clone)", "press FunctionE", "walk 12.5 0 -7.5", "look Van/Map", "press FunctionE", "click Canvas/Pause/Travel/Home");
+        string screen = Play.Run("wait 4", "screen");
+        Assert.Contains("Canvas/Summary/summaryListSpot/SummaryItem(Clone)/itemName: Camera", screen);
+        Assert.Contains("Canvas/Summary/expText: 187", screen);
+        Assert.Contains("Canvas/Summary/ratingText: C", screen);
+        Assert.True(Object.FindObjectOfType<SummaryCanvasWindow>().star5.enabled);
+        Assert.Contains("Canvas/Hud/LevelUpHud/newXP: +187XP", Play.Run("press SpecialFunction", "wait 0.5", "screen"));
+        Assert.Equal("scene: house profile: 0 cash: 0 level: 2 position: (0.00, 0.00, 0.00)\n", Play.Run("scene"));
+        Assert.Equal(87, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").experience);
+    }
 }

@@ -184,6 +184,7 @@ public class TravelCanvasWindow : CanvasWindow
             GameController.maxWarning = 0;
             GameController.timesNoticed = 0;
         }
+        else PlayerInventory.isSummaryPending = true;
     }
 
     public void PlusOne()
