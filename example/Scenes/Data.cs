@@ -118,5 +118,6 @@ public static partial class Data
         var vandal = Asset<AchievementAsset>("Vandal");
         vandal.achievementId = "ACHVANDAL";
         achievements = new List<AchievementAsset> { vandal };
+        CreateStory();
     }
 }

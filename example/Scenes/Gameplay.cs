@@ -119,7 +119,7 @@ public static partial class Scenes
         string[] names = { "Items", "Skills", "Notes", "Options" };
         pause.itemsWindow = Items(menu.transform);
         pause.skillsWindow = Skills(menu.transform);
-        pause.notesWindow = Window<CanvasWindow>(menu.transform, "Notes");
+        pause.notesWindow = Houses(menu.transform);
         pause.optionsWindow = Options(menu.transform);
         Btn(pause.optionsWindow.transform, "MainMenu", "Main menu", pause.optionsWindow, "OnChangeProfileButton", -200, -300);
         Btn(pause.optionsWindow.transform, "LoadCheckpoint", "Load checkpoint", pause.optionsWindow, "OnLoadCheckpointButton", 0, -300);
@@ -136,6 +136,7 @@ public static partial class Scenes
         Btn(tutorial.prevTutorialButton.transform, "Button", "Previous", tutorial, "PrevTutorial");
         Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
+        pause.dialogWindowContainer = Phone(pause.transform);
         pause.travelWindowContainer = TravelWindow(pause.transform);
         pause.summaryWindowContainer = SummaryWindow(canvas);
         pause.shopWindowContainer = ShopWindow(pause.transform);
@@ -222,6 +223,7 @@ public static partial class Scenes
         indicators.indicatorPrefab = indicators.policeIndicatorPrefab = indicators.itemIndicatorPrefab = indicator;
         Hud<PhoneNotifyHud>(hud.transform).container.AddComponent<Animator>();
         Hud<HintableNotificationHud>(hud.transform);
+        StoryHud(hud.transform);
         var wheel = Hud<CircleUiController>(hud.transform, "ToolWheel");
         wheel.circle = wheel.gameObject.AddComponent<Xamin.CircleSelector>();
         wheel.circle.segments = new GameObject[4];
