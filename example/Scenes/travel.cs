@@ -76,6 +76,7 @@ public static partial class Scenes
         floor.transform.position = new Vector3(0f, -0.1f, 0f);
     }
 
+    // The travel map: the neighbourhoods, home, the shops and the hideout, shown as the scene and level allow.
     static GameObject TravelWindow(Transform parent)
     {
         var t = Window<TravelCanvasWindow>(parent, "Travel");
