@@ -11,7 +11,7 @@ public class TravelTests
 
     // A saved profile, its story done (scene, position, level, cash, the bag) continued from the main menu.
     static TravelTests() { var w = new System.IO.StreamWriter("/tmp/travel.log") { AutoFlush = true }; System.Console.SetOut(w); }
-    static string Load(string scene, SaveController.SavePlayerData data, Vector3 position, params SaveController.SaveItem[] items)
+    static void Load(string scene, SaveController.SavePlayerData data, Vector3 position, params SaveController.SaveItem[] items)
     {
         Play.Start("mainmenu");
         SaveGame.Save("Profile_0/name_", "Tess");
@@ -24,10 +24,10 @@ public class TravelTests
         var saved = new SaveController.SaveItems();
         saved.savedItems.AddRange(items);
         SaveGame.Save("Profile_0/items", saved);
-        return Continue();
+        Continue();
     }
 
-    static string Continue() => Play.Run("wait 2", "click " + Menu + "ProfileSelect/Profile0/Select", "click " + Menu + "GameMode/Start", "wait 3");
+    static void Continue() => Play.Run("wait 2", "click " + Menu + "ProfileSelect/Profile0/Select", "click " + Menu + "GameMode/Start", "wait 3");
 
     static SaveController.SaveItem Bag(string item, string car = "") =>
         new SaveController.SaveItem(item + "1", Vector3.zero, Vector3.zero, true, 100f, item, "inventory", "", car);
