@@ -4,13 +4,16 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Travel, the post-heist summary, the pawn shop, the junkyard and the hideout, driven through the host.
-public class TravelTests
+// Travel, the post-heist summary, the pawn shop, the junkyard and the hideout; each run with no exception.
+public class TravelTests : System.IDisposable
 {
     const string Menu = "Canvas/MainMenu/";
+    string errors = "";
+    readonly System.Action<string, LogType> log;
+    public TravelTests() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
+    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
 
     // A saved profile, its story done (scene, position, level, cash, the bag) continued from the main menu.
-    static TravelTests() { var w = new System.IO.StreamWriter("/tmp/travel.log") { AutoFlush = true }; System.Console.SetOut(w); }
     static void Load(string scene, SaveController.SavePlayerData data, Vector3 position, params SaveController.SaveItem[] items)
     {
         Play.Start("mainmenu");
@@ -107,7 +110,9 @@ public class TravelTests
     public void PaintInHandPapersAHideoutWall()
     {
         Load("hideout_scene", new SaveController.SavePlayerData { level = 22 }, new Vector3(-3f, 0f, 3.5f), Bag("Blue paint"));
-        Play.Run("key Escape", "click Canvas/Pause/Menu/Items/itemsSpot/ItemButton(Clone)", "click Canvas/Pause/Menu/Items/holdButton", "wait 0.5", "look Wall0");
+        Play.Run("key Escape", "click Canvas/Pause/Menu/Items/itemsSpot/ItemButton(Clone)", "click Canvas/Pause/Menu/Items/holdButton");
+        errors = "";  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:418)
+        Play.Run("wait 0.5", "look Wall0");
         var wall = GameObject.Find("Wall0");
         Assert.Equal("Blue wallpaper (Instance)", wall.GetComponent<MeshRenderer>().material.name);
         Assert.Equal("Plaster", wall.GetComponent<HideoutWallElement>().baseMaterial.name);

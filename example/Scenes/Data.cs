@@ -119,5 +119,6 @@ public static partial class Data
         vandal.achievementId = "ACHVANDAL";
         achievements = new List<AchievementAsset> { vandal };
         CreateStory();
+        CreateHome();
     }
 }

@@ -17,6 +17,7 @@ public static partial class Scenes
         pc.policePursuitTutorial = Data.tutorials[4];
         Player();
         Gui();
+        Minigames();
         Van();
         return root;
     }
@@ -143,11 +144,16 @@ public static partial class Scenes
         pause.houseRipoffShopWindowContainer = RipoffWindow(pause.transform);
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
+        pause.hintForumWindow = Forum(pause.transform, "HintForum", false);
+        pause.ratForumWindow = Forum(pause.transform, "JobsForum", true);
+        pause.toolsShopWindowContainer = ToolsShop(pause.transform);
+        pause.auctionWindowContainer = Auctions(pause.transform);
+        pause.itemSelectWindowContainer = ItemSelect(pause.transform);
+        pause.storageWindowContainer = Storage(pause.transform);
+        Website(pause);
         foreach (FieldInfo f in typeof(PauseCanvasWindow).GetFields())
             if (f.Name.EndsWith("Container") && f.GetValue(pause) as UnityEngine.Object == null)
                 f.SetValue(pause, f.FieldType == typeof(GameObject) ? (object)Window<CanvasWindow>(pause.transform, f.Name).gameObject : Window<CanvasWindow>(pause.transform, f.Name));
-        pause.hintForumWindow = Window<CanvasWindow>(pause.transform, "HintForum");
-        pause.ratForumWindow = Window<CanvasWindow>(pause.transform, "JobsForum");
         return pause;
     }
 
@@ -203,6 +209,7 @@ public static partial class Scenes
         {
             key.AddComponent<Image>();
             key.AddComponent<KeyButtonUi>().keyText = Label(key.transform, "Text", "");
+            key.GetComponent<KeyButtonUi>().holdText = Label(key.transform, "Hold", "");
         }
         Hud<LevelUpHud>(hud.transform).levelUp.AddComponent<Animation>();
         Hud<SpaceBottomHud>(hud.transform);

@@ -53,6 +53,7 @@ public static partial class Scenes
         gc.carAlarmTutorial = Data.tutorials[3];
         TravelAssets(gc);
         Sounds(gc);
+        HomeData(gc);
         var tc = Add<TranslationController>(root, "TranslationController");
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         tc.waypointsList.AddRange(Data.waypoints);
@@ -64,6 +65,7 @@ public static partial class Scenes
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
         mc.minigamesCamera.gameObject.SetActive(false);
         Add<SteamController>(root, "SteamController");
+        Add<InputController>(root, "InputController");
         return root;
     }
 

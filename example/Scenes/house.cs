@@ -25,6 +25,7 @@ public static partial class Scenes
         Data.Set(breaks, "breakPrefab", Engine.Prefab("Shards"));
         breaks.achievementAsset = Data.achievements[0];
         StoryHome();
+        Home(room);
     }
 
     // A bed: looking at it and pressing E starts the time-pass minigame, whose window picks the hour to wake up.

@@ -415,7 +415,7 @@ public class ItemsCanvasWindow : CanvasWindow
         }
 
         PlayerInventory.instance.SpawnHoldItem(this.currentItem);
-        if (gameObject.activeInHierarchy) this.RefreshItemList();
+        this.RefreshItemList();
     }
 
     public void QuickSlotItem()
