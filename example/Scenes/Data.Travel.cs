@@ -6,7 +6,6 @@ public static partial class Data
     public static ItemCategoryAsset loot;
     public static List<ItemAsset> furniture, paints;
     public static StealableCarAsset sedan;
-    public static VehicleAsset van;
     public static DialogAsset secondHoodDialog;
     public static StoryAsset industrialStory, pawnSellStory;
     public static List<AchievementAsset> cashAchievements;
@@ -37,9 +36,6 @@ public static partial class Data
             p.isWallpaper = true;
             p.wallpaperMaterial = new Material(Shader.Find("Standard")) { name = p.name.Replace("paint", "wallpaper") };
         }
-        van = Asset<VehicleAsset>("Van");
-        van.isBought = van.isBoughtOnDefault = true;
-        van.storageBigItemName = "van";
         secondHoodDialog = Asset<DialogAsset>("Second neighborhood");
         industrialStory = Asset<StoryAsset>("Factory unlocked");
         pawnSellStory = Asset<StoryAsset>("Sell at the pawn shop");

@@ -120,5 +120,6 @@ public static partial class Data
         achievements = new List<AchievementAsset> { vandal };
         CreateStory();
         CreateHome();
+        CreateHeist();
     }
 }

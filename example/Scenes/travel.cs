@@ -10,7 +10,6 @@ public static partial class Scenes
         gc.furnitureForShopAssets.AddRange(Data.furniture);
         gc.paintsForShopAssets.AddRange(Data.paints);
         gc.stealableCarsList.Add(Data.sedan);
-        gc.vehicleAssets.Add(Data.van);
         gc.secondNStoryDialog = Data.secondHoodDialog;
         gc.pawnShopSellStoryAsset = Data.pawnSellStory;
     }
