@@ -48,10 +48,12 @@ public class TravelTests : System.IDisposable
         Load("house", new SaveController.SavePlayerData { level = 22 }, Vector3.zero);
         string screen = Play.Run("walk 12.5 0 -7.5", "look Van/Map", "press FunctionE", "screen");
         Assert.Contains("Canvas/Pause/Travel/Hideout/Text: Hideout", screen);
+        Assert.Contains("Canvas/Pause/Travel/Neighborhoods/Neighborhood2/Text: Second neighborhood", screen);
         Assert.DoesNotContain("Travel/Neighborhoods/Factory", screen);
         Assert.DoesNotContain("Travel/Home", screen);
-        Play.Run("click Canvas/Pause/Travel/Hideout", "wait 3");
-        Assert.Equal("hideout_scene", SceneManager.GetActiveScene().name);
+        Play.Run("click Canvas/Pause/Travel/Neighborhoods/Neighborhood2", "wait 5");
+        Assert.Equal("neighborhood2", SceneManager.GetActiveScene().name);
+        Assert.Equal(PlayerController.instance.thiefVehicle, PlayerController.currentControllableVehicle);
         Assert.Equal(new Vector3(12.5f, 0f, -7.5f), SaveGame.Load<Vector3>("Profile_0/position_"));
     }
 
