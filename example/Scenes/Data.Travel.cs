@@ -10,7 +10,7 @@ public static partial class Data
     public static StoryAsset industrialStory, pawnSellStory;
     public static List<AchievementAsset> cashAchievements;
 
-    // Loot with prices (the shops buy the "Loot" category), car parts, a stealable car, furniture, paints and the van.
+    // Loot with prices (the shops buy the "Loot" category), car parts, a stealable car, furniture and paints.
     static void CreateTravel()
     {
         categories.Add(loot = Asset<ItemCategoryAsset>("Loot"));

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The shops' goods, the stealable cars, the van, and the travel window's unlocks, as the GameController holds them.
+    // The shops' goods, the stealable cars and the travel window's unlocks, as the GameController holds them.
     static void TravelAssets(GameController gc)
     {
         gc.lootCategoryForShops = Data.loot;
