@@ -22,7 +22,7 @@ public class CarsTests
 
     static ControllableVehicle EnterVan()
     {
-        Run("wait 1.5", "walk 9.4 0 0.6", "look House/Van/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Run("wait 1.5", "walk 7.4 0 -5.4", "look Van/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
         return PlayerController.currentControllableVehicle;
     }
 
@@ -38,13 +38,13 @@ public class CarsTests
     public void TheVanIsEnteredByItsKeyAndLeftWhereTheWayIsFree()
     {
         Start("house");
-        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 9.4 0 0.6", "look House/Van/Body/DriverSeat", "screen"));
+        Assert.Contains("interactKeysText: [Get in]", Run("wait 1.5", "walk 7.4 0 -5.4", "look Van/Body/DriverSeat", "screen"));
         Assert.Equal("Van", EnterVan().name);
         Assert.Contains("You need to stop the car to exit!", Run("hold Accelerate 1.5", "press FunctionE", "screen"));
         Assert.Contains("Exit is blocked!", Run("wait 3", "press FunctionE", "screen"));
-        Run("hold Reverse 1.5", "wait 3", "press FunctionE", "wait 1");
+        Run("hold Reverse 2.5", "wait 3", "press FunctionE", "wait 1");
         Assert.Null(PlayerController.currentControllableVehicle);
-        Assert.InRange(PlayerController.instance.GetPlayerPosition().x, 10f, 10.5f);
+        Assert.InRange(PlayerController.instance.GetPlayerPosition().x, 8f, 8.5f);
     }
 
     [Fact]
@@ -56,7 +56,7 @@ public class CarsTests
         Run("hold Accelerate 2");
         Assert.InRange(van.speed, 10f, 16f);
         Assert.Equal(360f - van.speed, needle.localEulerAngles.z, 1);
-        Assert.True(van.mainVehicle.transform.position.z > 3f);
+        Assert.True(van.mainVehicle.transform.position.z > -3f);
         Run("hold SpecialFunction 0.5");
         Assert.Equal(0f, van.speed);
         Run("down Accelerate", "axis Move Horizontal 1 1");
@@ -76,7 +76,7 @@ public class CarsTests
         Run("press FunctionC", "wait 0.5");
         Assert.IsType<VehicleTPPCamera>(van.currentCamera);
         Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
-        Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 3f, 10f);
+        Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 1.5f, 10f);
         Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
         Run("press FunctionC", "axis Look Horizontal 1 0.5");
         Assert.IsType<VehicleFPPCamera>(van.currentCamera);

@@ -18,6 +18,7 @@ public static partial class Scenes
         Player();
         Gui();
         Minigames();
+        Van();
         Cars(pc);
         return root;
     }
@@ -138,6 +139,10 @@ public static partial class Scenes
         Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
         pause.dialogWindowContainer = Phone(pause.transform);
+        pause.travelWindowContainer = TravelWindow(pause.transform);
+        pause.summaryWindowContainer = SummaryWindow(canvas);
+        pause.shopWindowContainer = ShopWindow(pause.transform);
+        pause.houseRipoffShopWindowContainer = RipoffWindow(pause.transform);
         pause.newHintNotificationIcon = UI("NewHint", pause.transform);
         pause.skillPointsNotificationIcon = UI("SkillPoints", pause.transform);
         pause.hintForumWindow = Forum(pause.transform, "HintForum", false);
@@ -241,6 +246,7 @@ public static partial class Scenes
         console.iField.textComponent = Label(console.iField.transform, "Text", "");
 
         gui.pauseCanvas = Pause(canvas.transform);
+        gui.summaryWindowContainer = gui.pauseCanvas.summaryWindowContainer;
         gui.gameOverCanvas = Window<GameOverCanvasWindow>(canvas.transform, "GameOver");
         Label(gui.gameOverCanvas.transform, "Reason", "", 0, 100);
         Btn(gui.gameOverCanvas.transform, "Retry", "Load checkpoint", gui.gameOverCanvas, "LoadCheckpoint", -100, 0);

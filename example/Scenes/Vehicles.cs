@@ -71,7 +71,8 @@ public static partial class Scenes
     // radio and the exit zone on the driver's side.
     static ControllableVehicle Car(GameObject parent, string name, float x, float z)
     {
-        var car = Add<ControllableVehicle>(parent, name);
+        var car = new GameObject(name).AddComponent<ControllableVehicle>();
+        if (parent != null) car.transform.SetParent(parent.transform, false);
         car.transform.position = new Vector3(x, 0f, z);
         car.mainVehicle = Add<MainVehicle>(car.gameObject, "Body");
         var body = car.mainVehicle.gameObject;
@@ -187,24 +188,6 @@ public static partial class Scenes
         return go.AddComponent<T>();
     }
 
-    // The player's van beside the house: its key in the ignition starts it.
-    static ControllableVehicle Van(GameObject parent, float x, float z)
-    {
-        var van = Car(parent, "Van", x, z);
-        van.thiefsVehicle = true;
-        van.vehicleAsset = Data.van;
-        foreach (VehiclePart part in van.GetComponentsInChildren<VehiclePart>())
-            part.partAsset = part is WheelVehiclePart ? Data.van.parts[0] : part is GearedEngineVehiclePart ? Data.van.parts[1] : null;
-        var seat = Seat(van);
-        Data.Set(Inside<ObjectPuzzle>(seat, "Key", 0.3f, 1.5f, 0.6f), "miniGameController", seat);
-        var trunk = Child(van.mainVehicle.gameObject, "Trunk", 0f, 1.1f, -1.5f);
-        trunk.layer = LayerMask.NameToLayer("Ignore Raycast");
-        trunk.AddComponent<BoxCollider>().isTrigger = true;
-        trunk.AddComponent<CarBigItemSpot>();
-        Add<CarBigItemSubSpot>(trunk, "Slot");
-        return van;
-    }
-
     // A car for sale at the pawn shop: a vehicle of the player's not bought yet (shown only there, its seat refused);
     // looking at it shows its price.
     static void CarForSale(GameObject parent, float x, float z)
@@ -269,7 +252,7 @@ public static partial class Scenes
     // apart there, its parts going to the storage beside it; a wall ahead of the van.
     static void Garage(GameObject room)
     {
-        var wall = Child(room, "GarageWall", 10.3f, 1.5f, 9f).AddComponent<BoxCollider>();
+        var wall = Child(room, "GarageWall", 8.3f, 1.5f, 3f).AddComponent<BoxCollider>();
         wall.size = new Vector3(0.6f, 3f, 6f);
         var lift = Child(room, "Lift", -10f, 0f, 0f).AddComponent<CarsDisassembleController>();
         lift.carSpot = Child(lift.gameObject, "CarSpot", 0f, 0.5f, 0f);

@@ -26,7 +26,6 @@ public static partial class Scenes
         breaks.achievementAsset = Data.achievements[0];
         StoryHome();
         Home(room);
-        Van(room, 12f, 0f);
         Garage(room);
     }
 

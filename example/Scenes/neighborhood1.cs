@@ -31,15 +31,6 @@ public static partial class Scenes
         for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound);
         Police(pc);
         CarToSteal(scene);
-        var van = new GameObject("Van").AddComponent<ControllableVehicle>();
-        van.thiefsVehicle = true;
-        van.vehicleAsset = Data.van;
-        var body = Box(van.transform, "Body", -20f, 0.9f, 2f, 2f, 1.8f, 4.5f);
-        body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<MainVehicle>();
-        new GameObject("CenterOfMass", typeof(VehicleCenterOfMass)).transform.SetParent(body.transform, false);
-        Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true).AddComponent<CarBigItemSpot>();
         var walker = new GameObject("Pedestrian");
         walker.transform.SetParent(new GameObject("TrafficCarsContainer").transform, false);
         walker.transform.position = new Vector3(14f, 0f, 8f);
