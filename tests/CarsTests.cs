@@ -4,7 +4,7 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1.
+// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1; a car for sale at the pawn shop.
 public class CarsTests
 {
     const string Car = "Street/Pickup old car/Body/";
@@ -167,5 +167,15 @@ public class CarsTests
         Run("wait 2", "hold Accelerate 1");
         Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
         Assert.True(PlayerController.instance.GetPlayerPosition().z > 1f);
+    }
+
+    [Fact]
+    public void ACarForSaleAtThePawnShopShowsItsPriceAndCannotBeEnteredUnbought()
+    {
+        Start("pawn");
+        Assert.Contains("InfoCursorHud/infoText: $5000", Run("wait 1.5", "walk -8 0 3.8", "look Lot/PickupForSale/Body", "screen"));
+        Run("walk -9.6 0 0.6", "look Lot/PickupForSale/Body/DriverSeat", "press FunctionE", "wait 1");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        Assert.Null(PlayerController.currentControllableVehicle);
     }
 }

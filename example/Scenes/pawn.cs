@@ -14,6 +14,7 @@ public static partial class Scenes
         var box = spot.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(1.5f, 2f, 1.5f);
+        CarForSale(new GameObject("Lot"), -8f, 0f);
     }
 
     // A shop counter: the shopkeeper's window opens on use.
