@@ -130,4 +130,25 @@ public class HeistTests : IDisposable
         Assert.True(porch.isLightOn);
         Assert.True(camera.cctvOn);
     }
+
+    [Fact]
+    public void UnpluggingTheRadioFlippingALightAndRingingTheDoorbell()
+    {
+        Start(9, "wait 1");
+        var radio = GameObject.Find(House + "Inside/Radio").GetComponent<RadioController>();
+        Assert.True(radio.audioSource.isPlaying);
+        Play.Run("walk -4.5 0 15.8", "look " + House + "Inside/Radio", "press FunctionE", "wait 1");
+        Assert.True(radio.unplugged);
+        Assert.False(radio.audioSource.isPlaying);
+        Start(12, "wait 1");
+        var light = GameObject.Find(House + "Middle/CeilingLamp/Light").GetComponent<LightDynamicController>();
+        Assert.Contains("Canvas/Hud/InfoCursorHud/infoText: Light switch", Play.Run("walk 2 0 20", "look " + House + "Middle/CeilingLamp", "screen"));
+        Play.Run("press FunctionE");
+        Assert.False(light.isLightOn);
+        string screen = Play.Run("walk 2 0 0", "wait 0.5", "walk 0.9 0 13.5", "look " + House + "Middle/DoorBell", "press FunctionE", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
+        var tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
+        Assert.True(tenant.isAlerted);
+        Assert.Equal(0.9f, tenant.target.position.x, 1);
+    }
 }

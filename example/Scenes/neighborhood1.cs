@@ -8,7 +8,7 @@ public static partial class Scenes
         var root = Gameplay();
         var pc = root.GetComponentInChildren<PlayerController>();
         pc.policePursuitTutorial = Data.policePursuitTutorial;
-        pc.noiseDetectionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(9f, 1.5f), new Keyframe(25f, 4f), new Keyframe(45f, 10f));
+        pc.noiseDetectionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(9f, 1.5f), new Keyframe(25f, 4f), new Keyframe(45f, 10f), new Keyframe(100f, 20f));
         var marker = Engine.Prefab("Marker");
         marker.layer = 2;
         marker.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
@@ -19,16 +19,13 @@ public static partial class Scenes
         detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
         detected.cameraObject.enabled = false;
         HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
-        var doorSound = Engine.Prefab("DoorSound");
-        Sound(doorSound).canAlertHumans = true;
-        doorSound.GetComponent<AudioSourceController>().alertAmount = 9000f;
-        doorSound.AddComponent<AutodestructParticleSystem>().counter = 200f;
+        var doorSound = LoudSound("DoorSound", 50f);
         root.GetComponentInChildren<GameController>().windowsAchievementAsset = Data.windowsAchievement;
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
         houses.AddRange(Data.houses.FindAll(h => h.houseLocationAsset.sceneName == scene && !houses.Contains(h)));
-        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound);
+        for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound, LoudSound("BellSound", 100f));
         Police(pc);
         var van = new GameObject("Van").AddComponent<ControllableVehicle>();
         van.thiefsVehicle = true;
@@ -79,15 +76,13 @@ public static partial class Scenes
         var a = go.AddComponent<Animation>();
         foreach (AnimationClip c in new[] { d.openAnimation = new AnimationClip { name = "Open" }, d.closeAnimation = new AnimationClip { name = "Close" } }) a.AddClip(c, c.name);
         go.AddComponent<UniqueId>().uniqueId = id + name;
-        var s = go.AddComponent<vp_Switch>();
-        s.Target = go;
-        s.TargetMessage = "ToggleOpen";
+        Switch(d, "ToggleOpen", "");
         return d;
     }
 
     // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, its waypoints,
     // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
-    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound)
+    static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
         var go = new GameObject(asset.name);
         go.transform.position = at;
@@ -126,8 +121,10 @@ public static partial class Scenes
         Sound(sensor.gameObject).isSourceEnabled = false;
         Lamp(m, "CeilingLamp", 2f, 2.8f, 0f, false);
         Lamp(m, "PorchLamp", 0f, 2.8f, -5.5f, true);
-        var radio = Box(m, "Radio", -4.5f, 1f, -3f, 0.3f, 0.2f, 0.2f).AddComponent<RadioController>();
-        radio.audioSource = radio.gameObject.AddComponent<AudioSource>();
+        Place(hc.insideObjectsContainer, "Radio", id + "radio", at.x - 4.5f, 1f, at.z - 3f);
+        var bell = Box(m, "DoorBell", 0.9f, 1.3f, -5.15f, 0.1f, 0.1f, 0.05f).AddComponent<DoorBell>();
+        bell.pressParticle = bellSound;
+        Switch(bell, "PressButton", "Doorbell");
         var tv = Box(m, "TV", 4.5f, 1f, -2f, 0.2f, 0.6f, 1f).AddComponent<TvItemObject>();
         tv.itemAsset = Data.items.Find(i => i.name == "TV");
         tv.meshRendererForTv = tv.gameObject.AddComponent<MeshRenderer>();
@@ -163,6 +160,27 @@ public static partial class Scenes
         }
     }
 
+    // A switch on the object: the interact key sends it that message.
+    static void Switch(Component target, string message, string text)
+    {
+        var s = target.gameObject.AddComponent<vp_Switch>();
+        s.Target = target.gameObject;
+        s.TargetMessage = message;
+        s.InteractText = text;
+    }
+
+    // A sound that tenants hear as far as its strength carries.
+    static GameObject LoudSound(string name, float strength)
+    {
+        var go = Engine.Prefab(name);
+        var s = Sound(go);
+        s.canAlertHumans = true;
+        s.alertAmount = 9000f;
+        s.soundStrength = strength;
+        go.AddComponent<AutodestructParticleSystem>().counter = 200f;
+        return go;
+    }
+
     // An AudioSourceController, as on the game's sound objects.
     static AudioSourceController Sound(GameObject go)
     {
@@ -176,9 +194,7 @@ public static partial class Scenes
         var lamp = Box(parent, name, x, y, z, 0.3f, 0.2f, 0.3f).AddComponent<LightToggleObject>();
         lamp.glowMesh = lamp.gameObject.AddComponent<MeshRenderer>();
         lamp.glowMesh.sharedMaterial = new Material(Shader.Find("Standard"));
-        var s = lamp.gameObject.AddComponent<vp_Switch>();
-        s.Target = lamp.gameObject;
-        s.TargetMessage = "Toggle";
+        Switch(lamp, "Toggle", "Light switch");
         var light = Add<LightDynamicController>(lamp.gameObject, "Light");
         light.isNightOnly = nightOnly;
         light.isLightOn = !nightOnly;
