@@ -151,4 +151,35 @@ public class HeistTests : IDisposable
         Assert.True(tenant.isAlerted);
         Assert.Equal(0.9f, tenant.target.position.x, 1);
     }
+
+    // Saves the game as the game does on leaving, and starts the map again from that save.
+    static void SaveAndReturn()
+    {
+        SaveController.Save();
+        Play.Start("neighborhood1", Application.persistentDataPath);
+        Play.Run("wait 1");
+    }
+
+    [Fact]
+    public void AnUnlockedDoorOpensQuietlyWhenTheKeyIsHeldAndStaysOpen()
+    {
+        string door = House + "Middle/SideDoor";
+        string screen = Start(9, "wait 1", "walk -6.5 0 21", "look " + door, "screen", "hold FunctionE 1", "wait 0.5");
+        Assert.Contains("Canvas/Hud/InfoCursorHud/infoText2: [Open Slowly]", screen);
+        Assert.True(GameObject.Find(door).GetComponent<DoorObject>().opened);
+        Assert.False(GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>().isAlerted);
+        SaveAndReturn();
+        Assert.True(GameObject.Find(door).GetComponent<DoorObject>().opened);
+    }
+
+    [Fact]
+    public void AThrownBrickBreaksAWindowAndItStaysBroken()
+    {
+        string window = House + "Middle/SideWindow";
+        Start(12, "wait 1", "walk 0 0 36.5", "look " + House + "Brick", "press FunctionE", "wait 1", "walk -9.5 0 23.5", "wait 0.5", "look " + window, "press FunctionE", "wait 1");
+        Assert.True(GameObject.Find(window).GetComponent<DoorObject>().broken);
+        Assert.False(PlayerController.instance.isPoliceIncoming);
+        SaveAndReturn();
+        Assert.True(GameObject.Find(window).GetComponent<DoorObject>().broken);
+    }
 }

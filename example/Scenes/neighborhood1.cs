@@ -80,7 +80,7 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors, a back window with a glass sensor, lights, TV and radio, a camera on the garden, its waypoints,
+    // A house: walls, doors, a back window with a glass sensor and a side window, lights, TV and radio, a camera on the garden, its waypoints,
     // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
@@ -108,14 +108,15 @@ public static partial class Scenes
         Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.HardKey, true);
         var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.SimpleKey, false);
         side.customOpenSound = side.customCloseSound = doorSound;
-        var window = Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true);
         var glass = Sound(Engine.Prefab("GlassBreak"));
         glass.isGlass = glass.canAlertHumans = true;
         glass.alertAmount = 10000f;
-        window.breakPrefab = glass.gameObject;
+        Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
+        Door(m, "SideWindow", id, -5.15f, 1.5f, 3.5f, 0.1f, 1.2f, 1.2f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
         bool own = Data.heistHouses.Contains(asset);
         if (own) hc.mainPowerSwitch = Door(t, "PowerSwitch", id, -5.2f, 1.2f, -2.5f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
         var sensor = Box(m, "GlassSensor", 0f, 2.7f, 4.6f, 0.1f, 0.1f, 0.1f).AddComponent<SoundDetector>();
+        sensor.maxDistance = 3f;
         sensor.diod = new GameObject("Diod");
         sensor.diod.transform.SetParent(sensor.transform, false);
         Sound(sensor.gameObject).isSourceEnabled = false;
