@@ -182,4 +182,17 @@ public class HeistTests : IDisposable
         SaveAndReturn();
         Assert.True(GameObject.Find(window).GetComponent<DoorObject>().broken);
     }
+
+    [Fact]
+    public void DeliveringTheRequestedItemAtItsDropBoxDoesTheRequestAndPays()
+    {
+        Start(12, "wait 1");
+        var request = Data.heistHouses[0].hintAssets[1];
+        request.isKnown = true;
+        string screen = Play.Run("walk -3 0 22", "look " + House + "Inside/Watch", "press FunctionE", "wait 1", "walk 6 0 9", "look " + House + "Middle/DropBox", "press FunctionE", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/RequestDoneHud/messageText: REQUEST DONE", screen);
+        Assert.True(request.isDone);
+        Assert.Equal(150, PlayerInventory.cash);
+        Assert.Empty(PlayerInventory.itemsList);
+    }
 }

@@ -7,8 +7,10 @@ public static partial class Data
     public static TutorialAsset policePursuitTutorial;
     public static AchievementAsset windowsAchievement;
     public static VehicleAsset van;
+    public static Dictionary<HouseHintAsset, ItemAsset> deliveries;
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
+    // requests delivered at a house's drop box with the item each asks for, the
     // factory's site, the van, the brick and the police pursuit tutorial.
     static void CreateHeist()
     {
@@ -18,6 +20,7 @@ public static partial class Data
         locations.Add(park);
         var cedar = HouseAt("9 Cedar Road", locations[0], new object[] { "Mr Cedar", 0, 8, "Bedroom", 8, 11, "Kitchen", 11, 14, "Garden", 14, 20, "Saloon", 20, 24, "Bedroom" });
         HouseHint(cedar, "A camera watches the garden", HouseHintAsset.HintTypes.Hint);
+        deliveries = new Dictionary<HouseHintAsset, ItemAsset> { [HouseHint(cedar, "Bring me the watch from 9 Cedar Road", HouseHintAsset.HintTypes.Request, true, 150)] = items.Find(i => i.name == "Watch") };
         var hall = HouseAt("Factory hall", park, new object[] { "Guard", 0, 7, "Outside", 7, 19, "Saloon", 19, 24, "Outside" });
         HouseHint(hall, "A camera watches the yard", HouseHintAsset.HintTypes.Hint);
         heistHouses = new List<HouseAsset> { cedar, hall };

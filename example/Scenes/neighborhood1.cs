@@ -13,7 +13,7 @@ public static partial class Scenes
         marker.layer = 2;
         marker.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
         marker.AddComponent<MarkerObject>();
-        new GameObject("Glow").transform.SetParent(marker.transform, false);
+        Child(marker.transform, "Glow");
         pc.hintMarker = pc.storyHintMarker = pc.requestHintMarker = marker;
         var detected = Add<DetectedCameraController>(root, "DetectedCamera");
         detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
@@ -34,10 +34,9 @@ public static partial class Scenes
         body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         body.AddComponent<Rigidbody>();
         body.AddComponent<MainVehicle>();
-        new GameObject("CenterOfMass", typeof(VehicleCenterOfMass)).transform.SetParent(body.transform, false);
+        Child(body.transform, "CenterOfMass").AddComponent<VehicleCenterOfMass>();
         Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true).AddComponent<CarBigItemSpot>();
-        var walker = new GameObject("Pedestrian");
-        walker.transform.SetParent(new GameObject("TrafficCarsContainer").transform, false);
+        var walker = Child(new GameObject("TrafficCarsContainer").transform, "Pedestrian");
         walker.transform.position = new Vector3(14f, 0f, 8f);
         walker.AddComponent<TSTrafficAI>();
         Sounds(walker.AddComponent<PedestrianController>());
@@ -53,10 +52,16 @@ public static partial class Scenes
         foreach (GameObject star in new[] { police.oneStar, police.twoStars, police.threeStars }) Label(star.transform, "Text", stars += "*");
     }
 
-    static GameObject Box(Transform parent, string name, float x, float y, float z, float sx, float sy, float sz, int layer = 0, bool trigger = false)
+    static GameObject Child(Transform parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static GameObject Box(Transform parent, string name, float x, float y, float z, float sx, float sy, float sz, int layer = 0, bool trigger = false)
+    {
+        var go = Child(parent, name);
         go.transform.localPosition = new Vector3(x, y, z);
         go.layer = layer;
         var box = go.AddComponent<BoxCollider>();
@@ -80,7 +85,7 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors, a back window with a glass sensor and a side window, lights, TV and radio, a camera on the garden, its waypoints,
+    // A house: walls, doors, a back window with a glass sensor and a side window, a drop box for each of its requests, lights, TV and radio, a camera on the garden, its waypoints,
     // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
@@ -89,11 +94,9 @@ public static partial class Scenes
         var t = go.transform;
         var hc = go.AddComponent<HouseController>();
         hc.houseAsset = asset;
-        hc.middleDistanceObjectsContainer = new GameObject("Middle");
-        hc.middleDistanceObjectsContainer.transform.SetParent(t, false);
+        hc.middleDistanceObjectsContainer = Child(t, "Middle");
         var m = hc.middleDistanceObjectsContainer.transform;
-        hc.insideObjectsContainer = new GameObject("Inside");
-        hc.insideObjectsContainer.transform.SetParent(t, false);
+        hc.insideObjectsContainer = Child(t, "Inside");
         hc.nearShowHintCollider = Box(t, "Near", 0f, 1f, 0f, 26f, 6f, 34f, 2, true).GetComponent<BoxCollider>();
         Box(t, "Garden", 0f, 1f, 4f, 16f, 4f, 18f, 2, true).AddComponent<DetectionZoneObject>();
         Box(t, "FrontYard", 0f, 1f, -7.5f, 16f, 4f, 5f, 2, true).AddComponent<DetectionZoneObject>().isFrontYard = true;
@@ -114,11 +117,20 @@ public static partial class Scenes
         Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
         Door(m, "SideWindow", id, -5.15f, 1.5f, 3.5f, 0.1f, 1.2f, 1.2f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
         bool own = Data.heistHouses.Contains(asset);
+        foreach (HouseHintAsset hint in asset.hintAssets)
+            if (Data.deliveries.TryGetValue(hint, out ItemAsset item))
+            {
+                var drop = Box(m, "DropBox", 6f, 0.5f, -9.5f, 0.5f, 1f, 0.5f).AddComponent<ItemDeliverySpot>();
+                drop.houseHintAsset = hint;
+                drop.requiredItem = item;
+                drop.enableContainer = Child(drop.transform, "Open");
+                drop.disableContainer = Child(drop.transform, "Closed");
+                Switch(drop, "OnPlaceItem", "");
+            }
         if (own) hc.mainPowerSwitch = Door(t, "PowerSwitch", id, -5.2f, 1.2f, -2.5f, 0.1f, 0.4f, 0.3f, 0, DoorObject.DoorLockTypes.None, false);
         var sensor = Box(m, "GlassSensor", 0f, 2.7f, 4.6f, 0.1f, 0.1f, 0.1f).AddComponent<SoundDetector>();
         sensor.maxDistance = 3f;
-        sensor.diod = new GameObject("Diod");
-        sensor.diod.transform.SetParent(sensor.transform, false);
+        sensor.diod = Child(sensor.transform, "Diod");
         Sound(sensor.gameObject).isSourceEnabled = false;
         Lamp(m, "CeilingLamp", 2f, 2.8f, 0f, false);
         Lamp(m, "PorchLamp", 0f, 2.8f, -5.5f, true);
@@ -138,11 +150,8 @@ public static partial class Scenes
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
         if (own) cam.houseHintAsset = asset.hintAssets[0];
-        var lens = new GameObject("Lens");
-        lens.transform.SetParent(cam.transform, false);
-        lens.SetActive(false);
-        cam.enableDiod = new GameObject("Diod");
-        cam.enableDiod.transform.SetParent(cam.transform, false);
+        Child(cam.transform, "Lens").SetActive(false);
+        cam.enableDiod = Child(cam.transform, "Diod");
         cam.thiefDetector = Add<ThiefDetectorObject>(cam.gameObject, "Eye");
         cam.thiefDetector.transform.localPosition = new Vector3(0f, 0f, 0.4f);
         cam.thiefDetector.cctvCameraObject = cam;
@@ -207,13 +216,11 @@ public static partial class Scenes
     // A person: the body the player marks, the eyes that see, the animated model; walked by the A* agent.
     static HumanAIObject Human(GameObject parent, string name)
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
+        var go = Child(parent.transform, name);
         go.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         go.AddComponent<Pathfinding.Seeker>();
         var ai = go.AddComponent<HumanAIObject>();
-        ai.target = new GameObject(name + "Target").transform;
-        ai.target.SetParent(go.transform, false);
+        ai.target = Child(go.transform, name + "Target").transform;
         Box(go.transform, "Body", 0f, 1f, 0f, 1.2f, 2f, 1.2f).AddComponent<HumanObject>();
         Person(go).humanAiObject = ai;
         ai.animator = go.GetComponentInChildren<Animator>();
@@ -225,8 +232,7 @@ public static partial class Scenes
     // A person's animated model and the eyes that see the player.
     static ThiefDetectorObject Person(GameObject go)
     {
-        var model = new GameObject("Model");
-        model.transform.SetParent(go.transform, false);
+        var model = Child(go.transform, "Model");
         model.AddComponent<Animator>();
         model.AddComponent<InverseKinematicsController>();
         model.AddComponent<SkinnedMeshRenderer>();
@@ -252,8 +258,7 @@ public static partial class Scenes
         Box(last.transform, "LastWaypoint", 0f, 0f, 0f, 6f, 4f, 6f, 2, true).AddComponent<LastWaypoint>();
         car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         var smart = car.gameObject.AddComponent<ISMART>();
-        smart.PoliceLights = new GameObject("Lights");
-        smart.PoliceLights.transform.SetParent(car.transform, false);
+        smart.PoliceLights = Child(car.transform, "Lights");
         Sounds(car);
         pc.policeCars.Add(car);
         var policeman = Human(police, "Policeman");
