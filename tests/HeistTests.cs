@@ -195,4 +195,29 @@ public class HeistTests : IDisposable
         Assert.Equal(150, PlayerInventory.cash);
         Assert.Empty(PlayerInventory.itemsList);
     }
+
+    // Opens the house's alarm panel (the skill learned) and chooses its pins with the keys: the second one first.
+    static AlarmCablesPin[] AlarmPanel()
+    {
+        Start(12, "wait 1");
+        Data.alarmSkill.isLearned = true;
+        Play.Run("walk -6.5 0 16", "look " + House + "AlarmPanel", "press FunctionE", "wait 0.5", "press Down");
+        return MinigamesContainer.instance.currentMinigame.GetComponentsInChildren<AlarmCablesPin>();
+    }
+
+    [Fact]
+    public void PullingTheAlarmPanelsPowerCablesTurnsItsCameraOffAndAWrongOneCallsThePolice()
+    {
+        var pins = AlarmPanel();
+        for (int i = 1; i <= pins.Length; i++) Play.Run(pins[i % pins.Length].isPower ? "press Function1" : "wait 0", "press Down");
+        Play.Run("wait 3");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        Assert.True(GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>().isHacked);
+        Assert.DoesNotContain("Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 0.5", "screen"));
+        pins = AlarmPanel();
+        int wrong = System.Array.FindIndex(pins, 1, p => !p.isPower);
+        for (int i = 1; i < wrong; i++) Play.Run("press Down");
+        Assert.Contains("Alarmed: Alarm notified the police!", Play.Run("press Function1", "screen"));
+        Assert.True(PlayerController.instance.isPoliceIncoming);
+    }
 }

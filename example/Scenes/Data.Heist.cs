@@ -8,9 +8,10 @@ public static partial class Data
     public static AchievementAsset windowsAchievement;
     public static VehicleAsset van;
     public static Dictionary<HouseHintAsset, ItemAsset> deliveries;
+    public static SkillAsset alarmSkill;
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
-    // requests delivered at a house's drop box with the item each asks for, the
+    // requests delivered at a house's drop box with the item each asks for, the alarm skill, the
     // factory's site, the van, the brick and the police pursuit tutorial.
     static void CreateHeist()
     {
@@ -24,6 +25,7 @@ public static partial class Data
         var hall = HouseAt("Factory hall", park, new object[] { "Guard", 0, 7, "Outside", 7, 19, "Saloon", 19, 24, "Outside" });
         HouseHint(hall, "A camera watches the yard", HouseHintAsset.HintTypes.Hint);
         heistHouses = new List<HouseAsset> { cedar, hall };
+        alarmSkill = Skill("Alarm disarming", 1);
         policePursuitTutorial = Asset<TutorialAsset>("Police pursuit");
         policePursuitTutorial.tutorialTitle = "Police pursuit";
         policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";

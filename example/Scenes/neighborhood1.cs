@@ -156,6 +156,10 @@ public static partial class Scenes
         cam.thiefDetector.transform.localPosition = new Vector3(0f, 0f, 0.4f);
         cam.thiefDetector.cctvCameraObject = cam;
         Sounds(cam);
+        var panel = Box(t, "AlarmPanel", -5.2f, 1.5f, -4f, 0.1f, 0.4f, 0.3f).AddComponent<HackableHintedObject>();
+        panel.requiredSkill = Data.alarmSkill;
+        panel.connectedObjects.Add(cam.gameObject);
+        Switch(panel, "HackManuallyCables", "");
         foreach (var w in new[] { ("Bedroom", -3f, 3f), ("Kitchen", -3f, -2f), ("Saloon", 3f, -2f), ("Garden", 6.5f, 2f), ("Outside", 0f, -9f) })
         {
             var wp = Add<HouseWaypoint>(go, w.Item1);
