@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using BayatGames.SaveGameFree;
 using UnityEngine;
@@ -219,5 +220,34 @@ public class HeistTests : IDisposable
         for (int i = 1; i < wrong; i++) Play.Run("press Down");
         Assert.Contains("Alarmed: Alarm notified the police!", Play.Run("press Function1", "screen"));
         Assert.True(PlayerController.instance.isPoliceIncoming);
+    }
+
+    // Picks the running lock: each pin pushed up and set as it falls through its sweet spot, then the next one.
+    static void PickLock()
+    {
+        var pick = (LockpickObvController)MinigamesContainer.instance.currentMinigame;
+        foreach (float spot in pick.sweetSpots)
+            Play.Run("press Down", "wait " + (1f - spot - 4f / 60f).ToString(CultureInfo.InvariantCulture), "press Function1", "press Right");
+        Play.Run("wait 1.5");
+    }
+
+    [Fact]
+    public void PickingTheSimpleStandardAndAdvancedLocksOpensTheirDoors()
+    {
+        string door = "look " + House + "Middle/";
+        string screen = Start(12, "wait 1", "walk -7 0 19", door + "CellarDoor", "press FunctionE", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/InfoCursorHud/reqItemText: Simple lockpick", screen);
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        foreach (string tool in new[] { "Simple lockpick", "Lockpick", "Autolockpick" }) PlayerInventory.instance.AddItem(Data.items.Find(i => i.name == tool), 100f, tool, "", false, true);
+        Play.Run("press FunctionE", "wait 0.5");
+        Assert.NotNull(MinigamesContainer.instance.currentMinigame.spawnedMinigameUi.GetComponent<SimpleLockpickHud>());
+        PickLock();
+        Play.Run("press FunctionE", "wait 0.3", "walk -3 0 26.5", door + "BackDoor", "press FunctionE", "wait 0.5");
+        Assert.NotNull(MinigamesContainer.instance.currentMinigame.spawnedMinigameUi.GetComponent<StandardLockpickHud>());
+        PickLock();
+        Play.Run("press FunctionE", "wait 0.3", "walk 3 0 26.5", door + "ShedDoor", "press FunctionE", "wait 0.5");
+        Assert.IsType<PicklockMinigame>(MinigamesContainer.instance.currentMinigame);
+        Play.Run("hold Right 2.5", "wait 0.5", "press FunctionE", "wait 0.3");
+        foreach (string d in new[] { "CellarDoor", "BackDoor", "ShedDoor" }) Assert.True(GameObject.Find(House + "Middle/" + d).GetComponent<DoorObject>().opened);
     }
 }

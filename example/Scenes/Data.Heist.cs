@@ -9,9 +9,11 @@ public static partial class Data
     public static VehicleAsset van;
     public static Dictionary<HouseHintAsset, ItemAsset> deliveries;
     public static SkillAsset alarmSkill;
+    public static ItemAsset simpleLockpick, autolockpick;
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
-    // requests delivered at a house's drop box with the item each asks for, the alarm skill, the
+    // requests delivered at a house's drop box with the item each asks for, the alarm skill, the simple and automatic
+    // lockpicks, the
     // factory's site, the van, the brick and the police pursuit tutorial.
     static void CreateHeist()
     {
@@ -26,6 +28,8 @@ public static partial class Data
         HouseHint(hall, "A camera watches the yard", HouseHintAsset.HintTypes.Hint);
         heistHouses = new List<HouseAsset> { cedar, hall };
         alarmSkill = Skill("Alarm disarming", 1);
+        simpleLockpick = Item("Simple lockpick", "Tools", 20, 0.1f);
+        autolockpick = Item("Autolockpick", "Tools", 500, 0.5f);
         policePursuitTutorial = Asset<TutorialAsset>("Police pursuit");
         policePursuitTutorial.tutorialTitle = "Police pursuit";
         policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";

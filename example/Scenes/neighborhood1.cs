@@ -20,7 +20,11 @@ public static partial class Scenes
         detected.cameraObject.enabled = false;
         HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
         var doorSound = LoudSound("DoorSound", 50f);
-        root.GetComponentInChildren<GameController>().windowsAchievementAsset = Data.windowsAchievement;
+        var gc = root.GetComponentInChildren<GameController>();
+        gc.windowsAchievementAsset = Data.windowsAchievement;
+        gc.lockpickSimpleAsset = Data.simpleLockpick;
+        gc.advancedLockpickAsset = Data.autolockpick;
+        Minigame<PicklockMinigame>(MinigamesContainer.MinigameTypes.AdvancedLock);
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
@@ -85,7 +89,7 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors, a back window with a glass sensor and a side window, a drop box for each of its requests, lights, TV and radio, a camera on the garden, its waypoints,
+    // A house: walls, doors (with each kind of lock), a back window with a glass sensor and a side window, a drop box for each of its requests, lights, TV and radio, a camera on the garden, its waypoints,
     // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
@@ -108,8 +112,12 @@ public static partial class Scenes
         foreach (float x in new[] { -2.8f, 2.8f }) Box(t, "WallSouth", x, 1.5f, -5f, 4.4f, 3f, 0.2f, house);
         foreach (float x in new[] { -3f, 3f }) Box(t, "WallNorth", x, 1.5f, 5f, 4f, 3f, 0.2f, house);
         string id = asset.name + "/";
-        Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.HardKey, true);
-        var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.SimpleKey, false);
+        int doors = LayerMask.NameToLayer("Doors");
+        Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];
+        Door(m, "BackDoor", id, -3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];
+        Door(m, "CellarDoor", id, -5.15f, 1.1f, -1f, 0.1f, 2.2f, 1f, doors, DoorObject.DoorLockTypes.SimpleKey, true).requiredItem = Data.simpleLockpick;
+        Door(m, "ShedDoor", id, 3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.AdvancedKey, true).requiredItem = Data.autolockpick;
+        var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, doors, DoorObject.DoorLockTypes.SimpleKey, false);
         side.customOpenSound = side.customCloseSound = doorSound;
         var glass = Sound(Engine.Prefab("GlassBreak"));
         glass.isGlass = glass.canAlertHumans = true;
