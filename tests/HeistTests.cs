@@ -250,4 +250,18 @@ public class HeistTests : IDisposable
         Play.Run("hold Right 2.5", "wait 0.5", "press FunctionE", "wait 0.3");
         foreach (string d in new[] { "CellarDoor", "BackDoor", "ShedDoor" }) Assert.True(GameObject.Find(House + "Middle/" + d).GetComponent<DoorObject>().opened);
     }
+
+    [Fact]
+    public void CrackingTheSafesCodeOpensIt()
+    {
+        Start(12, "wait 1", "walk -3.5 0 23.5", "look " + House + "Middle/Safe", "press FunctionE", "wait 0.5");
+        var safe = (SafeMinigameController)MinigamesContainer.instance.currentMinigame;
+        Assert.NotNull(safe.spawnedMinigameUi.GetComponent<SafeMinigameHud>());
+        int[] code = SafeMinigameController.staticCombinationNumbers;
+        float dial = safe.dialNumber;
+        for (int i = 0; i < code.Length; i++, dial = code[i - 1])
+            Play.Run("hold " + (i % 2 == 0 ? "Right " : "Left ") + (Mathf.Repeat(i % 2 == 0 ? code[i] - dial : dial - code[i], 100f) / 10f).ToString(CultureInfo.InvariantCulture));
+        Play.Run("press Left", "wait 1", "press FunctionE", "wait 0.3");
+        Assert.True(GameObject.Find(House + "Middle/Safe").GetComponent<DoorObject>().opened);
+    }
 }

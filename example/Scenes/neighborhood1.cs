@@ -89,7 +89,7 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors (with each kind of lock), a back window with a glass sensor and a side window, a drop box for each of its requests, lights, TV and radio, a camera on the garden, its waypoints,
+    // A house: walls, doors (with each kind of lock), a safe, a back window with a glass sensor and a side window, a drop box for each of its requests, lights, TV and radio, a camera on the garden, its waypoints,
     // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
@@ -116,6 +116,7 @@ public static partial class Scenes
         Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];
         Door(m, "BackDoor", id, -3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];
         Door(m, "CellarDoor", id, -5.15f, 1.1f, -1f, 0.1f, 2.2f, 1f, doors, DoorObject.DoorLockTypes.SimpleKey, true).requiredItem = Data.simpleLockpick;
+        Door(m, "Safe", id, -4.6f, 0.5f, 4.2f, 0.6f, 0.8f, 0.6f, 0, DoorObject.DoorLockTypes.Safe, true);
         Door(m, "ShedDoor", id, 3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.AdvancedKey, true).requiredItem = Data.autolockpick;
         var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, doors, DoorObject.DoorLockTypes.SimpleKey, false);
         side.customOpenSound = side.customCloseSound = doorSound;
