@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using BayatGames.SaveGameFree;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 // The heist map neighborhood1: scouting, tenants' routines, being heard and seen, the police, the power switch; each
@@ -263,5 +264,20 @@ public class HeistTests : IDisposable
             Play.Run("hold " + (i % 2 == 0 ? "Right " : "Left ") + (Mathf.Repeat(i % 2 == 0 ? code[i] - dial : dial - code[i], 100f) / 10f).ToString(CultureInfo.InvariantCulture));
         Play.Run("press Left", "wait 1", "press FunctionE", "wait 0.3");
         Assert.True(GameObject.Find(House + "Middle/Safe").GetComponent<DoorObject>().opened);
+    }
+
+    [Fact]
+    public void ABigItemCarriedToTheVanGoesInItsTrunkShowsOnTheHudAndIsSaved()
+    {
+        Start(12, "wait 1", "walk 3 0 18", "look " + House + "Middle/TV", "press FunctionE", "wait 1");
+        Assert.True(vp_ThiefGrab.holdingSomething);
+        Play.Run("walk -24 0 2", "look Van/Body", "wait 1");
+        var trunk = Object.FindObjectOfType<CarBigItemSpot>();
+        Assert.Equal("TV", trunk.slotsList[0].itemObject.name);
+        Assert.True(Object.FindObjectOfType<CashHudCar>().spawnedList[0].GetComponent<UnityEngine.UI.Image>().enabled);
+        Assert.Equal("", errors);
+        SaveAndReturn();
+        errors = "";  // the game's own: loading the saved TV into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:440)
+        Assert.Equal("TV", Object.FindObjectOfType<CarBigItemSpot>().slotsList[0].itemObject.itemAsset.name);
     }
 }

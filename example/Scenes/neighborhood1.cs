@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -39,7 +40,10 @@ public static partial class Scenes
         body.AddComponent<Rigidbody>();
         body.AddComponent<MainVehicle>();
         Child(body.transform, "CenterOfMass").AddComponent<VehicleCenterOfMass>();
-        Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true).AddComponent<CarBigItemSpot>();
+        var trunk = Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true);
+        trunk.AddComponent<CarBigItemSpot>();
+        foreach (var slot in new[] { ItemObject.BigItemSubSlotType.Thick, ItemObject.BigItemSubSlotType.Thick, ItemObject.BigItemSubSlotType.Flat })
+            Child(trunk.transform, "Slot").AddComponent<CarBigItemSubSpot>().bigItemType = slot;
         var walker = Child(new GameObject("TrafficCarsContainer").transform, "Pedestrian");
         walker.transform.position = new Vector3(14f, 0f, 8f);
         walker.AddComponent<TSTrafficAI>();
@@ -47,9 +51,14 @@ public static partial class Scenes
         Person(walker).pedestrianController = walker.GetComponent<PedestrianController>();
     }
 
-    // The heist's HUD part: the police (reason and stars) and the electricians' countdown.
+    // The heist's HUD part: the police (reason and stars), the electricians' countdown, the van's trunk slots.
     static void HeistHud(Transform hud)
     {
+        var trunk = Hud<CashHudCar>(hud);
+        trunk.vehAsset = Data.van;
+        trunk.bigSlotPrefab = Engine.Prefab("BigSlot");
+        trunk.smallSlotPrefab = Engine.Prefab("SmallSlot");
+        foreach (GameObject slot in new[] { trunk.bigSlotPrefab, trunk.smallSlotPrefab }) slot.AddComponent<Image>();
         var police = Hud<PoliceArrivesHud>(hud);
         Anim(police.gameObject, "show");
         string stars = "";
@@ -153,6 +162,7 @@ public static partial class Scenes
         tv.meshRendererForTv.sharedMaterial = new Material(Shader.Find("Standard"));
         tv.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         tv.gameObject.AddComponent<UniqueId>().uniqueId = id + "TV";
+        tv.gameObject.AddComponent<vp_ThiefGrab>();
         Place(hc.insideObjectsContainer, "Watch", id + "watch", at.x - 3f, 0.8f, at.z + 3.5f);
         Place(hc.insideObjectsContainer, "Laptop", id + "laptop", at.x + 3f, 0.8f, at.z + 2f);
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
