@@ -280,4 +280,17 @@ public class HeistTests : IDisposable
         errors = "";  // the game's own: loading the saved TV into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:440)
         Assert.Equal("TV", Object.FindObjectOfType<CarBigItemSpot>().slotsList[0].itemObject.itemAsset.name);
     }
+
+    [Fact]
+    public void ClimbingADrainpipeAndJumpingOverAFenceWhichAWitnessReports()
+    {
+        Start(9, "wait 1", "walk 4.5 0 26", "look " + House + "DrainPipe", "press FunctionE", "hold Move Vertical 2");
+        Assert.Equal(3f, PlayerController.instance.GetPlayerPosition().y, 1);
+        string screen = Play.Run("walk 4.5 0 40", "wait 0.5", "walk 9.3 0 21", "look " + House + "Fence", "screen");
+        Assert.Contains("Canvas/Hud/InfoCursorHud/interactKeysText: [Jump over]", screen);
+        screen = Play.Run("press FunctionE", "wait 2", "screen");
+        Assert.Equal(7f, PlayerController.instance.GetPlayerPosition().x, 1);
+        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Doing something illegal!", screen);
+        Assert.True(PlayerController.instance.isPoliceIncoming);
+    }
 }

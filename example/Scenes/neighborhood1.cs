@@ -175,6 +175,12 @@ public static partial class Scenes
         cam.thiefDetector.transform.localPosition = new Vector3(0f, 0f, 0.4f);
         cam.thiefDetector.cctvCameraObject = cam;
         Sounds(cam);
+        Box(t, "DrainPipe", 4.5f, 1.5f, 5.2f, 0.2f, 3f, 0.2f).AddComponent<vp_ThiefClimb>();
+        var fence = Box(t, "Fence", 8f, 0.6f, 1f, 0.1f, 1.2f, 4f).AddComponent<JumpOverObject>();
+        fence.animationObject = Anim(Child(fence.transform, "Over"), "jump");
+        fence.animationObject.transform.localPosition = new Vector3(-1f, 1.1f, 0f);
+        fence.animationObject.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
+        Switch(fence, "Jump", "");
         var panel = Box(t, "AlarmPanel", -5.2f, 1.5f, -4f, 0.1f, 0.4f, 0.3f).AddComponent<HackableHintedObject>();
         panel.requiredSkill = Data.alarmSkill;
         panel.connectedObjects.Add(cam.gameObject);
