@@ -293,4 +293,19 @@ public class HeistTests : IDisposable
         Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Doing something illegal!", screen);
         Assert.True(PlayerController.instance.isPoliceIncoming);
     }
+
+    [Fact]
+    public void TenantsDoNotHearWhatHappensWhileThePlayerHidesInABush()
+    {
+        foreach (bool hide in new[] { false, true })
+        {
+            Start(22, "wait 1", "walk 0 0 36.5", "look " + House + "Brick", "press FunctionE", "wait 1", "walk -9.5 0 23.5", "wait 0.5", "look " + House + "Middle/SideWindow", "press FunctionE");
+            Play.Run(hide ? "look " + House + "Bush" : "wait 0", hide ? "press FunctionE" : "wait 0", "wait 1");
+            Assert.True(GameObject.Find(House + "Middle/SideWindow").GetComponent<DoorObject>().broken);
+            Assert.Equal(!hide, GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>().isAlerted);
+            Assert.Equal(hide, MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.isSafeSpot);
+        }
+        Play.Run("press FunctionE", "wait 1");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+    }
 }

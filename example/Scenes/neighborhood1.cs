@@ -26,6 +26,7 @@ public static partial class Scenes
         gc.lockpickSimpleAsset = Data.simpleLockpick;
         gc.advancedLockpickAsset = Data.autolockpick;
         Minigame<PicklockMinigame>(MinigamesContainer.MinigameTypes.AdvancedLock);
+        gc.hideIconPrefab = Engine.Prefab("HideIcon");
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
@@ -175,6 +176,13 @@ public static partial class Scenes
         cam.thiefDetector.transform.localPosition = new Vector3(0f, 0f, 0.4f);
         cam.thiefDetector.cctvCameraObject = cam;
         Sounds(cam);
+        var bush = Box(t, "Bush", -9f, 0.8f, 2.5f, 1f, 1.6f, 1f).AddComponent<CarStealMinigameController>();
+        bush.isSafeSpot = bush.hasOwnCamera = true;
+        bush.camera = Add<Camera>(bush.gameObject, "View");
+        bush.cameraSpot = bush.camera.transform;
+        bush.minigameContentContainer = Child(bush.transform, "Inside");
+        bush.gameObject.AddComponent<CarMinigameSwitch>();
+        Switch(bush, "StartMinigame", "");
         Box(t, "DrainPipe", 4.5f, 1.5f, 5.2f, 0.2f, 3f, 0.2f).AddComponent<vp_ThiefClimb>();
         var fence = Box(t, "Fence", 8f, 0.6f, 1f, 0.1f, 1.2f, 4f).AddComponent<JumpOverObject>();
         fence.animationObject = Anim(Child(fence.transform, "Over"), "jump");
