@@ -308,4 +308,23 @@ public class HeistTests : IDisposable
         Play.Run("press FunctionE", "wait 1");
         Assert.Null(MinigamesContainer.instance.currentMinigame);
     }
+
+    [Fact]
+    public void AMicroCameraAtTheMailboxFindsItsHintTheNextDay()
+    {
+        string mailbox = "look " + House + "Middle/Mailbox";
+        Start(12, "wait 1");
+        PlayerInventory.instance.AddItem(Data.microCamera, 100f, "mc1", "", false, true);
+        Assert.Contains("Canvas/Hud/InfoCursorHud/infoText:  Come back after 24 hours", Play.Run("walk -6 0 9", mailbox, "press FunctionE", "wait 2", "screen"));
+        Assert.Empty(PlayerInventory.itemsList);
+        SaveController.Save();
+        var data = SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata");
+        data.turnDay++;  // a day later
+        SaveGame.Save("Profile_0/playerdata", data);
+        Play.Start("neighborhood1", Application.persistentDataPath);
+        string screen = Play.Run("wait 1", "walk -6 0 9", mailbox, "press FunctionE", "wait 1", "screen");
+        Assert.Contains("Canvas/Hud/HintHud/hintText: Mr Cedar is in the kitchen in the morning", screen);
+        Assert.True(Data.heistHouses[0].secondRoutineSectionKnown);
+        Assert.Equal("Micro camera", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
+    }
 }

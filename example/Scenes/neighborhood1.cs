@@ -27,6 +27,7 @@ public static partial class Scenes
         gc.advancedLockpickAsset = Data.autolockpick;
         Minigame<PicklockMinigame>(MinigamesContainer.MinigameTypes.AdvancedLock);
         gc.hideIconPrefab = Engine.Prefab("HideIcon");
+        gc.microcameraAsset = Data.microCamera;
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
@@ -99,7 +100,8 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors (with each kind of lock), a safe, a back window with a glass sensor and a side window, a drop box for each of its requests, lights, TV and radio, a camera on the garden, its waypoints,
+    // A house: walls, doors (with each kind of lock), a safe, a back window with a glass sensor and a side window, a drop box for each of its requests,
+    // a mailbox for a micro camera when a hint tells its routine, lights, TV and radio, a camera on the garden, its waypoints,
     // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
@@ -135,6 +137,16 @@ public static partial class Scenes
         glass.alertAmount = 10000f;
         Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
         Door(m, "SideWindow", id, -5.15f, 1.5f, 3.5f, 0.1f, 1.2f, 1.2f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
+        var routineHint = asset.hintAssets.Find(h => h.unlocksHouseRoutines == asset);
+        if (routineHint != null)
+        {
+            var mailbox = Box(m, "Mailbox", -6f, 1f, -9.8f, 0.4f, 0.3f, 0.3f).AddComponent<MicroCameraSpot>();
+            mailbox.houseHintAsset = routineHint;
+            mailbox.requiredItem = Data.microCamera;
+            foreach (string part in new[] { "cameraMeshObject", "particleIcon", "particleIconReady", "particleIconWait" })
+                typeof(MicroCameraSpot).GetField(part).SetValue(mailbox, Child(mailbox.transform, part));
+            Switch(mailbox, "OnPlaceCamera", "");
+        }
         bool own = Data.heistHouses.Contains(asset);
         foreach (HouseHintAsset hint in asset.hintAssets)
             if (Data.deliveries.TryGetValue(hint, out ItemAsset item))
