@@ -286,7 +286,7 @@ public class HeistTests : IDisposable
     {
         Start(9, "wait 1", "walk 4.5 0 26", "look " + House + "DrainPipe", "press FunctionE", "hold Move Vertical 2");
         Assert.Equal(3f, PlayerController.instance.GetPlayerPosition().y, 1);
-        string screen = Play.Run("walk 4.5 0 40", "wait 0.5", "walk 9.3 0 21", "look " + House + "Fence", "screen");
+        string screen = Play.Run("walk 4.5 0 40", "wait 0.5", "walk 9.3 0 18", "look " + House + "Fence", "screen");
         Assert.Contains("Canvas/Hud/InfoCursorHud/interactKeysText: [Jump over]", screen);
         screen = Play.Run("press FunctionE", "wait 2", "screen");
         Assert.Equal(7f, PlayerController.instance.GetPlayerPosition().x, 1);

@@ -196,7 +196,7 @@ public static partial class Scenes
         bush.gameObject.AddComponent<CarMinigameSwitch>();
         Switch(bush, "StartMinigame", "");
         Box(t, "DrainPipe", 4.5f, 1.5f, 5.2f, 0.2f, 3f, 0.2f).AddComponent<vp_ThiefClimb>();
-        var fence = Box(t, "Fence", 8f, 0.6f, 1f, 0.1f, 1.2f, 4f).AddComponent<JumpOverObject>();
+        var fence = Box(t, "Fence", 8f, 0.6f, -2f, 0.1f, 1.2f, 4f).AddComponent<JumpOverObject>();
         fence.animationObject = Anim(Child(fence.transform, "Over"), "jump");
         fence.animationObject.transform.localPosition = new Vector3(-1f, 1.1f, 0f);
         fence.animationObject.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
