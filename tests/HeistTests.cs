@@ -327,4 +327,54 @@ public class HeistTests : IDisposable
         Assert.True(Data.heistHouses[0].secondRoutineSectionKnown);
         Assert.Equal("Micro camera", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
     }
+
+    static int Turned(int pipe, int turns) => turns == 0 ? pipe : Turned(((pipe << 1) | (pipe >> 3)) & 15, turns - 1);
+
+    // The turns of the cells on a pipe run entering cell c from side "from" (0 up, 1 right, 2 down, 3 left) to the right edge.
+    static bool Route(PipeMiniGameController g, int c, int from, int[] turns)
+    {
+        if (turns[c] >= 0) return false;
+        for (turns[c] = 0; turns[c] < 4; turns[c]++)
+        {
+            int v = Turned(g.pipes[c], turns[c]), x = c % g.width, y = c / g.width;
+            if ((v & 1 << from) == 0) continue;
+            if (x == g.width - 1 && (v & 2) != 0) return true;
+            int[] dx = { 0, 1, 0, -1 }, dy = { -1, 0, 1, 0 };
+            for (int d = 0; d < 4; d++)
+                if (d != from && (v & 1 << d) != 0 && x + dx[d] >= 0 && x + dx[d] < g.width && y + dy[d] >= 0 && y + dy[d] < g.height && Route(g, (y + dy[d]) * g.width + x + dx[d], (d + 2) % 4, turns)) return true;
+        }
+        turns[c] = -1;
+        return false;
+    }
+
+    // Plays the running pipe puzzle: the cursor moved to each cell of a run from the left edge to the right one, turned.
+    static void ConnectPipes()
+    {
+        var g = (PipeMiniGameController)MinigamesContainer.instance.currentMinigame;
+        int[] turns = new int[g.pipes.Length];
+        for (int i = 0; i < turns.Length; i++) turns[i] = -1;
+        Assert.True(Route(g, g.startRow * g.width, 3, turns));
+        for (int c = 0; c < turns.Length; c++)
+            for (int i = 0; i < turns[c]; i++)
+            {
+                while (g.cursorX != c % g.width) Play.Run(g.cursorX < c % g.width ? "press Right" : "press Left");
+                while (g.cursorY != c / g.width) Play.Run(g.cursorY < c / g.width ? "press Down" : "press Up");
+                Play.Run("press Function1");
+            }
+        Play.Run("wait 1.5");
+    }
+
+    [Fact]
+    public void HackingTheElectricDoorAndTheRouterWithTheLaptop()
+    {
+        Start(12, "wait 1", "walk 3 0 13.5", "look " + House + "Middle/GarageDoor", "press FunctionE", "wait 0.5");
+        ConnectPipes();
+        Play.Run("press FunctionE", "wait 0.3");
+        Assert.True(GameObject.Find(House + "Middle/GarageDoor").GetComponent<DoorObject>().opened);
+        Data.alarmSkill.isLearned = true;
+        PlayerInventory.instance.AddItem(Data.hackingLaptop, 100f, "laptop1", "", false, true);
+        Play.Run("walk -4 0 9", "look " + House + "Middle/Router", "press FunctionE", "wait 0.5");
+        ConnectPipes();
+        Assert.True(GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>().isHacked);
+    }
 }

@@ -100,9 +100,10 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors (with each kind of lock), a safe, a back window with a glass sensor and a side window, a drop box for each of its requests,
-    // a mailbox for a micro camera when a hint tells its routine, lights, TV and radio, a camera on the garden, its waypoints,
-    // detection zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south.
+    // A house: walls, doors with each kind of lock, a safe, windows (one by a glass sensor), lights, TV and radio, a camera
+    // on the garden with the alarm panel and the router that switch it off, a drainpipe, a fence, a bush to hide in, a drop
+    // box for each request and a mailbox for a micro camera, its waypoints, detection zones and tenants; the heist maps' own
+    // houses have the power switch on their west side. The street runs south of it.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
         var go = new GameObject(asset.name);
@@ -128,6 +129,7 @@ public static partial class Scenes
         Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];
         Door(m, "BackDoor", id, -3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];
         Door(m, "CellarDoor", id, -5.15f, 1.1f, -1f, 0.1f, 2.2f, 1f, doors, DoorObject.DoorLockTypes.SimpleKey, true).requiredItem = Data.simpleLockpick;
+        Door(m, "GarageDoor", id, 3f, 1.1f, -5.15f, 2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.ElectricDoor, true);
         Door(m, "Safe", id, -4.6f, 0.5f, 4.2f, 0.6f, 0.8f, 0.6f, 0, DoorObject.DoorLockTypes.Safe, true);
         Door(m, "ShedDoor", id, 3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.AdvancedKey, true).requiredItem = Data.autolockpick;
         var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, doors, DoorObject.DoorLockTypes.SimpleKey, false);
@@ -205,6 +207,11 @@ public static partial class Scenes
         panel.requiredSkill = Data.alarmSkill;
         panel.connectedObjects.Add(cam.gameObject);
         Switch(panel, "HackManuallyCables", "");
+        var router = Box(m, "Router", -4f, 1f, -9.8f, 0.4f, 0.3f, 0.3f).AddComponent<HackableHintedObject>();
+        router.requiredItem = Data.hackingLaptop;
+        router.requiredSkill = Data.alarmSkill;
+        router.connectedObjects.Add(cam.gameObject);
+        Switch(router, "HackManually", "");
         foreach (var w in new[] { ("Bedroom", -3f, 3f), ("Kitchen", -3f, -2f), ("Saloon", 3f, -2f), ("Garden", 6.5f, 2f), ("Outside", 0f, -9f) })
         {
             var wp = Add<HouseWaypoint>(go, w.Item1);
