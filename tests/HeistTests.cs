@@ -377,4 +377,17 @@ public class HeistTests : IDisposable
         ConnectPipes();
         Assert.True(GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>().isHacked);
     }
+
+    [Fact]
+    public void TurningACarLockWithTheLaserTrackKey()
+    {
+        string screen = Start(12, "wait 1", "walk 20 0 -0.5", "look ParkedCar/Door", "press FunctionE", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/InfoCursorHud/reqItemText: Laser-track key", screen);
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        PlayerInventory.instance.AddItem(Data.laserKey, 100f, "key1", "", false, true);
+        Play.Run("press FunctionE", "wait 0.5");
+        Assert.IsType<CarLaserTrackKeyMinigameController>(MinigamesContainer.instance.currentMinigame);
+        Play.Run("hold Function1 7.5", "wait 0.5", "press FunctionE", "wait 0.3");
+        Assert.True(GameObject.Find("ParkedCar/Door").GetComponent<DoorObject>().opened);
+    }
 }

@@ -9,11 +9,12 @@ public static partial class Data
     public static VehicleAsset van;
     public static Dictionary<HouseHintAsset, ItemAsset> deliveries;
     public static SkillAsset alarmSkill;
-    public static ItemAsset simpleLockpick, autolockpick, microCamera, hackingLaptop;
+    public static ItemAsset simpleLockpick, autolockpick, microCamera, hackingLaptop, laserKey;
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
     // requests delivered at a house's drop box with the item each asks for, the hint a micro camera at its mailbox finds,
     // the alarm skill, the simple and automatic lockpicks, the micro camera, the hacking laptop, the
+    // laser-track key, the
     // factory's site, the van, the brick and the police pursuit tutorial.
     static void CreateHeist()
     {
@@ -32,6 +33,7 @@ public static partial class Data
         autolockpick = Item("Autolockpick", "Tools", 500, 0.5f);
         microCamera = Item("Micro camera", "Tools", 150, 0.2f);
         hackingLaptop = Item("Hacking laptop", "Tools", 800, 2f);
+        laserKey = Item("Laser-track key", "Tools", 600, 0.3f);
         var mornings = HouseHint(cedar, "Mr Cedar is in the kitchen in the morning", HouseHintAsset.HintTypes.Hint);
         mornings.unlocksHouseRoutines = cedar;
         mornings.unlocksRoutineSecond = true;

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // A heist map: a street of houses, a pedestrian, the police station at its west end; the player on foot in the street.
+    // A heist map: a street of houses, a parked car, a pedestrian, the van, the police station at its west end; the player on
+    // foot in the street.
     static void Heist(string scene)
     {
         var root = Gameplay();
@@ -27,6 +28,12 @@ public static partial class Scenes
         gc.advancedLockpickAsset = Data.autolockpick;
         Minigame<PicklockMinigame>(MinigamesContainer.MinigameTypes.AdvancedLock);
         gc.hideIconPrefab = Engine.Prefab("HideIcon");
+        var laser = Minigame<CarLaserTrackKeyMinigameController>(MinigamesContainer.MinigameTypes.CarLockKey, Data.laserKey);
+        laser.gameObject.AddComponent<AudioSource>();
+        laser.gameObject.AddComponent<Animation>();
+        Data.Set(laser, "laserTrackKeyObject", Child(laser.transform, "Key"));
+        laser.animationDrill = Anim(Child(laser.transform, "Drill"), "drill");
+        laser.minigameContentContainer = Child(laser.transform, "Content");
         gc.microcameraAsset = Data.microCamera;
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
@@ -46,6 +53,8 @@ public static partial class Scenes
         trunk.AddComponent<CarBigItemSpot>();
         foreach (var slot in new[] { ItemObject.BigItemSubSlotType.Thick, ItemObject.BigItemSubSlotType.Thick, ItemObject.BigItemSubSlotType.Flat })
             Child(trunk.transform, "Slot").AddComponent<CarBigItemSubSpot>().bigItemType = slot;
+        var car = Box(null, "ParkedCar", 20f, 0.75f, 2f, 4.5f, 1.5f, 2f);
+        Door(car.transform, "Door", "car1/", 0f, 0f, -1.05f, 1f, 1f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.CarLockKey, true).requiredItem = Data.laserKey;
         var walker = Child(new GameObject("TrafficCarsContainer").transform, "Pedestrian");
         walker.transform.position = new Vector3(14f, 0f, 8f);
         walker.AddComponent<TSTrafficAI>();
