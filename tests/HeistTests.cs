@@ -269,9 +269,9 @@ public class HeistTests : IDisposable
     [Fact]
     public void ABigItemCarriedToTheVanGoesInItsTrunkShowsOnTheHudAndIsSaved()
     {
-        Start(12, "wait 1", "walk 3 0 18", "look " + House + "Middle/TV", "press FunctionE", "wait 1");
+        Start(12, "wait 1", "walk 10 0 -10", "look Van/BackDoor", "press FunctionE", "walk 3 0 18", "look " + House + "Middle/TV", "press FunctionE", "wait 1");
         Assert.True(vp_ThiefGrab.holdingSomething);
-        Play.Run("walk -24 0 2", "look Van/Body", "wait 1");
+        Play.Run("walk 10 0 -9.7", "look Van/Trunk", "wait 1");
         var trunk = Object.FindObjectOfType<CarBigItemSpot>();
         Assert.Equal("TV", trunk.slotsList[0].itemObject.name);
         Assert.True(Object.FindObjectOfType<CashHudCar>().spawnedList[0].GetComponent<UnityEngine.UI.Image>().enabled);

@@ -13,9 +13,7 @@ public static partial class Data
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
     // requests delivered at a house's drop box with the item each asks for, the hint a micro camera at its mailbox finds,
-    // the alarm skill, the simple and automatic lockpicks, the micro camera, the hacking laptop, the
-    // laser-track key, the
-    // factory's site, the van, the brick and the police pursuit tutorial.
+    // the factory's site, the van, the alarm skill, the thieves' tools, the brick and the police pursuit tutorial.
     static void CreateHeist()
     {
         var park = Asset<HouseLocationAsset>("Industrial park");

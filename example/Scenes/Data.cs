@@ -112,6 +112,7 @@ public static partial class Data
         Item("Microwave", "Electronics", 80, 9f);
         Item("Vase", "Jewelry", 30, 3f).itemPrefab.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1.6f, 0.4f);
         Item("TV", "Electronics", 400, 8f, 0, true);
+        CreateTravel();
         expCurve = new AnimationCurve(new Keyframe(1f, 0f), new Keyframe(2f, 100f), new Keyframe(40f, 20000f));
         lightCurve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(6f, 0.2f), new Keyframe(12f, 1f), new Keyframe(20f, 0.3f), new Keyframe(24f, 0.1f));
         var vandal = Asset<AchievementAsset>("Vandal");

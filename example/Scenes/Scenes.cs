@@ -24,6 +24,9 @@ public static partial class Scenes
         Engine.RegisterScene("neighborhood1", () => Heist("neighborhood1"));
         Engine.RegisterScene("neighborhood2", () => Heist("neighborhood2"));
         Engine.RegisterScene("factory", () => Heist("factory"));
+        Engine.RegisterScene("pawn", Pawn);
+        Engine.RegisterScene("junkyard_done", Junkyard);
+        Engine.RegisterScene("hideout_scene", Hideout);
     }
 
     // Objects every scene holds: the controllers the game finds with FindObjectOfType.
@@ -51,6 +54,7 @@ public static partial class Scenes
         gc.sleepStoryAsset2 = Data.sleepStory2;
         gc.bigItemTutorial = Data.tutorials[2];
         gc.carAlarmTutorial = Data.tutorials[3];
+        TravelAssets(gc);
         Sounds(gc);
         HomeData(gc);
         var tc = Add<TranslationController>(root, "TranslationController");

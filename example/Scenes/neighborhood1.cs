@@ -41,18 +41,6 @@ public static partial class Scenes
         houses.AddRange(Data.houses.FindAll(h => h.houseLocationAsset.sceneName == scene && !houses.Contains(h)));
         for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound, LoudSound("BellSound", 100f));
         Police(pc);
-        var van = new GameObject("Van").AddComponent<ControllableVehicle>();
-        van.thiefsVehicle = true;
-        van.vehicleAsset = Data.van;
-        var body = Box(van.transform, "Body", -20f, 0.9f, 2f, 2f, 1.8f, 4.5f);
-        body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<MainVehicle>();
-        Child(body.transform, "CenterOfMass").AddComponent<VehicleCenterOfMass>();
-        var trunk = Box(body.transform, "Trunk", 0f, 0f, -2f, 1.8f, 1.6f, 1f, 2, true);
-        trunk.AddComponent<CarBigItemSpot>();
-        foreach (var slot in new[] { ItemObject.BigItemSubSlotType.Thick, ItemObject.BigItemSubSlotType.Thick, ItemObject.BigItemSubSlotType.Flat })
-            Child(trunk.transform, "Slot").AddComponent<CarBigItemSubSpot>().bigItemType = slot;
         var car = Box(null, "ParkedCar", 20f, 0.75f, 2f, 4.5f, 1.5f, 2f);
         Door(car.transform, "Door", "car1/", 0f, 0f, -1.05f, 1f, 1f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.CarLockKey, true).requiredItem = Data.laserKey;
         var walker = Child(new GameObject("TrafficCarsContainer").transform, "Pedestrian");
