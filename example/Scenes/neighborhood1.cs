@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // A heist map: a street of houses, a parked car, a pedestrian, the van, the police station at its west end; the player on
-    // foot in the street.
+    // A heist map: a street of houses, a parked car, a pedestrian, the police station at its west end, the minigames of
+    // breaking in; the player on foot in the street, the van (from Gameplay) parked south of it.
     static void Heist(string scene)
     {
         var root = Gameplay();
@@ -26,15 +26,15 @@ public static partial class Scenes
         gc.windowsAchievementAsset = Data.windowsAchievement;
         gc.lockpickSimpleAsset = Data.simpleLockpick;
         gc.advancedLockpickAsset = Data.autolockpick;
-        Minigame<PicklockMinigame>(MinigamesContainer.MinigameTypes.AdvancedLock);
+        gc.microcameraAsset = Data.microCamera;
         gc.hideIconPrefab = Engine.Prefab("HideIcon");
+        Minigame<PicklockMinigame>(MinigamesContainer.MinigameTypes.AdvancedLock);
         var laser = Minigame<CarLaserTrackKeyMinigameController>(MinigamesContainer.MinigameTypes.CarLockKey, Data.laserKey);
         laser.gameObject.AddComponent<AudioSource>();
         laser.gameObject.AddComponent<Animation>();
         Data.Set(laser, "laserTrackKeyObject", Child(laser.transform, "Key"));
         laser.animationDrill = Anim(Child(laser.transform, "Drill"), "drill");
         laser.minigameContentContainer = Child(laser.transform, "Content");
-        gc.microcameraAsset = Data.microCamera;
         Data.items.Find(i => i.name == "Brick").itemPrefab.GetComponent<ItemObject>().collisionSoundParticle = doorSound;
         Box(null, "Ground", 0f, -0.5f, 0f, 1000f, 1f, 1000f, LayerMask.NameToLayer("Terrain"));
         var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
