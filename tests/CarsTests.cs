@@ -29,7 +29,7 @@ public class CarsTests
     // At the alarm box under the bonnet: the alarm-removal minigame, its button pressed now and then until it is done.
     static string CutAlarm()
     {
-        string screen = Run("walk 20 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
+        string screen = Run("walk 32 0 4", "look " + Car + "AlarmBox", "press FunctionE", "wait 1.5", "screen");
         for (int i = 0; i < 20; i++) Run("press Function1", "wait 0.2");
         return screen;
     }
@@ -128,7 +128,7 @@ public class CarsTests
         Assert.Contains("4CarStealer/greenReady", Run("walk 6.5 0 21", "wait 0.5", "screen"));
         Assert.Contains("4CarStealer/redLight", Run("press Function1", "screen"));
         Assert.Equal("Pickup old car key", PlayerController.carStealKeyRemembered.name);
-        Run("walk 18.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
+        Run("walk 30.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 1", "look " + Car + "DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1");
         Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
     }
 
@@ -137,7 +137,7 @@ public class CarsTests
     {
         Heist();
         var alarm = Object.FindObjectOfType<CarAlarmController>();
-        Run("walk 18.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
+        Run("walk 30.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE");
         Assert.True(alarm.alarmVisuals.activeSelf);
         Assert.All(alarm.carLights, light => Assert.True(light.isAlarmOn));
         Assert.Contains("AlarmRemovalUi(Clone)/checkMark1/Text: OK", CutAlarm());
@@ -153,7 +153,7 @@ public class CarsTests
         Console("thieftools");
         var door = Object.FindObjectOfType<CarAlarmController>().doorObject;
         CutAlarm();
-        Run("walk 18.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
+        Run("walk 30.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
         Assert.True(door.opened);
         Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "wait 0.5", "press FunctionE", "wait 1");
         var hotwire = (HotwireMinigameController)MinigamesContainer.instance.currentMinigame;

@@ -6,7 +6,7 @@ public static partial class Data
     public static VehicleAsset pickupForSale;
     public static List<StealableCarAsset> stealableCars;
     public static CarPartConfig battery, screw;
-    public static ItemAsset carLockpick, carStealer;
+    public static ItemAsset carStealer;
 
     // The player's van (and its parts) and a pickup for sale, the tools for cars, the cars to steal (named as the console's cheats name them) with their
     // radio keys, and the car parts they give.
@@ -28,7 +28,6 @@ public static partial class Data
         screw = Asset<CarPartConfig>("Screw");
         screw.localizedItemName = Text("Screw");
         screw.isGoingToStorage = false;
-        carLockpick = Item("Car lockpick", "Tools", 150, 0.3f);
         carStealer = Item("Car stealer", "Tools", 300, 0.5f, 4);
         stealableCars = new List<StealableCarAsset>();
         foreach (string name in new[] { "Pickup old car", "Pickup new car 1" })

@@ -7,12 +7,12 @@ public static partial class Scenes
     {
         gc.vehicleAssets.AddRange(new[] { Data.van, Data.pickupForSale });
         gc.stealableCarsList.AddRange(Data.stealableCars);
-        gc.itemsForCheat.AddRange(new[] { Data.carLockpick, Data.carStealer });
+        gc.itemsForCheat.AddRange(new[] { Data.laserKey, Data.carStealer });
         foreach (StealableCarAsset car in Data.stealableCars) car.disassemblePrefab = car.disassemblePrefab ?? CarOnLift();
     }
 
     // What every gameplay scene holds for cars: the PlayerController's driver, drift smoke and skid trail, the car
-    // stealer in the player's hand, the detaching HUD and the minigames of breaking into a car.
+    // stealer in the player's hand, the detaching HUD and the minigames of a car's alarm and wires.
     static void Cars(PlayerController pc)
     {
         pc.driverPrefab = Engine.Prefab("Driver");
@@ -31,13 +31,13 @@ public static partial class Scenes
         Hud<DetachingPartHud>(hud);
         var hotwire = Minigame<HotwireMinigameController>(MinigamesContainer.MinigameTypes.Hotwire);
         hotwire.sparksPrefab = sound;
-        hotwire.cableStart = Child(hotwire.gameObject, "CableStart", 0f, -50f, 0f);
-        hotwire.cableMiddle = Child(hotwire.gameObject, "CableMiddle", 0f, -50f, 0f);
-        hotwire.cableEnd = Child(hotwire.gameObject, "CableEnd", 0f, -50f, 0f);
+        hotwire.cableStart = Child(hotwire.transform, "CableStart", 0f, -50f, 0f);
+        hotwire.cableMiddle = Child(hotwire.transform, "CableMiddle", 0f, -50f, 0f);
+        hotwire.cableEnd = Child(hotwire.transform, "CableEnd", 0f, -50f, 0f);
         var inputs = new System.Collections.Generic.List<MetalObjectInput>();
         for (int i = 0; i < 6; i++)
         {
-            var wire = Child(hotwire.gameObject, "Wire" + i, i % 3 * 0.2f, -50f, i / 3 * -0.2f);
+            var wire = Child(hotwire.transform, "Wire" + i, i % 3 * 0.2f, -50f, i / 3 * -0.2f);
             wire.layer = LayerMask.NameToLayer("Minigames");
             wire.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.1f);
             wire.AddComponent<MeshRenderer>();
@@ -49,20 +49,16 @@ public static partial class Scenes
         hotwire.cameraSpot.localPosition = new Vector3(0.2f, -49f, -0.1f);
         var alarm = Minigame<AlarmRemoveMinigameController>(MinigamesContainer.MinigameTypes.AlarmRemoval);
         alarm.gameObject.AddComponent<AudioSource>();
-        alarm.pointA = Child(alarm.gameObject, "A", -0.3f, -50f, 0f);
-        alarm.pointAMoved = Child(alarm.gameObject, "AMoved", -0.1f, -50f, 0f);
-        alarm.pointB = Child(alarm.gameObject, "B", 0.3f, -50f, 0f);
-        alarm.pointBMoved = Child(alarm.gameObject, "BMoved", 0.1f, -50f, 0f);
-        alarm.movablePart = Child(alarm.gameObject, "Marker", 0f, -50f, 0f);
-        Data.Set(alarm, "hotSpot", Child(alarm.gameObject, "HotSpot", 0f, -50f, 0f));
+        alarm.pointA = Child(alarm.transform, "A", -0.3f, -50f, 0f);
+        alarm.pointAMoved = Child(alarm.transform, "AMoved", -0.1f, -50f, 0f);
+        alarm.pointB = Child(alarm.transform, "B", 0.3f, -50f, 0f);
+        alarm.pointBMoved = Child(alarm.transform, "BMoved", 0.1f, -50f, 0f);
+        alarm.movablePart = Child(alarm.transform, "Marker", 0f, -50f, 0f);
+        Data.Set(alarm, "hotSpot", Child(alarm.transform, "HotSpot", 0f, -50f, 0f));
         alarm.minigameUiPrefab = Engine.Prefab("AlarmRemovalUi");
         alarm.minigameUiPrefab.AddComponent<RectTransform>();
         var power = Wire(alarm.minigameUiPrefab.AddComponent<AlarmPowerMinigameHud>());
         foreach (GameObject mark in new[] { power.checkMark1, power.checkMark2, power.checkMark3 }) Label(mark.transform, "Text", "OK").transform.parent.gameObject.SetActive(false);
-        var drill = Minigame<CarLaserTrackKeyMinigameController>(MinigamesContainer.MinigameTypes.CarLockKey, Data.carLockpick);
-        drill.gameObject.AddComponent<AudioSource>();
-        Data.Set(drill, "laserTrackKeyObject", drill.minigameContentContainer = Child(drill.gameObject, "Lock", 0f, 0f, 0f));
-        drill.animationDrill = Anim(Child(drill.gameObject, "Drill", 0f, 0f, 0f), "drill");
     }
 
     // A car as the game's vehicle prefabs hold it: the ControllableVehicle, its body (MainVehicle with the Rigidbody)
@@ -80,11 +76,11 @@ public static partial class Scenes
         var box = body.AddComponent<BoxCollider>();
         box.center = new Vector3(0f, 1.1f, 0f);
         box.size = new Vector3(2f, 1.6f, 4.6f);
-        Child(body, "CenterOfMass", 0f, 0.6f, 0f).AddComponent<VehicleCenterOfMass>();
+        Child(body.transform, "CenterOfMass", 0f, 0.6f, 0f).AddComponent<VehicleCenterOfMass>();
         foreach (float wz in new[] { 1.5f, -1.5f })
             foreach (float wx in new[] { -0.9f, 0.9f })
             {
-                var go = Child(body, (wz > 0f ? "Front" : "Rear") + (wx < 0f ? "Left" : "Right") + "Wheel", wx, 0.4f, wz);
+                var go = Child(body.transform, (wz > 0f ? "Front" : "Rear") + (wx < 0f ? "Left" : "Right") + "Wheel", wx, 0.4f, wz);
                 go.AddComponent<WheelCollider>().radius = 0.4f;
                 var wheel = Part<WheelVehiclePart>(go, wz > 0f ? PartControl.ControlAxis.Horizontal : PartControl.ControlAxis.SpecialRepeat);
                 wheel.rotationAngle = wz > 0f ? 30f : 0f;
@@ -95,17 +91,17 @@ public static partial class Scenes
                 wheel.noInputXBreakTorque = 1000f;
                 wheel.m_Topspeed = 50f;
             }
-        var engine = Part<GearedEngineVehiclePart>(Child(body, "Engine", 0f, 0.8f, 1.8f));
+        var engine = Part<GearedEngineVehiclePart>(Child(body.transform, "Engine", 0f, 0.8f, 1.8f));
         engine.lowAccelClip = engine.lowDecelClip = engine.highAccelClip = engine.highDecelClip = engine.idleClip = AudioClip.Create("engine", 44100, 1, 44100, false);
-        var cockpit = Child(body, "Cockpit", -0.45f, 1.2f, 1.2f);
-        Child(cockpit, "DriverSpot", 0f, -0.2f, -0.6f).AddComponent<DriverSpot>();
-        var steering = Part<SteeringWheelVehiclePart>(Child(cockpit, "SteeringWheel", 0f, 0f, 0f), PartControl.ControlAxis.Horizontal);
+        var cockpit = Child(body.transform, "Cockpit", -0.45f, 1.2f, 1.2f);
+        Child(cockpit.transform, "DriverSpot", 0f, -0.2f, -0.6f).AddComponent<DriverSpot>();
+        var steering = Part<SteeringWheelVehiclePart>(Child(cockpit.transform, "SteeringWheel"), PartControl.ControlAxis.Horizontal);
         foreach (bool right in new[] { false, true }) Add<SteeringWheelSlot>(steering.gameObject, right ? "RightGrip" : "LeftGrip").isRightHand = right;
         Add<SpeedometerVehiclePart>(cockpit, "Speedometer");
         Add<SpeedometerVehiclePart>(cockpit, "RevCounter").isRevs = true;
-        var fpp = Child(cockpit, "DriverCamera", 0f, 0.3f, -0.6f).AddComponent<VehicleFPPCamera>();
+        var fpp = Child(cockpit.transform, "DriverCamera", 0f, 0.3f, -0.6f).AddComponent<VehicleFPPCamera>();
         fpp.activeOnDefault = true;
-        var tpp = Add<VehicleTPPCamera>(Child(body, "ThirdPersonPivot", 0f, 1.5f, 0f), "ThirdPersonCamera");
+        var tpp = Add<VehicleTPPCamera>(Child(body.transform, "ThirdPersonPivot", 0f, 1.5f, 0f), "ThirdPersonCamera");
         tpp.target = tpp.transform.parent;
         foreach (VehicleCamera cam in new VehicleCamera[] { fpp, tpp })
         {
@@ -123,20 +119,12 @@ public static partial class Scenes
         car.radio.audioSource = car.radio.gameObject.AddComponent<AudioSource>();
         car.radio.audioSource.clip = AudioClip.Create("station", 441000, 1, 44100, false);
         car.radio.audioSource.loop = true;
-        var exit = Child(body, "ExitZone", -1.7f, 1.2f, 0.6f);
+        var exit = Child(body.transform, "ExitZone", -1.7f, 1.2f, 0.6f);
         exit.AddComponent<VehicleExitZone>();
         var zone = exit.AddComponent<BoxCollider>();
         zone.isTrigger = true;
         zone.size = new Vector3(1f, 1.6f, 1.2f);
         return car;
-    }
-
-    static GameObject Child(GameObject parent, string name, float x, float y, float z)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = new Vector3(x, y, z);
-        return go;
     }
 
     // A vehicle part with the control that feeds it the driver's input (the second axis: Accelerate/Reverse).
@@ -151,7 +139,7 @@ public static partial class Scenes
     // A light group: the far and close lights that CarLightController switches.
     static CarLightController Lights(GameObject body, string name, float z)
     {
-        var lights = Child(body, name, 0f, 1f, z).AddComponent<CarLightController>();
+        var lights = Child(body.transform, name, 0f, 1f, z).AddComponent<CarLightController>();
         lights.farLight = Add<Light>(lights.gameObject, "Far").gameObject;
         lights.closeLight = Add<Light>(lights.gameObject, "Close").gameObject;
         lights.farLight.SetActive(false);
@@ -163,7 +151,7 @@ public static partial class Scenes
     // around the inside); what is clicked inside (the key, the wires) starts the car.
     static CarStealMinigameController Seat(ControllableVehicle car)
     {
-        var door = Child(car.mainVehicle.gameObject, "DriverSeat", -1.15f, 1.1f, 0.6f);
+        var door = Child(car.mainVehicle.transform, "DriverSeat", -1.15f, 1.1f, 0.6f);
         door.AddComponent<BoxCollider>().size = new Vector3(0.1f, 1.2f, 1.2f);
         var use = door.AddComponent<vp_Switch>();
         use.Target = door;
@@ -172,9 +160,9 @@ public static partial class Scenes
         var seat = door.AddComponent<CarStealMinigameController>();
         seat.doneMessageObject = car.gameObject;
         seat.hasOwnCamera = true;
-        seat.minigameContentContainer = Child(door, "Inside", 1.15f, -1.1f, -0.6f);
+        seat.minigameContentContainer = Child(door.transform, "Inside", 1.15f, -1.1f, -0.6f);
         seat.minigameContentContainer.SetActive(false);
-        var look = Child(seat.minigameContentContainer, "SeatCamera", -0.45f, 1.5f, 0.6f).AddComponent<MinigameMouseLook>();
+        var look = Child(seat.minigameContentContainer.transform, "SeatCamera", -0.45f, 1.5f, 0.6f).AddComponent<MinigameMouseLook>();
         seat.camera = look.gameObject.AddComponent<Camera>();
         return seat;
     }
@@ -182,7 +170,7 @@ public static partial class Scenes
     // A thing inside the car to look at and press E on, on the minigames' layer.
     static T Inside<T>(CarStealMinigameController seat, string name, float x, float y, float z) where T : HighlightedObject
     {
-        var go = Child(seat.minigameContentContainer, name, x, y, z);
+        var go = Child(seat.minigameContentContainer.transform, name, x, y, z);
         go.layer = LayerMask.NameToLayer("Minigames");
         go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.8f, 0.6f);
         return go.AddComponent<T>();
@@ -205,19 +193,20 @@ public static partial class Scenes
     {
         if (scene != "neighborhood1") return;
         var street = new GameObject("Street");
-        StealCar(street, Data.stealableCars[0], 20f, 0f);
+        StealCar(street, Data.stealableCars[0], 32f, 0f);
         Place(street, "Pickup old car key", "carkey1", 4f, 0.8f, 22f);
     }
 
-    // A car to steal: its driver's door is locked (the car lockpick opens it) and wired to the alarm, which a radio key
+    // A car to steal: its driver's door is locked (the laser-track key opens it) and wired to the alarm, which a radio key
     // nearby disarms, or the alarm box under the bonnet; inside, the key in the ignition or the wires under the wheel start it.
     static ControllableVehicle StealCar(GameObject parent, StealableCarAsset asset, float x, float z)
     {
         var car = Car(parent, asset.name, x, z);
         car.stealableCarAsset = asset;
-        var door = Child(car.mainVehicle.gameObject, "DriverDoor", -1.05f, 1.1f, 0.6f).AddComponent<DoorObject>();
+        var door = Child(car.mainVehicle.transform, "DriverDoor", -1.05f, 1.1f, 0.6f).AddComponent<DoorObject>();
         door.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.1f, 1.2f, 1.2f);
         door.doorLockType = DoorObject.DoorLockTypes.CarLockKey;
+        door.requiredItem = Data.laserKey;
         door.locked = true;
         door.particleSpot = door.gameObject;
         var anim = door.gameObject.AddComponent<Animation>();
@@ -225,14 +214,14 @@ public static partial class Scenes
         var use = door.gameObject.AddComponent<vp_Switch>();
         use.Target = door.gameObject;
         use.TargetMessage = "ToggleOpen";
-        var alarm = door.carAlarm = Child(car.mainVehicle.gameObject, "Alarm", 0f, 1f, 1.8f).AddComponent<CarAlarmController>();
+        var alarm = door.carAlarm = Child(car.mainVehicle.transform, "Alarm", 0f, 1f, 1.8f).AddComponent<CarAlarmController>();
         alarm.isEnabled = true;
         alarm.doorObject = door;
-        alarm.alarmVisuals = Child(alarm.gameObject, "Siren", 0f, 0f, 0f);
+        alarm.alarmVisuals = Child(alarm.transform, "Siren");
         alarm.alarmVisuals.AddComponent<AudioSourceController>().canAlertHumans = true;
         alarm.alarmVisuals.SetActive(false);
         alarm.playerAnimationScript = alarm.gameObject.AddComponent<PlayerAnimationScript>();
-        var box = alarm.disableAlarmMinigameSwitch = Child(car.mainVehicle.gameObject, "AlarmBox", 0f, 1.1f, 2.35f);
+        var box = alarm.disableAlarmMinigameSwitch = Child(car.mainVehicle.transform, "AlarmBox", 0f, 1.1f, 2.35f);
         box.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.4f, 0.1f);
         var cut = box.AddComponent<vp_Switch>();
         cut.Target = alarm.gameObject;
@@ -252,13 +241,13 @@ public static partial class Scenes
     // apart there, its parts going to the storage beside it; a wall ahead of the van.
     static void Garage(GameObject room)
     {
-        var wall = Child(room, "GarageWall", 8.3f, 1.5f, 3f).AddComponent<BoxCollider>();
+        var wall = Child(room.transform, "GarageWall", 8.3f, 1.5f, 3f).AddComponent<BoxCollider>();
         wall.size = new Vector3(0.6f, 3f, 6f);
-        var lift = Child(room, "Lift", -10f, 0f, 0f).AddComponent<CarsDisassembleController>();
-        lift.carSpot = Child(lift.gameObject, "CarSpot", 0f, 0.5f, 0f);
-        lift.storageForParts = Child(lift.gameObject, "PartsStorage", 3f, 0.5f, -4f).AddComponent<StorageObject>();
+        var lift = Child(room.transform, "Lift", -10f, 0f, 0f).AddComponent<CarsDisassembleController>();
+        lift.carSpot = Child(lift.transform, "CarSpot", 0f, 0.5f, 0f);
+        lift.storageForParts = Child(lift.transform, "PartsStorage", 3f, 0.5f, -4f).AddComponent<StorageObject>();
         lift.storageForParts.gameObject.AddComponent<UniqueId>().uniqueId = "carParts";
-        var loading = Child(lift.gameObject, "Loading", 0f, 3f, 8f);
+        var loading = Child(lift.transform, "Loading", 0f, 3f, 8f);
         loading.AddComponent<CarMinigameSwitch>();
         var load = loading.AddComponent<LoadCarOnLiftMinigame>();
         load.hasOwnCamera = true;
@@ -266,8 +255,8 @@ public static partial class Scenes
         load.camera.enabled = false;
         for (int i = 0; i < Data.stealableCars.Count; i++)
         {
-            var parked = Child(room, Data.stealableCars[i].name, -16f, 0f, i * 6f);
-            Child(parked, "Body", 0f, 0f, 0f).AddComponent<MeshRenderer>();
+            var parked = Child(room.transform, Data.stealableCars[i].name, -16f, 0f, i * 6f);
+            Child(parked.transform, "Body").AddComponent<MeshRenderer>();
             var box = parked.AddComponent<BoxCollider>();
             box.center = new Vector3(0f, 0.8f, 0f);
             box.size = new Vector3(2f, 1.6f, 4.6f);
@@ -286,9 +275,9 @@ public static partial class Scenes
         var box = car.AddComponent<BoxCollider>();
         box.center = new Vector3(0f, 0.8f, 0f);
         box.size = new Vector3(2f, 1.6f, 4.6f);
-        var m = Child(car, "Disassembly", 0f, 1f, 3f).AddComponent<CarDisasembleMiniGameController>();
+        var m = Child(car.transform, "Disassembly", 0f, 1f, 3f).AddComponent<CarDisasembleMiniGameController>();
         m.hasOwnCamera = m.exitOnInteract = true;
-        m.camera = Child(m.gameObject, "Camera", 0f, 0f, 1.2f).AddComponent<Camera>();
+        m.camera = Child(m.transform, "Camera", 0f, 0f, 1.2f).AddComponent<Camera>();
         m.camera.enabled = false;
         var use = car.AddComponent<vp_Switch>();
         use.Target = m.gameObject;
@@ -311,7 +300,7 @@ public static partial class Scenes
 
     static CarPart Removable(Component minigame, string name, float z)
     {
-        var part = Child(minigame.gameObject, name, 0f, 0f, z);
+        var part = Child(minigame.transform, name, 0f, 0f, z);
         part.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 0.05f);
         part.AddComponent<UniqueId>().uniqueId = name;
         return part.AddComponent<CarPart>();

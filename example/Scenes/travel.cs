@@ -34,6 +34,7 @@ public static partial class Scenes
         anim.AddClip(door.openAnimation = new AnimationClip { name = "VanDoorOpen" }, "VanDoorOpen");
         anim.AddClip(door.closeAnimation = new AnimationClip { name = "VanDoorClose" }, "VanDoorClose");
         van.openOnExitDoor = door;
+        Switch(door, "ToggleOpen", "");
         var trunk = Add<CarBigItemSpot>(go, "Trunk");
         trunk.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
         trunk.transform.localPosition = new Vector3(0f, 1f, -1.5f);
