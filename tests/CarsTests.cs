@@ -18,6 +18,7 @@ public class CarsTests
         Start("neighborhood1", Application.persistentDataPath);
         Run("wait 1.5");
     }
+
     static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
 
     static ControllableVehicle EnterVan()
@@ -115,7 +116,7 @@ public class CarsTests
         Run("wait 2", "up Function1", "press FunctionE", "wait 1", "walk -3 0 0", "look House/Bed", "press FunctionE", "wait 0.5", "click Canvas/Hud/SleepWindow(Clone)/Exit");
         Start("house", folder);
         Run("wait 2");
-        Assert.False(GameObject.Find("Battery") != null);
+        Assert.Null(GameObject.Find("Battery"));
         Assert.Equal("Battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
     }
 

@@ -20,9 +20,10 @@ public static partial class Data
     // A serialized field that the asset keeps private (maybe in a base class), set as the inspector would.
     public static void Set(object target, string field, object value)
     {
+        const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
         var t = target.GetType();
-        while (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public) == null) t = t.BaseType;
-        t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        while (t.GetField(field, all) == null) t = t.BaseType;
+        t.GetField(field, all).SetValue(target, value);
     }
 
     static SkillAsset Skill(string name, int cost, int level = 1, SkillAsset pre = null)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Collider and its box, mesh and wheel kinds: shapes kept as boxes for rays and triggers.
+// Stand-in for UnityEngine.Collider and its box, mesh and wheel kinds: shapes kept as boxes for rays and triggers;
+// wheels on the ground roll their body.
 using System;
 using System.Collections.Generic;
 
