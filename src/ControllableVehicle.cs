@@ -440,6 +440,11 @@ public class ControllableVehicle : MonoBehaviour {
 		RefreshDrivers();
 		if ( radio != null )
 			radio.ToggleRadio();
+		if ( stealableCarAsset != null )
+		{
+			GameController.lastStolenCarAsset = stealableCarAsset;
+			stealableCarAsset.wasStolen = true;
+		}
 	}
 
 	public void RefreshDrivers()

@@ -168,6 +168,8 @@ public class CarsTests
         Run("wait 2", "hold Accelerate 1");
         Assert.Equal("Pickup old car", PlayerController.currentControllableVehicle.name);
         Assert.True(PlayerController.instance.GetPlayerPosition().z > 1f);
+        Assert.True(GameController.lastStolenCarAsset.wasStolen);
+        Assert.Same(PlayerController.currentControllableVehicle.stealableCarAsset, GameController.lastStolenCarAsset);
     }
 
     [Fact]
