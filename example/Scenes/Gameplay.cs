@@ -152,9 +152,6 @@ public static partial class Scenes
         pause.itemSelectWindowContainer = ItemSelect(pause.transform);
         pause.storageWindowContainer = Storage(pause.transform);
         Website(pause);
-        foreach (FieldInfo f in typeof(PauseCanvasWindow).GetFields())
-            if (f.Name.EndsWith("Container") && f.GetValue(pause) as UnityEngine.Object == null)
-                f.SetValue(pause, f.FieldType == typeof(GameObject) ? (object)Window<CanvasWindow>(pause.transform, f.Name).gameObject : Window<CanvasWindow>(pause.transform, f.Name));
         return pause;
     }
 
