@@ -8,13 +8,8 @@ using Xunit;
 
 // The heist map neighborhood1: scouting, tenants' routines, being heard and seen, the police, the power switch; each
 // run with no exception.
-public class HeistTests : IDisposable
+public class HeistTests : NoExceptions
 {
-    string errors = "";
-    readonly Action<string, LogType> log;
-    public HeistTests() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
-    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
-
     const string House = "9 Cedar Road/";
 
     // A new run of neighborhood1 with profile 0 saved at that time of day (hours), past the tutorial; then the player's commands.

@@ -4,13 +4,8 @@ using Object = UnityEngine.Object;
 using Xunit;
 
 // At home: the computer's website, the workbench, the storage chest, decorating; each run with no exception.
-public class HomeTests : IDisposable
+public class HomeTests : NoExceptions
 {
-    string errors = "";
-    readonly Action<string, LogType> log;
-    public HomeTests() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
-    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
-
     const string Site = "Canvas/Pause/";
     const string Hint = Site + "HintForum/hintElementSpot/House(Clone)/hintElementSpot/Hint(Clone)/";
 

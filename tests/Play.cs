@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
 // Starts a scene through the host, with a data folder of its own, and types the player's commands.
 static class Play
@@ -13,4 +14,13 @@ static class Play
     }
 
     public static string Run(params string[] commands) => string.Concat(commands.Select(Host.Execute));
+}
+
+// A test class whose every run must log no exception from the game (cleared where a test meets the game's own).
+public abstract class NoExceptions : IDisposable
+{
+    protected string errors = "";
+    readonly Action<string, LogType> log;
+    protected NoExceptions() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
+    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
 }

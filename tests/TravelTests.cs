@@ -5,13 +5,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Travel, the post-heist summary, the pawn shop, the junkyard and the hideout; each run with no exception.
-public class TravelTests : System.IDisposable
+public class TravelTests : NoExceptions
 {
     const string Menu = "Canvas/MainMenu/";
-    string errors = "";
-    readonly System.Action<string, LogType> log;
-    public TravelTests() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
-    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
 
     // A saved profile, its story done (scene, position, level, cash, the bag) continued from the main menu.
     static void Load(string scene, SaveController.SavePlayerData data, Vector3 position, params SaveController.SaveItem[] items)
