@@ -91,6 +91,7 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.Advance(dt);
+            Input.MoveMouse();
             fixedTime += Time.deltaTime;
             while (fixedTime >= Time.fixedDeltaTime)
             {

@@ -13,7 +13,13 @@ namespace UnityEngine
         public static Vector2 mouseScrollDelta;
         public static bool mousePresent = true;
 
-        internal static void Reset() { keys.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { keys.Clear(); axes.Clear(); mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f); }
+
+        // Each frame the mouse moves by its axes on the screen: Unity's "Mouse X"/"Mouse Y" are the move in pixels times 0.1.
+        internal static void MoveMouse()
+        {
+            mousePosition = new Vector3(Mathf.Clamp(mousePosition.x + GetAxis("Mouse X") * 10f, 0f, Screen.width), Mathf.Clamp(mousePosition.y + GetAxis("Mouse Y") * 10f, 0f, Screen.height), 0f);
+        }
 
         // Host: press and release a key in the next frame(s); holdFrames frames held.
         public static void PressKey(KeyCode key, int holdFrames = 1) => keys[key] = (Time.frameCount + 1, Time.frameCount + 1 + holdFrames);
