@@ -87,7 +87,7 @@ public class CarDisasembleMiniGameController : MiniGameController
 		camera.transform.position = transform.position - Quaternion.Euler(pitch, yaw, 0f) * Vector3.forward * distance;
 		camera.transform.LookAt(transform.position);
 
-		if (selectedPart != null && selectedPart.gotScrews && selectedPart.screws.TrueForAll(screw => screw.isRemoved))
+		if (selectedPart != null && selectedPart.gotScrews && AllRemoved(selectedPart.screws))
 		{
 			selectedPart.screwIsRemoved = true;
 		}
@@ -106,7 +106,7 @@ public class CarDisasembleMiniGameController : MiniGameController
 			}
 			DetachingPartHud.percent = 0;
 		}
-		if (isJeweleryMinigame && carParts.TrueForAll(part => part.isRemoved))
+		if (isJeweleryMinigame && AllRemoved(carParts))
 		{
 			PlayerInventory.instance.RemoveItemByAsset(currentJewelryAsset);
 			SaveController.SetToSold(currentJewelryId);
@@ -147,7 +147,7 @@ public class CarDisasembleMiniGameController : MiniGameController
 		{
 			return;
 		}
-		if (part.GetCarPartsToRemove().Exists(required => !required.isRemoved) || (part.gotScrews && !part.screwIsRemoved))
+		if (!AllRemoved(part.GetCarPartsToRemove()) || (part.gotScrews && !part.screwIsRemoved))
 		{
 			return;
 		}
@@ -189,5 +189,17 @@ public class CarDisasembleMiniGameController : MiniGameController
 				required.SetAsRequired();
 			}
 		}
+	}
+
+	static bool AllRemoved(List<CarPart> parts)
+	{
+		foreach (CarPart part in parts)
+		{
+			if (!part.isRemoved)
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 }

@@ -40,8 +40,12 @@ public class MiniMap : MonoBehaviour
 		icon.image = new GameObject(target.name).AddComponent<Image>();
 		icon.image.sprite = sprite;
 		icon.image.transform.SetParent(iconsContainer, false);
-		icons.Add(icon);
-		icons.Sort((a, b) => a.layer.CompareTo(b.layer));
+		int index = 0;
+		while (index < icons.Count && icons[index].layer <= layer)
+		{
+			index++;
+		}
+		icons.Insert(index, icon);
 		for (int i = 0; i < icons.Count; i++)
 		{
 			icons[i].image.transform.SetSiblingIndex(i);

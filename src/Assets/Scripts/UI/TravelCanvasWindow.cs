@@ -184,7 +184,10 @@ public class TravelCanvasWindow : CanvasWindow
             GameController.maxWarning = 0;
             GameController.timesNoticed = 0;
         }
-        else PlayerInventory.isSummaryPending = true;
+        else
+        {
+            PlayerInventory.isSummaryPending = true;
+        }
     }
 
     public void PlusOne()
