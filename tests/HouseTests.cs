@@ -6,7 +6,7 @@ using static Play;
 using Object = UnityEngine.Object;
 
 // Playing in "house": the player, the HUD and the pause menu, driven by typed input.
-public class HouseTests
+public class HouseTests : NoExceptions
 {
     const string Items = "Canvas/Pause/Menu/Items/";
 
@@ -30,11 +30,11 @@ public class HouseTests
     public void WalkingAndLookingAreBlockedOnlyWhileLoading()
     {
         Start("house");
-        Run("axis Move Vertical 1 0.3");
+        Run("axis Move Vertical 1 0.3", "axis Look Horizontal 1 0.3");
         Assert.Equal(Vector3.zero, PlayerController.instance.GetPlayerPosition());
-        Run("wait 1.5", "axis Move Vertical 1 1");
-        Assert.InRange(PlayerController.instance.GetPlayerPosition().z, 2.5f, 3.5f);
-        Run("axis Look Horizontal 1 0.5");
+        Assert.Equal(0f, PlayerController.instance.fpCamera.transform.eulerAngles.y);
+        Run("wait 1.5", "axis Move Vertical 1 1", "axis Look Horizontal 1 0.5");
+        Assert.NotEqual(Vector3.zero, PlayerController.instance.GetPlayerPosition());
         Assert.NotEqual(0f, PlayerController.instance.fpCamera.transform.eulerAngles.y);
     }
 

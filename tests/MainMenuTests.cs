@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The start and the main menu, driven through the host's scene setups and input commands.
-public class MainMenuTests
+public class MainMenuTests : NoExceptions
 {
     const string Menu = "Canvas/MainMenu/";
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +17,15 @@ static class Play
     public static string Run(params string[] commands) => string.Concat(commands.Select(Host.Execute));
 }
 
-// A test class whose every run must log no exception from the game (cleared where a test meets the game's own).
+// A test class whose every run must log no exception from the game (a test that meets one of the game's own clears it).
 public abstract class NoExceptions : IDisposable
 {
-    protected string errors = "";
+    protected readonly List<string> errors = new List<string>();
     readonly Action<string, LogType> log;
-    protected NoExceptions() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
-    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
+    protected NoExceptions() => Debug.logMessageReceived += log = (m, t) => { if (t == LogType.Exception) errors.Add(m); };
+
+    // Clears the exceptions logged so far that were thrown in that method ("Class.Method") of the game's code.
+    protected void Clear(string thrownIn) => errors.RemoveAll(e => e.Split('\n')[1].Contains(" at " + thrownIn + "("));
+
+    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors.Count == 0, string.Join("\n", errors)); }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The story at home: phone calls, story checkers, goals and hints, the houses journal and a cutscene.
-public class StoryTests
+public class StoryTests : NoExceptions
 {
     static string Run(params string[] commands) => Play.Run(commands);
 
