@@ -385,4 +385,30 @@ public class HeistTests : NoExceptions
         Play.Run("hold Function1 7.5", "wait 0.5", "press FunctionE", "wait 0.3");
         Assert.True(GameObject.Find("ParkedCar/Door").GetComponent<DoorObject>().opened);
     }
+
+    // One turn of the mouse around the screen's middle, from its right: up, left, down, right and up again.
+    static readonly string[] MouseTurn = { "axis Mouse Y 2 0.25", "axis Mouse X -2 0.5", "axis Mouse Y -2 0.5", "axis Mouse X 2 0.5", "axis Mouse Y 2 0.25" };
+
+    [Fact]
+    public void CuttingAWindowWithTheGlassKnife()
+    {
+        string window = House + "Middle/SideWindow";
+        string screen = Start(12, "wait 1", "walk -6.5 0 23.5", "look " + window, "press FunctionE", "wait 0.5", "screen");
+        Assert.Contains("Canvas/Hud/InfoCursorHud/reqItemText: Glass knife", screen);
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        PlayerInventory.instance.AddItem(Data.glassKnife, 100f, "knife1", "", false, true);
+        Play.Run("press FunctionE", "wait 0.5", "axis Mouse X 2 0.25");
+        var cut = Assert.IsType<CuttingGlassMinigameController>(MinigamesContainer.instance.currentMinigame).GetComponentInChildren<LineRenderer>().material;
+        Play.Run(MouseTurn);
+        Assert.Equal(0f, cut.GetColor("_TintColor").a);
+        Play.Run("down Function1");
+        Play.Run(MouseTurn);
+        Assert.Equal(0.005f, cut.GetColor("_TintColor").a, 4);
+        for (int i = 0; i < 3; i++) Play.Run(MouseTurn);
+        Play.Run("wait 1", "up Function1");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);
+        Assert.False(GameObject.Find(window).GetComponent<DoorObject>().locked);
+        Play.Run("look " + window, "press FunctionE", "wait 1");
+        Assert.True(GameObject.Find(window).GetComponent<DoorObject>().opened);
+    }
 }

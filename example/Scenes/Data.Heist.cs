@@ -9,7 +9,7 @@ public static partial class Data
     public static VehicleAsset van;
     public static Dictionary<HouseHintAsset, ItemAsset> deliveries;
     public static SkillAsset alarmSkill;
-    public static ItemAsset simpleLockpick, autolockpick, microCamera, hackingLaptop, laserKey;
+    public static ItemAsset simpleLockpick, autolockpick, microCamera, hackingLaptop, laserKey, glassKnife;
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
     // requests delivered at a house's drop box with the item each asks for, the hint a micro camera at its mailbox finds,
@@ -32,6 +32,7 @@ public static partial class Data
         microCamera = Item("Micro camera", "Tools", 150, 0.2f);
         hackingLaptop = Item("Hacking laptop", "Tools", 800, 2f);
         laserKey = Item("Laser-track key", "Tools", 600, 0.3f);
+        shopTools.Add(glassKnife = Item("Glass knife", "Tools", 150, 0.3f));
         var mornings = HouseHint(cedar, "Mr Cedar is in the kitchen in the morning", HouseHintAsset.HintTypes.Hint);
         mornings.unlocksHouseRoutines = cedar;
         mornings.unlocksRoutineSecond = true;

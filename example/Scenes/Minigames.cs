@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // The minigames MinigamesContainer starts (locks, safe, hacking, alarm cables): prefabs with their HUDs.
+    // The minigames MinigamesContainer starts (locks, safe, hacking, alarm cables, the glass knife): prefabs with their HUDs.
     static void Minigames()
     {
         MinigameUi<SimpleLockpickHud>(Minigame<LockpickObvController>(MinigamesContainer.MinigameTypes.LockSimple));
@@ -30,6 +30,12 @@ public static partial class Scenes
             pin.powerCable = Cable(pin, "Power");
             pin.otherCable = Cable(pin, "Other");
         }
+        var glass = Minigame<CuttingGlassMinigameController>(MinigamesContainer.MinigameTypes.GlassKnife, Data.glassKnife);
+        glass.gameObject.AddComponent<AudioSource>();
+        Data.Set(glass, "cuttingKnife", Child(glass.transform, "Knife").AddComponent<MoveToMouse>().transform);
+        Child(glass.transform, "Cut").AddComponent<CuttingLineController>();
+        Data.Set(glass, "winAnimation", Anim(Child(glass.transform, "Glass"), "win"));
+        Data.Set(glass, "glassDurabulity", 0.02f);
     }
 
     static GameObject Cable(Component pin, string name)

@@ -67,6 +67,8 @@ public static partial class Scenes
         states.gameOverPost.SetActive(false);
         var mc = Add<MinigamesContainer>(root, "MinigamesContainer");
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
+        mc.minigamesCamera.tag = "MainCamera";
+        mc.minigamesCamera.orthographic = true;
         mc.minigamesCamera.gameObject.SetActive(false);
         Add<SteamController>(root, "SteamController");
         Add<InputController>(root, "InputController");

@@ -137,7 +137,9 @@ public static partial class Scenes
         glass.isGlass = glass.canAlertHumans = true;
         glass.alertAmount = 10000f;
         Door(m, "BackWindow", id, 0f, 1.5f, 5f, 2f, 3f, 0.1f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
-        Door(m, "SideWindow", id, -5.15f, 1.5f, 3.5f, 0.1f, 1.2f, 1.2f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true).breakPrefab = glass.gameObject;
+        var window = Door(m, "SideWindow", id, -5.15f, 1.5f, 3.5f, 0.1f, 1.2f, 1.2f, LayerMask.NameToLayer("Window"), DoorObject.DoorLockTypes.Window, true);
+        window.breakPrefab = glass.gameObject;
+        window.requiredItem = Data.glassKnife;
         var routineHint = asset.hintAssets.Find(h => h.unlocksHouseRoutines == asset);
         if (routineHint != null)
         {
