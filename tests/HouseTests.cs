@@ -81,6 +81,7 @@ public class HouseTests
         Assert.Equal("1Flashlight", player.CurrentWeaponName.Get());
         Run("hold FunctionTAB 0.2");
         Assert.Equal(0, player.CurrentWeaponIndex.Get());
+        Assert.DoesNotContain("ToolWheel/itemText", Run("screen"));
     }
 
     [Fact]

@@ -26,8 +26,10 @@ namespace Xamin
             foreach (GameObject s in segments) s.SetActive(false);
         }
 
+        // A closed wheel has no selection from the next frame (the game reads the selection right after Close).
         void Update()
         {
+            if (!IsOpened) SelectedSegment = null;
             if (!IsOpened || segments.Length == 0) return;
             pointer += new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
             if (pointer.magnitude > 1f) pointer = pointer.normalized;
