@@ -79,6 +79,11 @@ public class CarsTests
         Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
         Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 1.5f, 10f);
         Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
+        float yaw = van.currentCamera.transform.eulerAngles.y;
+        Run("axis Mouse X 1 0.5");
+        Assert.Equal(yaw, van.currentCamera.transform.eulerAngles.y);
+        Run("down mouse 1", "axis Mouse X 1 0.5", "up mouse 1");
+        Assert.InRange(van.currentCamera.transform.eulerAngles.y - yaw, 30f, 150f);
         Run("press FunctionC", "axis Look Horizontal 1 0.5");
         Assert.IsType<VehicleFPPCamera>(van.currentCamera);
         Assert.InRange(van.currentCamera.transform.localEulerAngles.y, 30f, 120f);

@@ -103,6 +103,16 @@ public class HouseTests
     }
 
     [Fact]
+    public void APluggedInGamepadTakesOverTheKeyHintsByItsStickUntilTheMouseClicks()
+    {
+        Start("house");
+        string hint = "InfoCursorHud/keyButton/Text: ";
+        Assert.Contains(hint + "E", Run("wait 1.5", "walk 1 0 2", "axis Look Horizontal 0.5 0.1", "look House/Watch", "screen"));
+        Assert.Contains(hint + "X", Run("gamepad", "axis Look Horizontal 0.5 0.1", "look House/Watch", "screen"));
+        Assert.Contains(hint + "E", Run("mouse 0", "screen"));
+    }
+
+    [Fact]
     public void ASkillIsLearnedOnlyWithEnoughPoints()
     {
         Start("house");

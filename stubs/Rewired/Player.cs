@@ -10,7 +10,7 @@ namespace Rewired
         public readonly ControllerHelper controllers = new ControllerHelper();
         internal Player() { }
 
-        static IEnumerable<ActionElementMap> Bound(string a) => KeyboardMap.elements.Where(e => e.action.name == a);
+        static IEnumerable<ActionElementMap> Bound(string a) => Maps.elements.Where(e => e.action.name == a);
 
         public bool GetButtonDown(string action) => ReInput.Down(action) || Bound(action).Any(e => Input.GetKeyDown(e.readKey));
         public bool GetButtonUp(string action) => ReInput.Up(action) || Bound(action).Any(e => Input.GetKeyUp(e.readKey));
@@ -27,15 +27,16 @@ namespace Rewired
         public sealed class ControllerHelper
         {
             public readonly MapHelper maps = new MapHelper();
+            static readonly Joystick pad = new Joystick();
             public int joystickCount => Joysticks.Count;
-            public IList<Joystick> Joysticks => new Joystick[0];
+            public IList<Joystick> Joysticks => Maps.padPlugged ? new[] { pad } : new Joystick[0];
 
             public sealed class MapHelper
             {
-                static IEnumerable<ActionElementMap> With(string a) => KeyboardMap.elements.Where(e => e.action.name == a);
+                static IEnumerable<ActionElementMap> With(string a) => Maps.Elements.Where(e => e.action.name == a);
                 static IEnumerable<ActionElementMap> With(ControllerType t, string a) => With(a).Where(e => e.controllerMap.controllerType == t);
 
-                public IEnumerable<ControllerMap> GetMaps(Joystick joystick) => KeyboardMap.maps.Where(m => m.controllerType == ControllerType.Joystick);
+                public IEnumerable<ControllerMap> GetMaps(Joystick joystick) => new ControllerMap[] { Maps.padMap };
                 public IEnumerable<ActionElementMap> AxisMapsWithAction(string action) => With(action).Where(e => e.isAxis);
                 public IEnumerable<ActionElementMap> ButtonMapsWithAction(ControllerType type, string action) => With(type, action).Where(e => !e.isAxis);
                 public IEnumerable<ActionElementMap> ButtonMapsWithAction(ControllerType type, string action, bool skipDisabledMaps) => ButtonMapsWithAction(type, action);

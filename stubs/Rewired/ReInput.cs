@@ -1,4 +1,4 @@
-// Stand-in for Rewired (Guavaman): the input manager; the host presses, holds and moves its actions.
+// Stand-in for Rewired (Guavaman): the input manager; the host presses, holds and moves its actions and plugs in a gamepad.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,8 +24,10 @@ namespace Rewired
         }
         // Host: set an axis (or a button's analog value) to a value, until set again.
         public static void SetAxis(string action, float value) { Check(action); axes[action] = value; }
-        // Host: let go of everything (for a fresh run after Engine.Reset).
-        public static void Reset() { buttons.Clear(); axes.Clear(); }
+        // Host: plug in one gamepad (its map joins the others).
+        public static void PlugGamepad() => Maps.padPlugged = true;
+        // Host: let go of everything and unplug the gamepad (for a fresh run after Engine.Reset).
+        public static void Reset() { buttons.Clear(); axes.Clear(); Maps.padPlugged = false; }
 
         static void Check(string action)
         {
@@ -44,8 +46,8 @@ namespace Rewired
 
         public sealed class MappingHelper
         {
-            public InputAction GetAction(int actionId) => actionId >= 0 && actionId < KeyboardMap.actions.Length ? KeyboardMap.actions[actionId] : null;
-            internal InputAction Find(string name) => Array.Find(KeyboardMap.actions, a => a.name == name);
+            public InputAction GetAction(int actionId) => actionId >= 0 && actionId < Maps.actions.Length ? Maps.actions[actionId] : null;
+            internal InputAction Find(string name) => Array.Find(Maps.actions, a => a.name == name);
         }
     }
 }

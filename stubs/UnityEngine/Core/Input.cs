@@ -23,6 +23,12 @@ namespace UnityEngine
 
         // Host: press and release a key in the next frame(s); holdFrames frames held.
         public static void PressKey(KeyCode key, int holdFrames = 1) => keys[key] = (Time.frameCount + 1, Time.frameCount + 1 + holdFrames);
+        // Host: hold a key from the next frame, or let it go in the next frame.
+        public static void HoldKey(KeyCode key, bool held)
+        {
+            if (held) keys[key] = (Time.frameCount + 1, int.MaxValue);
+            else if (keys.TryGetValue(key, out var s) && s.up == int.MaxValue) keys[key] = (s.down, Time.frameCount + 1);
+        }
         public static void SetAxis(string axis, float value) => axes[axis] = value;
 
         static bool Held(KeyCode k) => keys.TryGetValue(k, out var s) && s.down <= Time.frameCount && Time.frameCount < s.up;

@@ -1,4 +1,4 @@
-// Stand-in for Rewired (Guavaman): the controller maps (keyboard and mouse), actions and their element maps.
+// Stand-in for Rewired (Guavaman): the controller maps (keyboard and mouse, a gamepad once plugged in), actions and their element maps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,11 +27,11 @@ namespace Rewired
     {
         public readonly ControllerType controllerType;
         internal ControllerMap(ControllerType type) { controllerType = type; }
-        public IEnumerable<ActionElementMap> ButtonMaps => KeyboardMap.elements.Where(e => e.controllerMap == this && !e.isAxis);
-        public IEnumerable<ActionElementMap> AxisMaps => KeyboardMap.elements.Where(e => e.controllerMap == this && e.isAxis);
+        public IEnumerable<ActionElementMap> ButtonMaps => Maps.Elements.Where(e => e.controllerMap == this && !e.isAxis);
+        public IEnumerable<ActionElementMap> AxisMaps => Maps.Elements.Where(e => e.controllerMap == this && e.isAxis);
     }
 
-    public class JoystickMap : ControllerMap { JoystickMap() : base(ControllerType.Joystick) { } }
+    public class JoystickMap : ControllerMap { internal JoystickMap() : base(ControllerType.Joystick) { } }
 
     public class ActionElementMap
     {
@@ -54,16 +54,28 @@ namespace Rewired
         }
     }
 
-    // The default keyboard and mouse layout: action, then its keys ("+"/"-" give the axis side; "~" marks an axis action).
-    static class KeyboardMap
+    // The default layouts. Keyboard and mouse: action, then its keys ("+"/"-" give the axis side; "~" marks an axis action).
+    // Gamepad (an Xbox pad): action, then its element ("~" marks an axis element); its maps come first once plugged in.
+    static class Maps
     {
         const string Table = "Up:W|Down:S|Left:A|Right:D|~Move Horizontal:D+,A-|~Move Vertical:W+,S-|~Look Horizontal:|~Look Vertical:|" +
             "Accelerate:W|Reverse:S|SpecialFunction:Space|FunctionE:E|FunctionC:C|FunctionESC:Escape|FunctionShift:LeftShift|" +
             "FunctionTAB:Tab|Function0:R|Function1:Mouse0|Function2:Mouse1|Function3:Q|Flashlight:F|Nightvision:N|Tutorial:T|" +
             "NextTab:PageDown|PrevTab:PageUp|ScrollUp:Wheel+|ScrollDown:Wheel-";
+        const string PadTable = "Up:D-Pad Up|Down:D-Pad Down|Left:D-Pad Left|Right:D-Pad Right|Move Horizontal:~Left Stick X|" +
+            "Move Vertical:~Left Stick Y|Look Horizontal:~Right Stick X|Look Vertical:~Right Stick Y|Accelerate:~Right Trigger|" +
+            "Reverse:~Left Trigger|SpecialFunction:A|FunctionE:X|FunctionC:B|FunctionESC:Start|FunctionShift:Left Stick Button|" +
+            "FunctionTAB:Y|Function0:Back|Function1:~Right Trigger|Function2:~Left Trigger|Function3:Right Stick Button|" +
+            "NextTab:Right Shoulder|PrevTab:Left Shoulder|ScrollUp:Right Shoulder|ScrollDown:Left Shoulder";
         internal static readonly ControllerMap[] maps = { new ControllerMap(ControllerType.Keyboard), new ControllerMap(ControllerType.Mouse) };
+        internal static readonly JoystickMap padMap = new JoystickMap();
         internal static readonly List<ActionElementMap> elements = new List<ActionElementMap>();
         internal static readonly InputAction[] actions = Table.Split('|').Select(Parse).ToArray();
+        static readonly ActionElementMap[] padElements = PadTable.Split('|').Select(ParsePad).ToArray();
+        internal static bool padPlugged;
+
+        // Every element map: the gamepad's first while it is plugged in.
+        internal static IEnumerable<ActionElementMap> Elements => padPlugged ? padElements.Concat(elements) : elements;
 
         static int count;
         static InputAction Parse(string row)
@@ -80,6 +92,12 @@ namespace Rewired
                 else elements.Add(new ActionElementMap(maps[0], action, Regex.Replace(key, "(?<=[a-z])(?=[A-Z])", " "), code, pole, false));
             }
             return action;
+        }
+
+        static ActionElementMap ParsePad(string row)
+        {
+            string[] p = row.Split(':');
+            return new ActionElementMap(padMap, Array.Find(actions, a => a.name == p[0]), p[1].TrimStart('~'), KeyCode.None, Pole.Positive, p[1][0] == '~');
         }
     }
 }
