@@ -12,7 +12,7 @@ public class CarsTests
     // neighborhood1 at night (3 am), with profile 0 past the tutorial: the car to steal in the street.
     static void Heist()
     {
-        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        Engine.SetDataPath(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N")));
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/name_", "Al");
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = 3, level = 1, isDoingTutorial = false });
         Start("neighborhood1", Application.persistentDataPath);

@@ -15,7 +15,7 @@ public class HeistTests : NoExceptions
     // A new run of neighborhood1 with profile 0 saved at that time of day (hours), past the tutorial; then the player's commands.
     static string Start(float time, params string[] commands)
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N"));
+        Engine.SetDataPath(Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N")));
         SaveGame.Save("Profile_0/name_", "Al");
         SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = (int)time, minutes = (int)(time % 1f * 60f), level = 1, isDoingTutorial = false });
         Play.Start("neighborhood1", Application.persistentDataPath);

@@ -9,7 +9,7 @@ static class Play
 {
     public static void Start(string scene, string dataFolder = null)
     {
-        Application.persistentDataPath = dataFolder ?? Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N"));
+        Engine.SetDataPath(dataFolder ?? Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N")));
         Host.Start(scene);
     }
 
@@ -20,7 +20,7 @@ static class Play
 public abstract class NoExceptions : IDisposable
 {
     protected string errors = "";
-    readonly Action<string, LogType> log;
-    protected NoExceptions() => Debug.logMessageReceived += log = (m, t) => errors += t == LogType.Exception ? m + "\n" : "";
-    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors == "", errors); }
+    readonly Application.LogCallback log;
+    protected NoExceptions() => Application.logMessageReceived += log = (m, s, t) => errors += t == LogType.Exception ? m + "\n" : "";
+    public void Dispose() { Application.logMessageReceived -= log; Assert.True(errors == "", errors); }
 }

@@ -12,7 +12,7 @@ public class StoryTests
     // Starts "house" with profile 0 saved: its first stories done, maybe the next one's call taken, maybe 12 Birch Lane known.
     static void Home(int storiesDone, bool called = false, bool knowsBirch = false, bool favourite = false)
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N"));
+        Engine.SetDataPath(Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N")));
         var data = new SaveController.SavePlayerData { hour = 12, level = 1 };
         string[] stories = { "Vinny's call", "Front door", "The plan", "Boom" };
         for (int i = 0; i < storiesDone || (called && i == storiesDone); i++) data.savedStory.Add(new SaveController.SaveStory { id = stories[i], isDone = i < storiesDone, dialogWasShown = true });

@@ -5,11 +5,8 @@ namespace HighlightingSystem
 {
     public class Highlighter : MonoBehaviour
     {
-        public bool constantly;
-        public Color constantColor;
-
-        public void ConstantOn(Color color, float time) { constantly = true; constantColor = color; }
-        public void ConstantOff(float time) { constantly = false; }
+        public void ConstantOn(Color color, float time) { }
+        public void ConstantOff(float time) { }
         public void ConstantOnImmediate(Color color) => ConstantOn(color, 0f);
         public void ConstantOffImmediate() => ConstantOff(0f);
     }

@@ -8,36 +8,24 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer = 13, WindowsPlayer = 2 }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Japanese = 22, Polish = 27, Russian = 30, Spanish = 34, Chinese = 6, Unknown = 42 }
 
     public static partial class Application
     {
-        static string dataFolder;
-        // The data folder: UNITY_DATA_PATH, or ./data beside where the player is started.
-        public static string persistentDataPath
-        {
-            get => dataFolder ??= Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? Path.Combine(Environment.CurrentDirectory, "data");
-            set { dataFolder = value; PlayerPrefs.Reload(); }
-        }
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        internal static string dataFolder;
+        // The data folder: UNITY_DATA_PATH, or ./data beside where the player is started (the host may set another: Engine.SetDataPath).
+        public static string persistentDataPath => dataFolder ??= Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? Path.Combine(Environment.CurrentDirectory, "data");
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void ReportLog(string message, LogType type) => logMessageReceived?.Invoke(message, "", type);
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static string version = "1.0";
-        public static string productName = "Real House Robbery";
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.BelowNormal;
         public static string loadedLevelName => SceneManager.GetActiveScene().name;
         public static void Quit() { Debug.Log("Application.Quit"); Engine.quitRequested = true; }
-        public static void LoadLevel(string name) => SceneManager.LoadScene(name);
         public static AsyncOperation LoadLevelAsync(string name) => SceneManager.LoadSceneAsync(name);
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public static class PlayerPrefs
@@ -67,8 +55,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && (v is double || v is float) ? Convert.ToSingle(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -76,16 +62,14 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild => false;
-        public static event Action<string, LogType> logMessageReceived;
         static void Write(object message, LogType type)
         {
             string text = type == LogType.Log ? message?.ToString() ?? "Null" : type + ": " + message;
             Console.WriteLine(text);
-            logMessageReceived?.Invoke(message?.ToString(), type);
+            Application.ReportLog(message?.ToString(), type);
         }
         public static void Log(object message) => Write(message, LogType.Log);
         public static void Log(object message, Object context) => Write(message, LogType.Log);
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogWarning(object message, Object context) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
@@ -125,10 +109,6 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name => sceneName ?? "";
-        public int buildIndex => Engine.sceneOrder.IndexOf(sceneName);
-        public bool isLoaded => sceneName == SceneManager.activeScene;
-        public bool IsValid() => !string.IsNullOrEmpty(sceneName);
-        public GameObject[] GetRootGameObjects() { string n = sceneName; return Engine.SceneObjects().Where(g => g.transform.parent == null && g.sceneName == n).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.name == b.name;
         public static bool operator !=(Scene a, Scene b) => a.name != b.name;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -138,8 +118,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static string activeScene = "";
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => Engine.sceneOrder.Count;
         public static Scene GetActiveScene() => new Scene(activeScene);
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestScene(sceneName);

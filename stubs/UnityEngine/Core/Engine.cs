@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<Component> toStart = new List<Component>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<(float time, Action action)> timers = new List<(float, Action)>();
-        static readonly List<(MonoBehaviour mb, string method, float time, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour mb, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
@@ -86,6 +86,9 @@ namespace UnityEngine
             return op;
         }
 
+        // Host: the data folder (Application.persistentDataPath) that saves and PlayerPrefs go to from now on.
+        public static void SetDataPath(string folder) { Application.dataFolder = folder; PlayerPrefs.Reload(); }
+
         // One frame of the player loop.
         public static void Step(float dt = FrameTime)
         {
@@ -152,12 +155,11 @@ namespace UnityEngine
                 if (inv.time > Time.time || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.mb.isDestroyed) continue;
-                if (inv.repeat > 0f) invokes.Add((inv.mb, inv.method, inv.time + inv.repeat, inv.repeat));
                 CallMessage(inv.mb, inv.method, null, false);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) => invokes.Add((mb, method, Time.time + time, repeat));
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time) => invokes.Add((mb, method, Time.time + time));
         internal static void CancelInvokes(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == (object)mb && (method == null || i.method == method));
         internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == (object)mb && (method == null || i.method == method));
 

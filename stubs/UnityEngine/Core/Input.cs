@@ -10,8 +10,6 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, (int down, int up)> keys = new Dictionary<KeyCode, (int, int)>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition;
-        public static Vector2 mouseScrollDelta;
-        public static bool mousePresent = true;
 
         internal static void Reset() { keys.Clear(); axes.Clear(); mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f); }
 
@@ -42,14 +40,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => keys.Keys.Any(Held);
         public static bool anyKeyDown => keys.Values.Any(s => s.down == Time.frameCount);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
-        public static string[] GetJoystickNames() => new string[0];
     }
 
     public enum KeyCode

@@ -5,18 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public partial class Object
     {
         static int nextId = 1;
         readonly int instanceId = nextId++;
         internal bool isDestroyed;
         string objectName = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
-        public int GetInstanceID() => instanceId;
         public override int GetHashCode() => instanceId;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && isDestroyed;
         public override string ToString() => name + " (" + GetType().Name + ")";

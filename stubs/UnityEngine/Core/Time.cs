@@ -11,9 +11,6 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get; internal set; }
         public static float fixedTime => time;
         public static float fixedDeltaTime = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float maximumDeltaTime = 0.3333333f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
 

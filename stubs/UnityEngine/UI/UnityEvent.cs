@@ -56,8 +56,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(c);
         }
 
-        public void RemoveAllListeners() { calls.Clear(); }
-
         protected Delegate[] Prepare(object[] args)
         {
             foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke(args);
