@@ -12,7 +12,7 @@ public class CarsTests : NoExceptions
     // neighborhood1 at night (3 am), with profile 0 past the tutorial: the car to steal in the street.
     static void Heist()
     {
-        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
+        Engine.SetDataPath(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N")));
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/name_", "Al");
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = 3, level = 1, isDoingTutorial = false });
         Start("neighborhood1", Application.persistentDataPath);
@@ -78,6 +78,11 @@ public class CarsTests : NoExceptions
         Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
         Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 1.5f, 10f);
         Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
+        float yaw = van.currentCamera.transform.eulerAngles.y;
+        Run("axis Mouse X 1 0.5");
+        Assert.Equal(yaw, van.currentCamera.transform.eulerAngles.y);
+        Run("down mouse 1", "axis Mouse X 1 0.5", "up mouse 1");
+        Assert.InRange(van.currentCamera.transform.eulerAngles.y - yaw, 30f, 150f);
         Run("press FunctionC", "axis Look Horizontal 1 0.5");
         Assert.IsType<VehicleFPPCamera>(van.currentCamera);
         Assert.InRange(van.currentCamera.transform.localEulerAngles.y, 30f, 120f);

@@ -81,6 +81,7 @@ public class HouseTests : NoExceptions
         Assert.Equal("1Flashlight", player.CurrentWeaponName.Get());
         Run("hold FunctionTAB 0.2");
         Assert.Equal(0, player.CurrentWeaponIndex.Get());
+        Assert.DoesNotContain("ToolWheel/itemText", Run("screen"));
     }
 
     [Fact]
@@ -99,6 +100,16 @@ public class HouseTests : NoExceptions
         Run("walk 0 0 -20", "look House/TV", "wait 1");
         Assert.DoesNotContain("infoText: TV", Run("screen"));
         Assert.Contains("InfoCursorHud/infoText: TV", Run("hold Function1 0.3", "screen"));
+    }
+
+    [Fact]
+    public void APluggedInGamepadTakesOverTheKeyHintsByItsStickUntilTheMouseClicks()
+    {
+        Start("house");
+        string hint = "InfoCursorHud/keyButton/Text: ";
+        Assert.Contains(hint + "E", Run("wait 1.5", "walk 1 0 2", "axis Look Horizontal 0.5 0.1", "look House/Watch", "screen"));
+        Assert.Contains(hint + "X", Run("gamepad", "axis Look Horizontal 0.5 0.1", "look House/Watch", "screen"));
+        Assert.Contains(hint + "E", Run("mouse 0", "screen"));
     }
 
     [Fact]

@@ -10,7 +10,7 @@ static class Play
 {
     public static void Start(string scene, string dataFolder = null)
     {
-        Application.persistentDataPath = dataFolder ?? Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N"));
+        Engine.SetDataPath(dataFolder ?? Path.Combine(Path.GetTempPath(), "rhr-" + Guid.NewGuid().ToString("N")));
         Host.Start(scene);
     }
 
@@ -21,11 +21,11 @@ static class Play
 public abstract class NoExceptions : IDisposable
 {
     protected readonly List<string> errors = new List<string>();
-    readonly Action<string, LogType> log;
-    protected NoExceptions() => Debug.logMessageReceived += log = (m, t) => { if (t == LogType.Exception) errors.Add(m); };
+    readonly Application.LogCallback log;
+    protected NoExceptions() => Application.logMessageReceived += log = (m, s, t) => { if (t == LogType.Exception) errors.Add(m); };
 
     // Clears the exceptions logged so far that were thrown in that method ("Class.Method") of the game's code.
     protected void Clear(string thrownIn) => errors.RemoveAll(e => e.Split('\n')[1].Contains(" at " + thrownIn + "("));
 
-    public void Dispose() { Debug.logMessageReceived -= log; Assert.True(errors.Count == 0, string.Join("\n", errors)); }
+    public void Dispose() { Application.logMessageReceived -= log; Assert.True(errors.Count == 0, string.Join("\n", errors)); }
 }

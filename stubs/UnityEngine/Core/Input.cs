@@ -10,8 +10,6 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, (int down, int up)> keys = new Dictionary<KeyCode, (int, int)>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition;
-        public static Vector2 mouseScrollDelta;
-        public static bool mousePresent = true;
 
         internal static void Reset() { keys.Clear(); axes.Clear(); mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f); }
 
@@ -23,6 +21,12 @@ namespace UnityEngine
 
         // Host: press and release a key in the next frame(s); holdFrames frames held.
         public static void PressKey(KeyCode key, int holdFrames = 1) => keys[key] = (Time.frameCount + 1, Time.frameCount + 1 + holdFrames);
+        // Host: hold a key from the next frame, or let it go in the next frame.
+        public static void HoldKey(KeyCode key, bool held)
+        {
+            if (held) keys[key] = (Time.frameCount + 1, int.MaxValue);
+            else if (keys.TryGetValue(key, out var s) && s.up == int.MaxValue) keys[key] = (s.down, Time.frameCount + 1);
+        }
         public static void SetAxis(string axis, float value) => axes[axis] = value;
 
         static bool Held(KeyCode k) => keys.TryGetValue(k, out var s) && s.down <= Time.frameCount && Time.frameCount < s.up;
@@ -36,14 +40,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => keys.Keys.Any(Held);
         public static bool anyKeyDown => keys.Values.Any(s => s.down == Time.frameCount);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
-        public static string[] GetJoystickNames() => new string[0];
     }
 
     public enum KeyCode
