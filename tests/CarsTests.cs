@@ -19,7 +19,7 @@ public class CarsTests
         Run("wait 1.5");
     }
 
-    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
+    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/PlayerHud/ConsoleHud/Input " + command, "key Return");
 
     static ControllableVehicle EnterVan()
     {

@@ -47,7 +47,7 @@ public class HeistTests : NoExceptions
         string screen = Play.Run("wait 12", "walk 12 0 22", "look " + House + "Mr Cedar/Body", "press Function3", "wait 1", "screen");
         Assert.Equal("Garden", tenant.currentWaypoint.name);
         Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
-        Assert.Contains("Canvas/Hud/TimeHud/timeText: 11:1", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/TimeHud/timeText: 11:1", screen);
         Assert.Contains("QuestHintHud/tenantRoutineSpot/Tenant(Clone)/currentWaypointText: Garden", screen);
     }
 
@@ -59,25 +59,25 @@ public class HeistTests : NoExceptions
         Assert.False(tenant.isAlerted);
         Assert.DoesNotContain("Heard", screen);
         screen = Play.Run("press FunctionE", "wait 0.5", "screen");
-        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
         Assert.True(tenant.isAlerted);
         Assert.Equal(-5f, tenant.target.position.x, 1);
         screen = Start(9, "wait 1", "walk 0 0 36.5", "look " + House + "Brick", "press FunctionE", "wait 1", "walk 0 0 31", "look " + House + "Middle/BackWindow", "press FunctionE", "wait 1", "screen");
         Assert.True(GameObject.Find(House + "Middle/BackWindow").GetComponent<DoorObject>().broken);
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/twoStars/Text: **", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/policeText: Police was called!", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/twoStars/Text: **", screen);
     }
 
     [Fact]
     public void DetectionRisesInSightOfACameraAPedestrianOrATenantAndFallsOutOfIt()
     {
         string screen = Start(12, "wait 1", "walk 7.5 0 19", "wait 0.5", "screen");
-        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Trespassing", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/SuspiciousnessInfoHud/Message(Clone)/Text: Trespassing", screen);
         float seen = PlayerController.instance.detectionPercent;
         Assert.True(seen > 10f);
         Play.Run("walk 7.5 0 0", "wait 1");
         Assert.True(PlayerController.instance.detectionPercent < seen);
-        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 0.3", "screen"));
+        Assert.Contains("Canvas/Hud/PlayerHud/SuspiciousnessInfoHud/Message(Clone)/Text: Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 0.3", "screen"));
         seen = PlayerController.instance.detectionPercent;
         Assert.True(seen > 20f);
         Play.Run("walk 7.5 0 0", "wait 1");
@@ -95,8 +95,8 @@ public class HeistTests : NoExceptions
     {
         const string seen = "walk 7.5 0 16";
         string screen = Start(12, "wait 1", seen, "wait 1.5", "screen");
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/twoStars/Text: **", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/policeText: Police was called!", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/twoStars/Text: **", screen);
         var car = PlayerController.instance.policeCars[0];
         Play.Run("wait 15");
         Assert.Equal(new Vector3(0f, 0.75f, 5f), car.transform.position);
@@ -117,8 +117,8 @@ public class HeistTests : NoExceptions
         var camera = GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>();
         Assert.True(porch.isLightOn);
         string screen = Play.Run("walk -6.5 0 17.5", "look " + House + "PowerSwitch", "press FunctionE", "wait 1", "screen");
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Electricity will be fixed in:", screen);
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/countText: 239", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/policeText: Electricity will be fixed in:", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/countText: 239", screen);
         Assert.False(porch.isLightOn);
         Assert.DoesNotContain("Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 1", "screen"));
         Assert.False(camera.cctvOn);
@@ -139,11 +139,11 @@ public class HeistTests : NoExceptions
         Assert.False(radio.audioSource.isPlaying);
         Start(12, "wait 1");
         var light = GameObject.Find(House + "Middle/CeilingLamp/Light").GetComponent<LightDynamicController>();
-        Assert.Contains("Canvas/Hud/InfoCursorHud/infoText: Light switch", Play.Run("walk 2 0 20", "look " + House + "Middle/CeilingLamp", "screen"));
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/infoText: Light switch", Play.Run("walk 2 0 20", "look " + House + "Middle/CeilingLamp", "screen"));
         Play.Run("press FunctionE");
         Assert.False(light.isLightOn);
         string screen = Play.Run("walk 2 0 0", "wait 0.5", "walk 0.9 0 13.5", "look " + House + "Middle/DoorBell", "press FunctionE", "wait 0.5", "screen");
-        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
         var tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
         Assert.True(tenant.isAlerted);
         Assert.Equal(0.9f, tenant.target.position.x, 1);
@@ -162,7 +162,7 @@ public class HeistTests : NoExceptions
     {
         string door = House + "Middle/SideDoor";
         string screen = Start(9, "wait 1", "walk -6.5 0 21", "look " + door, "screen", "hold FunctionE 1", "wait 0.5");
-        Assert.Contains("Canvas/Hud/InfoCursorHud/infoText2: [Open Slowly]", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/infoText2: [Open Slowly]", screen);
         Assert.True(GameObject.Find(door).GetComponent<DoorObject>().opened);
         Assert.False(GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>().isAlerted);
         SaveAndReturn();
@@ -206,11 +206,14 @@ public class HeistTests : NoExceptions
     public void PullingTheAlarmPanelsPowerCablesTurnsItsCameraOffAndAWrongOneCallsThePolice()
     {
         var pins = AlarmPanel();
+        Assert.Contains(House + "AlarmPanel/Screen: ENABLED", Play.Run("screen"));
         for (int i = 1; i <= pins.Length; i++) Play.Run(pins[i % pins.Length].isPower ? "press Function1" : "wait 0", "press Down");
         Play.Run("wait 3");
         Assert.Null(MinigamesContainer.instance.currentMinigame);
         Assert.True(GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>().isHacked);
-        Assert.DoesNotContain("Seen by a camera!", Play.Run("walk 7.5 0 16", "wait 0.5", "screen"));
+        string screen = Play.Run("walk 7.5 0 16", "wait 0.5", "screen");
+        Assert.DoesNotContain("Seen by a camera!", screen);
+        Assert.Contains(House + "AlarmPanel/Screen: DISABLED", screen);
         pins = AlarmPanel();
         int wrong = System.Array.FindIndex(pins, 1, p => !p.isPower);
         for (int i = 1; i < wrong; i++) Play.Run("press Down");
@@ -232,10 +235,11 @@ public class HeistTests : NoExceptions
     {
         string door = "look " + House + "Middle/";
         string screen = Start(12, "wait 1", "walk -7 0 19", door + "CellarDoor", "press FunctionE", "wait 0.5", "screen");
-        Assert.Contains("Canvas/Hud/InfoCursorHud/reqItemText: Simple lockpick", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/reqItemContainer/reqItemText: Simple lockpick", screen);
         Assert.Null(MinigamesContainer.instance.currentMinigame);
+        Assert.DoesNotContain("reqItemText", Play.Run("walk -6.5 0 16", "look " + House + "AlarmPanel", "screen"));
         foreach (string tool in new[] { "Simple lockpick", "Lockpick", "Autolockpick" }) PlayerInventory.instance.AddItem(Data.items.Find(i => i.name == tool), 100f, tool, "", false, true);
-        Play.Run("press FunctionE", "wait 0.5");
+        Play.Run("walk -7 0 19", door + "CellarDoor", "press FunctionE", "wait 0.5");
         Assert.NotNull(MinigamesContainer.instance.currentMinigame.spawnedMinigameUi.GetComponent<SimpleLockpickHud>());
         PickLock();
         Play.Run("press FunctionE", "wait 0.3", "walk -3 0 26.5", door + "BackDoor", "press FunctionE", "wait 0.5");
@@ -282,10 +286,10 @@ public class HeistTests : NoExceptions
         Start(9, "wait 1", "walk 4.5 0 26", "look " + House + "DrainPipe", "press FunctionE", "hold Move Vertical 2");
         Assert.Equal(3f, PlayerController.instance.GetPlayerPosition().y, 1);
         string screen = Play.Run("walk 4.5 0 40", "wait 0.5", "walk 9.3 0 18", "look " + House + "Fence", "screen");
-        Assert.Contains("Canvas/Hud/InfoCursorHud/interactKeysText: [Jump over]", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/interactKeysText: [Jump over]", screen);
         screen = Play.Run("press FunctionE", "wait 2", "screen");
         Assert.Equal(7f, PlayerController.instance.GetPlayerPosition().x, 1);
-        Assert.Contains("Canvas/Hud/SuspiciousnessInfoHud/Message(Clone)/Text: Doing something illegal!", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/SuspiciousnessInfoHud/Message(Clone)/Text: Doing something illegal!", screen);
         Assert.True(PlayerController.instance.isPoliceIncoming);
     }
 
@@ -310,7 +314,7 @@ public class HeistTests : NoExceptions
         string mailbox = "look " + House + "Middle/Mailbox";
         Start(12, "wait 1");
         PlayerInventory.instance.AddItem(Data.microCamera, 100f, "mc1", "", false, true);
-        Assert.Contains("Canvas/Hud/InfoCursorHud/infoText:  Come back after 24 hours", Play.Run("walk -6 0 9", mailbox, "press FunctionE", "wait 2", "screen"));
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/infoText:  Come back after 24 hours", Play.Run("walk -6 0 9", mailbox, "press FunctionE", "wait 2", "screen"));
         Assert.Empty(PlayerInventory.itemsList);
         SaveController.Save();
         var data = SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata");
@@ -377,7 +381,7 @@ public class HeistTests : NoExceptions
     public void TurningACarLockWithTheLaserTrackKey()
     {
         string screen = Start(12, "wait 1", "walk 20 0 -0.5", "look ParkedCar/Door", "press FunctionE", "wait 0.5", "screen");
-        Assert.Contains("Canvas/Hud/InfoCursorHud/reqItemText: Laser-track key", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/reqItemContainer/reqItemText: Laser-track key", screen);
         Assert.Null(MinigamesContainer.instance.currentMinigame);
         PlayerInventory.instance.AddItem(Data.laserKey, 100f, "key1", "", false, true);
         Play.Run("press FunctionE", "wait 0.5");

@@ -10,7 +10,7 @@ public class HouseTests
 {
     const string Items = "Canvas/Pause/Menu/Items/";
 
-    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
+    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/PlayerHud/ConsoleHud/Input " + command, "key Return");
 
     static string Take(string item, string from) => Run("walk " + from, "look House/" + item, "press FunctionE", "wait 0.6");
 

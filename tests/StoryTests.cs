@@ -59,7 +59,7 @@ public class StoryTests
         Run("walk -3 0 -8", "wait 1");
         Assert.True(Data.storyline[1].isDone);
         Assert.Equal("The plan", GameController.instance.currentStory.name);
-        string screen = Run("press FunctionC", "press FunctionESC", "key BackQuote", "set Canvas/Hud/ConsoleHud/Input freeexp", "key Return", "wait 2", "screen");
+        string screen = Run("press FunctionC", "press FunctionESC", "key BackQuote", "set Canvas/Hud/PlayerHud/ConsoleHud/Input freeexp", "key Return", "wait 2", "screen");
         Assert.True(Data.storyline[2].isDone);
         Assert.Contains("QuestHintHud/storyQuestText: Story: Check the garage", screen);
     }

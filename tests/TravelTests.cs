@@ -134,7 +134,7 @@ public class TravelTests : NoExceptions
         Assert.Contains("Canvas/Summary/expText: 187", screen);
         Assert.Contains("Canvas/Summary/ratingText: C", screen);
         Assert.True(Object.FindObjectOfType<SummaryCanvasWindow>().star5.enabled);
-        Assert.Contains("Canvas/Hud/LevelUpHud/newXP: +187XP", Play.Run("press SpecialFunction", "wait 0.5", "screen"));
+        Assert.Contains("Canvas/Hud/PlayerHud/LevelUpHud/newXP: +187XP", Play.Run("press SpecialFunction", "wait 0.5", "screen"));
         Assert.Equal("scene: house profile: 0 cash: 0 level: 2 position: (0.00, 0.00, 0.00)\n", Play.Run("scene"));
         Assert.Equal(87, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").experience);
     }

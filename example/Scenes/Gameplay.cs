@@ -192,10 +192,15 @@ public static partial class Scenes
         var canvas = new GameObject("Canvas", typeof(RectTransform));
         canvas.AddComponent<CanvasGroup>();
         var gui = canvas.AddComponent<GameGuiController>();
-        var hud = Window<CanvasWindow>(canvas.transform, "Hud", true);
-        hud.isOpenedAtStart = true;
-        gui.hudCanvas = hud;
+        var hudCanvas = Window<CanvasWindow>(canvas.transform, "Hud", true);
+        hudCanvas.isOpenedAtStart = true;
+        gui.hudCanvas = hudCanvas;
         gui.mainMenuCanvas = Window<CanvasWindow>(canvas.transform, "MainMenu");
+        // The HUD's parts sit under PlayerHudController, which fades them while paused, loading or in a cutscene. Beside it
+        // stay what shows over the pause windows (the tool wheel that the items open, the story's goals and the hints that the
+        // forum reveals) and the minigames' screens, which the game puts on the HUD canvas.
+        var hud = gui.playerHundController = Hud<PlayerHudController>(hudCanvas.transform, "PlayerHud");
+        Hud<MiniMap>(hud.minimap.transform);
         Hud<CashHud>(hud.transform);
         Hud<ExpHud>(hud.transform);
         Hud<NoiseHud>(hud.transform);
@@ -203,6 +208,8 @@ public static partial class Scenes
         Hud<DetectionHud>(hud.transform);
         Hud<TimeHud>(hud.transform);
         var info = Hud<InfoCursorHud>(hud.transform);
+        foreach (Graphic g in new Graphic[] { info.reqItemText, info.reqItemImage }) g.transform.SetParent(info.reqItemContainer.transform, false);
+        foreach (Graphic g in new Graphic[] { info.reqSkillText, info.reqSkillImage }) g.transform.SetParent(info.reqSkillContainer.transform, false);
         foreach (GameObject key in new[] { info.keyButton, info.keyButton2 })
         {
             key.AddComponent<Image>();
@@ -218,8 +225,6 @@ public static partial class Scenes
         message.AddComponent<SuspiciousnessElement>().messageText = Label(message.transform, "Text", "");
         Hud<NewStolenHud>(hud.transform).textPrefab = message;
         Hud<SuspiciousnessInfoHud>(hud.transform).textPrefab = message;
-        gui.playerHundController = Hud<PlayerHudController>(hud.transform);
-        Hud<MiniMap>(gui.playerHundController.minimap.transform);
         var indicators = Hud<IndicatorsHud>(hud.transform);
         var indicator = Engine.Prefab("Indicator");
         indicator.AddComponent<RectTransform>();
@@ -228,8 +233,8 @@ public static partial class Scenes
         indicators.indicatorPrefab = indicators.policeIndicatorPrefab = indicators.itemIndicatorPrefab = indicator;
         Hud<PhoneNotifyHud>(hud.transform).container.AddComponent<Animator>();
         Hud<HintableNotificationHud>(hud.transform);
-        StoryHud(hud.transform);
-        var wheel = Hud<CircleUiController>(hud.transform, "ToolWheel");
+        StoryHud(hudCanvas.transform);
+        var wheel = Hud<CircleUiController>(hudCanvas.transform, "ToolWheel");
         wheel.circle = wheel.gameObject.AddComponent<Xamin.CircleSelector>();
         wheel.circle.segments = new GameObject[4];
         for (int i = 0; i < 4; i++)

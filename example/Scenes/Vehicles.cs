@@ -27,7 +27,7 @@ public static partial class Scenes
         stealer.successSound = sound;
         foreach (string light in new[] { "greenFar", "greenMid", "greenClose", "greenReady", "redLight" })
             typeof(CarStealerTool).GetField(light).SetValue(stealer, Label(stealer.transform, light, light).gameObject);
-        var hud = Object.FindObjectOfType<GameGuiController>().hudCanvas.transform;
+        var hud = Object.FindObjectOfType<GameGuiController>().playerHundController.transform;
         Hud<DetachingPartHud>(hud);
         var hotwire = Minigame<HotwireMinigameController>(MinigamesContainer.MinigameTypes.Hotwire);
         hotwire.sparksPrefab = sound;

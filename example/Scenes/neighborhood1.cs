@@ -20,7 +20,7 @@ public static partial class Scenes
         var detected = Add<DetectedCameraController>(root, "DetectedCamera");
         detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
         detected.cameraObject.enabled = false;
-        HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
+        HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().playerHundController.transform);
         var doorSound = LoudSound("DoorSound", 50f);
         var gc = root.GetComponentInChildren<GameController>();
         gc.windowsAchievementAsset = Data.windowsAchievement;
@@ -204,6 +204,7 @@ public static partial class Scenes
         Switch(fence, "Jump", "");
         var panel = Box(t, "AlarmPanel", -5.2f, 1.5f, -4f, 0.1f, 0.4f, 0.3f).AddComponent<HackableHintedObject>();
         panel.requiredSkill = Data.alarmSkill;
+        panel.text = Label(panel.transform, "Screen", "");
         panel.connectedObjects.Add(cam.gameObject);
         Switch(panel, "HackManuallyCables", "");
         var router = Box(m, "Router", -4f, 1f, -9.8f, 0.4f, 0.3f, 0.3f).AddComponent<HackableHintedObject>();
