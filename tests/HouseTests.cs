@@ -42,13 +42,20 @@ public class HouseTests
     public void PauseSwitchesTabsAndReopensTheLastOne()
     {
         Start("house");
-        Assert.Contains("windows: Hud, Pause, Items", Run("wait 1.5", "press FunctionESC", "screen"));
+        string screen = Run("wait 1.5", "press FunctionESC", "screen");
+        Assert.Contains("windows: Hud, Pause, Items", screen);
+        Assert.DoesNotContain("Canvas/Hud/PlayerHud/", screen);
         Assert.Contains("windows: Hud, Pause, Skills", Run("click Canvas/Pause/Menu/SkillsTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Notes", Run("press NextTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Options", Run("press NextTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Items", Run("press NextTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Options", Run("press PrevTab", "screen"));
-        Assert.EndsWith("windows: Hud\n", Run("press FunctionESC", "screen"));
+        screen = Run("press FunctionESC", "screen");
+        Assert.EndsWith("windows: Hud\n", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/TimeHud/timeText", screen);
+        Assert.Equal(1f, Time.timeScale);
+        Run("axis Move Vertical 1 1");
+        Assert.NotEqual(Vector3.zero, PlayerController.instance.GetPlayerPosition());
         Assert.Contains("windows: Hud, Pause, Options", Run("press FunctionESC", "screen"));
     }
 
@@ -125,6 +132,9 @@ public class HouseTests
         Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("wait 2", "press Tutorial", "screen"));
         Assert.Contains("Tutorial/tutorialTitle: Big items", Run("click Canvas/Pause/Tutorial/nextTutorialButton/Button", "screen"));
         Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("press Left", "screen"));
+        Assert.EndsWith("windows: Hud\n", Run("click Canvas/Pause/Tutorial/Close", "screen"));
+        Assert.False(GameStatesController.isPaused);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

@@ -131,7 +131,9 @@ public class MainMenuTests
     {
         Start("mainmenu");
         Assert.Contains("Credits/Text: Real House Robbery", Run("wait 2", "click " + Menu + "OpenCredits", "screen"));
-        Assert.DoesNotContain("Credits/Text: Real House Robbery", Run("click " + Menu + "Credits/Close", "screen"));
+        string screen = Run("click " + Menu + "Credits/Close", "screen");
+        Assert.DoesNotContain("Credits/Text: Real House Robbery", screen);
+        Assert.Contains(Menu + "ProfileSelect/Profile0/Name: new profile", screen);
         Run("click " + Menu + "ExitGame");
         Assert.False(Engine.quitRequested);
         Run("click Canvas/Question/OK");

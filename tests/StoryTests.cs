@@ -91,7 +91,7 @@ public class StoryTests
         Assert.Equal(Data.houses[0].housePhoto, HousesWindow.instance.photoImage.sprite);
         Run("click Canvas/Pause/Menu/Notes/Favourite");
         Assert.True(Data.houses[0].isFav);
-        Assert.Contains("QuestHintHud/houseName: 12 Birch Lane", Run("click Canvas/Pause/Menu/Resume", "wait 2", "screen"));
+        Assert.Contains("QuestHintHud/houseName: 12 Birch Lane", Run("press FunctionESC", "wait 2", "screen"));
     }
 
     [Fact]

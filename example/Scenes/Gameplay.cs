@@ -10,6 +10,10 @@ public static partial class Scenes
     static GameObject Gameplay()
     {
         var root = Controllers();
+        // Pausing and game over are play's: the main menu and the logo hold no GameStatesController, so Esc there does nothing.
+        var states = Add<GameStatesController>(root, "GameStatesController");
+        states.gameOverPost = Anim(UI("GameOverPost", states.transform), "game over").gameObject;
+        states.gameOverPost.SetActive(false);
         var weather = Add<WeatherController>(root, "WeatherController");
         weather.tenkoku = Add<TenkokuModule>(root, "Tenkoku");
         var pc = Add<PlayerController>(root, "PlayerController");
@@ -132,11 +136,10 @@ public static partial class Scenes
             tabs.tabs.Add(windows[i].gameObject);
             tabs.tabButtons.Add(Btn(menu.transform, names[i] + "Tab", names[i], pause, "On" + names[i] + "Button", -300 + i * 200, 450).gameObject);
         }
-        Btn(menu.transform, "Resume", "Back", pause, "CloseWindow", 0, -450);
         var tutorial = Wire(Window<TutorialCanvasWindow>(pause.transform, "Tutorial"));
         Btn(tutorial.nextTutorialButton.transform, "Button", "Next", tutorial, "NextTutorial");
         Btn(tutorial.prevTutorialButton.transform, "Button", "Previous", tutorial, "PrevTutorial");
-        Btn(tutorial.transform, "Close", "Back", pause, "CloseTutorialWindow");
+        Btn(tutorial.transform, "Close", "Back", tutorial, "CloseWindow");
         pause.tutorialWindowContainer = tutorial.gameObject;
         pause.dialogWindowContainer = Phone(pause.transform);
         pause.travelWindowContainer = TravelWindow(pause.transform);

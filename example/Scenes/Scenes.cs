@@ -62,9 +62,6 @@ public static partial class Scenes
         tc.uiLocalizedList.AddRange(Data.texts.Values);
         tc.waypointsList.AddRange(Data.waypoints);
         Add<SaveController>(root, "SaveController");
-        var states = Add<GameStatesController>(root, "GameStatesController");
-        states.gameOverPost = Anim(UI("GameOverPost", states.transform), "game over").gameObject;
-        states.gameOverPost.SetActive(false);
         var mc = Add<MinigamesContainer>(root, "MinigamesContainer");
         mc.minigamesCamera = Add<Camera>(mc.gameObject, "MinigamesCamera");
         mc.minigamesCamera.gameObject.SetActive(false);

@@ -62,7 +62,7 @@ public static partial class Scenes
         var credits = Window<CreditsCanvasWindow>(menu.transform, "Credits");
         credits.gameObject.AddComponent<CanvasCustomInput>();
         Label(credits.transform, "Text", "Real House Robbery", 0, 100);
-        Btn(credits.transform, "Close", "Back", credits, "OnCloseCredits");
+        Btn(credits.transform, "Close", "Back", credits, "OnCloseCredits").onClick.AddPersistentListener(mode, "OnBackButton");
         menu.creditsWindow = credits;
 
         Question(canvas.transform);
