@@ -222,6 +222,11 @@ public static partial class Scenes
         {
             var tenant = Human(go, routine.name);
             tenant.routineAsset = routine;
+            // Its path target starts where its routine sends it at this hour, as HumanAIObject.Start does, not at the house's origin.
+            int h = WeatherController.hours;
+            foreach (HumanRoutineAsset.RoutineElement e in routine.routines)
+                if (e.hourStart <= e.hourEnd ? e.hourStart <= h && h < e.hourEnd : e.hourStart <= h || h < e.hourEnd)
+                    tenant.target.position = System.Array.Find(go.GetComponentsInChildren<HouseWaypoint>(), w => w.name == e.waypointName).transform.position;
             tenant.GetComponentInChildren<HumanObject>().gameObject.AddComponent<HintedObject>().temporaryHint = true;
         }
     }
