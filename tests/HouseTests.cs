@@ -10,7 +10,7 @@ public class HouseTests : NoExceptions
 {
     const string Items = "Canvas/Pause/Menu/Items/";
 
-    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/ConsoleHud/Input " + command, "key Return");
+    static string Console(string command) => Run("key BackQuote", "set Canvas/Hud/PlayerHud/ConsoleHud/Input " + command, "key Return");
 
     static string Take(string item, string from) => Run("walk " + from, "look House/" + item, "press FunctionE", "wait 0.6");
 
@@ -42,13 +42,20 @@ public class HouseTests : NoExceptions
     public void PauseSwitchesTabsAndReopensTheLastOne()
     {
         Start("house");
-        Assert.Contains("windows: Hud, Pause, Items", Run("wait 1.5", "press FunctionESC", "screen"));
+        string screen = Run("wait 1.5", "press FunctionESC", "screen");
+        Assert.Contains("windows: Hud, Pause, Items", screen);
+        Assert.DoesNotContain("Canvas/Hud/PlayerHud/", screen);
         Assert.Contains("windows: Hud, Pause, Skills", Run("click Canvas/Pause/Menu/SkillsTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Notes", Run("press NextTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Options", Run("press NextTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Items", Run("press NextTab", "screen"));
         Assert.Contains("windows: Hud, Pause, Options", Run("press PrevTab", "screen"));
-        Assert.EndsWith("windows: Hud\n", Run("press FunctionESC", "screen"));
+        screen = Run("press FunctionESC", "screen");
+        Assert.EndsWith("windows: Hud\n", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/TimeHud/timeText", screen);
+        Assert.Equal(1f, Time.timeScale);
+        Run("axis Move Vertical 1 1");
+        Assert.NotEqual(Vector3.zero, PlayerController.instance.GetPlayerPosition());
         Assert.Contains("windows: Hud, Pause, Options", Run("press FunctionESC", "screen"));
     }
 
@@ -136,6 +143,9 @@ public class HouseTests : NoExceptions
         Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("wait 2", "press Tutorial", "screen"));
         Assert.Contains("Tutorial/tutorialTitle: Big items", Run("click Canvas/Pause/Tutorial/nextTutorialButton/Button", "screen"));
         Assert.Contains("Tutorial/tutorialTitle: Lockpicking", Run("press Left", "screen"));
+        Assert.EndsWith("windows: Hud\n", Run("click Canvas/Pause/Tutorial/Close", "screen"));
+        Assert.False(GameStatesController.isPaused);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

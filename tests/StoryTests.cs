@@ -59,7 +59,7 @@ public class StoryTests : NoExceptions
         Run("walk -3 0 -8", "wait 1");
         Assert.True(Data.storyline[1].isDone);
         Assert.Equal("The plan", GameController.instance.currentStory.name);
-        string screen = Run("press FunctionC", "press FunctionESC", "key BackQuote", "set Canvas/Hud/ConsoleHud/Input freeexp", "key Return", "wait 2", "screen");
+        string screen = Run("press FunctionC", "press FunctionESC", "key BackQuote", "set Canvas/Hud/PlayerHud/ConsoleHud/Input freeexp", "key Return", "wait 2", "screen");
         Assert.True(Data.storyline[2].isDone);
         Assert.Contains("QuestHintHud/storyQuestText: Story: Check the garage", screen);
     }
@@ -91,7 +91,7 @@ public class StoryTests : NoExceptions
         Assert.Equal(Data.houses[0].housePhoto, HousesWindow.instance.photoImage.sprite);
         Run("click Canvas/Pause/Menu/Notes/Favourite");
         Assert.True(Data.houses[0].isFav);
-        Assert.Contains("QuestHintHud/houseName: 12 Birch Lane", Run("click Canvas/Pause/Menu/Resume", "wait 2", "screen"));
+        Assert.Contains("QuestHintHud/houseName: 12 Birch Lane", Run("press FunctionESC", "wait 2", "screen"));
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public static partial class Scenes
         var detected = Add<DetectedCameraController>(root, "DetectedCamera");
         detected.cameraObject = Add<Camera>(detected.gameObject, "Camera");
         detected.cameraObject.enabled = false;
-        HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().hudCanvas.transform);
+        HeistHud(GameObject.Find("Canvas").GetComponent<GameGuiController>().playerHundController.transform);
         var doorSound = LoudSound("DoorSound", 50f);
         var gc = root.GetComponentInChildren<GameController>();
         gc.windowsAchievementAsset = Data.windowsAchievement;
@@ -206,6 +206,7 @@ public static partial class Scenes
         Switch(fence, "Jump", "");
         var panel = Box(t, "AlarmPanel", -5.2f, 1.5f, -4f, 0.1f, 0.4f, 0.3f).AddComponent<HackableHintedObject>();
         panel.requiredSkill = Data.alarmSkill;
+        panel.text = Label(panel.transform, "Screen", "");
         panel.connectedObjects.Add(cam.gameObject);
         Switch(panel, "HackManuallyCables", "");
         var router = Box(m, "Router", -4f, 1f, -9.8f, 0.4f, 0.3f, 0.3f).AddComponent<HackableHintedObject>();
@@ -223,6 +224,11 @@ public static partial class Scenes
         {
             var tenant = Human(go, routine.name);
             tenant.routineAsset = routine;
+            // Its path target starts where its routine sends it at this hour, as HumanAIObject.Start does, not at the house's origin.
+            int h = WeatherController.hours;
+            foreach (HumanRoutineAsset.RoutineElement e in routine.routines)
+                if (e.hourStart <= e.hourEnd ? e.hourStart <= h && h < e.hourEnd : e.hourStart <= h || h < e.hourEnd)
+                    tenant.target.position = System.Array.Find(go.GetComponentsInChildren<HouseWaypoint>(), w => w.name == e.waypointName).transform.position;
             tenant.GetComponentInChildren<HumanObject>().gameObject.AddComponent<HintedObject>().temporaryHint = true;
         }
     }
