@@ -393,7 +393,7 @@ public class HeistTests : NoExceptions
     {
         string window = House + "Middle/SideWindow";
         string screen = Start(12, "wait 1", "walk -6.5 0 23.5", "look " + window, "press FunctionE", "wait 0.5", "screen");
-        Assert.Contains("Canvas/Hud/InfoCursorHud/reqItemText: Glass knife", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/reqItemContainer/reqItemText: Glass knife", screen);
         Assert.Null(MinigamesContainer.instance.currentMinigame);
         PlayerInventory.instance.AddItem(Data.glassKnife, 100f, "knife1", "", false, true);
         Play.Run("press FunctionE", "wait 0.5", "axis Mouse X 2 0.25");

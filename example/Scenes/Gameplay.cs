@@ -203,6 +203,8 @@ public static partial class Scenes
         // stay what shows over the pause windows (the tool wheel that the items open, the story's goals and the hints that the
         // forum reveals) and the minigames' screens, which the game puts on the HUD canvas.
         var hud = gui.playerHundController = Hud<PlayerHudController>(hudCanvas.transform, "PlayerHud");
+        hud.GetComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        hud.cursorSpeed = 800f;
         Hud<MiniMap>(hud.minimap.transform);
         Hud<CashHud>(hud.transform);
         Hud<ExpHud>(hud.transform);
