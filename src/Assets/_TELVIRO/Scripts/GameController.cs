@@ -493,6 +493,8 @@ public class GameController : MonoBehaviour
                             storyAsset.unlockHint.Discover(true);
                     }
                     currentStory = storyAsset;
+                    if (!currentStory.isTutorial)
+                        isDoingTutorial = false;
 
                     if (lastRefreshStory != currentStory)
                     {
