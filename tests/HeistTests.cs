@@ -23,6 +23,24 @@ public class HeistTests : NoExceptions
     }
 
     [Fact]
+    public void ANewGameLeavesTheTutorialWithItsStoriesAndIsStillPastItAfterARestart()
+    {
+        const string menu = "click Canvas/MainMenu/";
+        Play.Start("mainmenu");
+        Play.Run("wait 2", menu + "ProfileSelect/Profile0/Select", "set Canvas/MainMenu/NewProfile/Name Alice", menu + "NewProfile/OK", menu + "GameMode/Start", "wait 4");
+        Assert.True(GameController.isDoingTutorial);
+        Play.Run("press SpecialFunction", "wait 0.5", "press SpecialFunction", "press SpecialFunction", "press SpecialFunction", "walk -3 0 22", "look " + House + "Inside/Watch", "press FunctionE", "wait 1",
+            "press SpecialFunction", "walk 40 0 14", "wait 1");
+        Assert.False(GameController.isDoingTutorial);
+        Play.Start("mainmenu", Application.persistentDataPath);
+        string screen = Play.Run("wait 2", menu + "ProfileSelect/Profile0/Select", menu + "GameMode/Start", "wait 4", "walk 12 0 22", "look " + House + "Mr Cedar/Body", "press Function3", "wait 1", "walk 0 0 12", "wait 3", "screen");
+        Assert.Contains("Canvas/Hud/RequestDoneHud/messageText: TENANT ROUTINE DISCOVERED", screen);
+        Assert.Contains("QuestHintHud/houseName: 9 Cedar Road", screen);
+        screen = Play.Run("walk 6.5 0 32.8", "wait 3", "walk 0 0 0", "wait 2", "screen");
+        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
+    }
+
+    [Fact]
     public void ScoutingThroughBinocularsMarksATenantAndAHint()
     {
         Start(12);

@@ -98,12 +98,14 @@ public static partial class Data
         callsTutorial.localizedTutorialTitle = Text("Phone calls");
         callsTutorial.localizedTutorialDesc = Text("Answer the phone when it rings.");
         tutorials.Add(callsTutorial);
-        var call = Story("Vinny's call", "Pick up the watch", Dialog("Vinny's call", false, "Hey kid, it's Vinny.", "I hear you need cash.", "Start with that watch on your table."));
+        // The tutorial: the first heist's stories (a new game plays them in neighborhood1).
+        var call = Story("Vinny's call", "Pick up the watch", Dialog("Vinny's call", false, "Hey kid, it's Vinny.", "I hear you need cash.", "Start with the watch in 9 Cedar Road."));
         call.showTutorialAsset = callsTutorial;
         call.unlockHint = key;
+        call.isTutorial = true;
         var quick = Dialog("Vinny's tip", true, "Got a tip on 12 Birch Lane.", "Meet me at the front door.");
         quick.unlocksHints.Add(tv);
-        Story("Front door", "Go to the front door", quick);
+        Story("Front door", "Go to the front door", quick).isTutorial = true;
         var plan = Story("The plan", "Reach level 2", Dialog("The plan", false, "Good. Now learn the trade.", "Come back at level 2."));
         plan.isAutoShowDialog = true;
         plan.unlockHint = night;

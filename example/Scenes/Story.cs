@@ -89,8 +89,9 @@ public static partial class Scenes
         return Wire(w);
     }
 
-    // The story's checkers in the player's home (watch taken, front door reached, level 2) and the garage cutscene.
-    static void StoryHome()
+    // The tutorial stories' checkers (a watch taken, the front door reached at that spot): in the player's home, and in
+    // neighborhood1 at 12 Birch Lane's front door.
+    static GameObject StoryTutorial(Vector3 frontDoor)
     {
         var root = new GameObject("Story");
         var s = Data.storyline;
@@ -99,8 +100,16 @@ public static partial class Scenes
         watch.itemsAsset = new[] { Data.items.Find(i => i.name == "Watch") };
         var door = Add<PositionStoryProgresser>(root, "FrontDoor");
         door.storyAsset = s[1];
-        door.transform.position = new Vector3(-3f, 1f, -8f);
+        door.transform.position = frontDoor;
         door.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        return root;
+    }
+
+    // The story's checkers in the player's home (the tutorial's, level 2) and the garage cutscene.
+    static void StoryHome()
+    {
+        var root = StoryTutorial(new Vector3(-3f, 1f, -8f));
+        var s = Data.storyline;
         var level = Add<LevelStoryProgresser>(root, "Level");
         level.storyAsset = s[2];
         level.requiredLevel = 2;

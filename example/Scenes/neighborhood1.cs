@@ -40,6 +40,7 @@ public static partial class Scenes
         var houses = Data.heistHouses.FindAll(h => h.houseLocationAsset.sceneName == scene);
         houses.AddRange(Data.houses.FindAll(h => h.houseLocationAsset.sceneName == scene && !houses.Contains(h)));
         for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound, LoudSound("BellSound", 100f));
+        if (scene == "neighborhood1") StoryTutorial(new Vector3(40f, 1f, 14f));
         Police(pc);
         CarToSteal(scene);
         var car = Box(null, "ParkedCar", 20f, 0.75f, 2f, 4.5f, 1.5f, 2f);
