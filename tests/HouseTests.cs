@@ -206,7 +206,7 @@ public class HouseTests
     {
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         NewProfile(folder);
-        Take("Watch", "1 0 2");
+        Take("Laptop", "-1 0 2");  // not the watch: taking it ends a tutorial story, which saves (StoryProgresser.cs:25)
         GameStatesController.GameOver(null, "You have been caught!");
         Assert.Contains("Canvas/GameOver/Reason: You have been caught!", Run("wait 4", "screen"));
         Run("press SpecialFunction", "wait 3");
