@@ -37,7 +37,7 @@ public class HeistTests : NoExceptions
         Assert.Contains("Canvas/Hud/RequestDoneHud/messageText: TENANT ROUTINE DISCOVERED", screen);
         Assert.Contains("QuestHintHud/houseName: 9 Cedar Road", screen);
         screen = Play.Run("walk 6.5 0 32.8", "wait 3", "walk 0 0 0", "wait 2", "screen");
-        Assert.Contains("Canvas/Hud/PoliceArrivesHud/policeText: Police was called!", screen);
+        Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/policeText: Police was called!", screen);
     }
 
     [Fact]
