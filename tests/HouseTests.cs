@@ -65,7 +65,8 @@ public class HouseTests
         Assert.Contains(Items + "currentLoadText: 2.2", screen);
         Assert.Contains(Items + "currentLoadText: 0.2", Run("click " + Items + "dropButton", "screen"));
         Assert.Equal("Watch", PlayerInventory.itemsList.Single().itemAsset.name);
-        Assert.NotNull(Find("Laptop(Clone)"));
+        Run("press FunctionESC", "wait 1");
+        Assert.Equal(0.15f, Find("Laptop(Clone)").transform.position.y, 0.01f);
     }
 
     [Fact]
@@ -189,7 +190,7 @@ public class HouseTests
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         NewProfile(folder);
         Take("Watch", "1 0 2");
-        Run("walk 0 0 4", "look House/TV", "press FunctionE", "axis Move Vertical -1 0.5", "axis Look Vertical 1 0.8", "press FunctionE");
+        Run("walk 0 0 4", "look House/TV", "press FunctionE", "axis Move Vertical -1 0.5", "axis Look Vertical 1 0.8", "press FunctionE", "wait 1");
         Assert.False(vp_ThiefGrab.holdingSomething);
         Vector3 placed = Saved("tv1").transform.position;
         Run("walk -3 0 0", "look House/Bed", "press FunctionE", "wait 0.5", "click Canvas/Hud/SleepWindow(Clone)/Exit");

@@ -47,7 +47,7 @@ public class vp_Grab : vp_Interactable
 	protected virtual void StartGrab()
 	{
 		m_IsGrabbed = true;
-		if (Rigidbody != null) Rigidbody.useGravity = false;
+		if (Rigidbody != null) { Rigidbody.useGravity = false; Rigidbody.velocity = Vector3.zero; }
 	}
 
 	protected virtual void StopGrab()

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics step in the player loop: bodies in motion move (slowed by their drag), fall under gravity
-// unless they rest on a solid collider (sliding to a stop on it) or roll on their wheels, and stop at the first solid collider in their way (OnCollisionEnter on both); bodies at rest sleep
-// until given a velocity; then triggers.
+// unless they rest on a solid collider (sliding to a stop on it) or roll on their wheels, and stop at the first solid collider in their way (OnCollisionEnter on both); a body with gravity
+// that has not come to rest falls; bodies at rest sleep until given a velocity or moved; then triggers.
 namespace UnityEngine
 {
     public static partial class Engine
@@ -9,8 +9,11 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
-                bool rolling = !body.isKinematic && WheelCollider.Drive(body, Time.deltaTime);
-                if (!body.isKinematic && body.velocity != Vector3.zero) Move(body, Time.deltaTime, rolling);
+                if (body.isKinematic || Time.deltaTime <= 0f) continue;
+                bool rolling = WheelCollider.Drive(body, Time.deltaTime);
+                if (body.velocity == Vector3.zero && (!body.useGravity || body.restingAt == body.transform.position)) continue;
+                Move(body, Time.deltaTime, rolling);
+                body.restingAt = body.velocity == Vector3.zero ? body.transform.position : (Vector3?)null;
             }
             Physics.UpdateTriggers();
         }
@@ -30,11 +33,13 @@ namespace UnityEngine
             Collider own = body.GetComponentInChildren<Collider>();
             Vector3 from = own != null ? own.bounds.center : body.transform.position;
             Vector3 extents = own != null ? own.bounds.extents : Vector3.zero;
-            bool resting = rolling || Solid(body, from, Vector3.down, extents.y + 0.05f, out _);
+            RaycastHit ground = default;
+            bool resting = rolling || Solid(body, from, Vector3.down, extents.y + 0.05f, out ground);
             body.velocity *= 1f / (1f + body.drag * dt);
             if (body.useGravity && !(resting && body.velocity.y <= 0f)) body.velocity += Physics.gravity * dt;
-            else if (resting && !rolling)  // friction with what it rests on: about 6 m/s² less sliding speed
+            else if (resting && !rolling)  // settles on what it rests on; friction with it: about 6 m/s² less sliding speed
             {
+                if (body.velocity.y < 0f) body.transform.position += Vector3.down * (ground.distance - extents.y);
                 Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
                 body.velocity = slide.normalized * Mathf.Max(0f, slide.magnitude - 6f * dt) + Vector3.up * Mathf.Max(0f, body.velocity.y);
             }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rigidbody: holds the body's state; forces change its velocity, nothing is simulated.
+// Stand-in for UnityEngine.Rigidbody: holds the body's state; forces change its velocity; the physics step moves it.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -6,6 +6,7 @@ namespace UnityEngine
         public Vector3 velocity, angularVelocity, centerOfMass;
         public bool isKinematic, useGravity = true, freezeRotation;
         public float mass = 1f, drag, angularDrag = 0.05f;
+        internal Vector3? restingAt;  // where it came to rest: it sleeps there
 
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
         public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque / mass * Time.fixedDeltaTime; }
