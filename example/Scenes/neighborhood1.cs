@@ -99,10 +99,10 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, doors with each kind of lock, a safe, windows (one by a glass sensor), lights, TV and radio, a camera
-    // on the garden with the alarm panel and the router that switch it off, a drainpipe, a fence, a bush to hide in, a drop
-    // box for each request and a mailbox for a micro camera, its waypoints, detection zones and tenants; the heist maps' own
-    // houses have the power switch on their west side. The street runs south of it.
+    // A house: walls, a flat roof, doors with each kind of lock, a safe, windows (one by a glass sensor), lights, TV and
+    // radio, a camera on the garden with the alarm panel and the router that switch it off, a drainpipe up to the roof, a
+    // fence, a bush to hide in, a drop box for each request and a mailbox for a micro camera, its waypoints, detection
+    // zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south of it.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
         var go = new GameObject(asset.name);
@@ -123,6 +123,7 @@ public static partial class Scenes
         Box(t, "WallEast", 5f, 1.5f, 0f, 0.2f, 3f, 10f, house);
         foreach (float x in new[] { -2.8f, 2.8f }) Box(t, "WallSouth", x, 1.5f, -5f, 4.4f, 3f, 0.2f, house);
         foreach (float x in new[] { -3f, 3f }) Box(t, "WallNorth", x, 1.5f, 5f, 4f, 3f, 0.2f, house);
+        Box(t, "Roof", 0f, 2.95f, 0f, 12.2f, 0.1f, 12.2f, house);
         string id = asset.name + "/";
         int doors = LayerMask.NameToLayer("Doors");
         Door(m, "FrontDoor", id, 0f, 1.1f, -5f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.HardKey, true).requiredItem = Data.items[0];

@@ -78,7 +78,9 @@ public class vp_CharacterController : vp_Component
 public class vp_FPController : vp_CharacterController
 {
 	public float Speed = 3f;
+	const float JumpSpeed = 4f;
 	Vector3 m_Velocity;
+	float m_FallSpeed;
 	readonly HashSet<string> m_States = new HashSet<string>();
 
 	public Vector3 Velocity { get { return m_Velocity; } }
@@ -93,19 +95,33 @@ public class vp_FPController : vp_CharacterController
 	public void Stop()
 	{
 		m_Velocity = Vector3.zero;
+		m_FallSpeed = 0f;
 		FPPlayer.InputMoveVector.Set(Vector2.zero);
 	}
 
+	// A jump starts from the ground, as an upward speed that gravity takes away.
+	protected virtual bool CanStart_Jump()
+	{
+		CharacterController body = GetComponent<CharacterController>();
+		return body != null && body.enabled && body.isGrounded;
+	}
+
+	protected virtual void OnStart_Jump() { m_FallSpeed = JumpSpeed; }
+
+	// Walks the body on the move vector and lets it fall under gravity until it lands, through its CharacterController.
 	protected virtual void Update()
 	{
 		m_Velocity = Vector3.zero;
-		if (m_States.Contains("Freeze") || FPPlayer.Climb.Active) return;
+		if (m_States.Contains("Freeze") || FPPlayer.Climb.Active) { m_FallSpeed = 0f; return; }
 		Vector2 move = FPPlayer.InputMoveVector.Get();
 		Vector3 dir = Vector3.ClampMagnitude(transform.right * move.x + transform.forward * move.y, 1f);
 		m_Velocity = dir * Speed * (FPPlayer.Run.Active ? 2f : FPPlayer.Crouch.Active ? 0.5f : 1f);
 		CharacterController body = GetComponent<CharacterController>();
-		if (body != null && body.enabled) body.Move(m_Velocity * Time.deltaTime);
-		else transform.position += m_Velocity * Time.deltaTime;
+		if (body == null || !body.enabled) { transform.position += m_Velocity * Time.deltaTime; return; }
+		m_FallSpeed += Physics.gravity.y * Time.deltaTime;
+		CollisionFlags flags = body.Move((m_Velocity + Vector3.up * m_FallSpeed) * Time.deltaTime);
+		if ((flags & CollisionFlags.Below) != 0 || ((flags & CollisionFlags.Above) != 0 && m_FallSpeed > 0f)) m_FallSpeed = 0f;
+		m_Velocity = body.velocity;
 	}
 }
 

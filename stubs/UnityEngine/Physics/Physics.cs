@@ -23,7 +23,7 @@ namespace UnityEngine
 
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static Collider[] Live()
+        internal static Collider[] Live()
         {
             Collider.all.RemoveAll(c => c.isDestroyed);
             return Collider.all.FindAll(c => c.Live).ToArray();
