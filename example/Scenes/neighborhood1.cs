@@ -99,10 +99,11 @@ public static partial class Scenes
         return d;
     }
 
-    // A house: walls, a flat roof, doors with each kind of lock, a safe, windows (one by a glass sensor), lights, TV and
-    // radio, a camera on the garden with the alarm panel and the router that switch it off, a drainpipe up to the roof, a
-    // fence, a bush to hide in, a drop box for each request and a mailbox for a micro camera, its waypoints, detection
-    // zones and tenants; the heist maps' own houses have the power switch on their west side. The street runs south of it.
+    // A house: walls, a flat roof, doors with each kind of lock (the tenants' way to the garden unlocked), a safe, windows
+    // (one by a glass sensor), lights, TV and radio, a camera on the garden with the alarm panel and the router that
+    // switch it off, a drainpipe up to the roof, a fence, a bush to hide in, a drop box for each request and a mailbox
+    // for a micro camera, its waypoints, detection zones and tenants; the heist maps' own houses have the power switch on
+    // their west side. The street runs south of it.
     static void HeistHouse(HouseAsset asset, Vector3 at, GameObject doorSound, GameObject bellSound)
     {
         var go = new GameObject(asset.name);
@@ -120,7 +121,8 @@ public static partial class Scenes
         int house = LayerMask.NameToLayer("House");
         Box(t, "WallWest", -5f, 1.5f, -2.3f, 0.2f, 3f, 5.4f, house);
         Box(t, "WallWest", -5f, 1.5f, 3.3f, 0.2f, 3f, 3.4f, house);
-        Box(t, "WallEast", 5f, 1.5f, 0f, 0.2f, 3f, 10f, house);
+        Box(t, "WallEast", 5f, 1.5f, -1.85f, 0.2f, 3f, 6.3f, house);
+        Box(t, "WallEast", 5f, 1.5f, 3.85f, 0.2f, 3f, 2.3f, house);
         foreach (float x in new[] { -2.8f, 2.8f }) Box(t, "WallSouth", x, 1.5f, -5f, 4.4f, 3f, 0.2f, house);
         foreach (float x in new[] { -3f, 3f }) Box(t, "WallNorth", x, 1.5f, 5f, 4f, 3f, 0.2f, house);
         Box(t, "Roof", 0f, 2.95f, 0f, 12.2f, 0.1f, 12.2f, house);
@@ -132,6 +134,7 @@ public static partial class Scenes
         Door(m, "GarageDoor", id, 3f, 1.1f, -5.15f, 2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.ElectricDoor, true);
         Door(m, "Safe", id, -4.6f, 0.5f, 4.2f, 0.6f, 0.8f, 0.6f, 0, DoorObject.DoorLockTypes.Safe, true);
         Door(m, "ShedDoor", id, 3f, 1.1f, 5.15f, 1.2f, 2.2f, 0.1f, doors, DoorObject.DoorLockTypes.AdvancedKey, true).requiredItem = Data.autolockpick;
+        Door(m, "GardenDoor", id, 5f, 1.1f, 2f, 0.1f, 2.2f, 1.4f, doors, DoorObject.DoorLockTypes.SimpleKey, false);
         var side = Door(m, "SideDoor", id, -5f, 1.1f, 1f, 0.1f, 2.2f, 1.2f, doors, DoorObject.DoorLockTypes.SimpleKey, false);
         side.customOpenSound = side.customCloseSound = doorSound;
         var glass = Sound(Engine.Prefab("GlassBreak"));
@@ -273,7 +276,9 @@ public static partial class Scenes
     static HumanAIObject Human(GameObject parent, string name)
     {
         var go = Child(parent.transform, name);
-        go.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        var body = go.AddComponent<CharacterController>();
+        body.center = new Vector3(0f, 1f, 0f);
+        body.radius = 0.3f;
         go.AddComponent<Pathfinding.Seeker>();
         var ai = go.AddComponent<HumanAIObject>();
         ai.target = Child(go.transform, name + "Target").transform;
