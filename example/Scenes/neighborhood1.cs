@@ -95,6 +95,12 @@ public static partial class Scenes
         d.isWindowOrDoor = type != DoorObject.DoorLockTypes.None;
         var a = go.AddComponent<Animation>();
         foreach (AnimationClip c in new[] { d.openAnimation = new AnimationClip { name = "Open" }, d.closeAnimation = new AnimationClip { name = "Close" } }) a.AddClip(c, c.name);
+        // Its pivot is the hinge on one side, as the model's: the open clip turns it a quarter about it, the close clip back.
+        Vector3 hinge = sx >= sz ? new Vector3(sx / 2f, 0f, 0f) : new Vector3(0f, 0f, sz / 2f);
+        go.transform.localPosition -= hinge;
+        go.GetComponent<BoxCollider>().center = hinge;
+        d.openAnimation.SetCurve("", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 90f)));
+        d.closeAnimation.SetCurve("", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 90f), new Keyframe(1f, 0f)));
         go.AddComponent<UniqueId>().uniqueId = id + name;
         Switch(d, "ToggleOpen", "");
         return d;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's legacy Animation, AnimationState, AnimationClip and AnimationEvent: clip states with time running
-// on the game clock (scaled time), stopping at the clip's end as Unity's do, firing the clip's events; no pose is sampled.
+// on the game clock (scaled time), stopping at the clip's end as Unity's do, firing the clip's events; a clip's curves on
+// a Transform's localPosition or localEulerAngles set them (a door turning on its hinge); no other pose is sampled.
 using System;
 using System.Collections.Generic;
 
@@ -17,21 +18,23 @@ namespace UnityEngine
     {
         float end;
         internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
         public void AddEvent(AnimationEvent evt) => events.Add(evt);
         public WrapMode wrapMode;
         public float length => end;
 
-        // Keys set on a clip make its length, as in Unity; the curves themselves drive nothing here.
+        // Keys set on a clip make its length, as in Unity; only Transform curves drive anything here.
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
             foreach (Keyframe k in curve.keys) end = Math.Max(end, k.time);
+            if (type == typeof(Transform)) curves.Add((relativePath, propertyName, curve));
         }
     }
 
     public class AnimationState
     {
         internal readonly AnimationClip clip;
-        internal bool playing;
+        internal bool playing, ended;
         float baseTime, clock, speedValue = 1f;
         int changedFrame;
 
@@ -63,7 +66,7 @@ namespace UnityEngine
             if (!playing || Time.frameCount <= changedFrame || wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong) return;
             float t = baseTime + (Time.time - clock) * speedValue;
             if (wrapMode == WrapMode.ClampForever) return;
-            if ((speedValue > 0f && t >= length) || (speedValue < 0f && t <= 0f)) { playing = false; baseTime = 0f; }
+            if ((speedValue > 0f && t >= length) || (speedValue < 0f && t <= 0f)) { playing = false; baseTime = 0f; ended = true; }
         }
     }
 
@@ -104,11 +107,44 @@ namespace UnityEngine
             if (state == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
             foreach (AnimationState s in states) if (s != state) { s.enabled = false; s.time = 0f; }
             state.enabled = true;
+            if (state.clip.curves.Count > 0 && !posed.Contains(this)) posed.Add(this);
             int play = ++plays;
             // An event is sent to the object's scripts when this play reaches its time.
             foreach (AnimationEvent e in state.clip.events)
                 Engine.Schedule(Time.time + e.time, () => { if (play == plays && this != null && isActiveAndEnabled) SendMessage(e.functionName); });
             return true;
+        }
+
+        // Animations whose clips move transforms; sampled after the scripts' Update, as in Unity: a playing state sets its
+        // curves' values at its time, and one that ran to its end leaves its last frame's.
+        internal static readonly List<Animation> posed = new List<Animation>();
+
+        internal static void Pose()
+        {
+            foreach (Animation a in posed.ToArray())
+            {
+                if (a == null) { posed.Remove(a); continue; }
+                if (!a.isActiveAndEnabled) continue;
+                foreach (AnimationState s in a.States)
+                {
+                    if (s.enabled) a.Sample(s.clip, s.time);
+                    else if (s.ended) a.Sample(s.clip, s.speed < 0f ? 0f : s.length);
+                    s.ended = false;
+                }
+            }
+        }
+
+        void Sample(AnimationClip clip, float time)
+        {
+            foreach (var c in clip.curves)
+            {
+                Transform t = c.path == "" ? transform : transform.Find(c.path);
+                string[] p = c.property.Split('.');
+                if (t == null || p.Length != 2) continue;
+                int axis = "xyz".IndexOf(p[1]);
+                if (p[0] == "localPosition") { Vector3 v = t.localPosition; v[axis] = c.curve.Evaluate(time); t.localPosition = v; }
+                else if (p[0] == "localEulerAngles") { Vector3 v = t.localEulerAngles; v[axis] = c.curve.Evaluate(time); t.localEulerAngles = v; }
+            }
         }
 
         public void Stop() { plays++; foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }

@@ -51,6 +51,7 @@ namespace UnityEngine
             Input.Reset();
             Rewired.ReInput.Reset();
             Physics.touching.Clear();
+            Animation.posed.Clear();
             PlayerPrefs.Reload();
         }
 
@@ -109,6 +110,7 @@ namespace UnityEngine
             RunTimers();
             Resume(c => c.waitingFor == null || (c.waitingFor is WaitUntilTime w && Time.time >= w.time)
                 || (c.waitingFor is Coroutine inner && inner.done) || (c.waitingFor is AsyncOperation op && op.isDone));
+            Animation.Pose();
             ForEachBehaviour("LateUpdate");
             Resume(c => c.waitingFor is WaitForEndOfFrame);
             foreach (Object o in toDestroy.ToArray()) o.DestroyNow();
