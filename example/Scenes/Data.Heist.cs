@@ -4,7 +4,6 @@ using UnityEngine;
 public static partial class Data
 {
     public static List<HouseAsset> heistHouses;
-    public static TutorialAsset policePursuitTutorial;
     public static AchievementAsset windowsAchievement;
     public static VehicleAsset van;
     public static Dictionary<HouseHintAsset, ItemAsset> deliveries;
@@ -13,7 +12,7 @@ public static partial class Data
 
     // The heist maps' own houses (a camera on the garden gives their first hint; they have the power switch), the
     // requests delivered at a house's drop box with the item each asks for, the hint a micro camera at its mailbox finds,
-    // the factory's site, the van, the alarm skill, the thieves' tools, the brick and the police pursuit tutorial.
+    // the factory's site, the van, the alarm skill, the thieves' tools and the brick.
     static void CreateHeist()
     {
         var park = Asset<HouseLocationAsset>("Industrial park");
@@ -35,10 +34,6 @@ public static partial class Data
         var mornings = HouseHint(cedar, "Mr Cedar is in the kitchen in the morning", HouseHintAsset.HintTypes.Hint);
         mornings.unlocksHouseRoutines = cedar;
         mornings.unlocksRoutineSecond = true;
-        policePursuitTutorial = Asset<TutorialAsset>("Police pursuit");
-        policePursuitTutorial.tutorialTitle = "Police pursuit";
-        policePursuitTutorial.tutorialDesc = "Get away from the house and hide until the police give up.";
-        tutorials.Add(policePursuitTutorial);
         van = Asset<VehicleAsset>("Van");
         van.isBought = true;
         van.storageBigItemName = "van";

@@ -9,7 +9,6 @@ public static partial class Scenes
     {
         var root = Gameplay();
         var pc = root.GetComponentInChildren<PlayerController>();
-        pc.policePursuitTutorial = Data.policePursuitTutorial;
         pc.noiseDetectionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(9f, 1.5f), new Keyframe(25f, 4f), new Keyframe(45f, 10f), new Keyframe(100f, 20f));
         var marker = Engine.Prefab("Marker");
         marker.layer = 2;
