@@ -58,6 +58,9 @@ public class CarsTests
         Assert.InRange(van.speed, 10f, 16f);
         Assert.Equal(360f - van.speed, needle.localEulerAngles.z, 1);
         Assert.True(van.mainVehicle.transform.position.z > -3f);
+        Input.PressKey(KeyCode.S, 10);  // S held: Reverse and Move Vertical down, as the keyboard map binds them
+        Run("wait 0.1");
+        Assert.True(GameObject.Find("BrakeLights").GetComponent<CarLightController>().closeLight.activeSelf);
         Run("hold SpecialFunction 0.5");
         Assert.Equal(0f, van.speed);
         Run("down Accelerate", "axis Move Horizontal 1 1");
@@ -77,7 +80,10 @@ public class CarsTests
         Run("press FunctionC", "wait 0.5");
         Assert.IsType<VehicleTPPCamera>(van.currentCamera);
         Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
-        Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 1.5f, 10f);
+        System.Func<float> behind = () => van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z;
+        Assert.InRange(behind(), 6f, 7f);
+        Run("axis Mouse ScrollWheel -1 0.5");
+        Assert.InRange(behind(), 9f, 10f);
         Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
         Run("press FunctionC", "axis Look Horizontal 1 0.5");
         Assert.IsType<VehicleFPPCamera>(van.currentCamera);

@@ -115,6 +115,7 @@ public static partial class Scenes
         brake.isBrake = true;
         brake.gameObject.AddComponent<Halo>();
         Part<LightVehiclePart>(brake.gameObject);
+        brake.GetComponent<PartControl>().controlAxis2 = PartControl.ControlAxis.Vertical;
         car.radio = Add<RadioController>(cockpit, "Radio");
         car.radio.audioSource = car.radio.gameObject.AddComponent<AudioSource>();
         car.radio.audioSource.clip = AudioClip.Create("station", 441000, 1, 44100, false);

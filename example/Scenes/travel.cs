@@ -15,7 +15,8 @@ public static partial class Scenes
     }
 
     // The player's van: a car (Vehicles.cs) whose key is in the ignition, with the trunk, back door, the map on its side
-    // that opens the travel window, and the cutscene of coming back from a heist.
+    // that opens the travel window, and the cutscene of coming back from a heist. What sticks out of its body (wheels, seat,
+    // back door, map, exit zone) is on a layer that its third-person camera's ray, cast from inside the van, skips.
     static ControllableVehicle Van(float x = 10f, float z = -6f)
     {
         var van = Car(null, "Van", x, z);
@@ -54,6 +55,8 @@ public static partial class Scenes
         cutscene.container = UI("Container", cutscene.transform);
         cutscene.camera = cutscene.container.AddComponent<Camera>();
         cutscene.container.SetActive(false);
+        foreach (Collider part in go.GetComponentsInChildren<Collider>(true))
+            if (part.gameObject != go && part.gameObject.layer == 0) part.gameObject.layer = LayerMask.NameToLayer("Minigames");
         return van;
     }
 
