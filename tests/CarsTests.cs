@@ -4,18 +4,19 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1; a car for sale at the pawn shop.
+// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1; the factory's bulldozer;
+// a car for sale at the pawn shop.
 public class CarsTests
 {
     const string Car = "Street/Pickup old car/Body/";
 
-    // neighborhood1 at night (3 am), with profile 0 past the tutorial: the car to steal in the street.
-    static void Heist()
+    // A heist map at night (3 am), with profile 0 past the tutorial: in neighborhood1 the car to steal in the street.
+    static void Heist(string scene = "neighborhood1")
     {
         Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/name_", "Al");
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = 3, level = 1, isDoingTutorial = false });
-        Start("neighborhood1", Application.persistentDataPath);
+        Start(scene, Application.persistentDataPath);
         Run("wait 1.5");
     }
 
@@ -95,13 +96,13 @@ public class CarsTests
     {
         Start("house");
         Run("wait 1.5");
-        Console("stealpickupnew");
+        Console("stealaisian");
         Console("stealpickupold");
         Assert.Equal("Pickup old car", PlayerInventory.currentDisassembledCar.name);
         Assert.NotNull(Object.FindObjectOfType<CarDisasembleMiniGameController>());
-        string screen = Run("walk -16 0 3", "look House/Pickup new car 1", "press FunctionE", "screen");
-        Assert.Contains("RequestDoneHud/messageText: Pickup new car 1 is on the lift", screen);
-        Assert.Equal("Pickup new car 1", PlayerInventory.currentDisassembledCar.name);
+        string screen = Run("walk -16 0 9", "look House/Asian car 1", "press FunctionE", "screen");
+        Assert.Contains("RequestDoneHud/messageText: Asian car 1 is on the lift", screen);
+        Assert.Equal("Asian car 1", PlayerInventory.currentDisassembledCar.name);
     }
 
     [Fact]
@@ -113,7 +114,9 @@ public class CarsTests
         Start("house", folder);
         Run("wait 2");
         Console("stealpickupold");
-        Run("walk -12 0 0", "look House/Lift/CarSpot/CarOnLift(Clone)", "press FunctionE", "wait 0.5", "hold Function1 0.1");
+        Run("walk -12 0 0", "look House/Lift/CarSpot/CarOnLift(Clone)", "press FunctionE", "wait 0.5", "axis Mouse Y 1 0.5", "press Function1");
+        Assert.True(GameObject.Find("Bonnet").GetComponent<Animation>().IsPlaying("openAnimation"));
+        Run("axis Mouse Y -1 0.5", "hold Function1 0.1");
         Assert.Contains("infoText2: [Unscrew]", Run("screen"));
         string screen = Run("down Function1", "wait 1", "screen");
         Assert.Contains("DetachingPartHud/nameText: Detaching: ", screen);
@@ -154,7 +157,7 @@ public class CarsTests
     }
 
     [Fact]
-    public void ACarIsBrokenIntoHotwiredAndDrivenAway()
+    public void ACarIsBrokenIntoSearchedHotwiredAndDrivenAway()
     {
         Heist();
         Console("thieftools");
@@ -162,7 +165,9 @@ public class CarsTests
         CutAlarm();
         Run("walk 30.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
         Assert.True(door.opened);
-        Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "wait 0.5", "press FunctionE", "wait 1");
+        Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "axis Look Vertical 1 0.3", "wait 0.3", "press FunctionE");
+        Assert.Contains(PlayerInventory.itemsList, i => i.itemAsset == Data.stealableCars[0].keyAsset);
+        Run("axis Look Vertical -1 0.3", "wait 0.5", "press FunctionE", "wait 1");
         var hotwire = (HotwireMinigameController)MinigamesContainer.instance.currentMinigame;
         var wires = hotwire.metalObjectsArrayRow0.Concat(hotwire.metalObjectsArrayRow1).ToList();
         foreach (int i in wires.Where(w => w.GetIsElectric()).Select(w => wires.IndexOf(w)))
@@ -176,6 +181,15 @@ public class CarsTests
         Assert.True(PlayerController.instance.GetPlayerPosition().z > 1f);
         Assert.True(GameController.lastStolenCarAsset.wasStolen);
         Assert.Same(PlayerController.currentControllableVehicle.stealableCarAsset, GameController.lastStolenCarAsset);
+    }
+
+    [Fact]
+    public void TheFactorysBulldozerDrivesOnItsTracks()
+    {
+        Heist("factory");
+        Run("walk 22.4 0 0.6", "look Bulldozer/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1", "hold Accelerate 2");
+        Assert.Equal("Bulldozer", PlayerController.currentControllableVehicle.name);
+        Assert.InRange(PlayerController.currentControllableVehicle.mainVehicle.transform.position.z, 4f, 8f);
     }
 
     [Fact]

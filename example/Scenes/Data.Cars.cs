@@ -30,7 +30,7 @@ public static partial class Data
         screw.isGoingToStorage = false;
         carStealer = Item("Car stealer", "Tools", 300, 0.5f, 4);
         stealableCars = new List<StealableCarAsset>();
-        foreach (string name in new[] { "Pickup old car", "Pickup new car 1" })
+        foreach (string name in new[] { "Pickup old car", "Pickup new car 1", "Asian car 1" })
         {
             var car = Asset<StealableCarAsset>(name);
             car.localizedCarName = Text(name);

@@ -198,8 +198,29 @@ public static partial class Scenes
         Place(street, "Pickup old car key", "carkey1", 4f, 0.8f, 22f);
     }
 
+    // A bulldozer in the factory's yard: a car whose wheels are two tracks, left and right, that the accelerator drives
+    // and the steering turns against each other; its key in the ignition.
+    static void Bulldozer(float x, float z)
+    {
+        var dozer = Car(null, "Bulldozer", x, z);
+        foreach (WheelVehiclePart wheel in dozer.GetComponentsInChildren<WheelVehiclePart>()) Object.DestroyImmediate(wheel.gameObject);
+        foreach (var side in new[] { (CaterpillarTrackVehiclePart.TrackSides.Left, -0.9f), (CaterpillarTrackVehiclePart.TrackSides.Right, 0.9f) })
+        {
+            var track = Child(dozer.mainVehicle.transform, side.Item1 + "Track", side.Item2, 0.4f, 0f);
+            track.AddComponent<WheelCollider>().radius = 0.4f;
+            var part = Part<CaterpillarTrackVehiclePart>(track, PartControl.ControlAxis.Horizontal);
+            part.trackSide = side.Item1;
+            part.motorTorque = part.reverseTorque = 900f;
+            part.m_BrakeTorque = 3000f;
+            part.m_Topspeed = 20f;
+        }
+        var seat = Seat(dozer);
+        Data.Set(Inside<ObjectPuzzle>(seat, "Key", 0.3f, 1.5f, 0.6f), "miniGameController", seat);
+    }
+
     // A car to steal: its driver's door is locked (the laser-track key opens it) and wired to the alarm, which a radio key
-    // nearby disarms, or the alarm box under the bonnet; inside, the key in the ignition or the wires under the wheel start it.
+    // nearby disarms, or the alarm box under the bonnet; inside, the key in the ignition or the wires under the wheel start
+    // it, and a spare key is behind the sun visor.
     static ControllableVehicle StealCar(GameObject parent, StealableCarAsset asset, float x, float z)
     {
         var car = Car(parent, asset.name, x, z);
@@ -235,6 +256,9 @@ public static partial class Scenes
         Data.Set(key, "miniGameController", seat);
         Data.Set(key, "requiredItemPuzzleAsset", asset.keyAsset);
         Inside<SubMinigameObject>(seat, "Wires", -0.45f, 1.5f, 1.4f);
+        var visor = Inside<ItemPuzzle>(seat, "SunVisor", -0.45f, 1.85f, 0.95f);
+        visor.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.1f, 0.3f);
+        Data.Set(visor, "itemPuzzleAsset", asset.keyAsset);
         return car;
     }
 
@@ -269,7 +293,8 @@ public static partial class Scenes
     }
 
     // A stolen car as it stands on the lift: E on it starts taking it apart (a minigame with its own camera, turned
-    // with the arrows); its battery, held by two screws, comes out with the tongs.
+    // with the arrows); its battery, held by two screws, comes out with the tongs; its bonnet, above, opens and closes
+    // on a click.
     static GameObject CarOnLift()
     {
         var car = Engine.Prefab("CarOnLift");
@@ -283,6 +308,16 @@ public static partial class Scenes
         var use = car.AddComponent<vp_Switch>();
         use.Target = m.gameObject;
         use.TargetMessage = "StartMinigame";
+        var bonnet = Child(m.transform, "Bonnet", 0f, 0.45f, 0.5f).AddComponent<CarPartInterior>();
+        bonnet.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.6f, 0.05f);
+        var hinge = bonnet.gameObject.AddComponent<Animation>();
+        foreach (string clip in new[] { "openAnimation", "closeAnimation" })
+        {
+            var c = new AnimationClip { name = clip };
+            c.SetCurve("", typeof(Transform), "x", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+            hinge.AddClip(c, clip);
+            Data.Set(bonnet, clip, c);
+        }
         var battery = Removable(m, "Battery", 0f);
         battery.carPartAsset = Data.battery;
         battery.gotScrews = battery.gotTongs = true;

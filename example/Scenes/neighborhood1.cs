@@ -41,6 +41,7 @@ public static partial class Scenes
         for (int i = 0; i < houses.Count; i++) HeistHouse(houses[i], new Vector3(i * 40f, 0f, 20f), doorSound, LoudSound("BellSound", 100f));
         Police(pc);
         CarToSteal(scene);
+        if (scene == "factory") Bulldozer(25f, 0f);
         var car = Box(null, "ParkedCar", 20f, 0.75f, 2f, 4.5f, 1.5f, 2f);
         Door(car.transform, "Door", "car1/", 0f, 0f, -1.05f, 1f, 1f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.CarLockKey, true).requiredItem = Data.laserKey;
         var walker = Child(new GameObject("TrafficCarsContainer").transform, "Pedestrian");

@@ -73,6 +73,9 @@ namespace UnityEngine
         public bool playAutomatically = true;
         public WrapMode wrapMode;
         [NonSerialized] List<AnimationState> states;
+        // The clips added, under their state names: kept as Unity serializes them, so a copy (Instantiate) has them too.
+        List<AnimationClip> clips = new List<AnimationClip>();
+        List<string> clipNames = new List<string>();
         int plays;
 
         void OnEnable() { if (playAutomatically) Play(); }
@@ -81,7 +84,12 @@ namespace UnityEngine
         {
             get
             {
-                if (states == null) { states = new List<AnimationState>(); if (clip != null) AddClip(clip, clip.name); }
+                if (states == null)
+                {
+                    states = new List<AnimationState>();
+                    if (clip != null) AddState(clip, clip.name);
+                    for (int i = 0; i < clips.Count; i++) AddState(clips[i], clipNames[i]);
+                }
                 return states;
             }
         }
@@ -90,8 +98,15 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            States.RemoveAll(s => s.name == newName);
-            states.Add(new AnimationState(clip, newName) { wrapMode = clip.wrapMode == WrapMode.Default ? wrapMode : clip.wrapMode });
+            clips.Add(clip);
+            clipNames.Add(newName);
+            AddState(clip, newName);
+        }
+
+        void AddState(AnimationClip clip, string name)
+        {
+            States.RemoveAll(s => s.name == name);
+            states.Add(new AnimationState(clip, name) { wrapMode = clip.wrapMode == WrapMode.Default ? wrapMode : clip.wrapMode });
         }
 
         public bool isPlaying => States.Exists(s => s.enabled);
