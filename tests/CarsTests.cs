@@ -106,7 +106,7 @@ public class CarsTests
     }
 
     [Fact]
-    public void TheCarOnTheLiftIsStrippedAndItsPartKept()
+    public void TheCarOnTheLiftIsStrippedItsPartKeptAndSoldAtTheJunkyard()
     {
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         Start("mainmenu", folder);
@@ -126,7 +126,13 @@ public class CarsTests
         Start("house", folder);
         Run("wait 2");
         Assert.Null(GameObject.Find("Battery"));
-        Assert.Equal("Battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
+        Assert.Equal("Car battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
+        Run("walk -7 0 -2.5", "look House/Lift/PartsStorage", "press FunctionE", "click Canvas/Pause/Storage/Chest/StorageItem(Clone)", "click Canvas/Pause/Storage/Close");
+        Run("walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Junkyard", "wait 4");
+        Assert.Contains("Shop/itemsSpot/ShopItem(Clone)/itemName: Car battery Pickup old car", Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen"));
+        Run("click Canvas/Pause/Shop/sellButton");
+        Assert.Equal(40, PlayerInventory.cash);
+        Assert.Empty(PlayerInventory.itemsList);
     }
 
     [Fact]

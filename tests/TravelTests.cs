@@ -54,22 +54,25 @@ public class TravelTests : NoExceptions
     }
 
     [Fact]
-    public void PawnShopBuysLootFromTheBagAndABigItemFromItsSpot()
+    public void PawnShopBuysLootStolenInAHouseAndABigItemFromItsSpot()
     {
         var fridge = new SaveController.SaveItem("fridge1", new Vector3(2.5f, 0.5f, 0f), Vector3.zero, false, 100f, "Fridge", "pawn", "", "");
-        Load("pawn", new SaveController.SavePlayerData { cash = 100, level = 5 }, Vector3.zero, Bag("Camera"), Bag("Car battery"), fridge);
-        Play.Run("walk 1.5 0 0", "look Fridge(Clone)", "press FunctionE", "walk 2.5 0 1.5", "look BigItemSpot", "wait 1");
+        Load("neighborhood1", new SaveController.SavePlayerData { cash = 100, level = 5 }, new Vector3(1.5f, 0f, 15.5f), Bag("Car battery"), fridge);
+        Play.Run("look 9 Cedar Road/Inside/Camera", "press FunctionE", "walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Pawn");
+        Play.Run("wait 4", "press SpecialFunction", "wait 0.5", "walk 1.5 0 0", "look Fridge(Clone)", "press FunctionE", "walk 2.5 0 1.5", "look BigItemSpot", "wait 1");
         Assert.Equal("Fridge(Clone)", Object.FindObjectOfType<BigItemPawnSpot>().slottedItem.name);
         string screen = Play.Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen");
         Assert.Contains("Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)/itemName: Fridge", screen);
         Assert.Contains("Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)/itemName: Camera", screen);
-        screen = Play.Run("click Canvas/Pause/Shop/sellButton", "click Canvas/Pause/Shop/sellButton", "screen");
+        screen = Play.Run("click Canvas/Pause/Shop/sellButton", "screen");
         Assert.Contains("Canvas/Pause/Shop/itemDescText: Shop wont buy car parts", screen);
         Assert.DoesNotContain("sellButton", screen);
+        Assert.Equal("", Play.Run("click Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)#2", "click Canvas/Pause/Shop/sellButton"));
         Assert.Equal("Car battery", Assert.Single(PlayerInventory.itemsList).itemAsset.name);
         Play.Run("click Canvas/Pause/Shop/Close");
         Assert.Equal(750, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").cash);
-        Assert.All(SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Where(i => i.id != "Car battery1"), i => Assert.Equal("stolenAndSold", i.storagedIn));
+        var saved = SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems;
+        Assert.All(new[] { "fridge1", "9 Cedar Road/camera" }, id => Assert.Equal("stolenAndSold", saved.Find(i => i.id == id).storagedIn));
     }
 
     [Fact]

@@ -9,7 +9,7 @@ public static partial class Data
     public static ItemAsset carStealer;
 
     // The player's van (and its parts) and a pickup for sale, the tools for cars, the cars to steal (named as the console's cheats name them) with their
-    // radio keys, and the car parts they give.
+    // radio keys, and the car parts they give (the car battery, loot that the junkyard buys, is made with the loot).
     static void CreateCars()
     {
         van.isBoughtOnDefault = true;
@@ -22,9 +22,7 @@ public static partial class Data
         pickupForSale = Asset<VehicleAsset>("Pickup");
         pickupForSale.id = 1;
         pickupForSale.price = 5000;
-        categories.Add(Asset<ItemCategoryAsset>("Car parts"));
-        categories[categories.Count - 1].localizedCategoryName = Text("Car parts");
-        battery = (CarPartConfig)Item("Battery", "Car parts", 60, 4f, 0, false, Asset<CarPartConfig>("Battery"));
+        battery = (CarPartConfig)items.Find(i => i.name == "Car battery");
         screw = Asset<CarPartConfig>("Screw");
         screw.localizedItemName = Text("Screw");
         screw.isGoingToStorage = false;

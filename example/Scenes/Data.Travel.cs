@@ -22,7 +22,7 @@ public static partial class Data
         Item("Painting", "Loot", 200, 2f);
         Item("Fridge", "Loot", 500, 20f, 0, true);
         Item("Scrap metal", "Loot", 5, 3f).baseJunkyardPrice = 15;
-        var battery = Item("Car battery", "Loot", 60, 4f);
+        var battery = Item("Car battery", "Loot", 60, 4f, 0, false, Asset<CarPartConfig>("Car battery"));
         battery.baseJunkyardPrice = 40;
         battery.itemGroup = ItemAsset.ItemGroups.CarPart;
         sedan = Asset<StealableCarAsset>("Sedan");

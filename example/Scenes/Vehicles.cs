@@ -263,14 +263,14 @@ public static partial class Scenes
     }
 
     // The garage's lift: a stolen car parked beside it is put on it (E on the car, or the console's cheats) and taken
-    // apart there, its parts going to the storage beside it; a wall ahead of the van.
+    // apart there, its parts going to the storage beside it, opened with E; a wall ahead of the van.
     static void Garage(GameObject room)
     {
         var wall = Child(room.transform, "GarageWall", 8.3f, 1.5f, 3f).AddComponent<BoxCollider>();
         wall.size = new Vector3(0.6f, 3f, 6f);
         var lift = Child(room.transform, "Lift", -10f, 0f, 0f).AddComponent<CarsDisassembleController>();
         lift.carSpot = Child(lift.transform, "CarSpot", 0f, 0.5f, 0f);
-        lift.storageForParts = Child(lift.transform, "PartsStorage", 3f, 0.5f, -4f).AddComponent<StorageObject>();
+        lift.storageForParts = Thing(lift.gameObject, "PartsStorage", -7f, 0.5f, -4f, "OnOpenStorage").AddComponent<StorageObject>();
         lift.storageForParts.gameObject.AddComponent<UniqueId>().uniqueId = "carParts";
         var loading = Child(lift.transform, "Loading", 0f, 3f, 8f);
         loading.AddComponent<CarMinigameSwitch>();

@@ -179,6 +179,10 @@ public static partial class Scenes
         tv.gameObject.AddComponent<vp_ThiefGrab>();
         Place(hc.insideObjectsContainer, "Watch", id + "watch", at.x - 3f, 0.8f, at.z + 3.5f);
         Place(hc.insideObjectsContainer, "Laptop", id + "laptop", at.x + 3f, 0.8f, at.z + 2f);
+        // Loot that the pawn shop buys, and scrap for the junkyard in the garden.
+        Place(hc.insideObjectsContainer, "Camera", id + "camera", at.x + 1.5f, 0.8f, at.z - 3.5f);
+        Place(hc.insideObjectsContainer, "Painting", id + "painting", at.x - 1f, 1.5f, at.z + 4.6f);
+        Place(go, "Scrap metal", id + "scrap", at.x - 3f, 0.3f, at.z + 9f);
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
