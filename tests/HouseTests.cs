@@ -189,6 +189,8 @@ public class HouseTests
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         NewProfile(folder);
         Take("Watch", "1 0 2");
+        Assert.Contains("CashHud/cashText: $200", Take("Cash", "-3 0 2") + Run("wait 1", "screen"));
+        Run("walk -6 0 -5.5", "look House/FrontDoor", "press FunctionE", "wait 1");
         Run("walk 0 0 4", "look House/TV", "press FunctionE", "axis Move Vertical -1 0.5", "axis Look Vertical 1 0.8", "press FunctionE");
         Assert.False(vp_ThiefGrab.holdingSomething);
         Vector3 placed = Saved("tv1").transform.position;
@@ -197,6 +199,9 @@ public class HouseTests
         Run("wait 2");
         Assert.Null(Saved("watch1"));
         Assert.Equal("Watch", PlayerInventory.itemsList.Single().itemAsset.name);
+        Assert.Null(Saved("cash1"));
+        Assert.Equal(200, PlayerInventory.cash);
+        Assert.True(Find("FrontDoor").GetComponent<DoorObject>().opened);
         Assert.True(Vector3.Distance(placed, Saved("tv1").transform.position) < 0.01f);
         Assert.Equal(new Vector3(-3f, 0f, 0f), PlayerController.instance.GetPlayerPosition());
     }

@@ -6,7 +6,8 @@ public static partial class Data
     public static List<ItemAsset> shopTools;
     public static List<AuctionAsset> auctions;
 
-    // At home: tools for sale, the wanted list, a house's hints and job for sale, jewellery and hackables to process, decor.
+    // At home: tools for sale, the wanted list, a house's hints and job for sale, jewellery and hackables to process, decor,
+    // cash to steal.
     static void CreateHome()
     {
         var advanced = Item("Advanced lockpick", "Tools", 200, 0.1f);
@@ -20,6 +21,9 @@ public static partial class Data
         phone.itemGroup = ItemAsset.ItemGroups.Hackables;
         phone.disassebleTo = Item("Unlocked smartphone", "Electronics", 180, 0.3f);
         Item("Figurine", "Jewelry", 80, 1f).isShelfPlaceble = true;
+        var cash = Item("Cash", "Loot", 0, 0.1f).itemPrefab.GetComponent<ItemObject>();
+        cash.isCash = true;
+        cash.cashValue = 200;
 
         var type = Asset<AuctionTypeAsset>("Collectors");
         type.localizedName = Text("Collectors");

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // The player's home: items to steal and carry, and a bed.
+    // The player's home: items and cash to steal and carry, a front door (its state saved), and a bed.
     static void House()
     {
         Gameplay();
@@ -19,6 +19,8 @@ public static partial class Scenes
         Place(room, "Night vision", "nightvision1", 4f, 1f, 3f);
         Place(room, "Lockpick", "lockpick1", 5f, 1f, 3f);
         Place(room, "Microwave", "microwave1", -2f, 1f, 3f);
+        Place(room, "Cash", "cash1", -3f, 1f, 3f);
+        Door(room.transform, "FrontDoor", "house/", -6f, 1.1f, -7f, 1.2f, 2.2f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.SimpleKey, false);
         Bed(room, -4f, 0.5f, 0f);
         var vase = Place(room, "Vase", "vase1", 0f, 0.8f, 6f);
         var breaks = vase.gameObject.AddComponent<DamageableObject>();
