@@ -190,6 +190,17 @@ public class CarsTests
     }
 
     [Fact]
+    public void TheVanDrivenIntoABinByTheStreetBreaksIt()
+    {
+        Heist();
+        Assert.NotNull(GameObject.Find("9 Cedar Road/Bin"));
+        EnterVan();
+        Run("hold Accelerate 2");
+        Assert.Null(GameObject.Find("9 Cedar Road/Bin"));
+        Assert.NotNull(GameObject.Find("Shards(Clone)"));
+    }
+
+    [Fact]
     public void TheFactorysBulldozerDrivesOnItsTracks()
     {
         Heist("factory");

@@ -184,6 +184,11 @@ public static partial class Scenes
         Place(hc.insideObjectsContainer, "Painting", id + "painting", at.x - 1f, 1.5f, at.z + 4.6f);
         Place(go, "Scrap metal", id + "scrap", at.x - 3f, 0.3f, at.z + 9f);
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
+        // What else breaks: a flowerpot in the garden and a wooden gate beside the fence (by a brick), a bin by the street (by a car).
+        var shards = Engine.Prefab("Shards");
+        Data.Set(Box(t, "Flowerpot", -2f, 0.4f, 8f, 1f, 0.8f, 1f).AddComponent<DamageableObject>(), "breakPrefab", shards);
+        Door(t, "WoodenGate", id, 8f, 0.6f, 1f, 0.1f, 1.2f, 2f, doors, DoorObject.DoorLockTypes.WoodenFence, true).breakPrefab = shards;
+        Box(t, "Bin", 10f, 0.5f, -18f, 0.6f, 1f, 0.6f, 0, true).AddComponent<BreakOnCollision>().breakPrefab = shards;
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
         if (own) cam.houseHintAsset = asset.hintAssets[0];
