@@ -4,18 +4,19 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1; a car for sale at the pawn shop.
+// Cars: the van at home, driving it, the lift in the garage; stealing a car in neighborhood1; the factory's bulldozer;
+// a car for sale at the pawn shop.
 public class CarsTests : NoExceptions
 {
     const string Car = "Street/Pickup old car/Body/";
 
-    // neighborhood1 at night (3 am), with profile 0 past the tutorial: the car to steal in the street.
-    static void Heist()
+    // A heist map at night (3 am), with profile 0 past the tutorial: in neighborhood1 the car to steal in the street.
+    static void Heist(string scene = "neighborhood1")
     {
         Engine.SetDataPath(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N")));
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/name_", "Al");
         BayatGames.SaveGameFree.SaveGame.Save("Profile_0/playerdata", new SaveController.SavePlayerData { hour = 3, level = 1, isDoingTutorial = false });
-        Start("neighborhood1", Application.persistentDataPath);
+        Start(scene, Application.persistentDataPath);
         Run("wait 1.5");
     }
 
@@ -58,6 +59,9 @@ public class CarsTests : NoExceptions
         Assert.True(van.speed > 1f);
         Assert.Equal(360f - van.speed, needle.localEulerAngles.z, 1);
         Assert.True(van.mainVehicle.transform.position.z > -3f);
+        Input.PressKey(KeyCode.S, 10);  // S held: Reverse and Move Vertical down, as the keyboard map binds them
+        Run("wait 0.1");
+        Assert.True(GameObject.Find("BrakeLights").GetComponent<CarLightController>().closeLight.activeSelf);
         Run("hold SpecialFunction 0.5");
         Assert.Equal(0f, van.speed);
         Run("down Accelerate", "axis Move Horizontal 1 1");
@@ -76,7 +80,10 @@ public class CarsTests : NoExceptions
         Run("press FunctionC", "wait 0.5");
         Assert.IsType<VehicleTPPCamera>(van.currentCamera);
         Assert.True(PlayerController.instance.GetCurrentCamera().enabled);
-        Assert.InRange(van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z, 1.5f, 10f);
+        System.Func<float> behind = () => van.mainVehicle.transform.position.z - van.currentCamera.transform.position.z;
+        Assert.InRange(behind(), 6f, 7f);
+        Run("axis Mouse ScrollWheel -1 0.5");
+        Assert.InRange(behind(), 9f, 10f);
         Assert.False(GameController.instance.settingValues["camFppCar"].GetBool());
         float yaw = van.currentCamera.transform.eulerAngles.y;
         Run("axis Mouse X 1 0.5");
@@ -93,17 +100,17 @@ public class CarsTests : NoExceptions
     {
         Start("house");
         Run("wait 1.5");
-        Console("stealpickupnew");
+        Console("stealaisian");
         Console("stealpickupold");
         Assert.Equal("Pickup old car", PlayerInventory.currentDisassembledCar.name);
         Assert.NotNull(Object.FindObjectOfType<CarDisasembleMiniGameController>());
-        string screen = Run("walk -16 0 3", "look House/Pickup new car 1", "press FunctionE", "screen");
-        Assert.Contains("RequestDoneHud/messageText: Pickup new car 1 is on the lift", screen);
-        Assert.Equal("Pickup new car 1", PlayerInventory.currentDisassembledCar.name);
+        string screen = Run("walk -16 0 9", "look House/Asian car 1", "press FunctionE", "screen");
+        Assert.Contains("RequestDoneHud/messageText: Asian car 1 is on the lift", screen);
+        Assert.Equal("Asian car 1", PlayerInventory.currentDisassembledCar.name);
     }
 
     [Fact]
-    public void TheCarOnTheLiftIsStrippedAndItsPartKept()
+    public void TheCarOnTheLiftIsStrippedItsPartKeptAndSoldAtTheJunkyard()
     {
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         Start("mainmenu", folder);
@@ -111,7 +118,9 @@ public class CarsTests : NoExceptions
         Start("house", folder);
         Run("wait 2");
         Console("stealpickupold");
-        Run("walk -12 0 0", "look House/Lift/CarSpot/CarOnLift(Clone)", "press FunctionE", "wait 0.5", "hold Function1 0.1");
+        Run("walk -12 0 0", "look House/Lift/CarSpot/CarOnLift(Clone)", "press FunctionE", "wait 0.5", "axis Mouse Y 1 0.5", "press Function1");
+        Assert.True(GameObject.Find("Bonnet").GetComponent<Animation>().IsPlaying("openAnimation"));
+        Run("axis Mouse Y -1 0.5", "hold Function1 0.1");
         Assert.Contains("infoText2: [Unscrew]", Run("screen"));
         string screen = Run("down Function1", "wait 1", "screen");
         Assert.Contains("DetachingPartHud/nameText: Detaching: ", screen);
@@ -121,7 +130,13 @@ public class CarsTests : NoExceptions
         Start("house", folder);
         Run("wait 2");
         Assert.Null(GameObject.Find("Battery"));
-        Assert.Equal("Battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
+        Assert.Equal("Car battery", Object.FindObjectOfType<CarsDisassembleController>().storageForParts.itemsList.Single().itemAsset.name);
+        Run("walk -7 0 -2.5", "look House/Lift/PartsStorage", "press FunctionE", "click Canvas/Pause/Storage/Chest/StorageItem(Clone)", "click Canvas/Pause/Storage/Close");
+        Run("walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Junkyard", "wait 4");
+        Assert.Contains("Shop/itemsSpot/ShopItem(Clone)/itemName: Car battery Pickup old car", Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen"));
+        Run("click Canvas/Pause/Shop/sellButton");
+        Assert.Equal(40, PlayerInventory.cash);
+        Assert.Empty(PlayerInventory.itemsList);
     }
 
     [Fact]
@@ -152,7 +167,7 @@ public class CarsTests : NoExceptions
     }
 
     [Fact]
-    public void ACarIsBrokenIntoHotwiredAndDrivenAway()
+    public void ACarIsBrokenIntoSearchedHotwiredAndDrivenAway()
     {
         Heist();
         Console("thieftools");
@@ -160,7 +175,9 @@ public class CarsTests : NoExceptions
         CutAlarm();
         Run("walk 30.4 0 0.6", "look " + Car + "DriverDoor", "press FunctionE", "wait 0.5", "hold Function1 8", "wait 1", "press FunctionE", "wait 1");
         Assert.True(door.opened);
-        Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "wait 0.5", "press FunctionE", "wait 1");
+        Run("look " + Car + "DriverSeat", "press FunctionE", "wait 1", "axis Look Horizontal -1 0.6", "axis Look Vertical 1 0.3", "wait 0.3", "press FunctionE");
+        Assert.Contains(PlayerInventory.itemsList, i => i.itemAsset == Data.stealableCars[0].keyAsset);
+        Run("axis Look Vertical -1 0.3", "wait 0.5", "press FunctionE", "wait 1");
         var hotwire = (HotwireMinigameController)MinigamesContainer.instance.currentMinigame;
         var wires = hotwire.metalObjectsArrayRow0.Concat(hotwire.metalObjectsArrayRow1).ToList();
         foreach (int i in wires.Where(w => w.GetIsElectric()).Select(w => wires.IndexOf(w)))
@@ -174,6 +191,26 @@ public class CarsTests : NoExceptions
         Assert.True(PlayerController.instance.GetPlayerPosition().z > 1f);
         Assert.True(GameController.lastStolenCarAsset.wasStolen);
         Assert.Same(PlayerController.currentControllableVehicle.stealableCarAsset, GameController.lastStolenCarAsset);
+    }
+
+    [Fact]
+    public void TheVanDrivenIntoABinByTheStreetBreaksIt()
+    {
+        Heist();
+        Assert.NotNull(GameObject.Find("9 Cedar Road/Bin"));
+        EnterVan();
+        Run("hold Accelerate 2");
+        Assert.Null(GameObject.Find("9 Cedar Road/Bin"));
+        Assert.NotNull(GameObject.Find("Shards(Clone)"));
+    }
+
+    [Fact]
+    public void TheFactorysBulldozerDrivesOnItsTracks()
+    {
+        Heist("factory");
+        Run("walk 22.4 0 0.6", "look Bulldozer/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1", "hold Accelerate 2");
+        Assert.Equal("Bulldozer", PlayerController.currentControllableVehicle.name);
+        Assert.InRange(PlayerController.currentControllableVehicle.mainVehicle.transform.position.z, 4f, 8f);
     }
 
     [Fact]

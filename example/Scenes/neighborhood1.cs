@@ -9,7 +9,6 @@ public static partial class Scenes
     {
         var root = Gameplay();
         var pc = root.GetComponentInChildren<PlayerController>();
-        pc.policePursuitTutorial = Data.policePursuitTutorial;
         pc.noiseDetectionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(9f, 1.5f), new Keyframe(25f, 4f), new Keyframe(45f, 10f), new Keyframe(100f, 20f));
         var marker = Engine.Prefab("Marker");
         marker.layer = 2;
@@ -43,6 +42,7 @@ public static partial class Scenes
         if (scene == "neighborhood1") StoryTutorial(new Vector3(40f, 1f, 14f));
         Police(pc);
         CarToSteal(scene);
+        if (scene == "factory") Bulldozer(25f, 0f);
         var car = Box(null, "ParkedCar", 20f, 0.75f, 2f, 4.5f, 1.5f, 2f);
         Door(car.transform, "Door", "car1/", 0f, 0f, -1.05f, 1f, 1f, 0.1f, LayerMask.NameToLayer("Doors"), DoorObject.DoorLockTypes.CarLockKey, true).requiredItem = Data.laserKey;
         var walker = Child(new GameObject("TrafficCarsContainer").transform, "Pedestrian");
@@ -192,7 +192,16 @@ public static partial class Scenes
         tv.gameObject.AddComponent<vp_ThiefGrab>();
         Place(hc.insideObjectsContainer, "Watch", id + "watch", at.x - 3f, 0.8f, at.z + 3.5f);
         Place(hc.insideObjectsContainer, "Laptop", id + "laptop", at.x + 3f, 0.8f, at.z + 2f);
+        // Loot that the pawn shop buys, and scrap for the junkyard in the garden.
+        Place(hc.insideObjectsContainer, "Camera", id + "camera", at.x + 1.5f, 0.8f, at.z - 3.5f);
+        Place(hc.insideObjectsContainer, "Painting", id + "painting", at.x - 1f, 1.5f, at.z + 4.6f);
+        Place(go, "Scrap metal", id + "scrap", at.x - 3f, 0.3f, at.z + 9f);
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
+        // What else breaks: a flowerpot in the garden and a wooden gate beside the fence (by a brick), a bin by the street (by a car).
+        var shards = Engine.Prefab("Shards");
+        Data.Set(Box(t, "Flowerpot", -2f, 0.4f, 8f, 1f, 0.8f, 1f).AddComponent<DamageableObject>(), "breakPrefab", shards);
+        Door(t, "WoodenGate", id, 8f, 0.6f, 1f, 0.1f, 1.2f, 2f, doors, DoorObject.DoorLockTypes.WoodenFence, true).breakPrefab = shards;
+        Box(t, "Bin", 10f, 0.5f, -18f, 0.6f, 1f, 0.6f, 0, true).AddComponent<BreakOnCollision>().breakPrefab = shards;
         var cam = Box(t, "Camera", 5.3f, 2.6f, -4.5f, 0.3f, 0.3f, 0.5f).AddComponent<CCTVCameraObject>();
         cam.transform.localRotation = Quaternion.Euler(30f, 90f, 0f);
         if (own) cam.houseHintAsset = asset.hintAssets[0];
