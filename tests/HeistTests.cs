@@ -76,7 +76,7 @@ public class HeistTests : NoExceptions
         var tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
         Assert.False(tenant.isAlerted);
         Assert.DoesNotContain("Heard", screen);
-        screen = Play.Run("press FunctionE", "wait 0.5", "screen");
+        screen = Play.Run("wait 3", "walk -5.6 0 21", "look " + House + "Middle/SideDoor", "press FunctionE", "wait 0.5", "screen");
         Assert.Contains("Canvas/Hud/PlayerHud/SuspiciousnessInfoHud/Message(Clone)/Text: Heard", screen);
         Assert.True(tenant.isAlerted);
         Assert.Equal(-5f, tenant.target.position.x, 1);
