@@ -205,12 +205,14 @@ public class CarsTests : NoExceptions
     }
 
     [Fact]
-    public void TheFactorysBulldozerDrivesOnItsTracks()
+    public void TheFactorysBulldozerDrivesAndTurnsOnItsTracks()
     {
         Heist("factory");
         Run("walk 22.4 0 0.6", "look Bulldozer/Body/DriverSeat", "press FunctionE", "wait 1.5", "press FunctionE", "wait 1", "hold Accelerate 2");
         Assert.Equal("Bulldozer", PlayerController.currentControllableVehicle.name);
         Assert.InRange(PlayerController.currentControllableVehicle.mainVehicle.transform.position.z, 4f, 8f);
+        Run("axis Move Horizontal 1 1");
+        Assert.InRange(PlayerController.currentControllableVehicle.mainVehicle.transform.eulerAngles.y, 10f, 180f);
     }
 
     [Fact]

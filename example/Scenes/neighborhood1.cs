@@ -23,6 +23,9 @@ public static partial class Scenes
         var doorSound = LoudSound("DoorSound", 50f);
         var gc = root.GetComponentInChildren<GameController>();
         gc.windowsAchievementAsset = Data.windowsAchievement;
+        // Where the tutorial starts the player, beside the van parked at its usual spot.
+        gc.tutorialCarPosition = new Vector3(10f, 0f, -6f);
+        gc.tutorialPosition = new Vector3(7.5f, 0f, -5f);
         gc.lockpickSimpleAsset = Data.simpleLockpick;
         gc.advancedLockpickAsset = Data.autolockpick;
         gc.microcameraAsset = Data.microCamera;

@@ -101,7 +101,8 @@ namespace UnityEngine
 
         // A body's wheels on the ground carry it and drive it along its heading: motor torque over the radius pushes,
         // brake torque over the radius slows the rolling speed down to a stop, the tyres don't slip sideways, and the
-        // steered wheels turn the body as a bicycle does (turn rate = speed x tan(mean steer) / wheelbase).
+        // steered wheels turn the body as a bicycle does (turn rate = speed x tan(mean steer) / wheelbase); without them the
+        // body turns at the rate its torque gave it.
         internal static bool Drive(Rigidbody body, float dt)
         {
             Transform t = body.transform;
@@ -121,6 +122,12 @@ namespace UnityEngine
             float speed = Vector3.Dot(body.velocity, t.forward) + push / body.mass * dt, slow = brake / body.mass * dt;
             speed = Math.Abs(speed) <= slow ? 0f : speed - Math.Sign(speed) * slow;
             float turn = steered > 0 && front > rear ? speed * (float)Math.Tan(steer / steered * Mathf.Deg2Rad) / (front - rear) : 0f;
+            if (steered == 0)
+            {
+                // No steered wheels (tracks): the torque the body was given turns it, and the brakes stop that too.
+                turn = Vector3.Dot(body.angularVelocity, t.up);
+                turn = Math.Abs(turn) <= slow ? 0f : turn - Math.Sign(turn) * slow;
+            }
             body.angularVelocity = t.up * turn;
             t.rotation = Quaternion.AngleAxis(turn * dt * Mathf.Rad2Deg, t.up) * t.rotation;
             body.velocity = t.forward * speed + t.up * Math.Max(0f, Vector3.Dot(body.velocity, t.up));
