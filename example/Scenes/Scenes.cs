@@ -68,7 +68,8 @@ public static partial class Scenes
         mc.minigamesCamera.orthographic = true;
         mc.minigamesCamera.gameObject.SetActive(false);
         Add<SteamController>(root, "SteamController");
-        Add<InputController>(root, "InputController");
+        // The legacy key table's bindings that the HUD shows (the tutorial's key, as the Rewired map binds it).
+        Add<InputController>(root, "InputController").keyBindings.Add(new InputController.KeyBindingItem { action = "Tutorial", key = "T", secondaryKey = "" });
         return root;
     }
 
