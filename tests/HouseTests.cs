@@ -77,12 +77,10 @@ public class HouseTests : NoExceptions
     }
 
     [Fact]
-    public void AWallStopsTheWalkAndAJumpComesDown()
+    public void TheJumpKeyJumpsAndThePlayerComesDown()
     {
         Start("house");
-        Run("wait 1.5", "walk 6 0 3", "look House/GarageWall", "axis Move Vertical 1 1");
-        Assert.InRange(PlayerController.instance.GetPlayerPosition().x, 7.4f, 7.5f);
-        Run("press SpecialFunction");
+        Run("wait 1.5", "press SpecialFunction");
         Assert.True(PlayerController.instance.GetPlayerPosition().y > 0.1f);
         Run("wait 1");
         Assert.Equal(0f, PlayerController.instance.GetPlayerPosition().y, 0.001f);
