@@ -167,6 +167,16 @@ public class HeistTests : NoExceptions
         Assert.Equal(0.9f, tenant.target.position.x, 1);
     }
 
+    [Fact]
+    public void AfterASaveTheTenantStillTurnsTheHousesTvOn()
+    {
+        Start(15, "wait 1");
+        SaveAndReturn();
+        var tv = GameObject.Find(House + "Inside/TV(Clone)").GetComponent<TvItemObject>();
+        Play.Run("walk 4 0 8", "wait 5");
+        Assert.Equal(1f, tv.meshRendererForTv.material.GetColor("_EmissionColor").r);
+    }
+
     // Saves the game as the game does on leaving, and starts the map again from that save.
     static void SaveAndReturn()
     {
@@ -289,7 +299,7 @@ public class HeistTests : NoExceptions
     [Fact]
     public void ABigItemCarriedToTheVanGoesInItsTrunkShowsOnTheHudAndIsSaved()
     {
-        Start(12, "wait 1", "walk 10 0 -10", "look Van/Body/BackDoor", "press FunctionE", "walk 3 0 18", "look " + House + "Middle/TV", "press FunctionE", "wait 1");
+        Start(12, "wait 1", "walk 10 0 -10", "look Van/Body/BackDoor", "press FunctionE", "walk 3 0 18", "look " + House + "Inside/TV", "press FunctionE", "wait 1");
         Assert.True(vp_ThiefGrab.holdingSomething);
         Play.Run("walk 10 0 -9.7", "look Van/Body/Trunk", "wait 1");
         var trunk = Object.FindObjectOfType<CarBigItemSpot>();
@@ -419,6 +429,8 @@ public class HeistTests : NoExceptions
         Assert.Contains("Canvas/Hud/PlayerHud/InfoCursorHud/reqItemContainer/reqItemText: Glass knife", screen);
         Assert.Null(MinigamesContainer.instance.currentMinigame);
         PlayerInventory.instance.AddItem(Data.glassKnife, 100f, "knife1", "", false, true);
+        Play.Run("press FunctionE", "wait 0.5", "press FunctionE", "wait 0.5");
+        Assert.Null(MinigamesContainer.instance.currentMinigame);  // E leaves the minigame, and only that
         Play.Run("press FunctionE", "wait 0.5", "axis Mouse X 2 0.25");
         var cut = Assert.IsType<CuttingGlassMinigameController>(MinigamesContainer.instance.currentMinigame).GetComponentInChildren<LineRenderer>().material;
         Play.Run(MouseTurn);

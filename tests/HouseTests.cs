@@ -296,6 +296,7 @@ public class HouseTests : NoExceptions
         Assert.Equal(Vector3.zero, PlayerController.instance.GetPlayerPosition());
         Run("press FunctionESC", "click Canvas/Pause/Menu/OptionsTab", "click " + options + "Quit", "click Canvas/Question/Cancel");
         Assert.False(Engine.quitRequested);
+        Assert.StartsWith("cannot click", Run("click " + options + "Back"));  // the main menu's options only go back to it
         Run("click " + options + "MainMenu", "click Canvas/Question/OK", "wait 3");
         Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
         Start("house", folder);

@@ -51,15 +51,20 @@ public class TravelTests : NoExceptions
         Assert.Equal("neighborhood2", SceneManager.GetActiveScene().name);
         Assert.Equal(PlayerController.instance.thiefVehicle, PlayerController.currentControllableVehicle);
         Assert.Equal(new Vector3(12.5f, 0f, -7.5f), SaveGame.Load<Vector3>("Profile_0/position_"));
+        Play.Run("press SpecialFunction", "wait 1", "press FunctionE", "wait 1.5");
+        Assert.Null(PlayerController.currentControllableVehicle);
+        Assert.InRange(PlayerController.instance.fpCamera.transform.position.y, 1.5f, 1.9f);  // at eye height, not the seat's
     }
 
     [Fact]
     public void PawnShopBuysLootStolenInAHouseAndABigItemFromItsSpot()
     {
-        var fridge = new SaveController.SaveItem("fridge1", new Vector3(2.5f, 0.5f, 0f), Vector3.zero, false, 100f, "Fridge", "pawn", "", "");
-        Load("neighborhood1", new SaveController.SavePlayerData { cash = 100, level = 5 }, new Vector3(1.5f, 0f, 15.5f), Bag("Car battery"), fridge);
-        Play.Run("look 9 Cedar Road/Inside/Camera", "press FunctionE", "walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Pawn");
-        Play.Run("wait 4", "press SpecialFunction", "wait 0.5", "walk 1.5 0 0", "look Fridge(Clone)", "press FunctionE", "walk 2.5 0 1.5", "look BigItemSpot", "wait 1");
+        const string backDoor = "walk 10 0 -10", open = "look Van/Body/BackDoor", trunk = "look Van/Body/Trunk";
+        Load("neighborhood1", new SaveController.SavePlayerData { cash = 100, level = 5 }, new Vector3(1.5f, 0f, 15.5f), Bag("Car battery"));
+        Play.Run("look 9 Cedar Road/Inside/Camera", "press FunctionE", backDoor, open, "press FunctionE", "walk -2 0 17", "look 9 Cedar Road/Inside/Fridge", "press FunctionE",
+            "walk 10 0 -9.7", trunk, "wait 1", "walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Pawn");
+        Play.Run("wait 4", "press SpecialFunction", "wait 0.5", backDoor, open, "press FunctionE", "wait 1.5", trunk, "press FunctionE", "walk 2.5 0 1.5", "look BigItemSpot", "wait 1");
+        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved fridge into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:440)
         Assert.Equal("Fridge(Clone)", Object.FindObjectOfType<BigItemPawnSpot>().slottedItem.name);
         string screen = Play.Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen");
         Assert.Contains("Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)/itemName: Fridge", screen);
@@ -72,7 +77,7 @@ public class TravelTests : NoExceptions
         Play.Run("click Canvas/Pause/Shop/Close");
         Assert.Equal(750, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").cash);
         var saved = SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems;
-        Assert.All(new[] { "fridge1", "9 Cedar Road/camera" }, id => Assert.Equal("stolenAndSold", saved.Find(i => i.id == id).storagedIn));
+        Assert.All(new[] { "9 Cedar Road/fridge", "9 Cedar Road/camera" }, id => Assert.Equal("stolenAndSold", saved.Find(i => i.id == id).storagedIn));
     }
 
     [Fact]

@@ -43,10 +43,7 @@ public static partial class Data
         brick.isHoldOnly = true;
         brick.itemPrefab.GetComponent<ItemObject>().brickAchievement = Asset<AchievementAsset>("Brick thrower");
         achievements.AddRange(new[] { windowsAchievement, brick.itemPrefab.GetComponent<ItemObject>().brickAchievement });
-        var radio = Item("Radio", "Electronics", 60, 1.5f).itemPrefab;
-        Object.DestroyImmediate(radio.GetComponent<ItemObject>());
-        radio.AddComponent<TvItemObject>().itemAsset = items[items.Count - 1];
-        radio.GetComponent<TvItemObject>().meshRendererForTv = radio.GetComponent<MeshRenderer>();
+        var radio = Tv(Item("Radio", "Electronics", 60, 1.5f));
         radio.AddComponent<RadioController>().audioSource = radio.AddComponent<AudioSource>();
         radio.GetComponent<AudioSource>().clip = AudioClip.Create("Radio station", 44100 * 180, 2, 44100, true);
         foreach (string t in new[] { "Light switch", "Doorbell" }) Text(t);

@@ -63,6 +63,17 @@ public static partial class Data
         return item;
     }
 
+    // An item that a tenant turns on and taking it unplugs (a TV, a radio): a TvItemObject in place of its ItemObject.
+    static GameObject Tv(ItemAsset item)
+    {
+        var prefab = item.itemPrefab;
+        Object.DestroyImmediate(prefab.GetComponent<ItemObject>());
+        var tv = prefab.AddComponent<TvItemObject>();
+        tv.itemAsset = item;
+        tv.meshRendererForTv = prefab.GetComponent<MeshRenderer>();
+        return prefab;
+    }
+
     static T Asset<T>(string name) where T : ScriptableObject
     {
         var a = ScriptableObject.CreateInstance<T>();
@@ -116,7 +127,7 @@ public static partial class Data
         Item("Laptop", "Electronics", 300, 2f);
         Item("Microwave", "Electronics", 80, 9f);
         Item("Vase", "Jewelry", 30, 3f).itemPrefab.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1.6f, 0.4f);
-        Item("TV", "Electronics", 400, 8f, 0, true);
+        Tv(Item("TV", "Electronics", 400, 8f, 0, true));
         CreateTravel();
         expCurve = new AnimationCurve(new Keyframe(1f, 0f), new Keyframe(2f, 100f), new Keyframe(40f, 20000f));
         lightCurve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(6f, 0.2f), new Keyframe(12f, 1f), new Keyframe(20f, 0.3f), new Keyframe(24f, 0.1f));

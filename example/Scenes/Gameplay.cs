@@ -50,8 +50,7 @@ public static partial class Scenes
         inventory.apprisalSkill3 = Data.appraisalSkills[2];
         inventory.apprisalSkill4 = Data.appraisalSkills[3];
         p.AddComponent<PlayerAnimationScript>();
-        var cam = Add<vp_FPCamera>(p, "FPSCamera");
-        cam.transform.localPosition = new Vector3(0f, 1.7f, 0f);
+        var cam = Child(p.transform, "FPSCamera", 0f, 1.7f, 0f).AddComponent<vp_FPCamera>();
         cam.gameObject.AddComponent<Camera>();
         var weaponCam = Add<Camera>(cam.gameObject, "WeaponCamera");
         weaponCam.gameObject.AddComponent<ZoomPostprocessingController>();

@@ -18,6 +18,8 @@ public static partial class Scenes
         sound = null;
         Data.Create();
         foreach (ItemAsset item in Data.items) Sounds(item.itemPrefab.GetComponent<ItemObject>());
+        // The project's Script Execution Order: the player's input is read first in the frame (so E that leaves a minigame does only that).
+        Engine.ExecutionOrder[typeof(vp_ThiefInput)] = -100;
         Engine.RegisterScene("logo", Logo);
         Engine.RegisterScene("mainmenu", MainMenu);
         Engine.RegisterScene("house", House);

@@ -58,6 +58,7 @@ public static partial class Scenes
         menu.gameModeMenuWindow = mode;
 
         menu.optionsWindow = Options(menu.transform);
+        Btn(menu.optionsWindow.transform, "Back", "Back", menu.optionsWindow, "OnBackButton", 0, -400);
 
         var credits = Window<CreditsCanvasWindow>(menu.transform, "Credits");
         credits.gameObject.AddComponent<CanvasCustomInput>();
@@ -121,7 +122,6 @@ public static partial class Scenes
         string[] tabs = { "Graphics", "Sound", "Game", "Keys" };
         for (int i = 0; i < tabs.Length; i++)
             o.optionButtons.Add(Btn(o.transform, tabs[i] + "Tab", tabs[i], o, "On" + (tabs[i] == "Game" ? "Settings" : tabs[i]) + "Button", -400 + i * 200, 400).gameObject);
-        Btn(o.transform, "Back", "Back", o, "OnBackButton", 0, -400);
 
         o.graphicsContainer = UI("Graphics", o.transform);
         Dropdown(o.graphicsContainer.transform, "Quality", 200).isQualityLevels = true;

@@ -98,15 +98,19 @@ public static partial class Scenes
         d.isWindowOrDoor = type != DoorObject.DoorLockTypes.None;
         var a = go.AddComponent<Animation>();
         foreach (AnimationClip c in new[] { d.openAnimation = new AnimationClip { name = "Open" }, d.closeAnimation = new AnimationClip { name = "Close" } }) a.AddClip(c, c.name);
-        // Its pivot is the hinge on one side, as the model's: the open clip turns it a quarter about it, the close clip back.
-        Vector3 hinge = sx >= sz ? new Vector3(sx / 2f, 0f, 0f) : new Vector3(0f, 0f, sz / 2f);
-        go.transform.localPosition -= hinge;
-        go.GetComponent<BoxCollider>().center = hinge;
-        d.openAnimation.SetCurve("", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 90f)));
-        d.closeAnimation.SetCurve("", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 90f), new Keyframe(1f, 0f)));
+        Hinge(d, sx >= sz ? new Vector3(sx / 2f, 0f, 0f) : new Vector3(0f, 0f, sz / 2f));
         go.AddComponent<UniqueId>().uniqueId = id + name;
         Switch(d, "ToggleOpen", "");
         return d;
+    }
+
+    // A door's pivot is the hinge on one side, as the model's: its open clip turns it a quarter about it, the close clip back.
+    static void Hinge(DoorObject d, Vector3 hinge)
+    {
+        d.transform.localPosition -= hinge;
+        d.GetComponent<BoxCollider>().center = hinge;
+        d.openAnimation.SetCurve("", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 90f)));
+        d.closeAnimation.SetCurve("", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 90f), new Keyframe(1f, 0f)));
     }
 
     // A house: walls, a flat roof, doors with each kind of lock (the tenants' way to the garden unlocked), a safe, windows
@@ -186,19 +190,15 @@ public static partial class Scenes
         var bell = Box(m, "DoorBell", 0.9f, 1.3f, -5.15f, 0.1f, 0.1f, 0.05f).AddComponent<DoorBell>();
         bell.pressParticle = bellSound;
         Switch(bell, "PressButton", "Doorbell");
-        var tv = Box(m, "TV", 4.5f, 1f, -2f, 0.2f, 0.6f, 1f).AddComponent<TvItemObject>();
-        tv.itemAsset = Data.items.Find(i => i.name == "TV");
-        tv.meshRendererForTv = tv.gameObject.AddComponent<MeshRenderer>();
-        tv.meshRendererForTv.sharedMaterial = new Material(Shader.Find("Standard"));
-        tv.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-        tv.gameObject.AddComponent<UniqueId>().uniqueId = id + "TV";
-        tv.gameObject.AddComponent<vp_ThiefGrab>();
+        Place(hc.insideObjectsContainer, "TV", id + "TV", at.x + 4.2f, 1f, at.z - 2f);
         Place(hc.insideObjectsContainer, "Watch", id + "watch", at.x - 3f, 0.8f, at.z + 3.5f);
         Place(hc.insideObjectsContainer, "Laptop", id + "laptop", at.x + 3f, 0.8f, at.z + 2f);
         // Loot that the pawn shop buys, and scrap for the junkyard in the garden.
         Place(hc.insideObjectsContainer, "Camera", id + "camera", at.x + 1.5f, 0.8f, at.z - 3.5f);
         Place(hc.insideObjectsContainer, "Painting", id + "painting", at.x - 1f, 1.5f, at.z + 4.6f);
         Place(go, "Scrap metal", id + "scrap", at.x - 3f, 0.3f, at.z + 9f);
+        // A big item that the pawn shop buys from its big-item spot: a fridge in the first house's kitchen.
+        if (asset == Data.heistHouses[0]) Place(hc.insideObjectsContainer, "Fridge", id + "fridge", at.x - 2f, 0.5f, at.z - 4.4f);
         Place(go, "Brick", id + "brick", at.x, 0.15f, at.z + 15f);
         // What else breaks: a flowerpot in the garden and a wooden gate beside the fence (by a brick), a bin by the street (by a car).
         var shards = Engine.Prefab("Shards");

@@ -14,7 +14,7 @@ public static partial class Scenes
         gc.pawnShopSellStoryAsset = Data.pawnSellStory;
     }
 
-    // The player's van: a car (Vehicles.cs) whose key is in the ignition, with the trunk, back door, the map on its side
+    // The player's van: a car (Vehicles.cs) whose key is in the ignition, with the trunk (use takes out a big item), back door, the map on its side
     // that opens the travel window, and the cutscene of coming back from a heist. What sticks out of its body (wheels, seat,
     // back door, map, exit zone) is on a layer that its third-person camera's ray, cast from inside the van, skips.
     static ControllableVehicle Van(float x = 10f, float z = -6f)
@@ -34,6 +34,7 @@ public static partial class Scenes
         var anim = door.gameObject.AddComponent<Animation>();
         anim.AddClip(door.openAnimation = new AnimationClip { name = "VanDoorOpen" }, "VanDoorOpen");
         anim.AddClip(door.closeAnimation = new AnimationClip { name = "VanDoorClose" }, "VanDoorClose");
+        Hinge(door, new Vector3(0.9f, 0f, 0f));
         van.openOnExitDoor = door;
         Switch(door, "ToggleOpen", "");
         var trunk = Add<CarBigItemSpot>(go, "Trunk");
@@ -43,6 +44,7 @@ public static partial class Scenes
         box.isTrigger = true;
         box.size = new Vector3(1.8f, 1.5f, 2f);
         trunk.backDoor = door;
+        Switch(trunk, "OnTake", "");
         Add<CarBigItemSubSpot>(trunk.gameObject, "Slot");
         var map = Add<vp_Switch>(go, "Map");
         map.transform.localPosition = new Vector3(1.05f, 1.2f, -1.5f);

@@ -47,12 +47,14 @@ public class vp_Grab : vp_Interactable
 	protected virtual void StartGrab()
 	{
 		m_IsGrabbed = true;
+		transform.parent = null;  // taken from where it lay: carried in the world
 		if (Rigidbody != null) { Rigidbody.useGravity = false; Rigidbody.velocity = Vector3.zero; }
 	}
 
 	protected virtual void StopGrab()
 	{
 		m_IsGrabbed = false;
+		transform.parent = null;  // let go in the world
 		if (Rigidbody != null) Rigidbody.useGravity = true;
 	}
 

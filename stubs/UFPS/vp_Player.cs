@@ -153,7 +153,7 @@ public class vp_FPCamera : vp_Component
 
 	static float Pitch(float x) { return x > 180f ? x - 360f : x; }
 
-	void Start()
+	void Awake()
 	{
 		PositionOffset = m_LastRest = m_PositionSpring.RestState = transform.localPosition;
 	}

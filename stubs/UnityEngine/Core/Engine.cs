@@ -27,6 +27,8 @@ namespace UnityEngine
         public static bool quitRequested { get; internal set; }
         static bool inFrame;
         internal static List<string> sceneOrder = new List<string>();
+        // The project's Script Execution Order (set by the host): a script with a lower number updates earlier in the frame; others at 0.
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
         public static void RegisterScene(string name, Action setup) { scenes[name] = setup; if (!sceneOrder.Contains(name)) sceneOrder.Add(name); }
 
@@ -144,7 +146,8 @@ namespace UnityEngine
         static void ForEachBehaviour(string message)
         {
             var live = objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<MonoBehaviour>()
-                .Where(mb => mb.enabled && mb.awoken && !mb.isDestroyed && !toStart.Contains(mb)).ToArray();
+                .Where(mb => mb.enabled && mb.awoken && !mb.isDestroyed && !toStart.Contains(mb))
+                .OrderBy(mb => ExecutionOrder.TryGetValue(mb.GetType(), out int order) ? order : 0).ToArray();
             foreach (MonoBehaviour mb in live)
                 if (mb.enabled && !mb.isDestroyed && mb.gameObject.activeInHierarchy) Call(mb, message);
         }
