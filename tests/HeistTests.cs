@@ -189,9 +189,9 @@ public class HeistTests : NoExceptions
     public void AThrownBrickBreaksAFlowerpotAWoodenGateAndAWindowWhichStayBroken()
     {
         string window = House + "Middle/SideWindow", gate = House + "WoodenGate";
-        Start(12, "wait 1", "walk 0 0 36.5", "look " + House + "Brick", "press FunctionE", "wait 1", "walk -2 0 31", "look " + House + "Flowerpot", "press FunctionE", "wait 2");
-        Play.Run("walk -1.7 0 30", "look Brick(Clone)", "press FunctionE", "wait 1", "walk 11 0 21", "look " + gate, "press FunctionE", "wait 2");
-        Play.Run("walk 10 0 21", "look Brick(Clone)", "press FunctionE", "wait 1", "walk -9.5 0 23.5", "wait 0.5", "look " + window, "press FunctionE", "wait 1");
+        Start(12, "wait 1", "walk 0 0 36.5", "look " + House + "Brick", "press FunctionE", "wait 1", "walk -2 0 31.5", "look " + House + "Flowerpot", "axis Look Vertical 1 0.15", "press FunctionE", "wait 2");  // lands on it
+        Play.Run("walk -1.7 0 26.2", "look Brick(Clone)", "press FunctionE", "wait 1", "walk 11 0 21", "look " + gate, "press FunctionE", "wait 2");
+        Play.Run("walk 9.2 0 21", "look Brick(Clone)", "press FunctionE", "wait 1", "walk -9.5 0 23.5", "wait 0.5", "look " + window, "press FunctionE", "wait 1");
         Assert.Null(GameObject.Find(House + "Flowerpot"));
         Assert.True(GameObject.Find(gate).GetComponent<DoorObject>().broken);
         Assert.True(GameObject.Find(window).GetComponent<DoorObject>().broken);

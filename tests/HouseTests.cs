@@ -195,9 +195,11 @@ public class HouseTests : NoExceptions
         Assert.True(tv.position.z < 4.5f);
         Run("axis Look Horizontal 1 0.3");
         Assert.NotEqual(0f, tv.eulerAngles.y);
-        Run("hold Function1 0.1", "wait 2");
+        Run("look House/Vase", "axis Look Vertical 1 0.2", "hold Function1 0.1", "wait 2");  // at the vase: it hits it in the air
         Assert.False(vp_ThiefGrab.holdingSomething);
         Assert.Equal(0f, tv.GetComponent<Rigidbody>().velocity.magnitude);
+        Assert.Null(Find("Vase"));
+        Assert.Equal(0f, tv.GetComponent<Collider>().bounds.min.y, 2);  // it lies on the floor
         Run("look House/TV", "press FunctionE", "axis Look Vertical 1 0.8", "press FunctionE");
         Assert.False(vp_ThiefGrab.holdingSomething);
     }
@@ -259,7 +261,7 @@ public class HouseTests : NoExceptions
     {
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rhr-" + System.Guid.NewGuid().ToString("N"));
         NewProfile(folder);
-        Run("walk 0 0 4", "look House/TV", "press FunctionE", "wait 0.1", "axis Look Vertical 1 0.3", "hold Function1 0.1", "wait 1");
+        Run("walk 0 0 4", "look House/TV", "press FunctionE", "wait 0.1", "axis Look Vertical 1 0.6", "hold Function1 0.1", "wait 1");  // up: it hits the vase in the air
         Assert.Null(Find("Vase"));
         Assert.Equal(1f, Data.achievements[0].currentProgress);
         Assert.False(Data.achievements[0].achieved);
