@@ -116,7 +116,8 @@ public class HeistTests : NoExceptions
         Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/policeText: Police was called!", screen);
         Assert.Contains("Canvas/Hud/PlayerHud/PoliceArrivesHud/twoStars/Text: **", screen);
         var car = PlayerController.instance.policeCars[0];
-        Play.Run("wait 15");
+        // He waits behind the house: the policeman goes round its walls to him.
+        Play.Run("walk 3 0 28", "wait 15");
         Assert.Equal(new Vector3(0f, 0.75f, 5f), car.transform.position);
         Assert.Contains("windows: GameOver", Play.Run("wait 10", "screen"));
         Start(12, "wait 1", seen, "wait 1.5", "walk 0 0 45", "wait 1.5", "walk 100 0 -100", "wait 20");

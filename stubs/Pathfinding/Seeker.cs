@@ -1,4 +1,4 @@
-// Stand-in for the A* Pathfinding Project's Seeker: the path-search component AIPath requires (paths here are straight, so it holds nothing).
+// Stand-in for the A* Pathfinding Project's Seeker: the path-search component AIPath requires (AIPath searches its paths itself here, so it holds nothing).
 using UnityEngine;
 
 namespace Pathfinding
