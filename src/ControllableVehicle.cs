@@ -293,10 +293,10 @@ public class ControllableVehicle : MonoBehaviour {
 			PrepareVehicle();
 			lateStart = true;
 
-			if ( houseHintAsset != null && houseHintAsset.isKnown && houseHintAsset != null && houseHintAsset.isKnown )
+			if ( ( houseHintAsset != null && houseHintAsset.isKnown ) || ( additionalHintAsset != null && additionalHintAsset.isKnown ) )
 			{
 				markerObject = Instantiate ( PlayerController.instance.hintMarker, transform.position, transform.rotation );
-				markerObject.GetComponent<MarkerObject>().hintText = houseHintAsset.GetHintDescription ();
+				markerObject.GetComponent<MarkerObject>().hintText = ( houseHintAsset != null && houseHintAsset.isKnown ? houseHintAsset : additionalHintAsset ).GetHintDescription ();
 			}
 
 			RefreshDrivers();
@@ -414,7 +414,8 @@ public class ControllableVehicle : MonoBehaviour {
 			var newDriver = Instantiate ( PlayerController.instance.driverPrefab, spot.transform.position, spot.transform.rotation );
 			newDriver.transform.parent = spot.transform;
 
-			doll = newDriver.GetComponentInChildren<DollController>();
+			if ( doll == null || !spot.isPassenger )
+				doll = newDriver.GetComponentInChildren<DollController>();
 			drivers.Add ( newDriver );
 		}
 
@@ -456,12 +457,12 @@ public class ControllableVehicle : MonoBehaviour {
 			if ( PlayerController.currentControllableVehicle != this )
 			{
 				Debug.Log ("DRIVER " + PlayerController.currentControllableVehicle + " - " + gameObject + " - off");
-				doll.ToggleRenders( false );
+				driver.GetComponentInChildren<DollController>().ToggleRenders( false );
 			}
 			else
 			{
 				Debug.Log ("DRIVER " + PlayerController.currentControllableVehicle + " - " + gameObject + " - on");
-				doll.ToggleRenders( true );
+				driver.GetComponentInChildren<DollController>().ToggleRenders( true );
 			}
 		}
 	} 

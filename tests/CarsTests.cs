@@ -67,6 +67,8 @@ public class CarsTests : NoExceptions
         Run("down Accelerate", "axis Move Horizontal 1 1");
         Assert.InRange(wheel.localEulerAngles.z, 290f, 310f);
         Run("up Accelerate");
+        Run("wait 0.6");
+        Assert.Equal(0f, van.speed);
         Run("wait 3", "down Reverse", "wait 1");
         Assert.True(van.localSpeed.z < -1f);
         Assert.True(GameObject.Find("ReverseLights").GetComponent<CarLightController>().closeLight.activeSelf);
@@ -90,6 +92,11 @@ public class CarsTests : NoExceptions
         Assert.Equal(yaw, van.currentCamera.transform.eulerAngles.y);
         Run("down mouse 1", "axis Mouse X 1 0.5", "up mouse 1");
         Assert.InRange(van.currentCamera.transform.eulerAngles.y - yaw, 30f, 150f);
+        var camera = (VehicleTPPCamera)van.currentCamera;
+        Vector3 from = camera.target.position, to = camera.transform.position;
+        foreach (float along in new[] { 0.3f, 0.6f }) new GameObject("Wall").AddComponent<BoxCollider>().transform.position = Vector3.Lerp(from, to, along);
+        Run("wait 0.017");
+        Assert.True(Vector3.Distance(camera.target.position, camera.transform.position) < 0.45f * Vector3.Distance(from, to));
         Run("press FunctionC", "axis Look Horizontal 1 0.5");
         Assert.IsType<VehicleFPPCamera>(van.currentCamera);
         Assert.InRange(van.currentCamera.transform.localEulerAngles.y, 30f, 120f);

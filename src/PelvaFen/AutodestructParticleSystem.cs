@@ -60,6 +60,7 @@ public class AutodestructParticleSystem : MonoBehaviour
 
     void OnDestroy()
     {
+            if (!dontCountToGlobalAmount)
             globalAmount--;
 
             if (globalAmount < 0)

@@ -55,6 +55,8 @@ public class PostProcessingCamera : MonoBehaviour
         {
             turnOn = GameController.instance.settingValues[settingsKey].GetBool();
         }
+        turnOn = turnOn && (!onlyOnSelectingProfile || GameStatesController.state == GameStatesController.States.SelectingProfile)
+            && (onlyInScene == string.Empty || onlyInScene == Application.loadedLevelName);
 
         if (wasOn && !turnOn)
         {

@@ -276,7 +276,7 @@ public class VehicleTPPCamera : VehicleCamera
       && hit.transform.gameObject.layer != 14
       && hit.collider.gameObject.name != "Player Sensor")
       {
-        distance = Mathf.Abs ((target.transform.position - hit.point).magnitude);
+        distance = Mathf.Min (distance, Mathf.Abs ((target.transform.position - hit.point).magnitude));
       }
     }
     transform.localPosition = transform.localRotation * new Vector3 (0f, 0f, -distance + 0.2f) + offset;

@@ -74,7 +74,7 @@ public class MinigameMouseLook : VehicleCamera
 			{
 				invertY = -1f;
 			}
-			float pitchDelta = MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 2f).y * invertY;
+			float pitchDelta = MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 1f).y * 2f * invertY;
 			rotationY += pitchDelta;
 			rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
 			((Component)this).transform.localEulerAngles = new Vector3(rotationY, yaw, 0f);

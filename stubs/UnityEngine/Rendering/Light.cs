@@ -35,4 +35,5 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum ReflectionProbeMode { Baked = 0, Realtime = 1, Custom = 2 }
+    public enum BlendMode { Zero = 0, One = 1, SrcAlpha = 5, OneMinusSrcAlpha = 10 }
 }

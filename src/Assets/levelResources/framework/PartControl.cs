@@ -125,7 +125,7 @@ public class PartControl : MonoBehaviour
 
     private void Update()
     {
-        if (vehiclePart.parentVehicle.isAsleep)
+        if (vehiclePart.parentVehicle != null && vehiclePart.parentVehicle.isAsleep)
         {
             return;
         }

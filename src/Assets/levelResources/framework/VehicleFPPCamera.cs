@@ -88,7 +88,7 @@ public class VehicleFPPCamera : VehicleCamera
             {
                 pitchInvert = -1;
             }
-            rotationY += MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 2).y * pitchInvert;
+            rotationY += MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 1).y * 2 * pitchInvert;
             rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
 
             transform.localEulerAngles = new Vector3(rotationY, rotationX, 0);

@@ -177,7 +177,8 @@ public class CarPart : HighlightedObject
 			screwIsRemoved = false;
 			animationTongs.Rewind();
 			currentScrewHp = screwMaxHp;
-			animationTongs[((Object)tongsAnimationClip).name].time = 0.01f;
+			if (tongsAnimationClip != null)
+				animationTongs[((Object)tongsAnimationClip).name].time = 0.01f;
 		}
 	}
 
@@ -214,7 +215,7 @@ public class CarPart : HighlightedObject
 		}
 		if (isDetached)
 		{
-			if (animationTongs != null)
+			if (animationTongs != null && tongsAnimationClip != null)
 			{
 				animationTongs[((Object)tongsAnimationClip).name].time = tongsAnimationClip.length;
 			}

@@ -89,7 +89,7 @@ public class CarAlarmController : HintedObject
             }
         }
 
-        if (isEnabled && parentControllableVehicle.stealableCarAsset.hasRadioKey)
+        if (isEnabled && parentControllableVehicle != null && parentControllableVehicle.stealableCarAsset.hasRadioKey)
         {
             if (Mathf.Abs((PlayerController.instance.GetPlayerPosition() - this.transform.position).magnitude) < 10)
             {

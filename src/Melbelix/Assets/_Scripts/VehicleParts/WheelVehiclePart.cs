@@ -207,6 +207,7 @@ public class WheelVehiclePart : VehiclePart
         if ((Mathf.Abs(inputY) < 0.1f))
         {
             this.wheelCollider.brakeTorque = noInputXBreakTorque;
+            this.wheelCollider.motorTorque = 0f;
         }
         Vector3 vector = base.transform.InverseTransformDirection(this.m_Rigidbody.velocity);
 
