@@ -401,9 +401,12 @@ public class HeistTests : NoExceptions
         Assert.True(GameObject.Find(House + "Middle/GarageDoor").GetComponent<DoorObject>().opened);
         Data.alarmSkill.isLearned = true;
         PlayerInventory.instance.AddItem(Data.hackingLaptop, 100f, "laptop1", "", false, true);
+        ItemAsset fridge = Data.items.Find(i => i.name == "Fridge");  // a reward heavier than the bag holds: still given
+        GameObject.Find(House + "Middle/Router").GetComponent<HackableHintedObject>().giveItemOnHacked = fridge;
         Play.Run("walk -4 0 9", "look " + House + "Middle/Router", "press FunctionE", "wait 0.5");
         ConnectPipes();
         Assert.True(GameObject.Find(House + "Camera").GetComponent<CCTVCameraObject>().isHacked);
+        Assert.Equal(1, PlayerInventory.instance.GetAmountOf(fridge));
     }
 
     [Fact]

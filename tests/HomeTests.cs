@@ -22,7 +22,7 @@ public class HomeTests : NoExceptions
 
     static string Run(params string[] commands) => Play.Run(commands);
 
-    static void OpenWebsite(string tab) => Run("walk -2 0 0", "look House/Computer", "press FunctionE", "wait 3", "click " + Site + "ToolsShop/Website/" + tab);
+    static void OpenWebsite(string tab) => Run("walk -2 0 0", "look House/Computer", "press FunctionE", "wait 3", "click " + Site + "Auctions/Website/" + tab);
 
     static void Give(params string[] items)
     {

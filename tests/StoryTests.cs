@@ -62,6 +62,12 @@ public class StoryTests : NoExceptions
         string screen = Run("press FunctionC", "press FunctionESC", "key BackQuote", "set Canvas/Hud/PlayerHud/ConsoleHud/Input freeexp", "key Return", "wait 2", "screen");
         Assert.True(Data.storyline[2].isDone);
         Assert.Contains("QuestHintHud/storyQuestText: Story: Check the garage", screen);
+        var hints = new GameObject("Hints").AddComponent<HintDoneStoryProgresser>();
+        hints.storyAsset = GameController.instance.currentStory;
+        hints.hintAssets = new[] { ScriptableObject.CreateInstance<HouseHintAsset>() };
+        GameStatesController.GameOver(PlayerController.instance.gameObject, "Caught");
+        Run("wait 0.2");
+        Assert.False(hints.storyAsset.isDone);
     }
 
     [Fact]

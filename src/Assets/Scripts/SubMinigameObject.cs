@@ -29,6 +29,7 @@ public class SubMinigameObject : HighlightedObject {
 			if (subMinigame.currentState == MiniGameController.State.isDone) {
 				Debug.Log ("minigame done " + subMinigame);
 				parentMinigame.SendMessage ("MinigameDone");
+				subMinigame = null;
 			}
 		}
 	}

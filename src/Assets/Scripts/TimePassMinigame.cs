@@ -8,7 +8,7 @@ public class TimePassMinigame : MiniGameController {
 	public Vector3		forcedCameraPosition = Vector3.zero;
 	public Vector3		forcedCameraRotation = Vector3.zero;
 
-	protected virtual void TurnOff () {
+	protected override void TurnOff () {
 		base.TurnOff ();
 
 		Time.timeScale = 1f;

@@ -104,7 +104,7 @@ public class HackableHintedObject : HintedObject
             if (storyAssetToCompleteOnHack == null || !storyAssetToCompleteOnHack.isDone)
             {
                 string newId = "story item" + Random.Range(100000, 999999);
-                PlayerInventory.instance.AddItem(giveItemOnHacked, 100, newId, string.Empty);
+                PlayerInventory.instance.AddItem(giveItemOnHacked, 100, newId, string.Empty, true, true);
                 SaveController.RaportBoughtObjectForSave(newId,giveItemOnHacked, string.Empty);
             }
         }

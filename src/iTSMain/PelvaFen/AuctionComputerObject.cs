@@ -14,7 +14,7 @@ public class AuctionComputerObject : MonoBehaviour
 
     void LateOpen()
     {
-        GameGuiController.instance.OpenToolsShopMenu();
+        GameGuiController.instance.OpenAuctionWindow();
     }
 
     void OpenAuctionWindow()

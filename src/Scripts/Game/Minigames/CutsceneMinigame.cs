@@ -76,13 +76,13 @@ public class CutsceneMinigame : MiniGameController
         
     }
 
-    protected virtual void TurnOn()
+    protected override void TurnOn()
     {
         startTime = Time.time;
         base.TurnOn();
     }
 
-    protected virtual void TurnOff()
+    protected override void TurnOff()
     {
         base.TurnOff();
         startedCutscene = false;

@@ -27,7 +27,7 @@ public class HintDoneStoryProgresser : StoryProgresser
 				if(this.doneOnKnown == true && (item.isKnown == false && GameStatesController.state == GameStatesController.States.Playing))
 					everyHintIsKnown = false;
 			}
-			if(everyHintIsKnown)
+			if(everyHintIsKnown && GameStatesController.state == GameStatesController.States.Playing)
 				StoryDone();
 		}
 	}
