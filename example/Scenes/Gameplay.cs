@@ -86,7 +86,7 @@ public static partial class Scenes
         var a = go.AddComponent<Animation>();
         foreach (string name in clips)
         {
-            var clip = new AnimationClip { name = name };
+            var clip = new AnimationClip { name = name, legacy = true };
             clip.SetCurve("", typeof(Transform), "x", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
             a.AddClip(clip, name);
             if (a.clip == null) a.clip = clip;

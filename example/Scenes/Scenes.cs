@@ -80,7 +80,7 @@ public static partial class Scenes
     {
         var save = UI("SaveIcon", canvas);
         save.AddComponent<SaveHud>();
-        save.AddComponent<Animation>().clip = new AnimationClip { name = "save" };
+        save.AddComponent<Animation>().clip = new AnimationClip { name = "save", legacy = true };
         var loading = UI("Loading", canvas);
         loading.AddComponent<CanvasGroup>();
         var lc = loading.AddComponent<LoadingController>();

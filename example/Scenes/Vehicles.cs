@@ -232,7 +232,7 @@ public static partial class Scenes
         door.locked = true;
         door.particleSpot = door.gameObject;
         var anim = door.gameObject.AddComponent<Animation>();
-        foreach (var clip in new[] { door.openAnimation = new AnimationClip { name = "Open" }, door.closeAnimation = new AnimationClip { name = "Close" } }) anim.AddClip(clip, clip.name);
+        foreach (var clip in new[] { door.openAnimation = new AnimationClip { name = "Open", legacy = true }, door.closeAnimation = new AnimationClip { name = "Close", legacy = true } }) anim.AddClip(clip, clip.name);
         var use = door.gameObject.AddComponent<vp_Switch>();
         use.Target = door.gameObject;
         use.TargetMessage = "ToggleOpen";
@@ -313,7 +313,7 @@ public static partial class Scenes
         var hinge = bonnet.gameObject.AddComponent<Animation>();
         foreach (string clip in new[] { "openAnimation", "closeAnimation" })
         {
-            var c = new AnimationClip { name = clip };
+            var c = new AnimationClip { name = clip, legacy = true };
             c.SetCurve("", typeof(Transform), "x", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
             hinge.AddClip(c, clip);
             Data.Set(bonnet, clip, c);

@@ -97,7 +97,7 @@ public static partial class Scenes
         d.locked = locked;
         d.isWindowOrDoor = type != DoorObject.DoorLockTypes.None;
         var a = go.AddComponent<Animation>();
-        foreach (AnimationClip c in new[] { d.openAnimation = new AnimationClip { name = "Open" }, d.closeAnimation = new AnimationClip { name = "Close" } }) a.AddClip(c, c.name);
+        foreach (AnimationClip c in new[] { d.openAnimation = new AnimationClip { name = "Open", legacy = true }, d.closeAnimation = new AnimationClip { name = "Close", legacy = true } }) a.AddClip(c, c.name);
         Hinge(d, sx >= sz ? new Vector3(sx / 2f, 0f, 0f) : new Vector3(0f, 0f, sz / 2f));
         go.AddComponent<UniqueId>().uniqueId = id + name;
         Switch(d, "ToggleOpen", "");

@@ -32,8 +32,8 @@ public static partial class Scenes
         door.transform.localPosition = new Vector3(0f, 1f, -2.55f);
         door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.8f, 0.1f);
         var anim = door.gameObject.AddComponent<Animation>();
-        anim.AddClip(door.openAnimation = new AnimationClip { name = "VanDoorOpen" }, "VanDoorOpen");
-        anim.AddClip(door.closeAnimation = new AnimationClip { name = "VanDoorClose" }, "VanDoorClose");
+        anim.AddClip(door.openAnimation = new AnimationClip { name = "VanDoorOpen", legacy = true }, "VanDoorOpen");
+        anim.AddClip(door.closeAnimation = new AnimationClip { name = "VanDoorClose", legacy = true }, "VanDoorClose");
         Hinge(door, new Vector3(0.9f, 0f, 0f));
         van.openOnExitDoor = door;
         Switch(door, "ToggleOpen", "");

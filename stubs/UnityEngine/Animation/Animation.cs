@@ -21,6 +21,7 @@ namespace UnityEngine
         internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
         public void AddEvent(AnimationEvent evt) => events.Add(evt);
         public WrapMode wrapMode;
+        public bool legacy;
         public float length => end;
 
         // Keys set on a clip make its length, as in Unity; only Transform curves drive anything here.
