@@ -67,7 +67,8 @@ public static partial class Scenes
             var h = Add<FppHandController>(cam.gameObject, hand);
             h.isLeft = hand == "LeftHand";
             var arms = Anim(UI("Arms", h.transform), "FPArms_Unarmed_Idle", "FPArms_Unarmed_Sprint", "FPArms_Unarmed_Throw", "hold phone", "hide phone", "hold brick", "Grab", "GrabDoor");
-            interact.handAnimations = new[] { arms };
+            Array.Resize(ref interact.handAnimations, interact.handAnimations.Length + 1);
+            interact.handAnimations[^1] = arms;
             interact.handMesh = arms.gameObject;
             h.phoneItem = UI("Phone", h.transform);
             h.brickItem = UI("Brick", h.transform);
