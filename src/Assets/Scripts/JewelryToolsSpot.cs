@@ -33,7 +33,7 @@ public class JewelryToolsSpot : HintedObject
         {
             GetComponent<BoxCollider>().enabled = false;
         }
-        else
+        else if (GetComponent<BoxCollider>() != null)
         {
             GetComponent<BoxCollider>().enabled = true;
         }
