@@ -96,7 +96,7 @@ public class ItemObject:MonoBehaviour
 	{
 		float max = 3;
 		float min = 4;
-		if (PlayerController.instance.flashLightOn && WeatherController.hours <= WeatherController.instance.dayHourStart || WeatherController.hours >= WeatherController.instance.dayHourEnd) {
+		if (PlayerController.instance.flashLightOn && (WeatherController.hours <= WeatherController.instance.dayHourStart || WeatherController.hours >= WeatherController.instance.dayHourEnd)) {
 			max = 1;
 			min = 2;
 		}
@@ -346,7 +346,7 @@ public class ItemObject:MonoBehaviour
 				if (Mathf.Abs (col.relativeVelocity.magnitude) > 5 && GetComponent<Rigidbody> () != null && !GetComponent<Rigidbody> ().isKinematic) {
 					Instantiate (collisionSoundParticle, transform.position, transform.rotation);
 					timeOut = Time.time + 0.5f;
-					col.gameObject.gameObject.SendMessage ("Damage", 100f);
+					col.gameObject.gameObject.SendMessage ("Damage", 100f, SendMessageOptions.DontRequireReceiver);
 					if (col.gameObject.GetComponent<DoorObject> () != null && col.gameObject.GetComponent<DoorObject> ().doorLockType == DoorObject.DoorLockTypes.Window) {
 						brickAchievement.RaportProgress (1f);
 					}
