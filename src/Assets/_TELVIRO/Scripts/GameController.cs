@@ -538,6 +538,7 @@ public class GameController : MonoBehaviour
                     }
                 }
             }
+            UnityEngine.Random.state = oldState;
         }
 
         HackerComputerLaptopTool.hackables.Clear();
@@ -592,7 +593,7 @@ public class GameController : MonoBehaviour
 
         QualitySettings.SetQualityLevel(GameController.instance.settingValues["quality"].GetInt());
 
-        if (GameController.instance.settingValues["resolution"].GetInt() != -1)
+        if (GameController.instance.settingValues["resolution"].GetInt() != -1 && GameController.instance.settingValues["resolution"].GetInt() < Screen.resolutions.Length)
         {
             Screen.SetResolution(Screen.resolutions[GameController.instance.settingValues["resolution"].GetInt()].width, Screen.resolutions[GameController.instance.settingValues["resolution"].GetInt()].height, Screen.fullScreen);
         }
