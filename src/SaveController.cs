@@ -522,9 +522,11 @@ public class SaveController : MonoBehaviour {
 		string stringKey = GetProfileLastSceneKey (currentProfileId);
 		BayatGames.SaveGameFree.SaveGame.Save<string> (stringKey, SceneManager.GetActiveScene ().name);
 
-		BayatGames.SaveGameFree.SaveGame.Save<Vector3> (GetProfilePlayerPositionKey (currentProfileId), PlayerController.instance.GetPlayerPosition ());
-		BayatGames.SaveGameFree.SaveGame.Save<Vector3> (GetProfilePlayerVehiclePositionKey (currentProfileId), PlayerController.instance.GetPlayerVehiclePosition ());
-		BayatGames.SaveGameFree.SaveGame.Save<Vector3> (GetProfilePlayerVehicleRotationKey (currentProfileId), PlayerController.instance.GetPlayerVehicleRotation ());
+		if (PlayerController.instance != null) {
+			BayatGames.SaveGameFree.SaveGame.Save<Vector3> (GetProfilePlayerPositionKey (currentProfileId), PlayerController.instance.GetPlayerPosition ());
+			BayatGames.SaveGameFree.SaveGame.Save<Vector3> (GetProfilePlayerVehiclePositionKey (currentProfileId), PlayerController.instance.GetPlayerVehiclePosition ());
+			BayatGames.SaveGameFree.SaveGame.Save<Vector3> (GetProfilePlayerVehicleRotationKey (currentProfileId), PlayerController.instance.GetPlayerVehicleRotation ());
+		}
 
 		SavePlayerData playerData = new SavePlayerData ();
 		playerData.cash = PlayerInventory.cash;
@@ -1018,7 +1020,7 @@ public class SaveController : MonoBehaviour {
 		}
 		foreach(VehicleSkinAsset vehicleSkinAsset in GameController.instance.vehicleSkinAssets)
 		{
-			vehicleSkinAsset.isBought = false;
+			vehicleSkinAsset.isBought = vehicleSkinAsset.isBoughtOnDefault;
 		}
 		foreach(HouseLocationAsset asset in GameController.instance.housesLocationAssets)
 		{
