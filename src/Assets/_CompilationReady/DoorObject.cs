@@ -703,8 +703,6 @@ public class DoorObject : HintedObject
             {
                 if (playSound)
                 {
-                    if (allowSlowOpen)
-                    {
 
                         if (customCloseSound != null)
                         {
@@ -723,10 +721,10 @@ public class DoorObject : HintedObject
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
                             }
                         }
-                    }
                 }
                     
                 opened = false;
+                CancelInvoke("CloseLater");
                 if (animator != null)
                 {
                     animator.SetBool("openDoor", false);
