@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
@@ -52,6 +53,19 @@ public class HomeTests : NoExceptions
         Assert.Contains(Site + "JobsForum/hintElementSpot/Job(Clone)/acceptedText/Text: Accepted", screen);
         Assert.Contains("Canvas/Hud/HintHud/hintTitleText: Job Accepted", screen);
         Assert.True(OakHint(1).isKnown);
+    }
+
+    [Fact]
+    public void JobsStayInReachAfterSwitchingToAShorterLocation()
+    {
+        Start();
+        foreach (HouseHintAsset job in Data.houses.SelectMany(h => h.hintAssets).Where(h => h.hintType == HouseHintAsset.HintTypes.Request)) job.isPurchasable = true;
+        HouseHintAsset mill = Data.houses.Find(h => h.name == "7 Mill Lane").hintAssets[0];
+        mill.hintType = HouseHintAsset.HintTypes.Request;
+        mill.isPurchasable = mill.isKnown = true;
+        OpenWebsite("Jobs");
+        Run("axis Look Vertical -1 0.1", "wait 0.1", "axis Look Vertical -1 0.1", "wait 0.1", "click " + Site + "JobsForum/locationTabSpot/LocationTab(Clone)");
+        Assert.Contains("Job(Clone)/hintText: Dogs in the yard", Run("axis Look Vertical 1 0.1", "wait 0.1", "screen"));
     }
 
     [Fact]

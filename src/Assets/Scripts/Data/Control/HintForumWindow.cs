@@ -330,6 +330,7 @@ public class HintForumWindow : CanvasWindow
     private void RefreshItemList()
     {
         allButtons.Clear();
+        elementIndex = 0;
 
         if (isJobs == false)
         {
