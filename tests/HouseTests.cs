@@ -128,6 +128,9 @@ public class HouseTests : NoExceptions
         Assert.Contains(hint + "E", Run("wait 1.5", "walk 1 0 2", "axis Look Horizontal 0.5 0.1", "look House/Watch", "screen"));
         Assert.Contains(hint + "X", Run("gamepad", "axis Look Horizontal 0.5 0.1", "look House/Watch", "screen"));
         Assert.Contains(hint + "E", Run("mouse 0", "screen"));
+        Run("axis Look Horizontal 0.5 0.1");
+        InfoCursorHud.instance.SetKeysRow1("Flashlight", "Flashlight", string.Empty);  // an action the pad has no button for
+        Assert.Equal(string.Empty, InfoCursorHud.instance.keyButton.GetComponent<KeyButtonUi>().keyText.text);
     }
 
     [Fact]

@@ -70,6 +70,7 @@ public class KeyButtonUi : MonoBehaviour
         if (GameController.instance.isGamepad)
         {
             this.keyText.text = string.Empty;
+            this.buttonImage.GetComponent<Image>().sprite = null;
             if (!isNegativeOnly && !isPositiveOnly)
             {
                 //check if axis
@@ -85,16 +86,16 @@ public class KeyButtonUi : MonoBehaviour
 
             if (this.keyText.text == string.Empty)
             {
-                if (!isPositiveOnly && !isNegativeOnly && GameController.player.controllers != null && GameController.player.controllers.maps != null && GameController.player.controllers.maps.GetFirstButtonMapWithAction(localFunctionName) != null)
+                if (!isPositiveOnly && !isNegativeOnly && GameController.player.controllers != null && GameController.player.controllers.maps != null && GameController.player.controllers.maps.GetFirstButtonMapWithAction(ControllerType.Joystick, localFunctionName) != null)
                 {
-                    this.keyText.text = GameController.player.controllers.maps.GetFirstButtonMapWithAction(localFunctionName).elementIdentifierName;
-                    this.buttonImage.GetComponent<Image>().sprite = InputController.GetButtonImage(GameController.player.controllers.maps.GetFirstButtonMapWithAction(localFunctionName).elementIdentifierName);
+                    this.keyText.text = GameController.player.controllers.maps.GetFirstButtonMapWithAction(ControllerType.Joystick, localFunctionName).elementIdentifierName;
+                    this.buttonImage.GetComponent<Image>().sprite = InputController.GetButtonImage(GameController.player.controllers.maps.GetFirstButtonMapWithAction(ControllerType.Joystick, localFunctionName).elementIdentifierName);
                 }
                 else
-                    if (!isPositiveOnly && !isNegativeOnly && GameController.player.controllers != null && GameController.player.controllers.maps != null && GameController.player.controllers.maps.GetFirstElementMapWithAction(localFunctionName) != null)
+                    if (!isPositiveOnly && !isNegativeOnly && GameController.player.controllers != null && GameController.player.controllers.maps != null && GameController.player.controllers.maps.GetFirstElementMapWithAction(ControllerType.Joystick, localFunctionName) != null)
                 {
-                    this.keyText.text = GameController.player.controllers.maps.GetFirstElementMapWithAction(localFunctionName).elementIdentifierName;
-                    this.buttonImage.GetComponent<Image>().sprite = InputController.GetButtonImage(GameController.player.controllers.maps.GetFirstElementMapWithAction(localFunctionName).elementIdentifierName);
+                    this.keyText.text = GameController.player.controllers.maps.GetFirstElementMapWithAction(ControllerType.Joystick, localFunctionName).elementIdentifierName;
+                    this.buttonImage.GetComponent<Image>().sprite = InputController.GetButtonImage(GameController.player.controllers.maps.GetFirstElementMapWithAction(ControllerType.Joystick, localFunctionName).elementIdentifierName);
                 }
                 else
                 {
