@@ -142,7 +142,7 @@ public class KeyButtonUi : MonoBehaviour
             {
 				this.keyText.text = GameController.player.controllers.maps.GetFirstButtonMapWithAction(ControllerType.Mouse, localFunctionName).elementIdentifierName;
 
-				if (GameController.player.controllers.maps.GetFirstButtonMapWithAction(functionName).elementIdentifierName.Length > 3) {
+				if (GameController.player.controllers.maps.GetFirstButtonMapWithAction(ControllerType.Mouse, localFunctionName).elementIdentifierName.Length > 3) {
 					this.buttonImage.GetComponent<Image> ().sprite = InputController.GetButtonImage (GameController.player.controllers.maps.GetFirstButtonMapWithAction (ControllerType.Mouse, localFunctionName).elementIdentifierName);
 				}
             }
