@@ -134,6 +134,11 @@ public class MainMenuTests : NoExceptions
         string screen = Run("click " + Menu + "Credits/Close", "screen");
         Assert.DoesNotContain("Credits/Text: Real House Robbery", screen);
         Assert.Contains(Menu + "ProfileSelect/Profile0/Name: new profile", screen);
+        Run("click " + Menu + "ExitGame", "click Canvas/Question/Cancel");
+        GameController.ngPlusMessagePending = true;  // as the story's last cutscene leaves it
+        Assert.Contains("Canvas/Question/Title: New Game Plus", Run("wait 0.1", "screen"));
+        Run("click Canvas/Question/OK");
+        Assert.False(Engine.quitRequested);
         Run("click " + Menu + "ExitGame");
         Assert.False(Engine.quitRequested);
         Run("click Canvas/Question/OK");

@@ -36,6 +36,7 @@ public class QuestionCanvasWindow : CanvasWindow
     public void OpenConfirmWindow(string ntitleText, string ndescText)
     {
         OpenWindow();
+        returnObject = null;
         titleText.text = ntitleText;
         descText.text = ndescText;
         cancelButton.SetActive(false);
