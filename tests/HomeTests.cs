@@ -88,6 +88,17 @@ public class HomeTests : NoExceptions
     }
 
     [Fact]
+    public void ANewGamePlusToolIsNeitherListedNorSelectedInANormalGame()
+    {
+        Start();
+        PlayerInventory.cash = 100;
+        Data.shopTools[0].onlyOnNGPlus = true;
+        OpenWebsite("Tools");
+        Assert.Contains(Site + "ToolsShop/itemNameText: Advanced lockpick", Run("click " + Site + "ToolsShop/buyButton", "screen"));
+        Assert.Empty(PlayerInventory.itemsList);
+    }
+
+    [Fact]
     public void SellingToTheWantedList()
     {
         Start();

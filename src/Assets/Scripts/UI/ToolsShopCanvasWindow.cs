@@ -254,6 +254,10 @@ public class ToolsShopCanvasWindow : CanvasWindow
         List<PlayerInventory.InventoryItem> list = new List<PlayerInventory.InventoryItem>();
         foreach (ItemAsset itemAsset in GameController.instance.toolsForShopAssets)
         {
+            if (itemAsset.onlyOnNGPlus && !GameController.isNewGamePlus)
+            {
+                continue;
+            }
             PlayerInventory.InventoryItem inventoryItem = new PlayerInventory.InventoryItem(itemAsset, 100f, "shoptool" + Random.Range(100000, 999999), string.Empty);
             list.Add(inventoryItem);
             this.currentButton = this.itemButtons[0];
