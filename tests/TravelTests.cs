@@ -113,6 +113,16 @@ public class TravelTests : NoExceptions
     }
 
     [Fact]
+    public void HideoutShopLeavesOutNewGamePlusFurnitureInANormalGame()
+    {
+        Load("hideout_scene", new SaveController.SavePlayerData { cash = 1000, level = 22 }, Vector3.zero);
+        Data.furniture[0].onlyOnNGPlus = true;
+        string shop = "Canvas/Pause/HouseRipoff/";
+        Assert.Contains(shop + "itemNameText: Bookshelf", Play.Run("walk -1 0 1", "look Laptop", "press FunctionE", "click " + shop + "buyButton", "screen"));
+        Assert.Equal(800, PlayerInventory.cash);
+    }
+
+    [Fact]
     public void PaintInHandPapersAHideoutWall()
     {
         Load("hideout_scene", new SaveController.SavePlayerData { level = 22 }, new Vector3(-3f, 0f, 3.5f), Bag("Blue paint"));

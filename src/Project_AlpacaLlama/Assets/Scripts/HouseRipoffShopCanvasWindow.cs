@@ -434,6 +434,8 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
 
         foreach (ItemAsset asset in itemAssets)
         {
+            if (asset.onlyOnNGPlus && !GameController.isNewGamePlus) continue;
+
             //Spawns the InventoryItem spawns it in the shopcontroller so we can create postions are prices
             PlayerInventory.InventoryItem newItem = new PlayerInventory.InventoryItem(asset, 100f, "houseripoff" + Random.Range(100000, 999999), string.Empty);
             items.Add(newItem);
