@@ -146,7 +146,7 @@ public class CircleUiController : MonoBehaviour
 
         circle.Close();
 
-        if (circle != null)
+        if (circle.SelectedSegment != null)
         {
             if (circle.SelectedSegment.GetComponent<CircleUIElement>().slotId == 0)
             {
