@@ -17,8 +17,6 @@ public class ConsoleHud : MonoBehaviour
     {
         iField.gameObject.SetActive(false);
         isConsoleVisible = false;
-
-        SteamController.instance.RaportAchievement("ACHEQUIPMENT");
     }
 
     private void Update()
