@@ -28,6 +28,7 @@ public class ConsoleHud : MonoBehaviour
             {
                 iField.text = string.Empty;
                 iField.gameObject.SetActive(false);
+                isConsoleVisible = false;
             }
             return;
         }
