@@ -98,7 +98,7 @@ public class LoadingController : MonoBehaviour
 					tutorialImage.sprite = current.loadingSprite;
 			
 				} else {
-					tutorialImage.enabled = true;
+					tutorialImage.enabled = false;
 				}
 			} else {
 				tutorialNameText.text = string.Empty;
