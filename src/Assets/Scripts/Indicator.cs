@@ -13,8 +13,12 @@ public class Indicator : MonoBehaviour {
     public GameObject unmaskedParent;
     public GameObject maskedParent;
     public Vector3 objectPoolPos;
-    private Vector3 screenCenter = new Vector3(Screen.width,Screen.height,0f)  * .5f;
+    private Vector3 screenCenter;
     private Vector3 vel;
+
+    void Awake () {
+        screenCenter = new Vector3(Screen.width,Screen.height,0f)  * .5f;
+    }
 
 	void LateUpdate () {
         if (targetGameObject == null) {
