@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
@@ -55,6 +56,19 @@ public class HomeTests : NoExceptions
     }
 
     [Fact]
+    public void JobsStayInReachAfterSwitchingToAShorterLocation()
+    {
+        Start();
+        foreach (HouseHintAsset job in Data.houses.SelectMany(h => h.hintAssets).Where(h => h.hintType == HouseHintAsset.HintTypes.Request)) job.isPurchasable = true;
+        HouseHintAsset mill = Data.houses.Find(h => h.name == "7 Mill Lane").hintAssets[0];
+        mill.hintType = HouseHintAsset.HintTypes.Request;
+        mill.isPurchasable = mill.isKnown = true;
+        OpenWebsite("Jobs");
+        Run("axis Look Vertical -1 0.1", "wait 0.1", "axis Look Vertical -1 0.1", "wait 0.1", "click " + Site + "JobsForum/locationTabSpot/LocationTab(Clone)");
+        Assert.Contains("Job(Clone)/hintText: Dogs in the yard", Run("axis Look Vertical 1 0.1", "wait 0.1", "screen"));
+    }
+
+    [Fact]
     public void BuyingThiefToolsInTheToolsShop()
     {
         Start();
@@ -71,6 +85,17 @@ public class HomeTests : NoExceptions
         string screen = Run(tool, "click " + shop + "buyButton", "screen");
         Assert.Contains("Canvas/Question/Desc: Inventory full!", screen);
         Assert.Equal(50, PlayerInventory.cash);
+    }
+
+    [Fact]
+    public void ANewGamePlusToolIsNeitherListedNorSelectedInANormalGame()
+    {
+        Start();
+        PlayerInventory.cash = 100;
+        Data.shopTools[0].onlyOnNGPlus = true;
+        OpenWebsite("Tools");
+        Assert.Contains(Site + "ToolsShop/itemNameText: Advanced lockpick", Run("click " + Site + "ToolsShop/buyButton", "screen"));
+        Assert.Empty(PlayerInventory.itemsList);
     }
 
     [Fact]
