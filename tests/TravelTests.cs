@@ -146,4 +146,17 @@ public class TravelTests : NoExceptions
         Assert.Equal("scene: house profile: 0 cash: 0 level: 2 position: (0.00, 0.00, 0.00)\n", Play.Run("scene"));
         Assert.Equal(87, SaveGame.Load<SaveController.SavePlayerData>("Profile_0/playerdata").experience);
     }
+
+    [Fact]
+    public void LootWorthNoExperienceStillDoesTheRequestItFulfils()
+    {
+        var camera = new SaveController.SaveItem("camera1", new Vector3(11f, 1f, -9f), Vector3.zero, false, 100f, "Camera", "neighborhood1", "", "");
+        Load("neighborhood1", new SaveController.SavePlayerData { level = 1 }, new Vector3(11f, 0f, -10.5f), camera);
+        var asset = Data.items.Find(i => i.name == "Camera");
+        Data.Set(asset, "baseExp", 0f);
+        var request = asset.itemPrefab.GetComponent<ItemObject>().houseHintAsset = Data.deliveries.Keys.First();
+        Play.Run("look Camera(Clone)", "press FunctionE", "walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Home", "wait 4");
+        Assert.True(request.isDone);
+        Assert.Equal(150, PlayerInventory.cash);
+    }
 }

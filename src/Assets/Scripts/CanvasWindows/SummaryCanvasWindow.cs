@@ -127,30 +127,30 @@ public class SummaryCanvasWindow : CanvasWindow
 						totalExp += exp;
                         barExp = exp;
 					}
+				}
 
-					if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset != null)
+				if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset != null)
+				{
+					if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.isDoable)
 					{
-						if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.isDoable)
-						{
-                            if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.isStoryQuest)
-                            {
-                                newItem.GetComponent<SummaryListUiElement>().itemName.color = new Color(1, 1, 0);
-                            }
-                            else
-                            {
-                                newItem.GetComponent<SummaryListUiElement>().itemName.color = new Color(0, 1, 0);
-                            }
+                        if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.isStoryQuest)
+                        {
+                            newItem.GetComponent<SummaryListUiElement>().itemName.color = new Color(1, 1, 0);
+                        }
+                        else
+                        {
+                            newItem.GetComponent<SummaryListUiElement>().itemName.color = new Color(0, 1, 0);
+                        }
 
-							item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.SetToDone();
-							if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.hintType == HouseHintAsset.HintTypes.Request)
-							{
-								reward = item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.hintPrice;
-								hasRequestDone = true;
-							}
-							else
-							{
-								hasHintDone = true;
-							}
+						item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.SetToDone();
+						if (item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.hintType == HouseHintAsset.HintTypes.Request)
+						{
+							reward = item.itemAsset.itemPrefab.GetComponent<ItemObject>().houseHintAsset.hintPrice;
+							hasRequestDone = true;
+						}
+						else
+						{
+							hasHintDone = true;
 						}
 					}
 				}
