@@ -91,6 +91,18 @@ public class HomeTests : NoExceptions
         Assert.DoesNotContain(auction, screen);
     }
 
+    [Fact]
+    public void BrowsingTheWantedListOfAnotherCategory()
+    {
+        Start();
+        var single = ScriptableObject.CreateInstance<AuctionAsset>();
+        single.auctionType = ScriptableObject.CreateInstance<AuctionTypeAsset>();
+        single.items.Add(new AuctionAsset.AuctionItem { itemAsset = Data.items.Find(i => i.name == "Watch") });
+        GameController.instance.auctionsList.Add(single);
+        OpenWebsite("Wanted");
+        Run("axis Look Horizontal 1 0.1", "wait 0.1", "click " + Site + "Auctions/auctionTypeSpot/AuctionType(Clone)#2", "axis Look Horizontal -1 0.1");
+    }
+
     static string Saved(string id) => BayatGames.SaveGameFree.SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Find(i => i.id == id)?.storagedIn;
 
     [Fact]

@@ -293,6 +293,7 @@ public class AuctionCanvasWindow : CanvasWindow
             Destroy(button);
         }
         auctionButtons.Clear();
+        elementTimeIndex = 0;
 
         foreach (AuctionAsset auction in GameController.instance.auctionsList)
         {
