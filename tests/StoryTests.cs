@@ -95,6 +95,15 @@ public class StoryTests : NoExceptions
     }
 
     [Fact]
+    public void TheJournalOpensOnAPlaceWithKnownHouses()
+    {
+        Home(4);
+        Data.houses.Find(h => h.name == "7 Mill Lane").hintAssets[0].isKnown = true;
+        string screen = Run("wait 1", "press FunctionESC", "click Canvas/Pause/Menu/NotesTab", "screen");
+        Assert.Contains("Notes/houseButtonSpot/House(Clone)/houseName: 7 Mill Lane", screen);
+    }
+
+    [Fact]
     public void TheGarageCutscenePlaysAndEndsWithTheStoryDoneAndNewGamePlusUnlocked()
     {
         Home(3);

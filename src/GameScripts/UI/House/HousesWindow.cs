@@ -606,7 +606,7 @@ public class HousesWindow : CanvasWindow
 
         if (currentLocation == null)
         {
-            currentLocation = GameController.instance.housesLocationAssets[0];
+            currentLocation = GameController.instance.housesLocationAssets.Find(haLoc => GameController.instance.housesAssets.Exists(ha => ha.houseLocationAsset == haLoc && ha.IsKnown)) ?? GameController.instance.housesLocationAssets[0];
         }
 
         foreach (HouseLocationAsset haLoc in GameController.instance.housesLocationAssets)
