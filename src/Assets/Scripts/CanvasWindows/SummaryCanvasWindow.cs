@@ -197,6 +197,10 @@ public class SummaryCanvasWindow : CanvasWindow
                         totalWorth += itemToSlot.itemObject.itemAsset.GetPrice();
 
                         int exp = (int)itemToSlot.itemObject.itemAsset.GetExp();
+                        if (GameController.isNewGamePlus)
+                        {
+                            exp = 0;
+                        }
 
                         if (!PlayerInventory.instance.WasItemStolen(itemToSlot.itemObject.GetComponent<UniqueId>().uniqueId))
                         {
