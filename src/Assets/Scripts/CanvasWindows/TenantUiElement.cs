@@ -83,7 +83,7 @@ public class TenantUiElement : MonoBehaviour
         foreach(CursorOverPreviewImage marker in hourMarkers)
         {
             string am = "am";
-            int hour = ii;
+            int hour = ii == 0 ? 12 : ii;
             if (ii > 12)
             {
                 hour = ii - 12;
