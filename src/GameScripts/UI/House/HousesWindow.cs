@@ -329,7 +329,7 @@ public class HousesWindow : CanvasWindow
             }
         }
 
-        float posOfItem = index / houseButtons.Count;
+        float posOfItem = index / Mathf.Max(1, houseButtons.Count - 1);
         scrollRect.verticalNormalizedPosition = 1 - posOfItem;
 
         yield return null;
