@@ -150,7 +150,7 @@ public class AuctionCanvasWindow : CanvasWindow
                 }
             }
 
-            if (GameController.player.GetButtonDown("SpecialFunction") && currentButton.GetComponent<AuctionButton>().sellButton.activeSelf)
+            if (GameController.player.GetButtonDown("SpecialFunction") && currentButton != null && currentButton.GetComponent<AuctionButton>().sellButton.activeSelf)
             {
                 currentButton.GetComponent<AuctionButton>().OnSell();
                 if (auctionButtons.Count >= 1)
