@@ -149,14 +149,14 @@ public class AuctionCanvasWindow : CanvasWindow
                     currentAuctionTypeButton = currentAuctionTypeButton.GetComponent<Button>().FindSelectableOnUp().gameObject;
                 }
             }
+        }
 
-            if (GameController.player.GetButtonDown("SpecialFunction") && currentButton != null && currentButton.GetComponent<AuctionButton>().sellButton.activeSelf)
+        if (GameController.player.GetButtonDown("SpecialFunction") && currentButton != null && currentButton.GetComponent<AuctionButton>().sellButton.activeSelf)
+        {
+            currentButton.GetComponent<AuctionButton>().OnSell();
+            if (auctionButtons.Count >= 1)
             {
-                currentButton.GetComponent<AuctionButton>().OnSell();
-                if (auctionButtons.Count >= 1)
-                {
-                    currentButton = auctionButtons[0];
-                }
+                currentButton = auctionButtons[0];
             }
         }
 
