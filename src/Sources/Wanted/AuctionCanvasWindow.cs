@@ -330,6 +330,8 @@ public class AuctionCanvasWindow : CanvasWindow
         {
             if (!loadedAuctionTypes.Contains(auction.auctionType))
             {
+                if (auction.onlyOnNewGamePlus && !GameController.isNewGamePlus) continue;
+
                 loadedAuctionTypes.Add(auction.auctionType);
             }
         }
@@ -367,8 +369,8 @@ public class AuctionCanvasWindow : CanvasWindow
         if (loadedAuctionTypes.Count > 0)
         {
             SelectItem(loadedAuctionTypes[0]);
+            currentAuctionTypeButton = auctionTypeButtons[0];
         }
-        currentAuctionTypeButton = auctionTypeButtons[0];
     }
 
     void ChangeLayerRecursively(Transform trans, int layer)
