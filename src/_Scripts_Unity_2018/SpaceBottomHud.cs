@@ -44,7 +44,7 @@ public class SpaceBottomHud : MonoBehaviour
             {
                 if (PlayerController.instance.isPoliceIncoming)
                 {
-                    TranslationController.Gt("Cant sleep");
+                    SuspiciousnessInfoHud.instance.RaportSuspiciousness(TranslationController.Gt("Cant sleep"));
                     return;
                 }
                 if (PlayerController.currentControllableVehicle != null)
