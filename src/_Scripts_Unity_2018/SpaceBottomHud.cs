@@ -21,7 +21,7 @@ public class SpaceBottomHud : MonoBehaviour
     {
         if (PlayerController.instance.isPoliceIncoming)
         {
-            TranslationController.Gt("Cant sleep");
+            SuspiciousnessInfoHud.instance.RaportSuspiciousness(TranslationController.Gt("Cant sleep"));
             return;
         }
 
