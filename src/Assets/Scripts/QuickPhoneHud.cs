@@ -52,8 +52,8 @@ public class QuickPhoneHud : MonoBehaviour
         {
             index++;    
             Debug.Log("z1");
-            ShowCurrentDialogText();
             hideTime = Time.time + 8;
+            ShowCurrentDialogText();
         }
         else
         {
@@ -86,8 +86,8 @@ public class QuickPhoneHud : MonoBehaviour
             {
                 index++;
                 Debug.Log("z1");
-                ShowCurrentDialogText();
                 hideTime = Time.time + 8;
+                ShowCurrentDialogText();
                 Instantiate(phonenextSound);
             }
             else
