@@ -52,6 +52,8 @@ public class InfoCursorHud : MonoBehaviour
     this.rightInfoText.text = string.Empty;
     this.screwsImg.SetActive(false);
     this.trashImg.SetActive(false);
+    this.starFav.SetActive(false);
+    this.bonusExp.SetActive(false);
     this.reqSkillContainer.gameObject.SetActive(false);
     this.reqItemContainer.gameObject.SetActive(false);
     this.transparency = 1f;
