@@ -281,6 +281,7 @@ public class InfoCursorHud : MonoBehaviour
     }
     else
       this.interactKeysText.text = string.Empty;
+    this.keysBg.enabled = this.interactKeysText.text != string.Empty;
   }
 
   public void SetKeysRow2(string text1, string function1, string holdText)
