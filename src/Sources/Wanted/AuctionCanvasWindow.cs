@@ -149,14 +149,14 @@ public class AuctionCanvasWindow : CanvasWindow
                     currentAuctionTypeButton = currentAuctionTypeButton.GetComponent<Button>().FindSelectableOnUp().gameObject;
                 }
             }
+        }
 
-            if (GameController.player.GetButtonDown("SpecialFunction") && currentButton.GetComponent<AuctionButton>().sellButton.activeSelf)
+        if (GameController.player.GetButtonDown("SpecialFunction") && currentButton != null && currentButton.GetComponent<AuctionButton>().sellButton.activeSelf)
+        {
+            currentButton.GetComponent<AuctionButton>().OnSell();
+            if (auctionButtons.Count >= 1)
             {
-                currentButton.GetComponent<AuctionButton>().OnSell();
-                if (auctionButtons.Count >= 1)
-                {
-                    currentButton = auctionButtons[0];
-                }
+                currentButton = auctionButtons[0];
             }
         }
 
@@ -293,6 +293,7 @@ public class AuctionCanvasWindow : CanvasWindow
             Destroy(button);
         }
         auctionButtons.Clear();
+        elementTimeIndex = 0;
 
         foreach (AuctionAsset auction in GameController.instance.auctionsList)
         {
@@ -329,6 +330,8 @@ public class AuctionCanvasWindow : CanvasWindow
         {
             if (!loadedAuctionTypes.Contains(auction.auctionType))
             {
+                if (auction.onlyOnNewGamePlus && !GameController.isNewGamePlus) continue;
+
                 loadedAuctionTypes.Add(auction.auctionType);
             }
         }
@@ -366,8 +369,8 @@ public class AuctionCanvasWindow : CanvasWindow
         if (loadedAuctionTypes.Count > 0)
         {
             SelectItem(loadedAuctionTypes[0]);
+            currentAuctionTypeButton = auctionTypeButtons[0];
         }
-        currentAuctionTypeButton = auctionTypeButtons[0];
     }
 
     void ChangeLayerRecursively(Transform trans, int layer)

@@ -52,6 +52,8 @@ public class InfoCursorHud : MonoBehaviour
     this.rightInfoText.text = string.Empty;
     this.screwsImg.SetActive(false);
     this.trashImg.SetActive(false);
+    this.starFav.SetActive(false);
+    this.bonusExp.SetActive(false);
     this.reqSkillContainer.gameObject.SetActive(false);
     this.reqItemContainer.gameObject.SetActive(false);
     this.transparency = 1f;
@@ -279,6 +281,7 @@ public class InfoCursorHud : MonoBehaviour
     }
     else
       this.interactKeysText.text = string.Empty;
+    this.keysBg.enabled = this.interactKeysText.text != string.Empty;
   }
 
   public void SetKeysRow2(string text1, string function1, string holdText)
