@@ -17,6 +17,8 @@ public class ConsoleHud : MonoBehaviour
     {
         iField.gameObject.SetActive(false);
         isConsoleVisible = false;
+
+        SteamController.instance.RaportAchievement("ACHEQUIPMENT");
     }
 
     private void Update()
