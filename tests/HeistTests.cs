@@ -126,6 +126,12 @@ public class HeistTests : NoExceptions
         Assert.Equal(0, PlayerController.instance.isPoliceStars);
         Assert.DoesNotContain("PoliceArrivesHud", screen);
         Assert.Contains("windows: Hud", screen);
+        // Where no policeman is, police that arrive while the player is seen break no frame.
+        Play.Start("house");
+        PlayerController.instance.isPoliceStars = 2;
+        PlayerController.instance.CallPolice(0.5f);
+        PlayerController.instance.visibleByOthersTime = Time.time + 5f;
+        Play.Run("wait 1");
     }
 
     [Fact]

@@ -572,7 +572,7 @@ public class PlayerController : MonoBehaviour {
 						}
 					}
 				}
-				if(visibleByOthersTime > Time.time&&policeman.gameObject.activeSelf==true){
+				if(visibleByOthersTime > Time.time&&policeman != null&&policeman.gameObject.activeSelf==true){
 					policeman.RecalculatePoliceWaypoints ();
 				}
 			}
