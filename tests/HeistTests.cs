@@ -106,6 +106,13 @@ public class HeistTests : NoExceptions
         Assert.True(seen > 20f);
         Play.Run("walk 6.5 0 40", "wait 1");
         Assert.True(tenant.alertAmount < seen);
+        // Once he has slept and woken, he sees as far as before.
+        tenant.animator.Play("Sleeping");
+        Play.Run("walk 6.5 0 32.8", "wait 0.2");
+        tenant.animator.Play("Idle");
+        seen = tenant.alertAmount;
+        Play.Run("wait 0.5");
+        Assert.True(tenant.alertAmount > seen + 10f);
     }
 
     [Fact]

@@ -757,6 +757,10 @@ public class ThiefDetectorObject : MonoBehaviour
                             {
                                 maxDistance = 3;
                             }
+                            else
+                            {
+                                maxDistance = 20;
+                            }
                             //NPC SEEING IN SLEEP
                             if (humanAiObject.animator.GetCurrentAnimatorStateInfo(0).IsName("Sleeping Idle") || humanAiObject.animator.GetCurrentAnimatorStateInfo(0).IsName("Sleeping"))
                             {
