@@ -133,6 +133,13 @@ public class HeistTests : NoExceptions
         Assert.Equal(0, PlayerController.instance.isPoliceStars);
         Assert.DoesNotContain("PoliceArrivesHud", screen);
         Assert.Contains("windows: Hud", screen);
+        // Seen by the policeman for a moment, twice: he tasers him only at a long enough look.
+        Start(12, "wait 1", seen, "wait 1.5", "walk 100 0 -100", "wait 20");
+        var cop = PlayerController.instance.policeman.transform;
+        string near() => "walk " + (cop.position.x + 2f).ToString(CultureInfo.InvariantCulture) + " 0 " + cop.position.z.ToString(CultureInfo.InvariantCulture);
+        Play.Run(near(), "wait 0.3", "walk 100 0 -100", "wait 1");
+        Play.Run(near(), "wait 0.3");
+        Assert.NotEqual(GameStatesController.States.GameOver, GameStatesController.state);
         // Where no policeman is, police that arrive while the player is seen break no frame.
         Play.Start("house");
         PlayerController.instance.isPoliceStars = 2;

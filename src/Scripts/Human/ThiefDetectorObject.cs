@@ -126,6 +126,7 @@ public class ThiefDetectorObject : MonoBehaviour
     }
 
     float freezeTime;
+    int freezeFrame;
 
     float hasGunCharge;
 
@@ -182,6 +183,11 @@ public class ThiefDetectorObject : MonoBehaviour
                                         {
                                             if ((MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle != null && (Vector3.Distance(MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.transform.position - MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.transform.right, humanAiObject.transform.position) < 2.5f)) || (PlayerController.currentControllableVehicle == null && MinigamesContainer.instance.currentMinigame == null) || (PlayerController.currentControllableVehicle != null && PlayerController.currentControllableVehicle.speed < 3 && Vector3.Distance(PlayerController.currentControllableVehicle.mainVehicle.transform.position - PlayerController.currentControllableVehicle.mainVehicle.transform.right, humanAiObject.transform.position) < 2.5f))
                                             {
+                                                if (freezeFrame != Time.frameCount - 1)
+                                                {
+                                                    freezeTime = 0;
+                                                }
+                                                freezeFrame = Time.frameCount;
                                                 freezeTime += Time.deltaTime;
                                                 if (PlayerController.currentControllableVehicle != null && !PlayerController.currentControllableVehicle.openOnExitDoor.opened)
                                                 {
