@@ -74,6 +74,11 @@ public class HouseTests : NoExceptions
         Assert.Equal("Watch", PlayerInventory.itemsList.Single().itemAsset.name);
         Run("press FunctionESC", "wait 1");
         Assert.Equal(0.15f, Find("Laptop(Clone)").transform.position.y, 0.01f);
+        // An item held out of the bag is not let go while it is in the TV, at a second try neither.
+        PlayerInventory.itemsList.Insert(0, new PlayerInventory.InventoryItem(Data.items.Find(i => i.name == "Figurine"), 100f, "f1", ""));
+        Run("press FunctionESC", "press Right", "press Right", "click " + Items + "holdButton", "wait 0.5", "walk 0 0 4", "look House/TV", "hold Function1 0.1", "wait 0.5", "hold Function1 0.1");
+        Assert.True(vp_ThiefGrab.holdingSomething);
+        Clear("ItemCategoryButton.Initialize");  // the game's own: Hold refreshes the list of the window it has just closed (ItemsCanvasWindow.cs:418)
     }
 
     [Fact]

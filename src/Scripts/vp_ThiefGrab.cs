@@ -420,11 +420,6 @@ public class vp_ThiefGrab : vp_Grab
             }
         }
         
-        if (gameObject.GetComponent<ItemObject>().tempBigItem)
-        {
-            Invoke("LateDrop", 0.1f);
-        }
-
         if (!stopAssing && onCollision > Time.time && !onTheWall)
         {
             if (gameObject.GetComponent<ItemObject>() != null)
@@ -443,6 +438,11 @@ public class vp_ThiefGrab : vp_Grab
                 && m_Player.Interactable.Get().GetComponent<ItemObject>().itemAsset.isWallpaper)
         {
             return;
+        }
+
+        if (gameObject.GetComponent<ItemObject>().tempBigItem)
+        {
+            Invoke("LateDrop", 0.1f);
         }
 
         holdingSomething = false;
