@@ -464,7 +464,7 @@ public class vp_ThiefGrab : vp_Grab
             
             if (gameObject.GetComponent<ItemObject>() != null)
             {
-                if (gameObject.GetComponent<ItemObject>().itemAsset.isBigItem)
+                if (gameObject.GetComponent<ItemObject>().itemAsset.isBigItem || gameObject.GetComponent<ItemObject>().tempBigItem)
                 {
                     MeshRenderer[] childrenObjectsMesh = gameObject.GetComponentsInChildren<MeshRenderer>();
                     if (GetComponentInChildren<BigItemCollision>() != null)
