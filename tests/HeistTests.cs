@@ -67,6 +67,11 @@ public class HeistTests : NoExceptions
         Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
         Assert.Contains("Canvas/Hud/PlayerHud/TimeHud/timeText: 11:1", screen);
         Assert.Contains("QuestHintHud/tenantRoutineSpot/Tenant(Clone)/currentWaypointText: Garden", screen);
+        // At 240 frames a second he walks there with his walking pace too.
+        Start(10.95f, "wait 4");
+        tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
+        for (int i = 0; i < 240; i++) Engine.Step(1f / 240f);
+        Assert.Equal(1f, tenant.animator.GetFloat("speed"));
     }
 
     [Fact]

@@ -273,7 +273,7 @@ public class HumanAIObject : AIPath
 		{
 			this.isAlerted = false;
 		}
-		this.realDeltaSpeed = Mathf.Abs((base.transform.position - this.oldPosition).magnitude) * Time.deltaTime * 60f;
+		this.realDeltaSpeed = Time.deltaTime > 0f ? Mathf.Abs((base.transform.position - this.oldPosition).magnitude) / Time.deltaTime / 60f : 0f;
 				speedIterationCounter++;
 		speedSum += realDeltaSpeed;
 		averageSpeed = Mathf.SmoothDamp(averageSpeed, Mathf.Abs(GetComponent<CharacterController>().velocity.magnitude), ref avgspd, 0.1f);
