@@ -258,7 +258,7 @@ public class HumanAIObject : AIPath
             this.renderers = new List<Renderer>();
             this.renderers.AddRange(this.gameObject.GetComponentsInChildren<Renderer>());
         }
-        else if (this.renderersOn != isOn)
+        if (this.renderersOn != isOn)
         {
             this.renderersOn = isOn;
             foreach (Renderer renderer in this.renderers)
