@@ -1093,7 +1093,10 @@ public class HumanAIObject : AIPath
                 }
                 this.openDelay = Time.time + 2f;
             }
-            this.openDelay = Time.time + Random.Range(0.1f, 0.5f);
+            else
+            {
+                this.openDelay = Time.time + Random.Range(0.1f, 0.5f);
+            }
         }
     }
     [System.Serializable]
