@@ -62,8 +62,8 @@ public class vp_ThiefInput : vp_FPInput
 		if (GameController.instance.isGamepad && wasAxisZero == false)
 		{
 
-			if (Mathf.Abs(player.GetAxis("Look Vertical")) < 0.04f || Mathf.Abs(player.GetAxis("Move Vertical")) < 0.04f
-				|| Mathf.Abs(player.GetAxis("Look Horizontal")) < 0.04f || Mathf.Abs(player.GetAxis("Move Horizontal")) < 0.04f)
+			if (Mathf.Abs(player.GetAxis("Look Vertical")) < 0.04f && Mathf.Abs(player.GetAxis("Move Vertical")) < 0.04f
+				&& Mathf.Abs(player.GetAxis("Look Horizontal")) < 0.04f && Mathf.Abs(player.GetAxis("Move Horizontal")) < 0.04f)
 			{
 				wasAxisZero = true;
 				PlayerController.instance.UnlockCursor();
