@@ -333,7 +333,7 @@ public class HeistTests : NoExceptions
         Assert.True(Object.FindObjectOfType<CashHudCar>().spawnedList[0].GetComponent<UnityEngine.UI.Image>().enabled);
         Assert.Empty(errors);
         SaveAndReturn();
-        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved TV into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:440)
+        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved TV into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:435)
         Assert.Equal("TV", Object.FindObjectOfType<CarBigItemSpot>().slotsList[0].itemObject.itemAsset.name);
     }
 

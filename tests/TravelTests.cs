@@ -64,7 +64,7 @@ public class TravelTests : NoExceptions
         Play.Run("look 9 Cedar Road/Inside/Camera", "press FunctionE", backDoor, open, "press FunctionE", "walk -2 0 17", "look 9 Cedar Road/Inside/Fridge", "press FunctionE",
             "walk 10 0 -9.7", trunk, "wait 1", "walk 12.5 0 -7.5", "look Van/Body/Map", "press FunctionE", "click Canvas/Pause/Travel/Pawn");
         Play.Run("wait 4", "press SpecialFunction", "wait 0.5", backDoor, open, "press FunctionE", "wait 1.5", trunk, "press FunctionE", "walk 2.5 0 1.5", "look BigItemSpot", "wait 1");
-        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved fridge into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:440)
+        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved fridge into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:435)
         Assert.Equal("Fridge(Clone)", Object.FindObjectOfType<BigItemPawnSpot>().slottedItem.name);
         string screen = Play.Run("walk 0 0 1.5", "look Counter", "press FunctionE", "screen");
         Assert.Contains("Canvas/Pause/Shop/itemsSpot/ShopItem(Clone)/itemName: Fridge", screen);
