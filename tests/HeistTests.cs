@@ -67,6 +67,11 @@ public class HeistTests : NoExceptions
         Assert.True(Vector3.Distance(tenant.transform.position, tenant.currentWaypoint.transform.position) < 0.5f);
         Assert.Contains("Canvas/Hud/PlayerHud/TimeHud/timeText: 11:1", screen);
         Assert.Contains("QuestHintHud/tenantRoutineSpot/Tenant(Clone)/currentWaypointText: Garden", screen);
+        // At 240 frames a second he walks there with his walking pace too.
+        Start(10.95f, "wait 4");
+        tenant = GameObject.Find(House + "Mr Cedar").GetComponent<HumanAIObject>();
+        for (int i = 0; i < 240; i++) Engine.Step(1f / 240f);
+        Assert.Equal(1f, tenant.animator.GetFloat("speed"));
     }
 
     [Fact]
@@ -106,6 +111,13 @@ public class HeistTests : NoExceptions
         Assert.True(seen > 20f);
         Play.Run("walk 6.5 0 40", "wait 1");
         Assert.True(tenant.alertAmount < seen);
+        // Once he has slept and woken, he sees as far as before.
+        tenant.animator.Play("Sleeping");
+        Play.Run("walk 6.5 0 32.8", "wait 0.2");
+        tenant.animator.Play("Idle");
+        seen = tenant.alertAmount;
+        Play.Run("wait 0.5");
+        Assert.True(tenant.alertAmount > seen + 10f);
     }
 
     [Fact]
@@ -126,6 +138,19 @@ public class HeistTests : NoExceptions
         Assert.Equal(0, PlayerController.instance.isPoliceStars);
         Assert.DoesNotContain("PoliceArrivesHud", screen);
         Assert.Contains("windows: Hud", screen);
+        // Seen by the policeman for a moment, twice: he tasers him only at a long enough look.
+        Start(12, "wait 1", seen, "wait 1.5", "walk 100 0 -100", "wait 20");
+        var cop = PlayerController.instance.policeman.transform;
+        string near() => "walk " + (cop.position.x + 2f).ToString(CultureInfo.InvariantCulture) + " 0 " + cop.position.z.ToString(CultureInfo.InvariantCulture);
+        Play.Run(near(), "wait 0.3", "walk 100 0 -100", "wait 1");
+        Play.Run(near(), "wait 0.3");
+        Assert.NotEqual(GameStatesController.States.GameOver, GameStatesController.state);
+        // Where no policeman is, police that arrive while the player is seen break no frame.
+        Play.Start("house");
+        PlayerController.instance.isPoliceStars = 2;
+        PlayerController.instance.CallPolice(0.5f);
+        PlayerController.instance.visibleByOthersTime = Time.time + 5f;
+        Play.Run("wait 1");
     }
 
     [Fact]
@@ -308,7 +333,7 @@ public class HeistTests : NoExceptions
         Assert.True(Object.FindObjectOfType<CashHudCar>().spawnedList[0].GetComponent<UnityEngine.UI.Image>().enabled);
         Assert.Empty(errors);
         SaveAndReturn();
-        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved TV into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:440)
+        Clear("vp_ThiefGrab.StopGrab");  // the game's own: loading the saved TV into the trunk sends StopGrab to an item never grabbed (vp_ThiefGrab.cs:435)
         Assert.Equal("TV", Object.FindObjectOfType<CarBigItemSpot>().slotsList[0].itemObject.itemAsset.name);
     }
 

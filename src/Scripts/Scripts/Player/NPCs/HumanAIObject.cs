@@ -258,7 +258,7 @@ public class HumanAIObject : AIPath
             this.renderers = new List<Renderer>();
             this.renderers.AddRange(this.gameObject.GetComponentsInChildren<Renderer>());
         }
-        else if (this.renderersOn != isOn)
+        if (this.renderersOn != isOn)
         {
             this.renderersOn = isOn;
             foreach (Renderer renderer in this.renderers)
@@ -273,7 +273,7 @@ public class HumanAIObject : AIPath
 		{
 			this.isAlerted = false;
 		}
-		this.realDeltaSpeed = Mathf.Abs((base.transform.position - this.oldPosition).magnitude) * Time.deltaTime * 60f;
+		this.realDeltaSpeed = Time.deltaTime > 0f ? Mathf.Abs((base.transform.position - this.oldPosition).magnitude) / Time.deltaTime / 60f : 0f;
 				speedIterationCounter++;
 		speedSum += realDeltaSpeed;
 		averageSpeed = Mathf.SmoothDamp(averageSpeed, Mathf.Abs(GetComponent<CharacterController>().velocity.magnitude), ref avgspd, 0.1f);
@@ -1093,7 +1093,10 @@ public class HumanAIObject : AIPath
                 }
                 this.openDelay = Time.time + 2f;
             }
-            this.openDelay = Time.time + Random.Range(0.1f, 0.5f);
+            else
+            {
+                this.openDelay = Time.time + Random.Range(0.1f, 0.5f);
+            }
         }
     }
     [System.Serializable]
