@@ -301,12 +301,12 @@ public class DoorObject : HintedObject
 
             if (doorLockType == DoorLockTypes.AdvancedKey || doorLockType == DoorLockTypes.HardKey)
             {
-                int cnow = UnityEngine.Random.Range(0, 2);
-                if (cnow == 0)
+                int lockTypeRoll = UnityEngine.Random.Range(0, 2);
+                if (lockTypeRoll == 0)
                 {
                     doorLockType = DoorLockTypes.HardKey;
                 }
-                if (cnow == 1)
+                if (lockTypeRoll == 1)
                 {
                     doorLockType = DoorLockTypes.AdvancedKey; ;
                 }
@@ -314,12 +314,12 @@ public class DoorObject : HintedObject
 
             else if (doorLockType == DoorLockTypes.SimpleKey)
             {
-                int cmup = UnityEngine.Random.Range(0, 2);
-                if (cmup == 1)
+                int lockTypeRoll = UnityEngine.Random.Range(0, 2);
+                if (lockTypeRoll == 1)
                 {
                     doorLockType = DoorLockTypes.HardKey;
                 }
-                if (cmup == 0)
+                if (lockTypeRoll == 0)
                 {
                     doorLockType = DoorLockTypes.SimpleKey;
                 }

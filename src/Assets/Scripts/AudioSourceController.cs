@@ -238,14 +238,14 @@ public class AudioSourceController : MonoBehaviour
 				audioSource.spread = 70f;
 				audioSource.minDistance = 11f;
 			}
-			float num = 1f;
+			float volumeFactor = 1f;
 			if (cockpitAffected && PlayerController.currentControllableVehicle != null && PlayerController.currentControllableVehicle.currentCamera != null && PlayerController.currentControllableVehicle.currentCamera.isInCockpit)
 			{
-				num = 0.7f;
+				volumeFactor = 0.7f;
 			}
 			if (cockpitAffected && MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() != null)
 			{
-				num = 0.7f;
+				volumeFactor = 0.7f;
 			}
 			if (isVoice)
 			{
@@ -261,7 +261,7 @@ public class AudioSourceController : MonoBehaviour
 			}
 			else
 			{
-				audioSource.volume = num * baseVolume * GameController.instance.settingValues["soundVolume"].GetFloat();
+				audioSource.volume = volumeFactor * baseVolume * GameController.instance.settingValues["soundVolume"].GetFloat();
 			}
 			if (pitchModifier != 1f)
 			{
@@ -281,9 +281,9 @@ public class AudioSourceController : MonoBehaviour
 		{
 			foreach (HumanAIObject human in PlayerController.instance.humans)
 			{
-				bool flag = false;
-				flag = ((!canAlertUsePlayerPosition) ? human.RaportSound(base.transform.position, soundStrength, humansWillCallPolice, alertAmount) : human.RaportSound(PlayerController.instance.GetPlayerPosition(), soundStrength, humansWillCallPolice, alertAmount));
-				if (onlyOneTenant && flag)
+				bool heard = false;
+				heard = ((!canAlertUsePlayerPosition) ? human.RaportSound(base.transform.position, soundStrength, humansWillCallPolice, alertAmount) : human.RaportSound(PlayerController.instance.GetPlayerPosition(), soundStrength, humansWillCallPolice, alertAmount));
+				if (onlyOneTenant && heard)
 				{
 					break;
 				}

@@ -118,11 +118,11 @@ public class PlayerController : MonoBehaviour {
 				GameController.timesNoticed+=10;
 
 				if(trafficCarsContainer!=null){
-					List<ThiefDetectorObject> sraka = new List<ThiefDetectorObject>();
+					List<ThiefDetectorObject> trafficDetectors = new List<ThiefDetectorObject>();
 					ThiefDetectorObject tdo=null;
 					Debug.Log("try NOTIFY "+Time.time);
-					sraka.AddRange(trafficCarsContainer.GetComponentsInChildren<ThiefDetectorObject>(true));
-					foreach(ThiefDetectorObject o in sraka){
+					trafficDetectors.AddRange(trafficCarsContainer.GetComponentsInChildren<ThiefDetectorObject>(true));
+					foreach(ThiefDetectorObject o in trafficDetectors){
 						if(o.pedestrianController!=null && o.pedestrianController.isPolicePatrol && Vector3.Distance(o.transform.position,instance.GetPlayerPosition())<150){
 							if(tdo==null || Vector3.Distance(tdo.transform.position,instance.GetPlayerPosition())>Vector3.Distance(o.transform.position,instance.GetPlayerPosition()))
 								tdo=o;
@@ -141,8 +141,8 @@ public class PlayerController : MonoBehaviour {
 	public void RefreshFarFromPoliceTime(){
 		farFromPoliceTime = Time.time + 30f;
 	}
-	public void CallPolice(float pat){
-		CallPolice (string.Empty,pat);
+	public void CallPolice(float policeWillArriveIn){
+		CallPolice (string.Empty,policeWillArriveIn);
 	}
 	public void CallPolice(){
 		if (instance.closestHouse != null) {
