@@ -650,12 +650,12 @@ public class DoorObject : HintedObject
         {
                 if (customCloseSound != null)
                 {
-                    particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                    particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
                     particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
                 }
                 else
                 {
-                    particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                    particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
                     particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
                 }
         }
@@ -706,7 +706,7 @@ public class DoorObject : HintedObject
 
                         if (customCloseSound != null)
                         {
-                            particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                            particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
 
                             if (isNPC)
                             {
@@ -715,7 +715,7 @@ public class DoorObject : HintedObject
                         }
                         else
                         {
-                            particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                            particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
                             if (isNPC)
                             {
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
@@ -754,7 +754,7 @@ public class DoorObject : HintedObject
                     
                         if (customOpenSound != null)
                         {
-                            particleSound = Instantiate(customOpenSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                            particleSound = Instantiate(customOpenSound, particleSpot.transform.position, particleSpot.transform.rotation);
                             if (isNPC)
                             {
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
@@ -763,7 +763,7 @@ public class DoorObject : HintedObject
                         else
                         {
                             
-                        particleSound = Instantiate(GameController.instance.defaultDoorOpenSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                        particleSound = Instantiate(GameController.instance.defaultDoorOpenSound, particleSpot.transform.position, particleSpot.transform.rotation);
                             if (isNPC)
                             {
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;

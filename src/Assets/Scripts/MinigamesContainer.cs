@@ -67,14 +67,14 @@ public class MinigamesContainer : MonoBehaviour {
 		}
 
 		minigameControlTimeout = Time.time + 0.5f;
-		GameObject newMinigame = (GameObject)Instantiate (GetMinigamePrefab (minigameType), Vector3.zero, Quaternion.identity);
+		GameObject newMinigame = Instantiate (GetMinigamePrefab (minigameType), Vector3.zero, Quaternion.identity);
 		newMinigame.GetComponent<MiniGameController> ().camera = minigamesCamera;
 		minigamesCamera.transform.position = newMinigame.GetComponent<MiniGameController> ().cameraSpot.transform.position;
 		minigamesCamera.transform.rotation = newMinigame.GetComponent<MiniGameController> ().cameraSpot.transform.rotation;
 		currentMinigame = newMinigame.GetComponent<MiniGameController> ();
 
 		if (currentMinigame.minigameUiPrefab != null) {
-			currentMinigame.spawnedMinigameUi = (GameObject)GameObject.Instantiate (currentMinigame.minigameUiPrefab, GameGuiController.instance.hudCanvas.transform);
+			currentMinigame.spawnedMinigameUi = GameObject.Instantiate (currentMinigame.minigameUiPrefab, GameGuiController.instance.hudCanvas.transform);
 			currentMinigame.spawnedMinigameUi.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
 		}
 
@@ -112,7 +112,7 @@ public class MinigamesContainer : MonoBehaviour {
 		currentMinigame = mgController;
 
 		if (currentMinigame.minigameUiPrefab != null) {
-			currentMinigame.spawnedMinigameUi = (GameObject)GameObject.Instantiate (currentMinigame.minigameUiPrefab, GameGuiController.instance.hudCanvas.transform);
+			currentMinigame.spawnedMinigameUi = GameObject.Instantiate (currentMinigame.minigameUiPrefab, GameGuiController.instance.hudCanvas.transform);
 			currentMinigame.spawnedMinigameUi.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
 		}
 

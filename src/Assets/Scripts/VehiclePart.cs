@@ -169,14 +169,14 @@ public class VehiclePart : MonoBehaviour
     transform.position = targetTransform.position;
     transform.rotation = targetTransform.rotation;
     
-    if (targetTransform.gameObject.layer == (int)ControllableVehicle.UILayer)
+    if (targetTransform.gameObject.layer == ControllableVehicle.UILayer)
     {
-      transform.gameObject.layer = (int)ControllableVehicle.UILayer;
+      transform.gameObject.layer = ControllableVehicle.UILayer;
 
       Transform[] transforms = GetComponentsInChildren<Transform>();
       foreach (Transform childTransform in transforms)
       {
-        childTransform.gameObject.layer = (int)ControllableVehicle.UILayer;  
+        childTransform.gameObject.layer = ControllableVehicle.UILayer;  
       }
 
     }

@@ -61,13 +61,13 @@ public class HintedObject : MonoBehaviour {
 				if(houseHintAsset.hintType == HouseHintAsset.HintTypes.Request) {
 					if(!houseHintAsset.isDone) {
 						if(houseHintAsset.isStoryQuest){
-							hintObject = Instantiate (PlayerController.instance.storyHintMarker, transform.position, transform.rotation) as GameObject;
+							hintObject = Instantiate (PlayerController.instance.storyHintMarker, transform.position, transform.rotation);
 						} else {
-							hintObject = Instantiate (PlayerController.instance.requestHintMarker, transform.position, transform.rotation) as GameObject;
+							hintObject = Instantiate (PlayerController.instance.requestHintMarker, transform.position, transform.rotation);
 						}
 					}
 				} else {
-					hintObject = Instantiate (PlayerController.instance.hintMarker, transform.position, transform.rotation) as GameObject;
+					hintObject = Instantiate (PlayerController.instance.hintMarker, transform.position, transform.rotation);
 				}
 
 				hintObject.GetComponent<MarkerObject>().hintText = houseHintAsset.GetHintDescription();

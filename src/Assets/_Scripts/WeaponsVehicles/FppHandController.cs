@@ -104,7 +104,7 @@ public class FppHandController : MonoBehaviour
                 anim.Play("FPArms_Unarmed_Throw");
             }
 
-            GameObject throwItem = (GameObject)Instantiate(PlayerController.instance.holdingInLeftHand.itemPrefab, PlayerController.instance.GetCurrentCamera().transform.position + PlayerController.instance.GetCurrentCamera().transform.forward * 0.3f - PlayerController.instance.GetCurrentCamera().transform.right * 0.3f, PlayerController.instance.GetCurrentCamera().transform.rotation);
+            GameObject throwItem = Instantiate(PlayerController.instance.holdingInLeftHand.itemPrefab, PlayerController.instance.GetCurrentCamera().transform.position + PlayerController.instance.GetCurrentCamera().transform.forward * 0.3f - PlayerController.instance.GetCurrentCamera().transform.right * 0.3f, PlayerController.instance.GetCurrentCamera().transform.rotation);
             throwItem.GetComponent<Rigidbody>().isKinematic = false;
             throwItem.GetComponent<Rigidbody>().AddForce(PlayerController.instance.GetCurrentCamera().transform.forward * 1000);
             throwItem.GetComponent<Rigidbody>().AddTorque(PlayerController.instance.GetCurrentCamera().transform.forward * 14);

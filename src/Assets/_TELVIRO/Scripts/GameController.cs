@@ -158,8 +158,8 @@ public class GameController : MonoBehaviour
     {
         Application.backgroundLoadingPriority = ThreadPriority.High;
         ClearValues();
-        Application.targetFrameRate = (int)settingValues["fps"].GetInt();
-        QualitySettings.vSyncCount = (int)settingValues["vsync"].GetInt();
+        Application.targetFrameRate = settingValues["fps"].GetInt();
+        QualitySettings.vSyncCount = settingValues["vsync"].GetInt();
         Time.timeScale = 1;
 
 		if (SceneManager.GetActiveScene ().name == GameController.mainMenuSceneName) {

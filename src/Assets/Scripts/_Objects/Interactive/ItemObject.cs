@@ -138,7 +138,7 @@ public class ItemObject:MonoBehaviour
 		}
 		GameObject particle = null;
 
-		particle = (GameObject)Instantiate (GameController.instance.defaultPutToBagSound, stolenPosition, transform.rotation);
+		particle = Instantiate (GameController.instance.defaultPutToBagSound, stolenPosition, transform.rotation);
 
 		if (instantFinishRequest && houseHintAsset != null) {
 			houseHintAsset.SetToDone ();
@@ -154,9 +154,9 @@ public class ItemObject:MonoBehaviour
 		GameObject particle = null;
 
 		if (stealSoundParticle != null) {
-			particle = (GameObject)Instantiate (stealSoundParticle, stolenPosition, transform.rotation);
+			particle = Instantiate (stealSoundParticle, stolenPosition, transform.rotation);
 		} else {
-			particle = (GameObject)Instantiate (GameController.instance.defaultStealSound, stolenPosition, transform.rotation);
+			particle = Instantiate (GameController.instance.defaultStealSound, stolenPosition, transform.rotation);
 		}
 		Indicator ind = IndicatorsHud.instance.AddIndicator (particle, IndicatorsHud.IndicatorType.Item);
 		ind.GetComponentInChildren<Text> ().text = itemAsset.GetItemName () + "( " + itemAsset.weight.ToString () + "Ld)";
@@ -192,7 +192,7 @@ public class ItemObject:MonoBehaviour
 			SaveController.LoadSceneObject (this, GetComponent<UniqueId> ().uniqueId);
 			int index = Random.Range (-1, alternativeNGPlusObjects.Count);
 			if (index > -1) {
-				GameObject go = (GameObject)Instantiate (alternativeNGPlusObjects [index], transform.position, transform.rotation, transform.parent);
+				GameObject go = Instantiate (alternativeNGPlusObjects [index], transform.position, transform.rotation, transform.parent);
 				go.GetComponent<ItemObject> ().spawnRandomNGPrefab = false;
 				go.GetComponent<ItemObject> ().parentHouse = parentHouse;
 				go.GetComponent<ItemObject> ().parentName = parentName;
@@ -236,13 +236,13 @@ public class ItemObject:MonoBehaviour
 		if (houseHintAsset != null && houseHintAsset.isKnown && markerObject == null && !houseHintAsset.isDone) {
 			if (houseHintAsset.hintType == HouseHintAsset.HintTypes.Request) {
 				if (houseHintAsset.isStoryQuest) {
-					markerObject = (GameObject)Instantiate (PlayerController.instance.storyHintMarker, transform.position, transform.rotation);
+					markerObject = Instantiate (PlayerController.instance.storyHintMarker, transform.position, transform.rotation);
 				} else {
-					markerObject = (GameObject)Instantiate (PlayerController.instance.requestHintMarker, transform.position, transform.rotation);
+					markerObject = Instantiate (PlayerController.instance.requestHintMarker, transform.position, transform.rotation);
 
 				}
 			} else {
-				markerObject = (GameObject)Instantiate (PlayerController.instance.hintMarker, transform.position, transform.rotation);
+				markerObject = Instantiate (PlayerController.instance.hintMarker, transform.position, transform.rotation);
 			}
 			markerObject.GetComponent<MarkerObject> ().hintText = houseHintAsset.GetHintDescription ();
 			markerObject.GetComponent<MarkerObject> ().parentGameObject = gameObject;
