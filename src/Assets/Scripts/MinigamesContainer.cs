@@ -236,9 +236,9 @@ public class MinigamesContainer : MonoBehaviour {
 	}
 
 	public MinigameTypePrefab GetMinigameTypePrefab (MinigameTypes minigameType) {
-		foreach (MinigameTypePrefab lsi in minigamePrefabs) {
-			if (lsi.minigameType == minigameType) {
-				return lsi;
+		foreach (MinigameTypePrefab typePrefab in minigamePrefabs) {
+			if (typePrefab.minigameType == minigameType) {
+				return typePrefab;
 			}
 		}
 		return null;

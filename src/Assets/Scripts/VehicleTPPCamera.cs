@@ -288,12 +288,12 @@ public class VehicleTPPCamera : VehicleCamera
     {
       return;
     }
-    float axis = Input.GetAxis("Mouse X");
-    axis += player.GetAxis("Look Horizontal");
-    axis *= cameraSpeed * GameController.instance.settingValues["camSpeedVehicle"].GetFloat() * 2;
+    float horizontalAxis = Input.GetAxis("Mouse X");
+    horizontalAxis += player.GetAxis("Look Horizontal");
+    horizontalAxis *= cameraSpeed * GameController.instance.settingValues["camSpeedVehicle"].GetFloat() * 2;
 
     Vector2 mouseAxis = MouseLook (GameController.instance.settingValues["camSpeedVehicle"].GetFloat() * 0.25f * cameraSpeed);
-    axis = mouseAxis.x;
+    horizontalAxis = mouseAxis.x;
 
     float invertYAxis = 1f;
     if (GameController.instance.settingValues["gameReverseYVehicle"].GetBool())
@@ -301,28 +301,28 @@ public class VehicleTPPCamera : VehicleCamera
       invertYAxis = -1f;
     }
 
-    float axis2 = Input.GetAxis("Mouse Y");
-    axis2 += player.GetAxis ("Look Vertical");
-    axis2 *= invertYAxis;
-    axis2 *= cameraSpeed * GameController.instance.settingValues["camSpeedVehicle"].GetFloat () * 2;  
+    float verticalAxis = Input.GetAxis("Mouse Y");
+    verticalAxis += player.GetAxis ("Look Vertical");
+    verticalAxis *= invertYAxis;
+    verticalAxis *= cameraSpeed * GameController.instance.settingValues["camSpeedVehicle"].GetFloat () * 2;  
 
-    axis2 = MouseLook (GameController.instance.settingValues["camSpeedVehicle"].GetFloat() * 0.25f * cameraSpeed).y;
-    axis2 *= -invertYAxis;
+    verticalAxis = MouseLook (GameController.instance.settingValues["camSpeedVehicle"].GetFloat() * 0.25f * cameraSpeed).y;
+    verticalAxis *= -invertYAxis;
 
-    if (Mathf.Abs (axis) > 0.1f || Mathf.Abs (axis2) > 0.1f)
+    if (Mathf.Abs (horizontalAxis) > 0.1f || Mathf.Abs (verticalAxis) > 0.1f)
     {
       idleTime = Time.time + 1f;
     }
     if (GameStatesController.isPaused || GameStatesController.state == GameStatesController.States.Done)
     {
-      axis = 0f;
-      axis2 = 0f;
+      horizontalAxis = 0f;
+      verticalAxis = 0f;
     }
 
     if (target)
     {
-      x += axis * xSpeed * 0.02f;
-      y -= axis2 * ySpeed * 0.02f;
+      x += horizontalAxis * xSpeed * 0.02f;
+      y -= verticalAxis * ySpeed * 0.02f;
 
       y = clampAngle(y, yMinLimit, yMaxLimit);
 

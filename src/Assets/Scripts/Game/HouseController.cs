@@ -63,16 +63,16 @@ public class HouseController : MonoBehaviour {
 			}
 
 			int questPrize = 0;
-			int totalc = 0;
+			int hintCosts = 0;
 			foreach (HouseHintAsset hint in houseAsset.hintAssets) {
 				if(hint.hintType == HouseHintAsset.HintTypes.Hint) {
-					totalc += hint.hintPrice;
+					hintCosts += hint.hintPrice;
 				}
 				if(hint.hintType == HouseHintAsset.HintTypes.Request) {
 					questPrize += hint.hintPrice;
 				}
 			}
-			houseAsset.debugHintsSummary = "Costs: $" + totalc.ToString() + " Quest prize $" + questPrize;
+			houseAsset.debugHintsSummary = "Costs: $" + hintCosts.ToString() + " Quest prize $" + questPrize;
 		}
 		if(middleDistanceObjectsContainer != null) {
 			jObjects = transform.GetComponentsInChildren<JumpOverObject>(false);
