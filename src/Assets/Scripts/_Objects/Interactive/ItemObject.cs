@@ -94,14 +94,14 @@ public class ItemObject:MonoBehaviour
 
 	public void StartBlink ()
 	{
-		float max = 3;
-		float min = 4;
+		float blinkThreshold = 3;
+		float blinkCooldown = 4;
 		if (PlayerController.instance.flashLightOn && (WeatherController.hours <= WeatherController.instance.dayHourStart || WeatherController.hours >= WeatherController.instance.dayHourEnd)) {
-			max = 1;
-			min = 2;
+			blinkThreshold = 1;
+			blinkCooldown = 2;
 		}
 
-		if (Mathf.PingPong (Time.time + randomBlinkOffset, 5) > max && endBlinkTime + min < Time.time) {
+		if (Mathf.PingPong (Time.time + randomBlinkOffset, 5) > blinkThreshold && endBlinkTime + blinkCooldown < Time.time) {
 			endBlinkTime = Time.time + 0.33f;
 
 			if (mesh != null) {
