@@ -6,7 +6,7 @@ public class BigItemCollision : MonoBehaviour
 
 	public void OnTriggerStay(Collider other)
 	{
-		if (!(other != null) || !thiefGrab.m_IsGrabbed || !(other.GetComponent<vp_FPController>() == null) || other.isTrigger)
+		if (other == null || !thiefGrab.m_IsGrabbed || other.GetComponent<vp_FPController>() != null || other.isTrigger)
 		{
 			return;
 		}
