@@ -153,7 +153,6 @@ public class PlayerInventory : MonoBehaviour {
 	}
 
 	public int GetAmountOf(ItemAsset itemAsset, string stealableCarName) {
-		InventoryItem itemToRemove = null;
 		int count = 0;
 		foreach (InventoryItem invItem in itemsList) {
 			if (invItem.itemAsset == itemAsset && invItem.stealableCarName == stealableCarName) {

@@ -136,9 +136,7 @@ public class ItemObject:MonoBehaviour
 		if (markerObject != null) {
 			Destroy (markerObject);
 		}
-		GameObject particle = null;
-
-		particle = Instantiate (GameController.instance.defaultPutToBagSound, stolenPosition, transform.rotation);
+		Instantiate (GameController.instance.defaultPutToBagSound, stolenPosition, transform.rotation);
 
 		if (instantFinishRequest && houseHintAsset != null) {
 			houseHintAsset.SetToDone ();
