@@ -96,7 +96,7 @@ public class PlayerController : MonoBehaviour {
 	public float detectionPercent;
 	public float noisePercent;
 	public float isSeenTime;
-	private static float enterColldownTime;
+	private static float enterCooldownTime;
 	public bool wasInside;
 	public HouseController[] houses;
 	private int wasPoliceStars;
@@ -528,7 +528,7 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 		if (currentControllableVehicle != null) {
-			if (ConsoleHud.isConsoleVisible == false && player.GetButtonDown ("FunctionE") && enterColldownTime < Time.time && GameStatesController.isPaused == false) {
+			if (ConsoleHud.isConsoleVisible == false && player.GetButtonDown ("FunctionE") && enterCooldownTime < Time.time && GameStatesController.isPaused == false) {
 				PlayerExitVehicle ();
 			}
 		}
@@ -765,7 +765,7 @@ public class PlayerController : MonoBehaviour {
 			if (GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isPaused) {
 				vp_Utility.LockCursor = true;
 			}
-			enterColldownTime = Time.time + 1f;
+			enterCooldownTime = Time.time + 1f;
 			currentControllableVehicle = null;
 			instance.RefreshHelpKeys ();
 			if (instance.tenkokuSky != null) {
