@@ -472,7 +472,7 @@ public class PlayerController : MonoBehaviour {
 		if (!GameStatesController.isProgressHolded && currentControllableVehicle == null) {
 			if (ConsoleHud.isConsoleVisible==false) {
 				RaycastHit hit;
-				int layerMask2 = LayerMask.GetMask ("Markers");
+				int markersLayerMask = LayerMask.GetMask ("Markers");
 				float rayDistance = 20f;
 				if (vp_ThiefInput.binocularsOn || player.GetButton ("Function1") ) {
 					if (fpsObject.GetComponent<vp_PlayerInventory> ().CurrentWeaponIdentifier != null && fpsObject.GetComponent<vp_FPPlayerEventHandler> ().CurrentWeaponName.Get () == "3Binoculars") {
@@ -519,10 +519,10 @@ public class PlayerController : MonoBehaviour {
 						}
 					}
 				}
-				RaycastHit hit2;
-				if (Physics.Raycast (fpWeaponCamera.transform.position, fpWeaponCamera.transform.forward, out hit2, 100f, layerMask2)) {
-					if (hit2.collider.gameObject.GetComponent<MarkerObject> () != null) {
-						InfoCursorHud.instance.ShowInfo (hit2.collider.gameObject.GetComponent<MarkerObject> ().hintText, null, null, null);
+				RaycastHit markerHit;
+				if (Physics.Raycast (fpWeaponCamera.transform.position, fpWeaponCamera.transform.forward, out markerHit, 100f, markersLayerMask)) {
+					if (markerHit.collider.gameObject.GetComponent<MarkerObject> () != null) {
+						InfoCursorHud.instance.ShowInfo (markerHit.collider.gameObject.GetComponent<MarkerObject> ().hintText, null, null, null);
 					}
 				}
 			}

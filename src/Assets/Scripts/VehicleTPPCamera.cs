@@ -358,9 +358,9 @@ public class VehicleTPPCamera : VehicleCamera
   {
     Vector3 targetDir = transform.position - target.position;
     float angle = Vector3.Angle (targetDir, target.forward);
-    float temp1 = Mathf.Pow (a, 2) * Mathf.Pow (b, 2);
-    float temp2 = (Mathf.Pow (a, 2) * Mathf.Pow (Mathf.Sin (angle * Mathf.Deg2Rad), 2)) + (Mathf.Pow (b, 2) * Mathf.Pow (Mathf.Cos (angle * Mathf.Deg2Rad), 2));
-    distance = Mathf.Sqrt (temp1 / temp2);
+    float numerator = Mathf.Pow (a, 2) * Mathf.Pow (b, 2);
+    float denominator = (Mathf.Pow (a, 2) * Mathf.Pow (Mathf.Sin (angle * Mathf.Deg2Rad), 2)) + (Mathf.Pow (b, 2) * Mathf.Pow (Mathf.Cos (angle * Mathf.Deg2Rad), 2));
+    distance = Mathf.Sqrt (numerator / denominator);
   }
 
   void scroll ()
