@@ -96,7 +96,7 @@ public class PlayerController : MonoBehaviour {
 	public float detectionPercent;
 	public float noisePercent;
 	public float isSeenTime;
-	private static float enterColldownTime;
+	private static float enterCooldownTime;
 	public bool wasInside;
 	public HouseController[] houses;
 	private int wasPoliceStars;
@@ -118,11 +118,11 @@ public class PlayerController : MonoBehaviour {
 				GameController.timesNoticed+=10;
 
 				if(trafficCarsContainer!=null){
-					List<ThiefDetectorObject> sraka = new List<ThiefDetectorObject>();
+					List<ThiefDetectorObject> trafficDetectors = new List<ThiefDetectorObject>();
 					ThiefDetectorObject tdo=null;
 					Debug.Log("try NOTIFY "+Time.time);
-					sraka.AddRange(trafficCarsContainer.GetComponentsInChildren<ThiefDetectorObject>(true));
-					foreach(ThiefDetectorObject o in sraka){
+					trafficDetectors.AddRange(trafficCarsContainer.GetComponentsInChildren<ThiefDetectorObject>(true));
+					foreach(ThiefDetectorObject o in trafficDetectors){
 						if(o.pedestrianController!=null && o.pedestrianController.isPolicePatrol && Vector3.Distance(o.transform.position,instance.GetPlayerPosition())<150){
 							if(tdo==null || Vector3.Distance(tdo.transform.position,instance.GetPlayerPosition())>Vector3.Distance(o.transform.position,instance.GetPlayerPosition()))
 								tdo=o;
@@ -141,8 +141,8 @@ public class PlayerController : MonoBehaviour {
 	public void RefreshFarFromPoliceTime(){
 		farFromPoliceTime = Time.time + 30f;
 	}
-	public void CallPolice(float pat){
-		CallPolice (string.Empty,pat);
+	public void CallPolice(float policeWillArriveIn){
+		CallPolice (string.Empty,policeWillArriveIn);
 	}
 	public void CallPolice(){
 		if (instance.closestHouse != null) {
@@ -472,7 +472,7 @@ public class PlayerController : MonoBehaviour {
 		if (!GameStatesController.isProgressHolded && currentControllableVehicle == null) {
 			if (ConsoleHud.isConsoleVisible==false) {
 				RaycastHit hit;
-				int layerMask2 = LayerMask.GetMask ("Markers");
+				int markersLayerMask = LayerMask.GetMask ("Markers");
 				float rayDistance = 20f;
 				if (vp_ThiefInput.binocularsOn || player.GetButton ("Function1") ) {
 					if (fpsObject.GetComponent<vp_PlayerInventory> ().CurrentWeaponIdentifier != null && fpsObject.GetComponent<vp_FPPlayerEventHandler> ().CurrentWeaponName.Get () == "3Binoculars") {
@@ -519,16 +519,16 @@ public class PlayerController : MonoBehaviour {
 						}
 					}
 				}
-				RaycastHit hit2;
-				if (Physics.Raycast (fpWeaponCamera.transform.position, fpWeaponCamera.transform.forward, out hit2, 100f, layerMask2)) {
-					if (hit2.collider.gameObject.GetComponent<MarkerObject> () != null) {
-						InfoCursorHud.instance.ShowInfo (hit2.collider.gameObject.GetComponent<MarkerObject> ().hintText, null, null, null);
+				RaycastHit markerHit;
+				if (Physics.Raycast (fpWeaponCamera.transform.position, fpWeaponCamera.transform.forward, out markerHit, 100f, markersLayerMask)) {
+					if (markerHit.collider.gameObject.GetComponent<MarkerObject> () != null) {
+						InfoCursorHud.instance.ShowInfo (markerHit.collider.gameObject.GetComponent<MarkerObject> ().hintText, null, null, null);
 					}
 				}
 			}
 		}
 		if (currentControllableVehicle != null) {
-			if (ConsoleHud.isConsoleVisible == false && player.GetButtonDown ("FunctionE") && enterColldownTime < Time.time && GameStatesController.isPaused == false) {
+			if (ConsoleHud.isConsoleVisible == false && player.GetButtonDown ("FunctionE") && enterCooldownTime < Time.time && GameStatesController.isPaused == false) {
 				PlayerExitVehicle ();
 			}
 		}
@@ -765,7 +765,7 @@ public class PlayerController : MonoBehaviour {
 			if (GameStatesController.state == GameStatesController.States.Playing && !GameStatesController.isPaused) {
 				vp_Utility.LockCursor = true;
 			}
-			enterColldownTime = Time.time + 1f;
+			enterCooldownTime = Time.time + 1f;
 			currentControllableVehicle = null;
 			instance.RefreshHelpKeys ();
 			if (instance.tenkokuSky != null) {

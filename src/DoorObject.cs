@@ -301,12 +301,12 @@ public class DoorObject : HintedObject
 
             if (doorLockType == DoorLockTypes.AdvancedKey || doorLockType == DoorLockTypes.HardKey)
             {
-                int cnow = UnityEngine.Random.Range(0, 2);
-                if (cnow == 0)
+                int lockTypeRoll = UnityEngine.Random.Range(0, 2);
+                if (lockTypeRoll == 0)
                 {
                     doorLockType = DoorLockTypes.HardKey;
                 }
-                if (cnow == 1)
+                if (lockTypeRoll == 1)
                 {
                     doorLockType = DoorLockTypes.AdvancedKey; ;
                 }
@@ -314,12 +314,12 @@ public class DoorObject : HintedObject
 
             else if (doorLockType == DoorLockTypes.SimpleKey)
             {
-                int cmup = UnityEngine.Random.Range(0, 2);
-                if (cmup == 1)
+                int lockTypeRoll = UnityEngine.Random.Range(0, 2);
+                if (lockTypeRoll == 1)
                 {
                     doorLockType = DoorLockTypes.HardKey;
                 }
-                if (cmup == 0)
+                if (lockTypeRoll == 0)
                 {
                     doorLockType = DoorLockTypes.SimpleKey;
                 }
@@ -650,12 +650,12 @@ public class DoorObject : HintedObject
         {
                 if (customCloseSound != null)
                 {
-                    particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                    particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
                     particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
                 }
                 else
                 {
-                    particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                    particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
                     particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
                 }
         }
@@ -706,7 +706,7 @@ public class DoorObject : HintedObject
 
                         if (customCloseSound != null)
                         {
-                            particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                            particleSound = Instantiate(customCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
 
                             if (isNPC)
                             {
@@ -715,7 +715,7 @@ public class DoorObject : HintedObject
                         }
                         else
                         {
-                            particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                            particleSound = Instantiate(GameController.instance.defaultDoorCloseSound, particleSpot.transform.position, particleSpot.transform.rotation);
                             if (isNPC)
                             {
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
@@ -754,7 +754,7 @@ public class DoorObject : HintedObject
                     
                         if (customOpenSound != null)
                         {
-                            particleSound = Instantiate(customOpenSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                            particleSound = Instantiate(customOpenSound, particleSpot.transform.position, particleSpot.transform.rotation);
                             if (isNPC)
                             {
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
@@ -763,7 +763,7 @@ public class DoorObject : HintedObject
                         else
                         {
                             
-                        particleSound = Instantiate(GameController.instance.defaultDoorOpenSound, particleSpot.transform.position, particleSpot.transform.rotation) as GameObject;
+                        particleSound = Instantiate(GameController.instance.defaultDoorOpenSound, particleSpot.transform.position, particleSpot.transform.rotation);
                             if (isNPC)
                             {
                                 particleSound.GetComponent<AudioSourceController>().canAlertHumans = false;
