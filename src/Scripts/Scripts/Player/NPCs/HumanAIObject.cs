@@ -95,8 +95,8 @@ public class HumanAIObject : AIPath
     {
         if (!this.isAlerted && this.routineAsset != null && this.parentHouse != null)
         {
-            int num = this.routineAsset.routines.Count;
-            for (int i = 0; i < num; i++)
+            int routineCount = this.routineAsset.routines.Count;
+            for (int i = 0; i < routineCount; i++)
             {
                 HumanRoutineAsset.RoutineElement routineElement = this.routineAsset.routines[i];
                 if (routineElement.hourStart <= routineElement.hourEnd)
@@ -132,7 +132,7 @@ public class HumanAIObject : AIPath
 		{
 			return false;
 		}
-        float d = 1f;
+        float rangeDivisor = 1f;
         if (Vector3.Distance(soundSourcePosition, base.transform.position) < 2f)
         {
             return false;
@@ -150,24 +150,24 @@ public class HumanAIObject : AIPath
         {
             if (raycastHit.collider.gameObject.tag != "Player")
             {
-                d = 1.3f;
+                rangeDivisor = 1.3f;
             }
             if (WeatherController.hours < 5 || WeatherController.hours > 22)
             {
-                d = 1f;
+                rangeDivisor = 1f;
             }
         }
-        bool flag = false;
+        bool inDetectionZone = false;
         foreach (DetectionZoneObject detectionZoneObject in this.parentHouse.detectionZones)
         {
             if (this.parentHouse.PointInOABB(soundSourcePosition, detectionZoneObject.boxCollider))
             {
-                flag = true;
+                inDetectionZone = true;
             }
         }
-        if (flag)
+        if (inDetectionZone)
         {
-            if (Mathf.Abs((base.transform.position - soundSourcePosition).magnitude) < PlayerController.instance.noiseDetectionCurve.Evaluate(noisePercent) / d)
+            if (Mathf.Abs((base.transform.position - soundSourcePosition).magnitude) < PlayerController.instance.noiseDetectionCurve.Evaluate(noisePercent) / rangeDivisor)
             {
                 this.alertAmount += Time.deltaTime * nAlertAmount;
                 if (this.alertAmount > 33f)
@@ -491,16 +491,16 @@ public class HumanAIObject : AIPath
 		}
 		if (!this.isPolice)
 		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject gameObject in this.parentHouse.burglaryObjects)
+			List<GameObject> discoveredObjects = new List<GameObject>();
+			foreach (GameObject burglaryObject in this.parentHouse.burglaryObjects)
 			{
-				if (gameObject != null && Vector3.Distance(gameObject.transform.position, base.transform.position) < 1f)
+				if (burglaryObject != null && Vector3.Distance(burglaryObject.transform.position, base.transform.position) < 1f)
 				{
 					if (PlayerController.instance.isPoliceStars < 2)
 					{
 						PlayerController.instance.isPoliceStars = 2;
 					}
-					list.Add(gameObject);
+					discoveredObjects.Add(burglaryObject);
 					DetectedCameraController.instance.SetTarget(thiefDetector.gameObject);
 					if (parentHouse == PlayerController.instance.closestHouse)
 					{
@@ -509,9 +509,9 @@ public class HumanAIObject : AIPath
 					PlayerController.instance.CallPolice(TranslationController.Gt("Burglary discovered by a tenant!"));
 				}
 			}
-			foreach (GameObject item in list)
+			foreach (GameObject discoveredObject in discoveredObjects)
 			{
-				this.parentHouse.burglaryObjects.Remove(item);
+				this.parentHouse.burglaryObjects.Remove(discoveredObject);
 			}
 		}
 		this.HandleAlert();
@@ -541,7 +541,7 @@ public class HumanAIObject : AIPath
             }
             if (lightDynamicController != null && !lightDynamicController.isNightOnly && Mathf.Abs((base.transform.position + new Vector3(0f, 2f, 0f) - lightDynamicController.transform.position).magnitude) < 5f && Mathf.Abs((base.transform.position.y + 3f) - lightDynamicController.transform.position.y) < 1f && (this.subWaypoint == null || (this.subWaypoint.name != "isSleeping" && this.subWaypoint.name != "isSleepingIdle") || this.canMove) && (WeatherController.hours < WeatherController.instance.dayHourStart + 1 || WeatherController.hours >= WeatherController.instance.dayHourEnd - 1))
             {
-                bool flag = true;
+                bool lightInSight = true;
                 RaycastHit raycastHit;
                 if (lightDynamicController.humanEnableOnRaycast && Physics.Raycast(this.thiefDetector.transform.position, lightDynamicController.gameObject.transform.position - this.thiefDetector.transform.position, out raycastHit, 100f, LayerMask.GetMask(new string[]
                 {
@@ -549,9 +549,9 @@ public class HumanAIObject : AIPath
                     "Doors"
                 })) && raycastHit.collider.gameObject != lightDynamicController.gameObject)
                 {
-                    flag = false;
+                    lightInSight = false;
                 }
-                if (flag)
+                if (lightInSight)
                 {
                     lightDynamicController.isLightOn = true;
                     lightDynamicController.SetAutoDisableTime(3f);
@@ -779,7 +779,7 @@ public class HumanAIObject : AIPath
 					{
 
 						RaycastHit raycastHit;
-						bool flag = true;
+						bool tvInSight = true;
 
 						if (Physics.Raycast(this.thiefDetector.transform.position, tvItemObject.gameObject.transform.position - this.thiefDetector.transform.position, out raycastHit, 100f, LayerMask.GetMask(new string[]
 						{
@@ -789,9 +789,9 @@ public class HumanAIObject : AIPath
 							"Default"
 						})) && raycastHit.collider.gameObject != tvItemObject.gameObject)
 						{
-							flag = false;
+							tvInSight = false;
 						}
-						if (flag)
+						if (tvInSight)
 						{
 							tvItemObject.TurnOn();
 						}
@@ -819,7 +819,7 @@ public class HumanAIObject : AIPath
 					{
 
 						RaycastHit raycastHit;
-						bool flag = true;
+						bool radioInSight = true;
 						if (Physics.Raycast(this.thiefDetector.transform.position, radioController.gameObject.transform.position - this.thiefDetector.transform.position, out raycastHit, 100f, LayerMask.GetMask(new string[]
 						{
 							"Windows",
@@ -828,9 +828,9 @@ public class HumanAIObject : AIPath
 							"Default"
 						})) && raycastHit.collider.gameObject != radioController.gameObject)
 						{
-							flag = false;
+							radioInSight = false;
 						}
-						if (flag)
+						if (radioInSight)
 						{
 							radioController.TurnOnTime();
 						}
@@ -1150,82 +1150,82 @@ public class HumanAIObject : AIPath
             this.policeHouseWaypoints.Add(PlayerController.instance.lastSeenPosition);
             this.waypointFloors.Add(new WaypointFloor(PlayerController.instance.lastSeenPosition.y));
         }
-        int num2 = 0;
+        int waypointIndex = 0;
         foreach (HouseWaypoint houseWaypoint in this.parentHouse.houseWaypoints)
         {
             if (houseWaypoint != null && houseWaypoint.gameObject.name != "Outside" && houseWaypoint.gameObject.name != "Garden" && houseWaypoint.gameObject.name != "Garden 2" && houseWaypoint.gameObject.name != "Front" && houseWaypoint.gameObject.name != "GarageDoor" && houseWaypoint.gameObject.name != "Pool" && houseWaypoint.gameObject.name != "Side" && houseWaypoint.gameObject.name != "Porch" && houseWaypoint.gameObject.name != "Back")
             {
-                this.AddWaypointFloor(this.waypointFloors, num2);
+                this.AddWaypointFloor(this.waypointFloors, waypointIndex);
             }
-            num2++;
+            waypointIndex++;
         }
         foreach (WaypointFloor waypointFloor in this.waypointFloors)
         {
-            int num3 = 0;
+            int iterations = 0;
             if (waypointFloor.waypoints.Count == 0)
             {
                 continue;
             }
-            int num4 = waypointFloor.waypoints[0];
+            int previousWaypoint = waypointFloor.waypoints[0];
             if (this.policeHouseWaypoints.Count > 0)
             {
-                int index = -1;
-                float num5 = 100000f;
-                foreach (int num6 in waypointFloor.waypoints)
+                int nearestWaypoint = -1;
+                float nearestDistance = 100000f;
+                foreach (int waypoint in waypointFloor.waypoints)
                 {
-                    if (num5 > Vector3.Distance(this.parentHouse.houseWaypoints[num6].transform.position, this.policeHouseWaypoints[0]))
+                    if (nearestDistance > Vector3.Distance(this.parentHouse.houseWaypoints[waypoint].transform.position, this.policeHouseWaypoints[0]))
                     {
-                        index = num6;
-                        num5 = Vector3.Distance(this.parentHouse.houseWaypoints[num6].transform.position, this.policeHouseWaypoints[0]);
+                        nearestWaypoint = waypoint;
+                        nearestDistance = Vector3.Distance(this.parentHouse.houseWaypoints[waypoint].transform.position, this.policeHouseWaypoints[0]);
                     }
                 }
-                num4 = index;
+                previousWaypoint = nearestWaypoint;
             }
-            waypointFloor.sortedWaypoints.Add(num4);
+            waypointFloor.sortedWaypoints.Add(previousWaypoint);
             while (waypointFloor.sortedWaypoints.Count < waypointFloor.waypoints.Count)
             {
-                int index2 = -1;
-                float num7 = 10000f;
-                foreach (int num8 in waypointFloor.waypoints)
+                int nextWaypoint = -1;
+                float nearestDistance = 10000f;
+                foreach (int waypoint in waypointFloor.waypoints)
                 {
-                    if (!waypointFloor.sortedWaypoints.Contains(num8) && num7 > Vector3.Distance(this.parentHouse.houseWaypoints[num8].transform.position, this.parentHouse.houseWaypoints[num4].transform.position))
+                    if (!waypointFloor.sortedWaypoints.Contains(waypoint) && nearestDistance > Vector3.Distance(this.parentHouse.houseWaypoints[waypoint].transform.position, this.parentHouse.houseWaypoints[previousWaypoint].transform.position))
                     {
-                        index2 = num8;
-                        num7 = Vector3.Distance(this.parentHouse.houseWaypoints[num8].transform.position, this.parentHouse.houseWaypoints[num4].transform.position);
+                        nextWaypoint = waypoint;
+                        nearestDistance = Vector3.Distance(this.parentHouse.houseWaypoints[waypoint].transform.position, this.parentHouse.houseWaypoints[previousWaypoint].transform.position);
                     }
                 }
-                waypointFloor.sortedWaypoints.Add(index2);
-                num4 = index2;
-                num3++;
-                if (num3 > 1000)
+                waypointFloor.sortedWaypoints.Add(nextWaypoint);
+                previousWaypoint = nextWaypoint;
+                iterations++;
+                if (iterations > 1000)
                 {
                     Debug.Log("LOOP INFINITE");
                     break;
                 }
             }
         }
-        foreach (WaypointFloor waypointFloor2 in this.waypointFloors)
+        foreach (WaypointFloor waypointFloor in this.waypointFloors)
         {
-            foreach (int index3 in waypointFloor2.sortedWaypoints)
+            foreach (int sortedWaypoint in waypointFloor.sortedWaypoints)
             {
-                this.policeHouseWaypoints.Add(this.parentHouse.houseWaypoints[index3].transform.position);
+                this.policeHouseWaypoints.Add(this.parentHouse.houseWaypoints[sortedWaypoint].transform.position);
             }
         }
         this.startPoliceWaypointsSize = this.policeHouseWaypoints.Count;
     }
     public void AddWaypointFloor(List<WaypointFloor> waypointFloors, int waypointIndex)
     {
-        bool flag = false;
+        bool added = false;
         foreach (WaypointFloor waypointFloor in waypointFloors)
         {
             if (this.parentHouse.houseWaypoints[waypointIndex].transform.position.y <= waypointFloor.positionY + 1f && this.parentHouse.houseWaypoints[waypointIndex].transform.position.y >= waypointFloor.positionY - 1f)
             {
                 waypointFloor.waypoints.Add(waypointIndex);
-                flag = true;
+                added = true;
                 break;
             }
         }
-        if (!flag)
+        if (!added)
         {
             waypointFloors.Add(new WaypointFloor(this.parentHouse.houseWaypoints[waypointIndex].transform.position.y, waypointIndex));
         }
