@@ -52,8 +52,8 @@ public class HighlightedObject : MonoBehaviour
 
 	protected virtual void Start()
 	{
-		((Component)this).gameObject.AddComponent<Highlighter>();
-		highlighter = ((Component)this).GetComponent<Highlighter>();
+		gameObject.AddComponent<Highlighter>();
+		highlighter = GetComponent<Highlighter>();
 	}
 
 	public virtual void OnClick(params Vector3[] allVectors3)

@@ -8,7 +8,7 @@ public class ItemPuzzle : HighlightedObject
 
 	public override void OnClick(params Vector3[] allVectors3)
 	{
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		PlayerInventory.instance.AddItem(itemPuzzleAsset, 100f, Random.Range(0, 9999999) + " puzzleItem", string.Empty);
 	}
 

@@ -68,7 +68,7 @@ public class MinigameMouseLook : VehicleCamera
 		}
 		if (axes == RotationAxes.MouseXAndY)
 		{
-			float yaw = ((Component)this).transform.localEulerAngles.y + MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 1f).x;
+			float yaw = transform.localEulerAngles.y + MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 1f).x;
 			float invertY = 1f;
 			if (GameController.instance.settingValues["gameReverseYVehicle"].GetBool())
 			{
@@ -77,21 +77,21 @@ public class MinigameMouseLook : VehicleCamera
 			float pitchDelta = MouseLook(GameController.instance.settingValues["camSpeed"].GetFloat() * 1f).y * 2f * invertY;
 			rotationY += pitchDelta;
 			rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
-			((Component)this).transform.localEulerAngles = new Vector3(rotationY, yaw, 0f);
+			transform.localEulerAngles = new Vector3(rotationY, yaw, 0f);
 		}
 		else if (axes == RotationAxes.MouseX)
 		{
 			rotationX += Input.GetAxis("Mouse X") * sensitivityX;
 			rotationX = ClampAngle(rotationX, minimumX, maximumX);
 			Quaternion xRotation = Quaternion.AngleAxis(rotationX, Vector3.up);
-			((Component)this).transform.localRotation = originalRotation * xRotation;
+			transform.localRotation = originalRotation * xRotation;
 		}
 		else
 		{
 			rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
 			rotationY = ClampAngle(rotationY, minimumY, maximumY);
 			Quaternion yRotation = Quaternion.AngleAxis(-rotationY, Vector3.right);
-			((Component)this).transform.localRotation = originalRotation * yRotation;
+			transform.localRotation = originalRotation * yRotation;
 		}
 		if (canStrafe)
 		{
@@ -107,14 +107,14 @@ public class MinigameMouseLook : VehicleCamera
 	{
 		if (camera == null)
 		{
-			camera = ((Component)((Component)this).GetComponent<Camera>()).gameObject;
+			camera = GetComponent<Camera>().gameObject;
 		}
-		if (GameController.instance.settingValues != null && GameController.instance.settingValues.ContainsKey("fov") && GameController.instance.settingValues["fov"].floatValue.HasValue && ((Component)this).GetComponent<Camera>() != null)
+		if (GameController.instance.settingValues != null && GameController.instance.settingValues.ContainsKey("fov") && GameController.instance.settingValues["fov"].floatValue.HasValue && GetComponent<Camera>() != null)
 		{
-			((Component)this).GetComponent<Camera>().fieldOfView = GameController.instance.settingValues["fov"].GetFloat();
+			GetComponent<Camera>().fieldOfView = GameController.instance.settingValues["fov"].GetFloat();
 		}
-		originalRotation = ((Component)this).transform.localRotation;
-		if ((bool)turnOffObject)
+		originalRotation = transform.localRotation;
+		if (turnOffObject)
 		{
 			turnOffObject.SetActive(false);
 		}

@@ -28,10 +28,10 @@ public class MouseOrbitImproved : MonoBehaviour
 
 	private void Start()
 	{
-		Vector3 eulerAngles = ((Component)this).transform.eulerAngles;
+		Vector3 eulerAngles = transform.eulerAngles;
 		x = eulerAngles.y;
 		y = eulerAngles.x;
-		rigidbody = ((Component)this).GetComponent<Rigidbody>();
+		rigidbody = GetComponent<Rigidbody>();
 		if (rigidbody != null)
 		{
 			rigidbody.freezeRotation = true;
@@ -40,7 +40,7 @@ public class MouseOrbitImproved : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if ((bool)target && canControl)
+		if (target && canControl)
 		{
 			if (GameController.player.GetButton("Left"))
 			{
@@ -62,8 +62,8 @@ public class MouseOrbitImproved : MonoBehaviour
 			Quaternion rotation = Quaternion.Euler(y, x, 0f);
 			Vector3 offset = new Vector3(0f, 0f, -distance);
 			Vector3 position = rotation * offset + target.position;
-			((Component)this).transform.rotation = rotation;
-			((Component)this).transform.position = position;
+			transform.rotation = rotation;
+			transform.position = position;
 		}
 	}
 

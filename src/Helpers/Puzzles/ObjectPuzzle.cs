@@ -31,7 +31,7 @@ public class ObjectPuzzle : HighlightedObject
 	protected override void Start()
 	{
 		base.Start();
-		animationKeys = ((Component)this).GetComponent<Animation>();
+		animationKeys = GetComponent<Animation>();
 		if (requiredItemPuzzleAsset == null)
 		{
 			puzzleDone = true;
@@ -42,7 +42,7 @@ public class ObjectPuzzle : HighlightedObject
 	{
 		if (isStorage)
 		{
-			((Component)this).gameObject.GetComponent<StorageObject>().OnOpenStorage();
+			gameObject.GetComponent<StorageObject>().OnOpenStorage();
 			return;
 		}
 		if (timeOutClick > Time.time)
@@ -78,11 +78,11 @@ public class ObjectPuzzle : HighlightedObject
 	{
 		if (interactParticle != null)
 		{
-			Object.Instantiate(interactParticle, ((Component)this).transform.position, ((Component)this).transform.rotation);
+			Object.Instantiate(interactParticle, transform.position, transform.rotation);
 		}
 		if (animationKeys != null && animationName != null)
 		{
-			animationKeys.Play(((Object)animationName).name);
+			animationKeys.Play(animationName.name);
 			animationTimeEnd = Time.time + animationName.length;
 		}
 		else
