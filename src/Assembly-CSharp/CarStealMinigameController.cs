@@ -24,7 +24,7 @@ public class CarStealMinigameController : MiniGameController
     {
         if (currentState == State.isRunning)
         {
-            PefrormRaycasts();
+            PerformRaycasts();
         }
         if (MinigamesContainer.instance.currentMinigame == this)
         {
@@ -160,7 +160,7 @@ public class CarStealMinigameController : MiniGameController
         }
     }
 
-    protected override void PefrormRaycasts()
+    protected override void PerformRaycasts()
     {
         //Deal with door animation
         bool gladToGo = true;

@@ -93,7 +93,7 @@ public class CarDisasembleMiniGameController : MiniGameController
 		}
 		CarPart wasHolding = holdingPart;
 		holdingPart = null;
-		PefrormRaycasts();
+		PerformRaycasts();
 		if (wasHolding != null && wasHolding != holdingPart && !wasHolding.isRemoved)
 		{
 			if (wasHolding.isScrew)

@@ -34,7 +34,7 @@ public class EngraveRemoveMinigameController : MiniGameController
         
         if (currentState == State.isRunning)
         {
-            PefrormRaycasts();
+            PerformRaycasts();
            
             if (Input.GetMouseButtonDown(0))
             {
@@ -98,9 +98,9 @@ public class EngraveRemoveMinigameController : MiniGameController
         }
     }
 
-    protected override void PefrormRaycasts()
+    protected override void PerformRaycasts()
     {
-        base.PefrormRaycasts();
+        base.PerformRaycasts();
     }
 
     protected override void HandleHighlighting(HighlightedObject highlightedObject)

@@ -66,7 +66,7 @@ public class MiniGameController : MonoBehaviour
         HandleHighlighting(null);
     }
 
-    protected virtual void PefrormRaycasts()
+    protected virtual void PerformRaycasts()
     {
         RaycastForHighlightedObject(GetMiniGameCamera().ScreenPointToRay(Input.mousePosition));
     }
