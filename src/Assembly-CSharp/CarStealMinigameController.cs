@@ -207,11 +207,11 @@ public class CarStealMinigameController : MiniGameController
                 InfoCursorHud.instance.ShowInfo(string.Empty, null, null, currentObject.gameObject);
                 HandleHighlighting(currentObject);
 
-                if (currentHighlihtObject != null)
+                if (currentHighlightObject != null)
                 {
-                    if (currentHighlihtObject != currentObject)
+                    if (currentHighlightObject != currentObject)
                     {
-                        currentHighlihtObject.isSelected = false;
+                        currentHighlightObject.isSelected = false;
                     }
                 }
 
@@ -220,21 +220,21 @@ public class CarStealMinigameController : MiniGameController
                     currentObject.OnClick(new Vector3[] { currentObject.transform.localPosition});
                 }
 
-                currentHighlihtObject = currentObject;
+                currentHighlightObject = currentObject;
                 return true;
             }
             else
             {
-                if (currentHighlihtObject != null)
+                if (currentHighlightObject != null)
                 {
-                    currentHighlihtObject.isSelected = false;
+                    currentHighlightObject.isSelected = false;
                 }
                 return false;
             }
         }
-        if (currentHighlihtObject != null)
+        if (currentHighlightObject != null)
         {
-            currentHighlihtObject.isSelected = false;
+            currentHighlightObject.isSelected = false;
         }
         return false;
     }

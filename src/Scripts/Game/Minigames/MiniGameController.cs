@@ -37,7 +37,7 @@ public class MiniGameController : MonoBehaviour
 
     protected float maxRaycastDepth = 100f;
     protected Rect screenRectAtStartRay;
-    protected HighlightedObject currentHighlihtObject;
+    protected HighlightedObject currentHighlightObject;
 
     public void SetState(State newState)
     {
@@ -90,15 +90,15 @@ public class MiniGameController : MonoBehaviour
 
     protected virtual void HandleHighlighting(HighlightedObject highlightedObject)
     {
-        if (currentHighlihtObject != null && currentHighlihtObject != highlightedObject)
+        if (currentHighlightObject != null && currentHighlightObject != highlightedObject)
         {
-            currentHighlihtObject.isSelected = false;
+            currentHighlightObject.isSelected = false;
         }
         if (highlightedObject != null)
         {
             highlightedObject.isSelected = true;
         }
-        currentHighlihtObject = highlightedObject;
+        currentHighlightObject = highlightedObject;
     }
 
     protected virtual void OnMouseOverHighlightedObject(HighlightedObject highlightedObject, Vector3 hitPoint)
