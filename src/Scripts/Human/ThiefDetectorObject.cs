@@ -170,16 +170,16 @@ public class ThiefDetectorObject : MonoBehaviour
                         {
                             Debug.DrawRay(transform.position - transform.right * 0.1f, (playerPosition - transform.position - transform.right * 0.1f).normalized);
                             Debug.DrawRay(transform.position + transform.right * 0.1f, (playerPosition - transform.position + transform.right * 0.1f).normalized);
-                            RaycastHit hitInfo2;
-                            if (Physics.Raycast(transform.position + transform.right * 0.1f, (playerPosition - transform.position - transform.right * 0.1f).normalized, out hitInfo2, playerDistance, LayerMask.GetMask("Default", "Window", "Doors", "House", "LocalPlayer")))
+                            RaycastHit hitInfoRight;
+                            if (Physics.Raycast(transform.position + transform.right * 0.1f, (playerPosition - transform.position - transform.right * 0.1f).normalized, out hitInfoRight, playerDistance, LayerMask.GetMask("Default", "Window", "Doors", "House", "LocalPlayer")))
                             {
-                                if (hitInfo2.collider.tag == "Player")
+                                if (hitInfoRight.collider.tag == "Player")
                                 {
-                                    RaycastHit hitInfo3;
-                                    if (Physics.Raycast(transform.position - transform.right * 0.1f, (playerPosition - transform.position + transform.right * 0.1f).normalized, out hitInfo3, playerDistance, LayerMask.GetMask("Default", "Window", "Doors", "House", "LocalPlayer")))
+                                    RaycastHit hitInfoLeft;
+                                    if (Physics.Raycast(transform.position - transform.right * 0.1f, (playerPosition - transform.position + transform.right * 0.1f).normalized, out hitInfoLeft, playerDistance, LayerMask.GetMask("Default", "Window", "Doors", "House", "LocalPlayer")))
                                     {
 
-                                        if (hitInfo3.collider.tag == "Player")
+                                        if (hitInfoLeft.collider.tag == "Player")
                                         {
                                             if ((MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle != null && (Vector3.Distance(MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.transform.position - MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.transform.right, humanAiObject.transform.position) < 2.5f)) || (PlayerController.currentControllableVehicle == null && MinigamesContainer.instance.currentMinigame == null) || (PlayerController.currentControllableVehicle != null && PlayerController.currentControllableVehicle.speed < 3 && Vector3.Distance(PlayerController.currentControllableVehicle.mainVehicle.transform.position - PlayerController.currentControllableVehicle.mainVehicle.transform.right, humanAiObject.transform.position) < 2.5f))
                                             {
@@ -262,7 +262,7 @@ public class ThiefDetectorObject : MonoBehaviour
         }
 
 
-        bool noticed = false;
+        bool outOfSight = false;
         if (indicator != null)
         {
             indicator.alertAmount = PlayerController.instance.detectionPercent;
@@ -283,7 +283,7 @@ public class ThiefDetectorObject : MonoBehaviour
                     if (hitInfo.collider.tag == "Player" && Mathf.Abs(playerDir.magnitude) < 50 && PlayerController.trespassingTime > Time.time)
                     {
                         SpawnIndicator();
-                        noticed = false;
+                        outOfSight = false;
                         PlayerController.instance.AddDetection(100, this);
                         if (PlayerController.instance.isPoliceStars < 2)
                         {
@@ -308,9 +308,9 @@ public class ThiefDetectorObject : MonoBehaviour
             float angle = Vector3.Angle(playerDir.normalized, transform.forward);
             float dot = Vector3.Dot(playerDir.normalized, transform.forward);
 
-            float angle2 = Mathf.Acos(dot) * Mathf.Rad2Deg;
+            float viewAngle = Mathf.Acos(dot) * Mathf.Rad2Deg;
             float visibilityDistance = 50;
-            if (angle2 < 70 && Mathf.Abs(playerDir.magnitude) < visibilityDistance * PlayerController.instance.playerVisibility)
+            if (viewAngle < 70 && Mathf.Abs(playerDir.magnitude) < visibilityDistance * PlayerController.instance.playerVisibility)
             {
                 RaycastHit hitInfo;
 
@@ -326,7 +326,7 @@ public class ThiefDetectorObject : MonoBehaviour
                     {
                         if (hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>() != null || (PlayerController.currentControllableVehicle != null && hitInfo.collider.attachedRigidbody != null && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject))
                         {
-                            vp_FPPlayerEventHandler pp = PlayerController.instance.fpsObject.GetComponent<vp_FPPlayerEventHandler>();
+                            vp_FPPlayerEventHandler playerEventHandler = PlayerController.instance.fpsObject.GetComponent<vp_FPPlayerEventHandler>();
                             if (pedestrianController.isPolicePatrol)
                             {
                                 if ((PlayerController.currentControllableVehicle != null && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), transform.position) < 5) || (PlayerController.currentControllableVehicle == null && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), transform.position) < 20))
@@ -359,7 +359,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 if (PlayerController.instance.isIllegalClimbing)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     iKinematics.LookAtPlayerFor(2);
                                     PlayerController.instance.AddDetection(2000, this);
                                     if (PlayerController.instance.isPoliceStars < 2)
@@ -372,7 +372,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 else if (MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.isIllegalForPeople && PlayerController.currentControllableVehicle == null)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     iKinematics.LookAtPlayerFor(2);
                                     PlayerController.instance.AddDetection(50, this);
                                     if (PlayerController.instance.isPoliceStars < 2)
@@ -386,7 +386,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 else if (PlayerController.trespassingTime > Time.time)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     PlayerController.instance.AddDetection(35, this);
                                     if (PlayerController.instance.isPoliceStars < 2)
                                     {
@@ -400,7 +400,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 else if (vp_ThiefGrab.holdingSomething)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     iKinematics.LookAtPlayerFor(2);
                                     PlayerController.instance.AddDetection(25, this);
                                     if (PlayerController.instance.isPoliceStars < 2)
@@ -414,7 +414,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 else if (PlayerController.instance.holdingInLeftHand != null)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     PlayerController.instance.AddDetection(25, this);
                                     if (PlayerController.instance.isPoliceStars < 1)
                                     {
@@ -425,10 +425,10 @@ public class ThiefDetectorObject : MonoBehaviour
                                     iKinematics.LookAtPlayerFor(2);
                                     detectorSeePlayerDoCrimeTime = Time.time + 1;
                                 }
-                                else if (PlayerController.currentControllableVehicle == null && pp.CurrentWeaponIndex.Get() != 0 && pp.CurrentWeaponIndex.Get() != 3)
+                                else if (PlayerController.currentControllableVehicle == null && playerEventHandler.CurrentWeaponIndex.Get() != 0 && playerEventHandler.CurrentWeaponIndex.Get() != 3)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     PlayerController.instance.AddDetection(15, this);
                                     if (PlayerController.instance.isPoliceStars < 1)
                                     {
@@ -446,7 +446,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 else if (WheelVehiclePart.skidTimeForAttention > Time.time)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     iKinematics.LookAtPlayerFor(2);
                                     PlayerController.instance.AddDetection(15, this);
                                     if (PlayerController.instance.isPoliceStars < 1)
@@ -461,7 +461,7 @@ public class ThiefDetectorObject : MonoBehaviour
                                 else if (vp_ThiefInput.crouching && PlayerController.currentControllableVehicle == null)
                                 {
                                     SpawnIndicator();
-                                    noticed = false;
+                                    outOfSight = false;
                                     iKinematics.LookAtPlayerFor(2);
                                     PlayerController.instance.AddDetection(10, this);
                                     if (PlayerController.instance.isPoliceStars < 1)
@@ -476,13 +476,13 @@ public class ThiefDetectorObject : MonoBehaviour
                     }
                     else
                     {
-                        noticed = true;
+                        outOfSight = true;
                     }
                 }
             }
             else
             {
-                noticed = true;
+                outOfSight = true;
             }
 
             float dist = Vector3.Distance(PlayerController.instance.fpsObject.transform.position, transform.position);
@@ -504,7 +504,7 @@ public class ThiefDetectorObject : MonoBehaviour
                             SuspiciousnessInfoHud.instance.RaportSuspiciousness(TranslationController.Gt("Blocking path!"));
                         }
                         iKinematics.LookAtPlayerFor(2);
-                        noticed = false;
+                        outOfSight = false;
                         SpawnIndicator();
                     }
                     else
@@ -518,7 +518,7 @@ public class ThiefDetectorObject : MonoBehaviour
                             PlayerController.instance.callPoliceReason = TranslationController.Gt("Police is looking for your car!");
                             PlayerController.instance.findTheCar = true;
                         }
-                        noticed = false;
+                        outOfSight = false;
                         SpawnIndicator();
                         if (PlayerController.instance.detectionPercent > 30)
                         {
@@ -528,7 +528,7 @@ public class ThiefDetectorObject : MonoBehaviour
                 }
             }
 
-            if (noticed)
+            if (outOfSight)
             {
                 RemoveIndicator();
             }
