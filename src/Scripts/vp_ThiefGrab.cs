@@ -377,8 +377,8 @@ public class vp_ThiefGrab : vp_Grab
                 {
                     if (gameObject.GetComponent<ItemObject>().itemAsset.isFurniture)
                     {
-                        BoxCollider[] childrenObjectsMesh = GetComponentsInChildren<BoxCollider>();
-                        foreach (BoxCollider item in childrenObjectsMesh)
+                        BoxCollider[] childrenObjectsBoxes = GetComponentsInChildren<BoxCollider>();
+                        foreach (BoxCollider item in childrenObjectsBoxes)
                         {
                             item.isTrigger = true;
                         }
@@ -401,7 +401,7 @@ public class vp_ThiefGrab : vp_Grab
     {
         LayerMask mask = LayerMask.GetMask("House", "Window");
         RaycastHit hitInfo;
-        bool stopAssing = false;
+        bool movedInFront = false;
         Debug.DrawRay(PlayerController.instance.fpCamera.transform.position, PlayerController.instance.fpCamera.transform.forward);
         if (Physics.Raycast(PlayerController.instance.fpCamera.transform.position,
                     PlayerController.instance.fpCamera.transform.forward, out hitInfo, 2, mask, QueryTriggerInteraction.Collide))
@@ -414,13 +414,13 @@ public class vp_ThiefGrab : vp_Grab
             {
                 Animation anim = hitInfo.collider.gameObject.GetComponentInChildren<Animation>();
                 transform.position = PlayerController.instance.fpCamera.transform.position + PlayerController.instance.fpsObject.transform.forward;
-                stopAssing = true;
+                movedInFront = true;
                 
                 
             }
         }
         
-        if (!stopAssing && onCollision > Time.time && !onTheWall)
+        if (!movedInFront && onCollision > Time.time && !onTheWall)
         {
             if (gameObject.GetComponent<ItemObject>() != null)
             {
