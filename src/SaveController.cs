@@ -326,15 +326,15 @@ public class SaveController : MonoBehaviour {
 			SaveController.instance.temporarySceneObjectState.Remove (tempItem);
 		}
 
-		SaveController.SaveItem nthing = null;
+		SaveController.SaveItem itemToRemove = null;
 		foreach (SaveItem item in itemsSaved.savedItems) {
 			if (item.id == id){
-				nthing = item;
+				itemToRemove = item;
 				break;
 			}
 		}
-		if (nthing != null) {
-			itemsSaved.savedItems.Remove (nthing);
+		if (itemToRemove != null) {
+			itemsSaved.savedItems.Remove (itemToRemove);
 		}
 	}
 
@@ -414,7 +414,7 @@ public class SaveController : MonoBehaviour {
 										}
 									}
 									isThere = true;
-									GameObject itemObj = (GameObject) Instantiate(itemAsset.itemPrefab);
+									GameObject itemObj = Instantiate(itemAsset.itemPrefab);
 									itemObj.GetComponent<UniqueId>().uniqueId = item.id;
 									itemObj.GetComponent<ItemObject>().isSpawnedOnScene = false;
 									itemObj.GetComponent<ItemObject>().durability = item.durability;
@@ -1283,11 +1283,11 @@ public class SaveController : MonoBehaviour {
 		{
 			if (item.storagedIn == "stolen") {
 				ItemAsset itemAsset = null;
-				foreach(ItemAsset itemAsset2 in GameController.instance.itemAssets)
+				foreach(ItemAsset asset in GameController.instance.itemAssets)
 				{
-					if(itemAsset2.name == item.itemAssetName)
+					if(asset.name == item.itemAssetName)
 					{
-						itemAsset = itemAsset2;
+						itemAsset = asset;
 					}
 				}
 				if (itemAsset == null)
@@ -1305,11 +1305,11 @@ public class SaveController : MonoBehaviour {
 		{
 			if (item.storagedIn == storageName) {
 				ItemAsset itemAsset = null;
-				foreach(ItemAsset itemAsset2 in GameController.instance.itemAssets)
+				foreach(ItemAsset asset in GameController.instance.itemAssets)
 				{
-					if(itemAsset2.name == item.itemAssetName)
+					if(asset.name == item.itemAssetName)
 					{
-						itemAsset = itemAsset2;
+						itemAsset = asset;
 					}
 				}
 				if (itemAsset == null)
