@@ -40,11 +40,11 @@ public class HumanObject : MonoBehaviour
 
 	private void Update()
 	{
-		if ((bool)humanAi && !humanAi.isPolice && (bool)humanAi.parentHouse && humanAi.parentHouse.houseAsset.IsTimeSectionKnown(WeatherController.hours))
+		if (humanAi && !humanAi.isPolice && humanAi.parentHouse && humanAi.parentHouse.houseAsset.IsTimeSectionKnown(WeatherController.hours))
 		{
 			isMarked = true;
 		}
-		if ((bool)humanAi && (bool)humanAi.parentHouse && !humanAi.parentHouse.houseAsset.IsTimeSectionKnown(WeatherController.hours))
+		if (humanAi && humanAi.parentHouse && !humanAi.parentHouse.houseAsset.IsTimeSectionKnown(WeatherController.hours))
 		{
 			isMarked = false;
 		}

@@ -4,7 +4,7 @@ public class LastWaypoint : MonoBehaviour
 {
 	private void OnTriggerStay(Collider other)
 	{
-		if (PlayerController.instance.isPoliceStars == 1 && other.attachedRigidbody != null && (bool)other.attachedRigidbody.GetComponent<PoliceCarController>())
+		if (PlayerController.instance.isPoliceStars == 1 && other.attachedRigidbody != null && other.attachedRigidbody.GetComponent<PoliceCarController>())
 		{
 			PlayerController.instance.isPoliceStars = 0;
 			PlayerController.instance.isPoliceIncoming = false;

@@ -65,9 +65,9 @@ public class PoliceCarController : MonoBehaviour
 	private void SearchTree(PoliceWaypoint waypoint)
 	{
 		toCheckWaypoints.Add(waypoint);
-		bool flag = true;
-		int num = 0;
-		while (flag)
+		bool searching = true;
+		int steps = 0;
+		while (searching)
 		{
 			PoliceWaypoint policeWaypoint = toCheckWaypoints[0];
 			toCheckWaypoints.RemoveAt(0);
@@ -84,8 +84,8 @@ public class PoliceCarController : MonoBehaviour
 					joinedWaypoint.parentForSearch = policeWaypoint;
 				}
 			}
-			num++;
-			if (num > 1000)
+			steps++;
+			if (steps > 1000)
 			{
 				Debug.LogError("Long while -BREAK");
 				break;
@@ -98,7 +98,7 @@ public class PoliceCarController : MonoBehaviour
 
 	private void RecursiveAddParent(PoliceWaypoint way)
 	{
-		if ((bool)way.parentForSearch)
+		if (way.parentForSearch)
 		{
 			toGoWaypoints.Add(way.parentForSearch);
 			RecursiveAddParent(way.parentForSearch);
@@ -142,11 +142,11 @@ public class PoliceCarController : MonoBehaviour
 			if (policeWaypoint != targetWaypoint)
 			{
 				targetWaypoint = policeWaypoint;
-				foreach (PoliceWaypoint waypoint2 in waypoints)
+				foreach (PoliceWaypoint waypoint in waypoints)
 				{
-					if (nearestWaypoint == null || Vector3.Distance(nearestWaypoint.transform.position, base.transform.position) > Vector3.Distance(waypoint2.transform.position, base.transform.position))
+					if (nearestWaypoint == null || Vector3.Distance(nearestWaypoint.transform.position, base.transform.position) > Vector3.Distance(waypoint.transform.position, base.transform.position))
 					{
-						nearestWaypoint = waypoint2;
+						nearestWaypoint = waypoint;
 					}
 				}
 				toGoWaypoints = new List<PoliceWaypoint>();
@@ -210,21 +210,21 @@ public class PoliceCarController : MonoBehaviour
 			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
 		}
 		RaycastHit hitInfo;
-		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 20f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && (bool)hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || (((bool)PlayerController.currentControllableVehicle && (bool)hitInfo.collider.attachedRigidbody && (bool)hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject) || ((bool)MinigamesContainer.instance.currentMinigame && (bool)hitInfo.collider.attachedRigidbody && (bool)MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() && (bool)MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle && (bool)MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject == hitInfo.collider.attachedRigidbody.gameObject))))
+		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 20f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || ((PlayerController.currentControllableVehicle && hitInfo.collider.attachedRigidbody && hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject) || (MinigamesContainer.instance.currentMinigame && hitInfo.collider.attachedRigidbody && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject == hitInfo.collider.attachedRigidbody.gameObject))))
 		{
 			PlayerController.instance.visibleByOthersTime = Time.time + 5f;
 		}
-		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 35f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && (bool)hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || ((bool)PlayerController.currentControllableVehicle && (bool)hitInfo.collider.attachedRigidbody && (bool)hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject)))
+		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 35f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || (PlayerController.currentControllableVehicle && hitInfo.collider.attachedRigidbody && hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject)))
 		{
 			if (PlayerController.instance.isPoliceStars < 2)
 			{
 				PlayerController.instance.isPoliceStars = 2;
 			}
 			Vector3 normalized = (PlayerController.instance.GetPlayerPosition() - base.transform.position).normalized;
-			float num = Vector3.Dot(normalized, base.transform.forward);
-			float num2 = Mathf.Acos(num) * 57.29578f;
+			float facingDot = Vector3.Dot(normalized, base.transform.forward);
+			float angleToPlayer = Mathf.Acos(facingDot) * Mathf.Rad2Deg;
 			PlayerController.instance.visibleByOthersTime = Time.time + 5f;
-			if ((bool)PlayerController.currentControllableVehicle && ((Vector3.Distance(PlayerController.instance.GetModifiedPlayerPosition(), base.transform.position) < 35f && num2 < 40f) || (Vector3.Distance(PlayerController.instance.GetModifiedPlayerPosition(), base.transform.position) < 7f && num2 < 90f)))
+			if (PlayerController.currentControllableVehicle && ((Vector3.Distance(PlayerController.instance.GetModifiedPlayerPosition(), base.transform.position) < 35f && angleToPlayer < 40f) || (Vector3.Distance(PlayerController.instance.GetModifiedPlayerPosition(), base.transform.position) < 7f && angleToPlayer < 90f)))
 			{
 				onTheHunt = true;
 				if (!wasOnTheHunt)
@@ -235,12 +235,12 @@ public class PoliceCarController : MonoBehaviour
 				wasOnTheHunt = true;
 			}
 		}
-		if (onTheHunt && !PlayerController.instance.findTheCar && (bool)PlayerController.currentControllableVehicle)
+		if (onTheHunt && !PlayerController.instance.findTheCar && PlayerController.currentControllableVehicle)
 		{
 			GetComponent<ISMART>().Target = PlayerController.currentControllableVehicle.mainVehicle.gameObject;
 		}
-		Vector3 b = PlayerController.instance.GetCurrentCamera().transform.position - base.transform.position;
-		if (Mathf.Abs(b.magnitude) < 40f)
+		Vector3 toCamera = PlayerController.instance.GetCurrentCamera().transform.position - base.transform.position;
+		if (Mathf.Abs(toCamera.magnitude) < 40f)
 		{
 			if (indicator == null)
 			{
@@ -251,16 +251,16 @@ public class PoliceCarController : MonoBehaviour
 		{
 			indicator.targetGameObject = null;
 		}
-		float num3 = 18f;
+		float noticeDistance = 18f;
 		if (!PlayerController.instance.policeman.gameObject.activeSelf)
 		{
-			num3 = 50f;
+			noticeDistance = 50f;
 		}
 		else if (!PlayerController.instance.policeman.GetComponentInChildren<SkinnedMeshRenderer>().isVisible)
 		{
-			num3 = 20f;
+			noticeDistance = 20f;
 		}
-		if (!onTheHunt && PlayerController.instance.visibleByOthersTime > Time.time && !PlayerController.instance.findTheCar && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < num3)
+		if (!onTheHunt && PlayerController.instance.visibleByOthersTime > Time.time && !PlayerController.instance.findTheCar && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < noticeDistance)
 		{
 			if (GameStatesController.state == GameStatesController.States.Playing && GetComponent<ISMART>().Speed < 3f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) - 5f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) > 20f && (PlayerController.currentControllableVehicle == null || PlayerController.currentControllableVehicle.speed < 3f))
 			{
@@ -279,7 +279,7 @@ public class PoliceCarController : MonoBehaviour
 
 	private void OnCollisionEnter(Collision other)
 	{
-		if ((bool)other.gameObject.GetComponent<MainVehicle>() && (bool)PlayerController.currentControllableVehicle && (bool)other.gameObject.GetComponent<MainVehicle>() && other.gameObject.GetComponent<MainVehicle>() == PlayerController.currentControllableVehicle.mainVehicle)
+		if (other.gameObject.GetComponent<MainVehicle>() && PlayerController.currentControllableVehicle && other.gameObject.GetComponent<MainVehicle>() && other.gameObject.GetComponent<MainVehicle>() == PlayerController.currentControllableVehicle.mainVehicle)
 		{
 			PlayerController.instance.isPoliceIncoming = false;
 			if (GameStatesController.state != GameStatesController.States.GameOver)
