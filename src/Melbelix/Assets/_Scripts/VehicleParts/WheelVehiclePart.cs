@@ -103,8 +103,8 @@ public class WheelVehiclePart : VehiclePart
         this.handBreakStart = this.wheelCollider.sidewaysFriction.extremumSlip;
         if (this.skidParticlesPrefab != null)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.skidParticlesPrefab, base.transform.position, base.transform.rotation);
-            gameObject.transform.parent = base.transform;
+            GameObject skidParticles = UnityEngine.Object.Instantiate<GameObject>(this.skidParticlesPrefab, base.transform.position, base.transform.rotation);
+            skidParticles.transform.parent = base.transform;
         }
 
         if (this.handBrakeAxis1)
@@ -112,11 +112,11 @@ public class WheelVehiclePart : VehiclePart
             if (driftSound != null)
                 driftSound.isSourceEnabled = false;
 
-            GameObject gameObject = GameObject.Instantiate(PlayerController.instance.smokeDriftParticle, transform.position, transform.rotation);
-            driftParticle = gameObject.GetComponent<ParticleSystem>();
+            GameObject driftObject = GameObject.Instantiate(PlayerController.instance.smokeDriftParticle, transform.position, transform.rotation);
+            driftParticle = driftObject.GetComponent<ParticleSystem>();
             driftParticle.emissionRate = 0;
-            gameObject.transform.parent = transform;
-            driftSound = gameObject.GetComponent<AudioSourceController>();
+            driftObject.transform.parent = transform;
+            driftSound = driftObject.GetComponent<AudioSourceController>();
             driftSound.isSourceEnabled = false;
         }
 
@@ -157,12 +157,12 @@ public class WheelVehiclePart : VehiclePart
         {
             return;
         }
-        float num = this.baseDrag;
+        float drag = this.baseDrag;
         if (this.parentVehicle != null)
         {
-            num += this.parentVehicle.additionalDrag;
+            drag += this.parentVehicle.additionalDrag;
         }
-        this.m_Rigidbody.drag = num;
+        this.m_Rigidbody.drag = drag;
     }
 
     private void FixedUpdate()
@@ -209,7 +209,7 @@ public class WheelVehiclePart : VehiclePart
             this.wheelCollider.brakeTorque = noInputXBreakTorque;
             this.wheelCollider.motorTorque = 0f;
         }
-        Vector3 vector = base.transform.InverseTransformDirection(this.m_Rigidbody.velocity);
+        Vector3 localVelocity = base.transform.InverseTransformDirection(this.m_Rigidbody.velocity);
 
         if (!isFreeRotateOnNoY)
         {
@@ -217,9 +217,9 @@ public class WheelVehiclePart : VehiclePart
             this.acceleration = inputY;
 
         }
-        float motorTorque = this.acceleration * this.motorTorque;
+        float driveTorque = this.acceleration * this.motorTorque;
         WheelFrictionCurve forwardFriction = this.wheelCollider.forwardFriction;
-        if ((vector.z > 5f) || (vector.z < 0.1f && acceleration == 0))
+        if ((localVelocity.z > 5f) || (localVelocity.z < 0.1f && acceleration == 0))
         {
             forwardFriction.stiffness = 1f;
         }
@@ -229,7 +229,7 @@ public class WheelVehiclePart : VehiclePart
         }
         steerHelperRemover = 1;
 
-        if ((vector.z < -1f) && (acceleration > 0f))
+        if ((localVelocity.z < -1f) && (acceleration > 0f))
         {
             forwardFriction.stiffness = this.breakStiffness;
             if (this.breakStiffness > 0)
@@ -239,11 +239,11 @@ public class WheelVehiclePart : VehiclePart
         }
         else if (acceleration > 0.1f)
         {
-            this.wheelCollider.motorTorque = motorTorque;
+            this.wheelCollider.motorTorque = driveTorque;
             this.wheelCollider.brakeTorque = 0f;
         }
 
-        if ((vector.z > 1f) && (footbrake > 0f))
+        if ((localVelocity.z > 1f) && (footbrake > 0f))
         {
 
             if (this.breakStiffness > 0)
@@ -261,7 +261,7 @@ public class WheelVehiclePart : VehiclePart
             {
                 this.wheelCollider.brakeTorque = 0;
             }
-            if (vector.z < 15)
+            if (localVelocity.z < 15)
             {
                 steerHelperRemover = 0;
                 breakingFakeWheel = true;
@@ -355,11 +355,11 @@ public class WheelVehiclePart : VehiclePart
 
 
             this.wheelCollider.brakeTorque = 0f;
-            if (motorTorque > 1)
+            if (driveTorque > 1)
             {
                 if (this.driftParticle != null)
                     this.driftParticle.emissionRate = 140f;
-                this.wheelCollider.motorTorque = motorTorque * acceleration;
+                this.wheelCollider.motorTorque = driveTorque * acceleration;
                 skidTimeForAttention = Time.time + 1;
 
                 WheelFrictionCurve sidewaysFriction = this.wheelCollider.sidewaysFriction;
@@ -407,8 +407,8 @@ public class WheelVehiclePart : VehiclePart
         if (Mathf.Abs(this.m_OldRotation - base.transform.eulerAngles.y) < 10f)
         {
             Vector3 eulerAngles = parentVehicle.mainVehicle.transform.eulerAngles;
-            float num = (eulerAngles.y - this.m_OldRotation) * this.m_SteerHelper * steerHelperRemover;
-            Quaternion rotation = Quaternion.AngleAxis(num, Vector3.up);
+            float turnAngle = (eulerAngles.y - this.m_OldRotation) * this.m_SteerHelper * steerHelperRemover;
+            Quaternion rotation = Quaternion.AngleAxis(turnAngle, Vector3.up);
             this.m_Rigidbody.velocity = rotation * this.m_Rigidbody.velocity;
         }
         this.m_OldRotation = base.transform.eulerAngles.y;
@@ -432,11 +432,11 @@ public class WheelVehiclePart : VehiclePart
 
     private void CapSpeed()
     {
-        float topspeed;
+        float speed;
         Vector3 velocity = this.m_Rigidbody.velocity;
-        topspeed = velocity.magnitude;
-        topspeed *= 2.23693634f;
-        if (topspeed > this.m_Topspeed)
+        speed = velocity.magnitude;
+        speed *= 2.23693634f;
+        if (speed > this.m_Topspeed)
         {
 
             this.m_Rigidbody.velocity = (this.m_Topspeed / 2.23693634f) * this.m_Rigidbody.velocity.normalized;
