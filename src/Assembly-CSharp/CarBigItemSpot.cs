@@ -30,8 +30,7 @@ public class CarBigItemSpot : MonoBehaviour
 
 	private void Awake()
 	{
-		CarBigItemSubSpot[] componentsInChildren = GetComponentsInChildren<CarBigItemSubSpot>();
-		foreach (CarBigItemSubSpot carBigItemSubSpot in componentsInChildren)
+		foreach (CarBigItemSubSpot carBigItemSubSpot in GetComponentsInChildren<CarBigItemSubSpot>())
 		{
 			ItemToSlot itemToSlot = new ItemToSlot();
 			itemToSlot.carSubSpot = carBigItemSubSpot;
@@ -50,9 +49,9 @@ public class CarBigItemSpot : MonoBehaviour
 
 	public bool HasEmptySlotOfType(ItemObject.BigItemSubSlotType iType)
 	{
-		foreach (ItemToSlot slots in slotsList)
+		foreach (ItemToSlot slot in slotsList)
 		{
-			if (slots.itemObject == null && slots.carSubSpot.bigItemType == iType)
+			if (slot.itemObject == null && slot.carSubSpot.bigItemType == iType)
 			{
 				return true;
 			}
@@ -62,9 +61,9 @@ public class CarBigItemSpot : MonoBehaviour
 
 	public bool HasItemsInSlotsNotStolen()
 	{
-		foreach (ItemToSlot slots in slotsList)
+		foreach (ItemToSlot slot in slotsList)
 		{
-			if (slots.itemObject != null && !PlayerInventory.instance.WasItemStolen(slots.itemObject.GetComponent<UniqueId>().uniqueId))
+			if (slot.itemObject != null && !PlayerInventory.instance.WasItemStolen(slot.itemObject.GetComponent<UniqueId>().uniqueId))
 			{
 				return true;
 			}
@@ -74,9 +73,9 @@ public class CarBigItemSpot : MonoBehaviour
 
 	public bool HasItemsInSlots()
 	{
-		foreach (ItemToSlot slots in slotsList)
+		foreach (ItemToSlot slot in slotsList)
 		{
-			if (slots.itemObject != null)
+			if (slot.itemObject != null)
 			{
 				return true;
 			}
@@ -86,11 +85,11 @@ public class CarBigItemSpot : MonoBehaviour
 
 	public void FillSpotWithObject(ItemObject iObj, ItemObject.BigItemSubSlotType iType)
 	{
-		foreach (ItemToSlot slots in slotsList)
+		foreach (ItemToSlot slot in slotsList)
 		{
-			if (slots.itemObject == null && slots.carSubSpot.bigItemType == iType)
+			if (slot.itemObject == null && slot.carSubSpot.bigItemType == iType)
 			{
-				slots.itemObject = iObj;
+				slot.itemObject = iObj;
 				break;
 			}
 		}
@@ -127,20 +126,20 @@ public class CarBigItemSpot : MonoBehaviour
 			{
 				animate = false;
 			}
-			foreach (ItemToSlot slots in slotsList)
+			foreach (ItemToSlot slot in slotsList)
 			{
-				if (slots.itemObject != null)
+				if (slot.itemObject != null)
 				{
-					Quaternion quaternion = slots.carSubSpot.transform.rotation * Quaternion.Euler(slots.itemObject.itemAsset.carTrunkRotation);
+					Quaternion trunkRotation = slot.carSubSpot.transform.rotation * Quaternion.Euler(slot.itemObject.itemAsset.carTrunkRotation);
 					if (animate)
 					{
-						slots.itemObject.transform.position = Vector3.SmoothDamp(slots.itemObject.transform.position, slots.carSubSpot.transform.position + slots.itemObject.itemAsset.carTrunkPosition, ref slots.oVel, 0.1f);
-						slots.itemObject.transform.rotation = Quaternion.RotateTowards(slots.itemObject.transform.rotation, quaternion, 470f * Time.deltaTime);
+						slot.itemObject.transform.position = Vector3.SmoothDamp(slot.itemObject.transform.position, slot.carSubSpot.transform.position + slot.itemObject.itemAsset.carTrunkPosition, ref slot.oVel, 0.1f);
+						slot.itemObject.transform.rotation = Quaternion.RotateTowards(slot.itemObject.transform.rotation, trunkRotation, 470f * Time.deltaTime);
 					}
 					else
 					{
-						slots.itemObject.transform.position = slots.carSubSpot.transform.position + slots.itemObject.itemAsset.carTrunkPosition;
-						slots.itemObject.transform.rotation = quaternion;
+						slot.itemObject.transform.position = slot.carSubSpot.transform.position + slot.itemObject.itemAsset.carTrunkPosition;
+						slot.itemObject.transform.rotation = trunkRotation;
 					}
 				}
 			}
@@ -153,19 +152,19 @@ public class CarBigItemSpot : MonoBehaviour
 
 	public void OnPut(GameObject newItem)
 	{
-		ItemObject component = newItem.GetComponent<ItemObject>();
-		if (HasEmptySlotOfType(component.bigItemType))
+		ItemObject itemObject = newItem.GetComponent<ItemObject>();
+		if (HasEmptySlotOfType(itemObject.bigItemType))
 		{
 			if (vp_ThiefGrab.holdingSomething)
 			{
 				animate = true;
 			}
-			component.parentName = parentVehicle.vehicleAsset.storageBigItemName;
-			component.SendMessage("StopGrab");
-			component.GetComponent<BoxCollider>().enabled = false;
-			component.GetComponent<Rigidbody>().isKinematic = true;
+			itemObject.parentName = parentVehicle.vehicleAsset.storageBigItemName;
+			itemObject.SendMessage("StopGrab");
+			itemObject.GetComponent<BoxCollider>().enabled = false;
+			itemObject.GetComponent<Rigidbody>().isKinematic = true;
 			PlayerController.instance.fpsObject.SendMessage("StopInteraction");
-			FillSpotWithObject(component, component.bigItemType);
+			FillSpotWithObject(itemObject, itemObject.bigItemType);
 		}
 	}
 

@@ -55,8 +55,7 @@ public class CarsDisassembleController : MonoBehaviour
 
 	public void LoadCarByName(string carName)
 	{
-		List<StealableCarAsset> stealableCarsList = GameController.instance.stealableCarsList;
-		foreach (StealableCarAsset stealableCarAsset in stealableCarsList)
+		foreach (StealableCarAsset stealableCarAsset in GameController.instance.stealableCarsList)
 		{
 			if (stealableCarAsset.name == carName)
 			{
@@ -77,14 +76,12 @@ public class CarsDisassembleController : MonoBehaviour
 			}
 			PlayerInventory.currentDisassembledCar = stealableCar;
 		}
-		List<StealableCarAsset> stealableCarsList = GameController.instance.stealableCarsList;
-		foreach (StealableCarAsset stealableCarAsset in stealableCarsList)
+		foreach (StealableCarAsset stealableCarAsset in GameController.instance.stealableCarsList)
 		{
 			if (stealableCarAsset == PlayerInventory.currentDisassembledCar)
 			{
 				newCar = UnityEngine.Object.Instantiate(stealableCarAsset.disassemblePrefab, carSpot.transform.position, carSpot.transform.rotation, carSpot.transform);
-				CarDisasembleMiniGameController[] componentsInChildren = newCar.GetComponentsInChildren<CarDisasembleMiniGameController>();
-				foreach (CarDisasembleMiniGameController carDisasembleMiniGameController in componentsInChildren)
+				foreach (CarDisasembleMiniGameController carDisasembleMiniGameController in newCar.GetComponentsInChildren<CarDisasembleMiniGameController>())
 				{
 					carDisasembleMiniGameController.stealableCarAsset = stealableCarAsset;
 				}
@@ -96,8 +93,8 @@ public class CarsDisassembleController : MonoBehaviour
 		{
 			if (carPart != null && carPart.GetComponent<UniqueId>() != null && PlayerInventory.currentDisassembledCar.timesStolen > 0)
 			{
-				UniqueId component = carPart.GetComponent<UniqueId>();
-				component.uniqueId = component.uniqueId + string.Empty + PlayerInventory.currentDisassembledCar.timesStolen;
+				UniqueId partUniqueId = carPart.GetComponent<UniqueId>();
+				partUniqueId.uniqueId = partUniqueId.uniqueId + string.Empty + PlayerInventory.currentDisassembledCar.timesStolen;
 			}
 		}
 		foreach (SaveController.SaveCarPartRemoved removedPart in SaveController.savedCarPartsGlobal)

@@ -103,8 +103,8 @@ public class CaterpillarTrackVehiclePart : VehiclePart
 		}
 		if (skidParticlesPrefab != null)
 		{
-			GameObject gameObject = Object.Instantiate(skidParticlesPrefab, base.transform.position, base.transform.rotation);
-			gameObject.transform.parent = base.transform;
+			GameObject skidParticles = Object.Instantiate(skidParticlesPrefab, base.transform.position, base.transform.rotation);
+			skidParticles.transform.parent = base.transform;
 		}
 		childWheelMeshRenderer = GetComponentInChildren<MeshRenderer>();
 	}
@@ -158,9 +158,9 @@ public class CaterpillarTrackVehiclePart : VehiclePart
 		if (Mathf.Abs(m_OldRotation - parentVehicle.mainVehicle.transform.eulerAngles.y) < 10f)
 		{
 			Vector3 eulerAngles = parentVehicle.mainVehicle.transform.eulerAngles;
-			float f = (eulerAngles.y - m_OldRotation) * m_SteerHelper;
-			Quaternion quaternion = Quaternion.AngleAxis(f, Vector3.up);
-			m_Rigidbody.velocity = quaternion * m_Rigidbody.velocity;
+			float turnAngle = (eulerAngles.y - m_OldRotation) * m_SteerHelper;
+			Quaternion rotation = Quaternion.AngleAxis(turnAngle, Vector3.up);
+			m_Rigidbody.velocity = rotation * m_Rigidbody.velocity;
 		}
 		m_OldRotation = parentVehicle.mainVehicle.transform.eulerAngles.y;
 	}
