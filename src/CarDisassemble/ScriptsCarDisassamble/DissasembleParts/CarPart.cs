@@ -89,25 +89,25 @@ public class CarPart : HighlightedObject
 		{
 			if (isSelected)
 			{
-				((Collider)((Component)this).GetComponent<BoxCollider>()).enabled = true;
+				GetComponent<BoxCollider>().enabled = true;
 				return;
 			}
-			((Collider)((Component)this).GetComponent<BoxCollider>()).enabled = false;
+			GetComponent<BoxCollider>().enabled = false;
 		}
 	}
 
 	protected override void Start()
 	{
 		base.Start();
-		meshR = ((Component)this).GetComponent<MeshRenderer>();
+		meshR = GetComponent<MeshRenderer>();
 		currentScrewHp = screwMaxHp;
 		if (meshR != null)
 		{
-			((Renderer)meshR).material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
+			meshR.material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
 		}
 		if (isScrew)
 		{
-			((Component)this).gameObject.layer = 14;
+			gameObject.layer = 14;
 		}
 	}
 
@@ -115,14 +115,14 @@ public class CarPart : HighlightedObject
 	{
 		if (meshR != null)
 		{
-			if (carPartAsset != null && GameController.instance.CheckIfItemInFav(carPartAsset, ((Object)carDis.stealableCarAsset).name))
+			if (carPartAsset != null && GameController.instance.CheckIfItemInFav(carPartAsset, carDis.stealableCarAsset.name))
 			{
-				((Renderer)meshR).material.EnableKeyword("_EMISSION");
-				((Renderer)meshR).material.SetColor("_EmissionColor", new Color(0f, 0.5f, 0f));
+				meshR.material.EnableKeyword("_EMISSION");
+				meshR.material.SetColor("_EmissionColor", new Color(0f, 0.5f, 0f));
 			}
 			else
 			{
-				((Renderer)meshR).material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
+				meshR.material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
 			}
 		}
 	}
@@ -131,37 +131,37 @@ public class CarPart : HighlightedObject
 	{
 		if (meshR != null)
 		{
-			((Renderer)meshR).material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
+			meshR.material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
 		}
 	}
 
 	public void RemovePart()
 	{
-		if (!(carPartAsset == null) && !((Component)MinigamesContainer.instance.currentMinigame).GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
+		if (!(carPartAsset == null) && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
 		{
-			string text = Random.Range(0, 9999999) + " carPart";
+			string itemId = Random.Range(0, 9999999) + " carPart";
 			if (carPartAsset.isGoingToStorage)
 			{
-				CarsDisassembleController.instance.storageForParts.AddItem(carPartAsset, 100f, text, ((Object)((Component)MinigamesContainer.instance.currentMinigame).GetComponent<CarDisasembleMiniGameController>().stealableCarAsset).name);
-				SaveController.RaportBoughtObjectForSave(text, carPartAsset, ((Object)((Component)MinigamesContainer.instance.currentMinigame).GetComponent<CarDisasembleMiniGameController>().stealableCarAsset).name);
+				CarsDisassembleController.instance.storageForParts.AddItem(carPartAsset, 100f, itemId, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name);
+				SaveController.RaportBoughtObjectForSave(itemId, carPartAsset, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name);
 			}
-			CarsDisassembleController.instance.AddRemovedPart(carPartAsset, ((Component)this).GetComponent<UniqueId>().uniqueId);
+			CarsDisassembleController.instance.AddRemovedPart(carPartAsset, GetComponent<UniqueId>().uniqueId);
 			carPartAsset.SetIsRemoved(boolToSet: true);
 		}
 		isRemoved = true;
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void RemovePartByLoad()
 	{
 		isRemoved = true;
 		carPartAsset.SetIsRemoved(boolToSet: true);
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void ResetScrew()
 	{
-		((Component)this).gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		screwIsRemoved = false;
 		animationSruba.Rewind();
 		currentScrewHp = screwMaxHp;
@@ -173,12 +173,12 @@ public class CarPart : HighlightedObject
 	{
 		if (!isRemoved)
 		{
-			((Component)this).gameObject.SetActive(true);
+			gameObject.SetActive(true);
 			screwIsRemoved = false;
 			animationTongs.Rewind();
 			currentScrewHp = screwMaxHp;
 			if (tongsAnimationClip != null)
-				animationTongs[((Object)tongsAnimationClip).name].time = 0.01f;
+				animationTongs[tongsAnimationClip.name].time = 0.01f;
 		}
 	}
 
@@ -209,15 +209,15 @@ public class CarPart : HighlightedObject
 		currentScrewHp = Mathf.Clamp(currentScrewHp - damageToDeal, 0f, screwMaxHp);
 		if (tongsAnimationClip != null)
 		{
-			animationTongs[((Object)tongsAnimationClip).name].time += damageToDeal / (animationTongs[((Object)tongsAnimationClip).name].length * 100f);
-			animationTongs[((Object)tongsAnimationClip).name].speed = 0f;
-			animationTongs.Play(((Object)tongsAnimationClip).name);
+			animationTongs[tongsAnimationClip.name].time += damageToDeal / (animationTongs[tongsAnimationClip.name].length * 100f);
+			animationTongs[tongsAnimationClip.name].speed = 0f;
+			animationTongs.Play(tongsAnimationClip.name);
 		}
 		if (isDetached)
 		{
 			if (animationTongs != null && tongsAnimationClip != null)
 			{
-				animationTongs[((Object)tongsAnimationClip).name].time = tongsAnimationClip.length;
+				animationTongs[tongsAnimationClip.name].time = tongsAnimationClip.length;
 			}
 			screwIsRemoved = true;
 			currentScrewHp = Mathf.Clamp(currentScrewHp - damageToDeal, 0f, screwMaxHp);
@@ -255,7 +255,7 @@ public class CarPart : HighlightedObject
 	{
 		if (Time.time < timeForReq)
 		{
-			((Component)this).gameObject.layer = 18;
+			gameObject.layer = 18;
 		}
 	}
 
@@ -287,8 +287,8 @@ public class CarPart : HighlightedObject
 			{
 				if (meshR != null)
 				{
-					((Renderer)meshR).material.EnableKeyword("_EMISSION");
-					((Renderer)meshR).material.SetColor("_EmissionColor", new Color(1f, 0f, 0f));
+					meshR.material.EnableKeyword("_EMISSION");
+					meshR.material.SetColor("_EmissionColor", new Color(1f, 0f, 0f));
 				}
 				isAdd = true;
 			}
@@ -297,18 +297,18 @@ public class CarPart : HighlightedObject
 		}
 		if (Time.time > timeForReq && isAdd)
 		{
-			((Component)this).gameObject.layer = 0;
+			gameObject.layer = 0;
 			isReqired = false;
 			if (meshR != null)
 			{
-				if (!(MinigamesContainer.instance.currentMinigame == null) && !((Component)MinigamesContainer.instance.currentMinigame).GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame && GameController.instance.CheckIfItemInFav(carPartAsset, ((Object)((Component)MinigamesContainer.instance.currentMinigame).GetComponent<CarDisasembleMiniGameController>().stealableCarAsset).name))
+				if (!(MinigamesContainer.instance.currentMinigame == null) && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame && GameController.instance.CheckIfItemInFav(carPartAsset, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name))
 				{
-					((Renderer)meshR).material.EnableKeyword("_EMISSION");
-					((Renderer)meshR).material.SetColor("_EmissionColor", new Color(0f, 0.5f, 0f));
+					meshR.material.EnableKeyword("_EMISSION");
+					meshR.material.SetColor("_EmissionColor", new Color(0f, 0.5f, 0f));
 				}
 				else
 				{
-					((Renderer)meshR).material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
+					meshR.material.SetColor("_EmissionColor", new Color(0f, 0f, 0f));
 				}
 			}
 			highlightOn = false;

@@ -10,12 +10,12 @@ public class CarPartInterior : HighlightedObject
 
 	public override void OnClick(params Vector3[] allVectors3)
 	{
-		ToogleOpen();
+		ToggleOpen();
 	}
 
-	private void ToogleOpen()
+	private void ToggleOpen()
 	{
-		Debug.Log((object)"OnClick");
+		Debug.Log("OnClick");
 		if (locked)
 		{
 			return;
@@ -23,12 +23,12 @@ public class CarPartInterior : HighlightedObject
 		if (opened)
 		{
 			opened = false;
-			((Component)this).gameObject.GetComponent<Animation>().Play(((Object)closeAnimation).name);
+			gameObject.GetComponent<Animation>().Play(closeAnimation.name);
 		}
 		else if (!opened)
 		{
 			opened = true;
-			((Component)this).gameObject.GetComponent<Animation>().Play(((Object)openAnimation).name);
+			gameObject.GetComponent<Animation>().Play(openAnimation.name);
 		}
 	}
 
