@@ -142,9 +142,8 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
         }
 
         //object setup
-        GameObject previewObj = Instantiate(currentItem.itemAsset.itemPrefab, previewSpot.transform.position, previewSpot.transform.rotation);
-        ChangeLayerRecursively(previewObj.transform, 5);
-        this.previewObj = previewObj;
+        this.previewObj = Instantiate(currentItem.itemAsset.itemPrefab, previewSpot.transform.position, previewSpot.transform.rotation);
+        ChangeLayerRecursively(this.previewObj.transform, 5);
         this.previewObj.transform.parent = previewSpot.transform;
         this.previewObj.transform.localScale = currentItem.itemAsset.previewScale;
 
@@ -294,11 +293,11 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
         if (itemButtons.Count > 0)
         {
             float shiftUp = 0;
-            foreach (GameObject gameObject in itemButtons)
+            foreach (GameObject button in itemButtons)
             {
-                if (gameObject == null) continue;
+                if (button == null) continue;
 
-                if (gameObject != currentButton)
+                if (button != currentButton)
                 {
                     shiftUp++;
                 }
@@ -308,9 +307,9 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
                 }
             }
 
-            float valueB = itemButtons.Count;
-            float final = shiftUp / valueB;
-            scrollRect.verticalNormalizedPosition = 1f - final;
+            float buttonCount = itemButtons.Count;
+            float scrolledFraction = shiftUp / buttonCount;
+            scrollRect.verticalNormalizedPosition = 1f - scrolledFraction;
         }
 
         yield return null;
@@ -330,14 +329,14 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
         {
             if (scene.name == "hideout_scene")
             {
-                int b = categoryButtons.IndexOf(currentCategory);
-                b--;
-                if (b < 0)
+                int categoryIndex = categoryButtons.IndexOf(currentCategory);
+                categoryIndex--;
+                if (categoryIndex < 0)
                 {
-                    b = 0;
+                    categoryIndex = 0;
                 }
 
-                currentCategory = categoryButtons[b];
+                currentCategory = categoryButtons[categoryIndex];
                 RefreshItemList(true);
             }
         }
@@ -346,14 +345,14 @@ public class HouseRipoffShopCanvasWindow : CanvasWindow
         {
             if (scene.name == "hideout_scene")
             {
-                int b = categoryButtons.IndexOf(currentCategory);
-                b++;
-                if (b >= categoryButtons.Count - 1)
+                int categoryIndex = categoryButtons.IndexOf(currentCategory);
+                categoryIndex++;
+                if (categoryIndex >= categoryButtons.Count - 1)
                 {
-                    b = categoryButtons.Count - 1;
+                    categoryIndex = categoryButtons.Count - 1;
                 }
 
-                currentCategory = categoryButtons[b];
+                currentCategory = categoryButtons[categoryIndex];
                 RefreshItemList(true);
             }
         }
