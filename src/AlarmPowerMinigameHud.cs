@@ -51,13 +51,13 @@ public class AlarmPowerMinigameHud : MonoBehaviour
 				this.checkMark3.SetActive(true);
 			}
 
-			float motlleyRangeWidth = this.minigameController.pointA.transform.position.x - this.minigameController.pointB.transform.position.x;
-			float curentPosition = this.minigameController.movablePart.transform.position.x - this.minigameController.pointB.transform.position.x;
+			float rangeWidth = this.minigameController.pointA.transform.position.x - this.minigameController.pointB.transform.position.x;
+			float currentPosition = this.minigameController.movablePart.transform.position.x - this.minigameController.pointB.transform.position.x;
 			
 			this.fieldObject.transform.localScale = new Vector3(this.minigameController.winSpaceInPercentage, this.fieldObject.transform.localScale.y, this.fieldObject.transform.localScale.z);
 
 			float maxSpace = 60;
-			float uiPosition = ((curentPosition / motlleyRangeWidth) * maxSpace) - (maxSpace / 2);
+			float uiPosition = ((currentPosition / rangeWidth) * maxSpace) - (maxSpace / 2);
 			
 			this.positionObject.transform.localPosition = new Vector3(uiPosition, this.positionObject.transform.localPosition.y, this.positionObject.transform.localPosition.z);
 		}

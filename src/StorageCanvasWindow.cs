@@ -73,17 +73,17 @@ public class StorageCanvasWindow : CanvasWindow
                             ItemAsset.GetCarName(currentItem.stealableCarName);
         itemLoadText.text = currentItem.itemAsset.weight + TranslationController.Gt("Ld");
 
-        bool pitem = false;
+        bool inInventory = false;
 
         foreach (PlayerInventory.InventoryItem item in PlayerInventory.itemsList)
         {
             if (inventoryItem == item)
             {
-                pitem = true;
+                inInventory = true;
             }
         }
 
-        if (pitem)
+        if (inInventory)
         {
             PutItem();
         }
@@ -95,15 +95,15 @@ public class StorageCanvasWindow : CanvasWindow
 
     public void DestroyItem(PlayerInventory.InventoryItem inventoryItem)
     {
-        string nd = PlayerInventory.instance.currentStorageObject.RemoveItemByAsset(inventoryItem.itemAsset,
+        string removedId = PlayerInventory.instance.currentStorageObject.RemoveItemByAsset(inventoryItem.itemAsset,
             inventoryItem.stealableCarName);
         if (inventoryItem.itemAsset.respawnsAfterSale)
         {
-            SaveController.RemoveItemFromSave(nd);
+            SaveController.RemoveItemFromSave(removedId);
         }
         else
         {
-            SaveController.SetToSold(nd);
+            SaveController.SetToSold(removedId);
         }
 
         inventoryScrollbarValue = inventoryScrollbar.value;
@@ -182,7 +182,7 @@ public class StorageCanvasWindow : CanvasWindow
         return false;
     }
 
-    IEnumerator SetValue2()
+    IEnumerator ScrollToCurrentItem()
     {
         yield return new WaitForEndOfFrame();
 
@@ -200,8 +200,8 @@ public class StorageCanvasWindow : CanvasWindow
                 posOfItem++;
             }
 
-            float coolness = posOfItem / itemButtons.Count;
-            scrollRectLeft.verticalNormalizedPosition = 1f - coolness;
+            float scrolledFraction = posOfItem / itemButtons.Count;
+            scrollRectLeft.verticalNormalizedPosition = 1f - scrolledFraction;
         }
         else
         {
@@ -214,8 +214,8 @@ public class StorageCanvasWindow : CanvasWindow
                 posOfItem++;
             }
 
-            float coolness = posOfItem / itemStorageButtons.Count;
-            scrollRectRight.verticalNormalizedPosition = 1f - coolness;
+            float scrolledFraction = posOfItem / itemStorageButtons.Count;
+            scrollRectRight.verticalNormalizedPosition = 1f - scrolledFraction;
         }
 
         yield return null;
@@ -223,7 +223,7 @@ public class StorageCanvasWindow : CanvasWindow
 
     public void SnapTo()
     {
-        StartCoroutine(SetValue2());
+        StartCoroutine(ScrollToCurrentItem());
     }
 
     private void RefreshItemList()
@@ -243,25 +243,25 @@ public class StorageCanvasWindow : CanvasWindow
 
         foreach (PlayerInventory.InventoryItem item in PlayerInventory.itemsList)
         {
-            GameObject ib = Instantiate(itemButtonPrefab);
-            ib.transform.SetParent(itemsSpot.transform);
-            ib.transform.localPosition = Vector3.zero;
-            ib.GetComponent<ItemUiButton>().Initialize(item);
-            ib.GetComponent<ItemUiButton>().listParent = gameObject;
-            itemButtons.Add(ib);
-            ib.GetComponentInChildren<CursorOverPreviewImage>().previewImage = ib.GetComponent<ItemUiButton>().arrowRight;
+            GameObject itemButton = Instantiate(itemButtonPrefab);
+            itemButton.transform.SetParent(itemsSpot.transform);
+            itemButton.transform.localPosition = Vector3.zero;
+            itemButton.GetComponent<ItemUiButton>().Initialize(item);
+            itemButton.GetComponent<ItemUiButton>().listParent = gameObject;
+            itemButtons.Add(itemButton);
+            itemButton.GetComponentInChildren<CursorOverPreviewImage>().previewImage = itemButton.GetComponent<ItemUiButton>().arrowRight;
         }
 
         foreach (PlayerInventory.InventoryItem item in PlayerInventory.instance.currentStorageObject.itemsList)
         {
-            GameObject ib = Instantiate(itemButtonPrefab);
-            ib.transform.SetParent(itemsChestSpot.transform);
-            ib.transform.localPosition = Vector3.zero;
-            ib.GetComponent<ItemUiButton>().Initialize(item);
-            ib.GetComponent<ItemUiButton>().listParent = gameObject;
-            ib.GetComponent<ItemUiButton>().inPlayerInventory = false;
-            itemStorageButtons.Add(ib);
-            ib.GetComponentInChildren<CursorOverPreviewImage>().previewImage = ib.GetComponent<ItemUiButton>().arrowLeft;
+            GameObject itemButton = Instantiate(itemButtonPrefab);
+            itemButton.transform.SetParent(itemsChestSpot.transform);
+            itemButton.transform.localPosition = Vector3.zero;
+            itemButton.GetComponent<ItemUiButton>().Initialize(item);
+            itemButton.GetComponent<ItemUiButton>().listParent = gameObject;
+            itemButton.GetComponent<ItemUiButton>().inPlayerInventory = false;
+            itemStorageButtons.Add(itemButton);
+            itemButton.GetComponentInChildren<CursorOverPreviewImage>().previewImage = itemButton.GetComponent<ItemUiButton>().arrowLeft;
         }
 
         if (lastInInventory && itemButtons.Count > 0)

@@ -25,14 +25,14 @@ public class TranslationController : MonoBehaviour
 	private void CopyContent()
 	{
 		this.waypoints.Clear();
-		foreach (TranslationController.TranslationWaypoint item in this.waypointsList)
+		foreach (TranslationController.TranslationWaypoint waypoint in this.waypointsList)
 		{
-			this.waypoints.Add(item.objectName, item.translation);
+			this.waypoints.Add(waypoint.objectName, waypoint.translation);
 		}
 		this.uiLocalized.Clear();
-		foreach (SoLocalizationText item2 in this.uiLocalizedList)
+		foreach (SoLocalizationText localizedText in this.uiLocalizedList)
 		{
-			this.uiLocalized.Add(item2.name, item2);
+			this.uiLocalized.Add(localizedText.name, localizedText);
 		}
 	}
 
