@@ -77,7 +77,7 @@ public class ControllableVehicle : MonoBehaviour {
 
 	protected Rewired.Player player;
 
-	Vector3 nearestWaypointPosition = Vector3.zero;
+	Vector3 startPosition = Vector3.zero;
 
 	List<PartControl> partControlList;
 
@@ -230,7 +230,7 @@ public class ControllableVehicle : MonoBehaviour {
 
 	public void ResetPosition()
 	{
-		var diffPosition = GetComponentInChildren<MainVehicle>().transform.position - nearestWaypointPosition;
+		var diffPosition = GetComponentInChildren<MainVehicle>().transform.position - startPosition;
 		for ( var i = 0; i < gameObject.transform.childCount; i++ )
 		{
 			gameObject.transform.GetChild(i).position = gameObject.transform.GetChild(i).position - diffPosition;
@@ -310,12 +310,12 @@ public class ControllableVehicle : MonoBehaviour {
 			localSpeed = mainVehicle.gameObject.transform.InverseTransformDirection ( m_Rigidbody.velocity );
 		}
 
-		if ( nearestWaypointPosition == Vector3.zero )
+		if ( startPosition == Vector3.zero )
 		{
 			startChildRotations = new List<Quaternion>();
 			//store child rotations
 
-			nearestWaypointPosition = GetComponentInChildren<MainVehicle>().transform.position;
+			startPosition = GetComponentInChildren<MainVehicle>().transform.position;
 			for ( var i = 0; i < gameObject.transform.childCount; i++ )
 			{
 				startChildRotations.Add( gameObject.transform.GetChild(i).rotation );
@@ -423,13 +423,13 @@ public class ControllableVehicle : MonoBehaviour {
 		foreach ( VehiclePart vehiclePart in vehicleParts )
 			vehiclePart.parentVehicle = this;
 
-		SteeringWheelSlot[] nSteeringWheelSlots = GetComponentsInChildren<SteeringWheelSlot>();
-		foreach ( SteeringWheelSlot leverSlot in nSteeringWheelSlots )
+		SteeringWheelSlot[] steeringWheelSlots = GetComponentsInChildren<SteeringWheelSlot>();
+		foreach ( SteeringWheelSlot steeringWheelSlot in steeringWheelSlots )
 		{
-			if ( leverSlot.isRightHand )
-				doll.GetComponent<DollController>().rightHandObj = leverSlot.transform;
+			if ( steeringWheelSlot.isRightHand )
+				doll.GetComponent<DollController>().rightHandObj = steeringWheelSlot.transform;
 			else
-				doll.GetComponent<DollController>().leftHandObj = leverSlot.transform;
+				doll.GetComponent<DollController>().leftHandObj = steeringWheelSlot.transform;
 		}
 	}
 
