@@ -239,8 +239,8 @@ public class CarStealMinigameController : MiniGameController
         return false;
     }
 
-    protected override void HandleHighlighting(HighlightedObject highligtedObject)
+    protected override void HandleHighlighting(HighlightedObject highlightedObject)
     {
-        base.HandleHighlighting(highligtedObject);
+        base.HandleHighlighting(highlightedObject);
     }
 }

@@ -89,7 +89,7 @@ public class CarLaserTrackKeyMinigameController : MiniGameController
     {
 
         if(currentState == State.isRunning)
-        LockControll();
+        LockControl();
 
 
         float xDirection = Input.mousePosition.x / Screen.width;
@@ -131,7 +131,7 @@ public class CarLaserTrackKeyMinigameController : MiniGameController
         sendMessage = true;
     }
 
-    void LockControll()
+    void LockControl()
     {
         outputRotation = Quaternion.Euler(laserTrackKeyObject.transform.eulerAngles.x, laserTrackKeyObject.transform.eulerAngles.y, currentPosition);
         laserTrackKeyObject.transform.rotation = Quaternion.Lerp(laserTrackKeyObject.transform.rotation, outputRotation, Time.deltaTime * playerTurningSpeed);
