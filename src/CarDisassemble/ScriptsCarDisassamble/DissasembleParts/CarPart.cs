@@ -62,7 +62,7 @@ public class CarPart : HighlightedObject
 
 	private float timeForReq;
 
-	private bool isAdd;
+	private bool requiredGlowOn;
 
 	public float healthAsPercentage => currentScrewHp / screwMaxHp;
 
@@ -283,19 +283,19 @@ public class CarPart : HighlightedObject
 		}
 		if (timeForReq > Time.time)
 		{
-			if (!isAdd)
+			if (!requiredGlowOn)
 			{
 				if (meshR != null)
 				{
 					meshR.material.EnableKeyword("_EMISSION");
 					meshR.material.SetColor("_EmissionColor", new Color(1f, 0f, 0f));
 				}
-				isAdd = true;
+				requiredGlowOn = true;
 			}
 			isReqired = true;
 			StartHighlightRed();
 		}
-		if (Time.time > timeForReq && isAdd)
+		if (Time.time > timeForReq && requiredGlowOn)
 		{
 			gameObject.layer = 0;
 			isReqired = false;
@@ -312,7 +312,7 @@ public class CarPart : HighlightedObject
 				}
 			}
 			highlightOn = false;
-			isAdd = false;
+			requiredGlowOn = false;
 		}
 	}
 }
