@@ -49,9 +49,9 @@ public class ItemSelectCanvasWindow : CanvasWindow
 
     private void RefreshItemList()
     {
-        foreach (GameObject obj in this.itemButtons)
+        foreach (GameObject button in this.itemButtons)
         {
-            UnityEngine.Object.Destroy(obj);
+            UnityEngine.Object.Destroy(button);
         }
         this.itemButtons.Clear();
         foreach (PlayerInventory.InventoryItem inventoryItem in PlayerInventory.itemsList)
@@ -85,22 +85,22 @@ public class ItemSelectCanvasWindow : CanvasWindow
 
     private void SelectFirstItem()
     {
-        int num = 0;
-        int num2 = -1;
+        int matchCount = 0;
+        int firstIndex = -1;
         foreach (PlayerInventory.InventoryItem inventoryItem in PlayerInventory.itemsList)
         {
             if (this.itemGroupFilter == ItemAsset.ItemGroups.None || this.itemGroupFilter == inventoryItem.itemAsset.itemGroup)
             {
-                if(num2 == -1)
+                if(firstIndex == -1)
                 {
-                    num2 = PlayerInventory.itemsList.IndexOf(inventoryItem);
+                    firstIndex = PlayerInventory.itemsList.IndexOf(inventoryItem);
                 }
-                num++;
+                matchCount++;
             }
         }
-        if (num > 0)
+        if (matchCount > 0)
         {
-            this.SelectItem(PlayerInventory.itemsList[num2]);
+            this.SelectItem(PlayerInventory.itemsList[firstIndex]);
             this.noItems.SetActive(false);
             itemMenu.SetActive(true);
             this.selectButton.SetActive(true);
@@ -149,9 +149,9 @@ public class ItemSelectCanvasWindow : CanvasWindow
                     nullBuffer++;
                 }
             }
-            float num2 = (float)this.itemButtons.Count;
-            float num3 = nullBuffer / num2;
-            this.scrollRect.verticalNormalizedPosition = 1f - num3;
+            float buttonCount = (float)this.itemButtons.Count;
+            float scrolledFraction = nullBuffer / buttonCount;
+            this.scrollRect.verticalNormalizedPosition = 1f - scrolledFraction;
         }
         yield return null;
     }
@@ -231,10 +231,9 @@ public class ItemSelectCanvasWindow : CanvasWindow
         trans.gameObject.layer = layer;
         if (trans.GetChildCount() > 0)
         {
-            foreach (object obj in trans)
+            foreach (Transform child in trans)
             {
-                Transform trans2 = (Transform)obj;
-                this.ChangeLayerRecursively(trans2, layer);
+                this.ChangeLayerRecursively(child, layer);
             }
         }
     }

@@ -94,9 +94,9 @@ public class ItemsCanvasWindow : CanvasWindow
                     nullBuffer++;
                 }
             }
-            float num2 = (float)this.itemButtons.Count;
-            float num3 = nullBuffer / num2;
-            this.scrollRect.verticalNormalizedPosition = 1f - num3;
+            float buttonCount = (float)this.itemButtons.Count;
+            float scrolledFraction = nullBuffer / buttonCount;
+            this.scrollRect.verticalNormalizedPosition = 1f - scrolledFraction;
         }
         yield return null;
     }
@@ -120,27 +120,27 @@ public class ItemsCanvasWindow : CanvasWindow
         {
             if (GameController.player.GetButtonDown("Right"))
             {
-                int num = -1;
+                int categoryIndex = -1;
                 for (int i = 0; i < this.itemCatButtons.Count; i++)
                 {
                     if (this.currentCategory == this.itemCatButtons[i].category)
                     {
-                        num = i;
+                        categoryIndex = i;
                         break;
                     }
                 }
-                num++;
-                if (num >= this.itemCatButtons.Count)
+                categoryIndex++;
+                if (categoryIndex >= this.itemCatButtons.Count)
                 {
-                    num = this.itemCatButtons.Count - 1;
+                    categoryIndex = this.itemCatButtons.Count - 1;
                 }
                 else
                 {
                     foreach (ItemCategoryAsset itemCategoryAsset in GameController.instance.itemCategoryAssets)
                     {
-                        if (itemCategoryAsset == this.itemCatButtons[num].category)
+                        if (itemCategoryAsset == this.itemCatButtons[categoryIndex].category)
                         {
-                            this.SwitchCategory(this.itemCatButtons[num].category);
+                            this.SwitchCategory(this.itemCatButtons[categoryIndex].category);
                             return;
                         }
                     }
@@ -148,28 +148,28 @@ public class ItemsCanvasWindow : CanvasWindow
             }
             if (GameController.player.GetButtonDown("Left"))
             {
-                int num2 = -1;
+                int categoryIndex = -1;
                 for (int j = 0; j < this.itemCatButtons.Count; j++)
                 {
                     if (this.currentCategory == this.itemCatButtons[j].category)
                     {
-                        num2 = j;
+                        categoryIndex = j;
                         break;
                     }
                 }
-                num2--;
-                if (num2 < 0)
+                categoryIndex--;
+                if (categoryIndex < 0)
                 {
                     this.SwitchCategoryNone();
-                    num2 = -1;
+                    categoryIndex = -1;
                 }
                 else
                 {
-                    foreach (ItemCategoryAsset itemCategoryAsset2 in GameController.instance.itemCategoryAssets)
+                    foreach (ItemCategoryAsset itemCategoryAsset in GameController.instance.itemCategoryAssets)
                     {
-                        if (itemCategoryAsset2 == this.itemCatButtons[num2].category)
+                        if (itemCategoryAsset == this.itemCatButtons[categoryIndex].category)
                         {
-                            this.SwitchCategory(this.itemCatButtons[num2].category);
+                            this.SwitchCategory(this.itemCatButtons[categoryIndex].category);
                             return;
                         }
                     }
@@ -180,15 +180,15 @@ public class ItemsCanvasWindow : CanvasWindow
         {
             if (GameController.player.GetButtonDown("Down"))
             {
-                int num3 = this.itemButtons.IndexOf(this.currentItem.itemButtonObject);
-                num3++;
-                if (num3 >= this.itemButtons.Count)
+                int itemIndex = this.itemButtons.IndexOf(this.currentItem.itemButtonObject);
+                itemIndex++;
+                if (itemIndex >= this.itemButtons.Count)
                 {
-                    num3 = 0;
+                    itemIndex = 0;
                 }
                 foreach (PlayerInventory.InventoryItem inventoryItem in PlayerInventory.itemsList)
                 {
-                    if (inventoryItem.id == this.itemButtons[num3].GetComponent<ItemUiButton>().itemAsset.id)
+                    if (inventoryItem.id == this.itemButtons[itemIndex].GetComponent<ItemUiButton>().itemAsset.id)
                     {
                         this.SelectItem(inventoryItem);
                         this.SnapTo();
@@ -198,17 +198,17 @@ public class ItemsCanvasWindow : CanvasWindow
             }
             if (GameController.player.GetButtonDown("Up"))
             {
-                int num4 = this.itemButtons.IndexOf(this.currentItem.itemButtonObject);
-                num4--;
-                if (num4 < 0)
+                int itemIndex = this.itemButtons.IndexOf(this.currentItem.itemButtonObject);
+                itemIndex--;
+                if (itemIndex < 0)
                 {
-                    num4 = this.itemButtons.Count - 1;
+                    itemIndex = this.itemButtons.Count - 1;
                 }
-                foreach (PlayerInventory.InventoryItem inventoryItem2 in PlayerInventory.itemsList)
+                foreach (PlayerInventory.InventoryItem inventoryItem in PlayerInventory.itemsList)
                 {
-                    if (inventoryItem2.id == this.itemButtons[num4].GetComponent<ItemUiButton>().itemAsset.id)
+                    if (inventoryItem.id == this.itemButtons[itemIndex].GetComponent<ItemUiButton>().itemAsset.id)
                     {
-                        this.SelectItem(inventoryItem2);
+                        this.SelectItem(inventoryItem);
                         this.SnapTo();
                         return;
                     }
@@ -257,8 +257,7 @@ public class ItemsCanvasWindow : CanvasWindow
         this.itemNameText.text = this.currentItem.itemAsset.GetItemName();
         if (inventoryItem.stealableCarName != string.Empty)
         {
-            Text text = this.itemNameText;
-            text.text = text.text + string.Empty + ItemAsset.GetCarName(inventoryItem.stealableCarName);
+            this.itemNameText.text = this.itemNameText.text + string.Empty + ItemAsset.GetCarName(inventoryItem.stealableCarName);
         }
         this.itemLoadText.text = this.currentItem.itemAsset.weight + TranslationController.Gt("Ld");
         if (this.currentItem.itemAsset.itemType != ItemAsset.ItemTypes.Tool)
@@ -272,8 +271,7 @@ public class ItemsCanvasWindow : CanvasWindow
         bool showHoldButton = false;
         if (this.currentItem.itemAsset.isShelfPlaceble || this.currentItem.itemAsset.isWallPlaceble || this.currentItem.itemAsset.isWallpaper)
         {
-            UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-            if (activeScene.name == "house"|| UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "hideout_scene")
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "house"|| UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "hideout_scene")
             {
                 showHoldButton = true;
             }
@@ -307,30 +305,30 @@ public class ItemsCanvasWindow : CanvasWindow
         this.currentLoadText.text = PlayerInventory.instance.GetCurrentWeight()+ string.Empty;
         this.maxLoadText.text = PlayerInventory.instance.currentMaxWeight + string.Empty;
         this.FillCategoryList();
-        foreach (GameObject obj in this.itemButtons)
+        foreach (GameObject button in this.itemButtons)
         {
-            UnityEngine.Object.DestroyImmediate(obj);
+            UnityEngine.Object.DestroyImmediate(button);
         }
-        this.itemButtons.RemoveAll((GameObject GameObject) => GameObject == null);
-        List<ItemAsset> list = new List<ItemAsset>();
+        this.itemButtons.RemoveAll((GameObject button) => button == null);
+        List<ItemAsset> listedAssets = new List<ItemAsset>();
         foreach (PlayerInventory.InventoryItem inventoryItem in PlayerInventory.itemsList)
         {
-            if ((this.currentCategory == null || this.currentCategory == inventoryItem.itemAsset.itemCategory) && !list.Contains(inventoryItem.itemAsset))
+            if ((this.currentCategory == null || this.currentCategory == inventoryItem.itemAsset.itemCategory) && !listedAssets.Contains(inventoryItem.itemAsset))
             {
-                list.Add(inventoryItem.itemAsset);
-                int num = 0;
+                listedAssets.Add(inventoryItem.itemAsset);
+                int amount = 0;
                 foreach (PlayerInventory.InventoryItem inventoryItem2 in PlayerInventory.itemsList)
                 {
                     if (inventoryItem2.itemAsset == inventoryItem.itemAsset)
                     {
-                        num++;
+                        amount++;
                     }
                 }
                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemButtonPrefab);
                 gameObject.transform.SetParent(this.itemsSpot.transform);
                 gameObject.transform.localPosition = Vector3.zero;
                 gameObject.GetComponent<ItemUiButton>().Initialize(inventoryItem);
-                gameObject.GetComponent<ItemUiButton>().SetAmount(num);
+                gameObject.GetComponent<ItemUiButton>().SetAmount(amount);
                 gameObject.GetComponent<ItemUiButton>().listParent = base.gameObject;
                 inventoryItem.itemButtonObject = gameObject;
                 this.itemButtons.Add(gameObject);
@@ -444,10 +442,9 @@ public class ItemsCanvasWindow : CanvasWindow
         trans.gameObject.layer = layer;
         if (trans.GetChildCount() > 0)
         {
-            foreach (object obj in trans)
+            foreach (Transform child in trans)
             {
-                Transform trans2 = (Transform)obj;
-                this.ChangeLayerRecursively(trans2, layer);
+                this.ChangeLayerRecursively(child, layer);
             }
         }
     }
