@@ -87,7 +87,7 @@ public class SummaryCanvasWindow : CanvasWindow
 			{
 				GameObject newItem = Instantiate(
 					summaryItemPrefab, 
-					summaryListSpot.transform) as GameObject;
+					summaryListSpot.transform);
 
 				newItem.transform.localPosition = 
 					new Vector3(0, 0, 0);
@@ -183,7 +183,7 @@ public class SummaryCanvasWindow : CanvasWindow
 
                         GameObject newItem = Instantiate(
                         summaryItemPrefab,
-                        summaryListSpot.transform) as GameObject;
+                        summaryListSpot.transform);
 
                         newItem.transform.localPosition =
                             new Vector3(0, 0, 0);
@@ -260,7 +260,7 @@ public class SummaryCanvasWindow : CanvasWindow
         {
             GameObject newCar = Instantiate(
                 summaryItemPrefab,
-                summaryListSpot.transform) as GameObject;
+                summaryListSpot.transform);
 
             newCar.transform.localPosition = 
                 new Vector3(0, 0, 0);

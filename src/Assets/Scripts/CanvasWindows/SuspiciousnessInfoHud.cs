@@ -53,7 +53,7 @@ public class SuspiciousnessInfoHud : MonoBehaviour
 			}
 			nextAddTime = Time.time+1;
 			messages.RemoveAll(o => o == null);
-			SuspiciousnessElement newMessage = (Instantiate(textPrefab, transform.position, transform.rotation) as GameObject).GetComponent<SuspiciousnessElement>();
+			SuspiciousnessElement newMessage = Instantiate(textPrefab, transform.position, transform.rotation).GetComponent<SuspiciousnessElement>();
 			newMessage.messageText.text = text;
 			newMessage.transform.SetParent(transform);
 			newMessage.transform.localScale = new Vector3(1, 1, 1);

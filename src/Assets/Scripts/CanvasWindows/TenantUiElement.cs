@@ -33,7 +33,7 @@ public class TenantUiElement : MonoBehaviour
                         timelinePrefab, 
                         timelineSpot.transform.position, 
                         timelineSpot.transform.rotation, 
-                        timelineSpot.transform) as GameObject;
+                        timelineSpot.transform);
 					
 						if (houseAsset.IsTimeSectionKnown(j))
 						{

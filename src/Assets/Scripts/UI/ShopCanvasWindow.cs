@@ -162,7 +162,7 @@ public class ShopCanvasWindow : CanvasWindow
     }
     public void PreparePreview(ItemAsset itemAsset)
     {
-        GameObject spawnedThing = Instantiate(itemAsset.itemPrefab, previewSpot.transform.position, previewSpot.transform.rotation) as GameObject;
+        GameObject spawnedThing = Instantiate(itemAsset.itemPrefab, previewSpot.transform.position, previewSpot.transform.rotation);
         ChangeLayerRecursively(spawnedThing.transform, 5);
         previewObj = spawnedThing;
         previewObj.transform.parent = previewSpot.transform;

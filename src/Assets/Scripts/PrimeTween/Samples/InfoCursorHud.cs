@@ -32,12 +32,12 @@ public class InfoCursorHud : MonoBehaviour
 
   private void Update()
   {
-    if ((double) this.transparency > 0.0)
+    if (this.transparency > 0.0)
       this.transparency -= Time.deltaTime * 4f;
-    if ((double) this.transparency < 0.0)
+    if (this.transparency < 0.0)
       this.transparency = 0.0f;
     this.cGroup.alpha = this.transparency;
-    if (!GameStatesController.isProgressHolded && ((Object) MinigamesContainer.instance.currentMinigame == (Object) null || MinigamesContainer.instance.currentMinigame.hasOwnCamera))
+    if (!GameStatesController.isProgressHolded && (MinigamesContainer.instance.currentMinigame == null || MinigamesContainer.instance.currentMinigame.hasOwnCamera))
       return;
     this.cGroup.alpha = 0.0f;
   }
@@ -67,20 +67,20 @@ public class InfoCursorHud : MonoBehaviour
     GameObject infoedObject)
   {
     this.screwsImg.SetActive(false);
-    bool flag = true;
+    bool showsRequirements = true;
     this.starFav.SetActive(false);
     this.trashImg.SetActive(false);
     this.infoText2.gameObject.SetActive(false);
     this.keyButton.SetActive(false);
     this.keyButton2.SetActive(false);
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<DoorObject>() != (Object) null)
-      flag = infoedObject.GetComponent<DoorObject>().locked;
+    if (infoedObject != null && infoedObject.GetComponent<DoorObject>() != null)
+      showsRequirements = infoedObject.GetComponent<DoorObject>().locked;
     this.infoText.text = text;
     this.interactKeysText.text = string.Empty;
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<CarPart>() != (Object) null && (Object) MinigamesContainer.instance.currentMinigame != (Object) null && (Object) MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>() != (Object) null && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
+    if (infoedObject != null && infoedObject.GetComponent<CarPart>() != null && MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>() != null && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
     {
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Select"), "Function1", string.Empty);
-      if (GameController.instance.CheckIfItemInFav((ItemAsset) infoedObject.GetComponent<CarPart>().carPartAsset, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name))
+      if (GameController.instance.CheckIfItemInFav(infoedObject.GetComponent<CarPart>().carPartAsset, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name))
         this.starFav.SetActive(true);
       if (infoedObject.GetComponent<CarPart>().gotScrews)
         this.screwsImg.SetActive(true);
@@ -103,15 +103,15 @@ public class InfoCursorHud : MonoBehaviour
         this.trashImg.SetActive(true);
       }
     }
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<CarPart>() != (Object) null && (Object) MinigamesContainer.instance.currentMinigame != (Object) null && (Object) MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>() != (Object) null && MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
+    if (infoedObject != null && infoedObject.GetComponent<CarPart>() != null && MinigamesContainer.instance.currentMinigame != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>() != null && MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
     {
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Select"), "Function1", string.Empty);
       this.SetKeysRow2(TranslationController.instance.GetTranslation("Disassemble"), "Function1", TranslationController.instance.GetTranslation("Hold"));
     }
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<DoorObject>() != (Object) null && infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.Window && (double) WeatherController.instance.insideTimeForWindows > (double) Time.time)
-      flag = false;
-    bool flag1 = false;
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<DoorObject>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<DoorObject>() != null && infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.Window && WeatherController.instance.insideTimeForWindows > Time.time)
+      showsRequirements = false;
+    bool hasKey = false;
+    if (infoedObject != null && infoedObject.GetComponent<DoorObject>() != null)
     {
       if (infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.Window)
       {
@@ -121,9 +121,9 @@ public class InfoCursorHud : MonoBehaviour
       }
       if (infoedObject.GetComponent<DoorObject>().locked)
         this.infoText.text = this.infoText.text + " - " + TranslationController.instance.GetTranslation("Locked");
-      flag1 = (infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.AdvancedKey || infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.HardKey) && (Object) infoedObject.GetComponent<DoorObject>().keyItem != (Object) null && PlayerInventory.instance.GetAmountOf(infoedObject.GetComponent<DoorObject>().keyItem) > 0;
+      hasKey = (infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.AdvancedKey || infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.HardKey) && infoedObject.GetComponent<DoorObject>().keyItem != null && PlayerInventory.instance.GetAmountOf(infoedObject.GetComponent<DoorObject>().keyItem) > 0;
     }
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<DoorObject>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<DoorObject>() != null)
     {
       if (!infoedObject.GetComponent<DoorObject>().locked)
       {
@@ -143,7 +143,7 @@ public class InfoCursorHud : MonoBehaviour
           }
         }
       }
-      else if (flag1)
+      else if (hasKey)
         this.SetKeysRow1(TranslationController.instance.GetTranslation("Use the key"), "FunctionE", string.Empty);
       else if (infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.AdvancedKey)
         this.SetKeysRow1(TranslationController.instance.GetTranslation("Use an autolockpick"), "FunctionE", string.Empty);
@@ -152,26 +152,26 @@ public class InfoCursorHud : MonoBehaviour
       else if (infoedObject.GetComponent<DoorObject>().doorLockType == DoorObject.DoorLockTypes.Safe)
         this.SetKeysRow1(TranslationController.instance.GetTranslation("Crack the code"), "FunctionE", string.Empty);
     }
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<CarMinigameSwitch>() != (Object) null && (Object) infoedObject.GetComponent<CarDisasembleMiniGameController>() == (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<CarMinigameSwitch>() != null && infoedObject.GetComponent<CarDisasembleMiniGameController>() == null)
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Get in"), "FunctionE", string.Empty);
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<JumpOverObject>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<JumpOverObject>() != null)
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Jump over"), "FunctionE", string.Empty);
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<MicroCameraSpot>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<MicroCameraSpot>() != null)
     {
       if (infoedObject.GetComponent<MicroCameraSpot>().isReady)
         this.SetKeysRow1(TranslationController.instance.GetTranslation("Take"), "FunctionE", string.Empty);
       else
         this.SetKeysRow1(TranslationController.instance.GetTranslation("Place camera"), "FunctionE", string.Empty);
     }
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<CarStealMinigameController>() != (Object) null && infoedObject.GetComponent<CarStealMinigameController>().isSafeSpot)
+    if (infoedObject != null && infoedObject.GetComponent<CarStealMinigameController>() != null && infoedObject.GetComponent<CarStealMinigameController>().isSafeSpot)
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Hide in"), "FunctionE", string.Empty);
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<TimePassMinigame>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<TimePassMinigame>() != null)
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Sleep"), "FunctionE", string.Empty);
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<HumanObject>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<HumanObject>() != null)
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Mark"), "Function3", string.Empty);
-    if (this.interactKeysText.text == string.Empty && (Object) infoedObject != (Object) null && ((Object) infoedObject.GetComponent<DoorObject>() == (Object) null || infoedObject.GetComponent<DoorObject>().doorLockType != DoorObject.DoorLockTypes.WoodenFence))
+    if (this.interactKeysText.text == string.Empty && infoedObject != null && (infoedObject.GetComponent<DoorObject>() == null || infoedObject.GetComponent<DoorObject>().doorLockType != DoorObject.DoorLockTypes.WoodenFence))
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Interact"), "FunctionE", string.Empty);
-    if ((Object) requiredItem != (Object) null && flag && !flag1)
+    if (requiredItem != null && showsRequirements && !hasKey)
     {
       this.reqItemContainer.gameObject.SetActive(true);
       this.reqItemText.text = requiredItem.GetItemName();
@@ -188,7 +188,7 @@ public class InfoCursorHud : MonoBehaviour
     }
     else
       this.reqItemContainer.gameObject.SetActive(false);
-    if ((Object) requiredSkill != (Object) null && flag && !flag1)
+    if (requiredSkill != null && showsRequirements && !hasKey)
     {
       this.reqSkillContainer.gameObject.SetActive(true);
       this.reqSkillText.text = requiredSkill.GetSkillName();
@@ -205,13 +205,13 @@ public class InfoCursorHud : MonoBehaviour
     }
     else
       this.reqSkillContainer.gameObject.SetActive(false);
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<DoorObject>() != (Object) null && (Object) infoedObject.GetComponent<DoorObject>().keyItem != (Object) null && PlayerInventory.instance.GetAmountOf(infoedObject.GetComponent<DoorObject>().keyItem) > 0)
+    if (infoedObject != null && infoedObject.GetComponent<DoorObject>() != null && infoedObject.GetComponent<DoorObject>().keyItem != null && PlayerInventory.instance.GetAmountOf(infoedObject.GetComponent<DoorObject>().keyItem) > 0)
     {
       this.SetKeysRow1(TranslationController.instance.GetTranslation("Use the key"), "FunctionE", string.Empty);
       this.reqSkillContainer.gameObject.SetActive(false);
       this.reqItemContainer.gameObject.SetActive(false);
     }
-    if ((Object) infoedObject != (Object) null && (Object) infoedObject.GetComponent<VehiclePurchaseContainer>() != (Object) null)
+    if (infoedObject != null && infoedObject.GetComponent<VehiclePurchaseContainer>() != null)
     {
       this.infoText.text = "$" + infoedObject.GetComponent<VehiclePurchaseContainer>().GetPrice();
       this.SetKeysRow1(TranslationController.instance.GetTranslation("BUY"), "FunctionE", string.Empty);
@@ -226,15 +226,15 @@ public class InfoCursorHud : MonoBehaviour
     this.bonusExp.SetActive(false);
   }
 
-  public void ShowInfo(string text, string text2, string text3, bool isFav, bool wasStolen)
+  public void ShowInfo(string text, string leftText, string rightText, bool isFav, bool wasStolen)
   {
-    this.ShowInfo(text, text2, text3, isFav, wasStolen, (ItemObject) null);
+    this.ShowInfo(text, leftText, rightText, isFav, wasStolen, null);
   }
 
   public void ShowInfo(
     string text,
-    string text2,
-    string text3,
+    string leftText,
+    string rightText,
     bool isFav,
     bool wasStolen,
     ItemObject itemObj)
@@ -247,11 +247,11 @@ public class InfoCursorHud : MonoBehaviour
     this.reqSkillContainer.gameObject.SetActive(false);
     this.reqItemContainer.gameObject.SetActive(false);
     this.infoText.text = text;
-    this.leftInfoText.text = text2;
-    this.rightInfoText.text = text3;
+    this.leftInfoText.text = leftText;
+    this.rightInfoText.text = rightText;
     this.transparency = 1f;
     this.starFav.SetActive(isFav);
-    if ((Object) itemObj != (Object) null && itemObj.itemAsset.isHoldOnly && (Object) itemObj.itemAsset.requiredSkillToPurchase != (Object) null)
+    if (itemObj != null && itemObj.itemAsset.isHoldOnly && itemObj.itemAsset.requiredSkillToPurchase != null)
     {
       this.reqSkillContainer.gameObject.SetActive(true);
       this.reqSkillText.text = itemObj.itemAsset.requiredSkillToPurchase.GetSkillName();
@@ -266,11 +266,11 @@ public class InfoCursorHud : MonoBehaviour
         this.reqSkillImage.color = new Color(1f, 0.3f, 0.3f, 1f);
       }
     }
-    if ((Object) itemObj != (Object) null && !itemObj.itemAsset.isHoldOnly)
+    if (itemObj != null && !itemObj.itemAsset.isHoldOnly)
       this.bonusExp.SetActive(!wasStolen && SceneManager.GetActiveScene().name != "house" && SceneManager.GetActiveScene().name != "pawn" && SceneManager.GetActiveScene().name != "junkyard_done" && SceneManager.GetActiveScene().name != "hideout_scene");
     else
       this.bonusExp.SetActive(false);
-    if ((Object) itemObj != (Object) null)
+    if (itemObj != null)
     {
       if (itemObj.itemAsset.isHoldOnly)
         this.SetKeysRow1(TranslationController.instance.GetTranslation("Hold"), "FunctionE", string.Empty);
@@ -284,13 +284,13 @@ public class InfoCursorHud : MonoBehaviour
     this.keysBg.enabled = this.interactKeysText.text != string.Empty;
   }
 
-  public void SetKeysRow2(string text1, string function1, string holdText)
+  public void SetKeysRow2(string text, string functionName, string holdText)
   {
     this.keyButton2.GetComponent<KeyButtonUi>().holdText.gameObject.SetActive(true);
     this.infoText2.gameObject.SetActive(true);
-    this.infoText2.text = text1;
+    this.infoText2.text = text;
     this.keyButton2.SetActive(true);
-    this.keyButton2.GetComponent<KeyButtonUi>().functionName = function1;
+    this.keyButton2.GetComponent<KeyButtonUi>().functionName = functionName;
     this.keyButton2.GetComponent<KeyButtonUi>().Refresh();
     if (!(holdText != string.Empty))
       return;
@@ -298,11 +298,11 @@ public class InfoCursorHud : MonoBehaviour
     this.keyButton2.GetComponent<KeyButtonUi>().holdText.text = holdText;
   }
 
-  public void SetKeysRow1(string text1, string function1, string holdText)
+  public void SetKeysRow1(string text, string functionName, string holdText)
   {
-    this.interactKeysText.text = text1;
+    this.interactKeysText.text = text;
     this.keyButton.SetActive(true);
-    this.keyButton.GetComponent<KeyButtonUi>().functionName = function1;
+    this.keyButton.GetComponent<KeyButtonUi>().functionName = functionName;
     this.keyButton.GetComponent<KeyButtonUi>().Refresh();
     if (!(holdText != string.Empty))
       return;
@@ -314,7 +314,7 @@ public class InfoCursorHud : MonoBehaviour
   {
     get
     {
-      if ((Object) InfoCursorHud._instance == (Object) null)
+      if (InfoCursorHud._instance == null)
         InfoCursorHud._instance = Object.FindObjectOfType<InfoCursorHud>();
       return InfoCursorHud._instance;
     }

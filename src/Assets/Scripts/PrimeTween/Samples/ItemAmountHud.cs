@@ -15,6 +15,6 @@ public class ItemAmountHud : MonoBehaviour
   private void Update()
   {
     this.nameText.text = this.itemAsset.GetItemName() + string.Empty;
-    this.amountText.text = string.Empty + (object) PlayerInventory.instance.GetAmountOf(this.itemAsset);
+    this.amountText.text = string.Empty + PlayerInventory.instance.GetAmountOf(this.itemAsset);
   }
 }

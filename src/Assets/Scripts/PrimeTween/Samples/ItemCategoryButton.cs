@@ -7,11 +7,11 @@ public class ItemCategoryButton : MonoBehaviour
   public GameObject parentWindow;
   public ItemCategoryAsset category;
 
-  public void Initialize(GameObject nParent, ItemCategoryAsset nItem)
+  public void Initialize(GameObject nParent, ItemCategoryAsset nCategory)
   {
     this.parentWindow = nParent;
-    this.category = nItem;
-    this.GetComponentInChildren<Text>().text = nItem.GetLocalizedCategoryName();
+    this.category = nCategory;
+    this.GetComponentInChildren<Text>().text = nCategory.GetLocalizedCategoryName();
   }
 
   public void Initialize(GameObject nParent)
@@ -22,9 +22,9 @@ public class ItemCategoryButton : MonoBehaviour
 
   public void OnButtonPress()
   {
-    if ((Object) this.category != (Object) null)
-      this.parentWindow.SendMessage("SwitchCategory", (object) this.category);
-    if (!((Object) this.category == (Object) null))
+    if (this.category != null)
+      this.parentWindow.SendMessage("SwitchCategory", this.category);
+    if (!(this.category == null))
       return;
     this.parentWindow.SendMessage("SwitchCategoryNone");
   }
