@@ -40,20 +40,20 @@ public class ShopCanvasWindow : CanvasWindow
         yield return new WaitForEndOfFrame();
         if (itemButtons.Count > 0)
         {
-            float a = 0;
-            foreach (GameObject x in itemButtons)
+            float buttonsAbove = 0;
+            foreach (GameObject button in itemButtons)
             {
-                if (x != null)
+                if (button != null)
                 {
-                    if (x == currentButton)
+                    if (button == currentButton)
                         break;
                     else
-                        a = a + 1;
+                        buttonsAbove = buttonsAbove + 1;
                 }
             }
-            float b = itemButtons.Count;
-            float c = a / b;
-            scrollRect.verticalNormalizedPosition = 1f - c;
+            float buttonCount = itemButtons.Count;
+            float scrolledFraction = buttonsAbove / buttonCount;
+            scrollRect.verticalNormalizedPosition = 1f - scrolledFraction;
         }
         yield return null;
     }
@@ -82,20 +82,20 @@ public class ShopCanvasWindow : CanvasWindow
         {
             if (GameController.player.GetButtonDown("Left"))
             {
-                int a = categoryButtons.IndexOf(currentCategoryButton);
-                a--;
-                if (a < 0)
-                    a = 0;
-                currentCategoryButton = categoryButtons[a];
+                int categoryIndex = categoryButtons.IndexOf(currentCategoryButton);
+                categoryIndex--;
+                if (categoryIndex < 0)
+                    categoryIndex = 0;
+                currentCategoryButton = categoryButtons[categoryIndex];
                 RefreshItemList();
             }
             if (GameController.player.GetButtonDown("Right"))
             {
-                int a = categoryButtons.IndexOf(currentCategoryButton);
-                a++;
-                if (a >= categoryButtons.Count - 1)
-                    a = categoryButtons.Count - 1;
-                currentCategoryButton = categoryButtons[a];
+                int categoryIndex = categoryButtons.IndexOf(currentCategoryButton);
+                categoryIndex++;
+                if (categoryIndex >= categoryButtons.Count - 1)
+                    categoryIndex = categoryButtons.Count - 1;
+                currentCategoryButton = categoryButtons[categoryIndex];
                 RefreshItemList();
             }
         }
@@ -107,19 +107,19 @@ public class ShopCanvasWindow : CanvasWindow
                 {
                     if (currentButton.GetComponent<Button>().FindSelectableOnDown() != null)
                     {
-                        GameObject a = currentButton.GetComponent<Button>().FindSelectableOnDown().gameObject;
-                        if (a.GetComponent<ItemUiButton>().stealableCar != null)
-                            SelectItem(a.GetComponent<ItemUiButton>().stealableCar);
+                        GameObject nextButton = currentButton.GetComponent<Button>().FindSelectableOnDown().gameObject;
+                        if (nextButton.GetComponent<ItemUiButton>().stealableCar != null)
+                            SelectItem(nextButton.GetComponent<ItemUiButton>().stealableCar);
                         else
-                        if (a.GetComponent<ItemUiButton>().itemObject == null)
+                        if (nextButton.GetComponent<ItemUiButton>().itemObject == null)
                         {
-                            SelectItem(a.GetComponent<ItemUiButton>().invItem);
+                            SelectItem(nextButton.GetComponent<ItemUiButton>().invItem);
                         }
                         else
                         {
-                            SelectItem(a.GetComponent<ItemUiButton>().itemObject);
+                            SelectItem(nextButton.GetComponent<ItemUiButton>().itemObject);
                         }
-                        currentButton = a;
+                        currentButton = nextButton;
                     }
                 }
                 SnapTo();
@@ -130,19 +130,19 @@ public class ShopCanvasWindow : CanvasWindow
                 {
                     if (currentButton.GetComponent<Button>().FindSelectableOnUp() != null)
                     {
-                        GameObject a = currentButton.GetComponent<Button>().FindSelectableOnUp().gameObject;
-                        if (a.GetComponent<ItemUiButton>().stealableCar != null)
-                            SelectItem(a.GetComponent<ItemUiButton>().stealableCar);
+                        GameObject nextButton = currentButton.GetComponent<Button>().FindSelectableOnUp().gameObject;
+                        if (nextButton.GetComponent<ItemUiButton>().stealableCar != null)
+                            SelectItem(nextButton.GetComponent<ItemUiButton>().stealableCar);
                         else
-                        if (a.GetComponent<ItemUiButton>().itemObject == null)
+                        if (nextButton.GetComponent<ItemUiButton>().itemObject == null)
                         {
-                            SelectItem(a.GetComponent<ItemUiButton>().invItem);
+                            SelectItem(nextButton.GetComponent<ItemUiButton>().invItem);
                         }
                         else
                         {
-                            SelectItem(a.GetComponent<ItemUiButton>().itemObject);
+                            SelectItem(nextButton.GetComponent<ItemUiButton>().itemObject);
                         }
-                        currentButton = a;
+                        currentButton = nextButton;
                     }
                 }
                 SnapTo();
@@ -389,14 +389,14 @@ public class ShopCanvasWindow : CanvasWindow
             StorageObject[] storageObjects = FindObjectsOfType<StorageObject>();
             if (isJunkyard && categoryButtons.IndexOf(currentCategoryButton) == 1)
             {
-                foreach (StealableCarAsset storageObject in GameController.instance.stealableCarsList)
+                foreach (StealableCarAsset stealableCar in GameController.instance.stealableCarsList)
                 {
-                    if (storageObject.wasStolen == true)
+                    if (stealableCar.wasStolen == true)
                     {
                         GameObject btn = Instantiate(itemButtonPrefab);
                         btn.transform.SetParent(itemsSpot.transform);
                         btn.transform.localPosition = Vector3.zero;
-                        btn.GetComponent<ItemUiButton>().Initialize(storageObject);
+                        btn.GetComponent<ItemUiButton>().Initialize(stealableCar);
                         btn.GetComponent<ItemUiButton>().listParent = gameObject;
                         itemButtons.Add(btn);
                     }

@@ -51,14 +51,12 @@ public class ToolsShopCanvasWindow : CanvasWindow
         this.itemDescText.text = this.currentItem.itemAsset.itemDesc;
         if (this.currentItem.itemAsset.requiredSkillToPurchase != null && !this.currentItem.itemAsset.requiredSkillToPurchase.isLearned)
         {
-            Text itemDescText = this.itemDescText;
-            itemDescText.text = itemDescText.text + " " + TranslationController.Gt("Requires") + ": " + this.currentItem.itemAsset.requiredSkillToPurchase.GetSkillName() + string.Empty;
+            this.itemDescText.text = this.itemDescText.text + " " + TranslationController.Gt("Requires") + ": " + this.currentItem.itemAsset.requiredSkillToPurchase.GetSkillName() + string.Empty;
             this.itemDescText.color = new Color(0.8f, 0f, 0f);
         }
         else if (PlayerInventory.instance.GetAmountOf(inventoryItem.itemAsset) >= inventoryItem.itemAsset.maxAmountCarry)
         {
-            Text itemDescText = this.itemDescText;
-            itemDescText.text = itemDescText.text + " " + TranslationController.Gt("SOLD OUT") + string.Empty;
+            this.itemDescText.text = this.itemDescText.text + " " + TranslationController.Gt("SOLD OUT") + string.Empty;
             this.itemDescText.color = new Color(0.8f, 0f, 0f);
         }
         else
@@ -98,36 +96,36 @@ public class ToolsShopCanvasWindow : CanvasWindow
         Destroy(this.previewObj.GetComponent<ItemObject>());
         Destroy(this.previewObj.GetComponent<Rigidbody>());
         
-        foreach (GameObject go2 in this.itemButtons)
+        foreach (GameObject button in this.itemButtons)
         {
-            if (go2 == null)
+            if (button == null)
             {
                 continue;
             }
 
-            if (go2.GetComponent<ItemUiButton>().invItem.itemAsset == this.currentItem.itemAsset)
+            if (button.GetComponent<ItemUiButton>().invItem.itemAsset == this.currentItem.itemAsset)
             {
-                go2.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
-                ColorBlock cb = go2.GetComponent<ButtonTexted>().colors;
+                button.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
+                ColorBlock cb = button.GetComponent<ButtonTexted>().colors;
                 cb.normalColor = cb.pressedColor;
 
-                go2.GetComponent<ButtonTexted>().colors = cb;
+                button.GetComponent<ButtonTexted>().colors = cb;
             }
             else
             {
-                go2.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-                if (go2.GetComponent<ItemUiButton>().itemAsset.itemAsset.requiredSkillToPurchase == null || go2.GetComponent<ItemUiButton>().itemAsset.itemAsset.requiredSkillToPurchase.isLearned)
+                button.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+                if (button.GetComponent<ItemUiButton>().itemAsset.itemAsset.requiredSkillToPurchase == null || button.GetComponent<ItemUiButton>().itemAsset.itemAsset.requiredSkillToPurchase.isLearned)
                 {
-                    ColorBlock cb = go2.GetComponent<ButtonTexted>().colors;
+                    ColorBlock cb = button.GetComponent<ButtonTexted>().colors;
                     cb.normalColor = new Color(0.4f,0.4f,0.4f);
-                    go2.GetComponent<Button>().colors = cb;
+                    button.GetComponent<Button>().colors = cb;
                 }
                 else
                 {
-                    ColorBlock cb = go2.GetComponent<ButtonTexted>().colors;
+                    ColorBlock cb = button.GetComponent<ButtonTexted>().colors;
                     cb.normalColor = cb.disabledColor;
 
-                    go2.GetComponent<Button>().colors = cb;
+                    button.GetComponent<Button>().colors = cb;
                 }
 
             }
@@ -144,7 +142,7 @@ public class ToolsShopCanvasWindow : CanvasWindow
             }
             this.itemButtons.Clear();
 
-            List<PlayerInventory.InventoryItem> list = new List<PlayerInventory.InventoryItem>();
+            List<PlayerInventory.InventoryItem> shopItems = new List<PlayerInventory.InventoryItem>();
             foreach (ItemAsset itemAsset in GameController.instance.toolsForShopAssets)
             {
                 if (itemAsset.onlyOnNGPlus && !GameController.isNewGamePlus)
@@ -152,9 +150,9 @@ public class ToolsShopCanvasWindow : CanvasWindow
                     continue;
                 }
                 PlayerInventory.InventoryItem inventoryItem = new PlayerInventory.InventoryItem(itemAsset, 100f, "shoptool" + Random.Range(100000, 999999), string.Empty);
-                list.Add(inventoryItem);
+                shopItems.Add(inventoryItem);
             }
-            foreach (PlayerInventory.InventoryItem inventoryItem in list)
+            foreach (PlayerInventory.InventoryItem inventoryItem in shopItems)
             {
                 GameObject go = Instantiate(this.itemButtonPrefab);
                 go.transform.SetParent(this.itemsSpot.transform);
@@ -251,7 +249,7 @@ public class ToolsShopCanvasWindow : CanvasWindow
 
     private void SelectFirstItem()
     {
-        List<PlayerInventory.InventoryItem> list = new List<PlayerInventory.InventoryItem>();
+        List<PlayerInventory.InventoryItem> shopItems = new List<PlayerInventory.InventoryItem>();
         foreach (ItemAsset itemAsset in GameController.instance.toolsForShopAssets)
         {
             if (itemAsset.onlyOnNGPlus && !GameController.isNewGamePlus)
@@ -259,11 +257,11 @@ public class ToolsShopCanvasWindow : CanvasWindow
                 continue;
             }
             PlayerInventory.InventoryItem inventoryItem = new PlayerInventory.InventoryItem(itemAsset, 100f, "shoptool" + Random.Range(100000, 999999), string.Empty);
-            list.Add(inventoryItem);
+            shopItems.Add(inventoryItem);
             this.currentButton = this.itemButtons[0];
         }
 
-        this.SelectItem(list[0]);
+        this.SelectItem(shopItems[0]);
 
 
     }

@@ -33,26 +33,26 @@ public class WebsiteCanvasMenu : MonoBehaviour
     {
         if (GameController.player.GetButtonUp("NextTab")&& !QuestionCanvasWindow.instance.gameObject.activeSelf)
         {
-            int num = this.CurrentIndex;
-            num++;
-            if (num >= this.tabs.Count)
+            int tabIndex = this.CurrentIndex;
+            tabIndex++;
+            if (tabIndex >= this.tabs.Count)
             {
-                num = 0;
+                tabIndex = 0;
             }
 
-            buttons[num].onClick.Invoke();
+            buttons[tabIndex].onClick.Invoke();
         }
 
         if (GameController.player.GetButtonUp("PrevTab")&& !QuestionCanvasWindow.instance.gameObject.activeSelf)
         {
-            int num = this.CurrentIndex;
-            num--;
-            if (num < 0)
+            int tabIndex = this.CurrentIndex;
+            tabIndex--;
+            if (tabIndex < 0)
             {
-                num = this.tabs.Count - 1;
+                tabIndex = this.tabs.Count - 1;
             }
 
-            buttons[num].onClick.Invoke();
+            buttons[tabIndex].onClick.Invoke();
         }
     }
 

@@ -70,7 +70,7 @@ public class HintForumWindow : CanvasWindow
                 }
             }
 
-            float s = (float)w / (float)c;
+            float s = w / c;
 
             if (i == 0)
             {
