@@ -253,7 +253,7 @@ public class ConsoleHud : MonoBehaviour
 
         if (command == "clearitems")
         {
-            ItemObject[] items = FindObjectsOfType<ItemObject>() as ItemObject[];
+            ItemObject[] items = FindObjectsOfType<ItemObject>();
 
 
 

@@ -34,12 +34,12 @@ public class CashHudCar : MonoBehaviour
                 {
                     if(item.carSubSpot.bigItemType == ItemObject.BigItemSubSlotType.Thick)
                     {
-                        GameObject newObj = (GameObject)Instantiate(bigSlotPrefab, slotSpotSpawn.transform);
+                        GameObject newObj = Instantiate(bigSlotPrefab, slotSpotSpawn.transform);
                         spawnedList.Add(newObj);
                     }
                     if(item.carSubSpot.bigItemType == ItemObject.BigItemSubSlotType.Flat)
                     {
-                        GameObject newObj = (GameObject)Instantiate(smallSlotPrefab, slotSpotSpawn.transform);
+                        GameObject newObj = Instantiate(smallSlotPrefab, slotSpotSpawn.transform);
                         spawnedList.Add(newObj);
                     }
                 }

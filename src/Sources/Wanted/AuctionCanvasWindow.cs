@@ -111,7 +111,7 @@ public class AuctionCanvasWindow : CanvasWindow
                     totalIndex += auctionButton.GetComponentsInChildren<AuctionRequiredItemButton>().Length;
                 }
             }
-            float percentage = (float)difference / (float)totalIndex;
+            float percentage = difference / totalIndex;
             if (currentIndex == 0)
             {
                 scrollRect.verticalNormalizedPosition = 1;
@@ -171,30 +171,30 @@ public class AuctionCanvasWindow : CanvasWindow
                 isLookAxisTimeout = true;
 
                 {
-                    int m = auctionButtons.IndexOf(currentButton);
+                    int buttonIndex = auctionButtons.IndexOf(currentButton);
                     List<CursorOverPreviewImage> cursorPreviews2 = new List<CursorOverPreviewImage>();
                     cursorPreviews2.AddRange(currentButton.GetComponentsInChildren<CursorOverPreviewImage>());
                     foreach (CursorOverPreviewImage image in cursorPreviews2) { image.HidePreview(); }
 
                     if (GameController.player.GetAxis("Look Vertical") > 0f)
                     {
-                        m--;
-                        if (m < 0)
+                        buttonIndex--;
+                        if (buttonIndex < 0)
                         {
-                            m = 0;
+                            buttonIndex = 0;
                         }
                         elementTimeIndex = 0;
                     }
                     if (GameController.player.GetAxis("Look Vertical") < 0f)
                     {
-                        m++;
-                        if (m > auctionButtons.Count - 1)
+                        buttonIndex++;
+                        if (buttonIndex > auctionButtons.Count - 1)
                         {
-                            m = auctionButtons.Count - 1;
+                            buttonIndex = auctionButtons.Count - 1;
                         }
                         elementTimeIndex = 0;
                     }
-                    currentButton = auctionButtons[m];
+                    currentButton = auctionButtons[buttonIndex];
 
                     //Turn the new thing on
                     cursorPreviews2 = new List<CursorOverPreviewImage>();
@@ -218,7 +218,7 @@ public class AuctionCanvasWindow : CanvasWindow
                 isLookAxisTimeout = true;
 
                 {
-                    int m = elementTimeIndex;
+                    int previousTimeIndex = elementTimeIndex;
 
                     if (GameController.player.GetAxis("Look Horizontal") < 0f)
                     {
@@ -238,7 +238,7 @@ public class AuctionCanvasWindow : CanvasWindow
                     }
 
                     foreach (CursorOverPreviewImage image in cursorPreviews2) { image.HidePreview(); }
-                    cursorPreviews2[m].HidePreview();
+                    cursorPreviews2[previousTimeIndex].HidePreview();
                     cursorPreviews2[elementTimeIndex].ShowPreview();
                 }
             }

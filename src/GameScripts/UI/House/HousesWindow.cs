@@ -108,7 +108,7 @@ public class HousesWindow : CanvasWindow
             if (GameController.player.GetButtonDown("Left"))
             {
 
-                int index2 = 0;
+                int locationIndex = 0;
                 foreach (GameObject gameObject in houseLocationButtons)
                 {
                     if (gameObject.GetComponent<HouseCategoryButton>().locationAsset == currentLocation)
@@ -117,21 +117,21 @@ public class HousesWindow : CanvasWindow
                     }
                     else
                     {
-                        index2++;
+                        locationIndex++;
                     }
                 }
 
-                if (index2 > 0)
+                if (locationIndex > 0)
                 {
-                    index2--;
-                    SelectLocation(houseLocationButtons[index2].GetComponent<HouseCategoryButton>().locationAsset);
+                    locationIndex--;
+                    SelectLocation(houseLocationButtons[locationIndex].GetComponent<HouseCategoryButton>().locationAsset);
                 }
             }
 
             if (GameController.player.GetButtonDown("Right"))
             {
 
-                int index2 = 0;
+                int locationIndex = 0;
                 foreach (GameObject gameObject in houseLocationButtons)
                 {
                     if (gameObject.GetComponent<HouseCategoryButton>().locationAsset == currentLocation)
@@ -140,14 +140,14 @@ public class HousesWindow : CanvasWindow
                     }
                     else
                     {
-                        index2++;
+                        locationIndex++;
                     }
                 }
 
-                if (index2 < houseLocationButtons.Count - 1)
+                if (locationIndex < houseLocationButtons.Count - 1)
                 {
-                    index2++;
-                    SelectLocation(houseLocationButtons[index2].GetComponent<HouseCategoryButton>().locationAsset);
+                    locationIndex++;
+                    SelectLocation(houseLocationButtons[locationIndex].GetComponent<HouseCategoryButton>().locationAsset);
                 }
             }
 
@@ -208,7 +208,7 @@ public class HousesWindow : CanvasWindow
             if (Mathf.Abs(GameController.player.GetAxis("Look Vertical")) > 0.5f && !isLookAxisTimeout && currentHints.Count > 0)
             {
                 isLookAxisTimeout = true;
-                int directionOfCurrentElement = currentHints.IndexOf(currentNoteButton);
+                int hintIndex = currentHints.IndexOf(currentNoteButton);
 
                 if(currentNoteButton.GetComponent<HouseHintElement>() != null && currentNoteButton.GetComponentInChildren<CursorOverPreviewImage>() != null)
                 {
@@ -217,23 +217,23 @@ public class HousesWindow : CanvasWindow
 
                 if (GameController.player.GetAxis("Look Vertical") > 0)
                 {
-                    directionOfCurrentElement--;
-                    if (directionOfCurrentElement < 0)
+                    hintIndex--;
+                    if (hintIndex < 0)
                     {
-                        directionOfCurrentElement = 0;
+                        hintIndex = 0;
                     }
                 }
                 if (GameController.player.GetAxis("Look Vertical") < 0)
                 {
 
-                    directionOfCurrentElement++;
-                    if (directionOfCurrentElement > currentHints.Count - 1)
+                    hintIndex++;
+                    if (hintIndex > currentHints.Count - 1)
                     {
-                        directionOfCurrentElement = currentHints.Count - 1;
+                        hintIndex = currentHints.Count - 1;
                     }
                 }
 
-                currentNoteButton = currentHints[directionOfCurrentElement];
+                currentNoteButton = currentHints[hintIndex];
 
                 if (currentNoteButton.GetComponent<HouseHintElement>() != null && currentNoteButton.GetComponentInChildren<CursorOverPreviewImage>() != null)
                 {
@@ -601,8 +601,8 @@ public class HousesWindow : CanvasWindow
         {
             DestroyImmediate(gameObject);
         }
-        houseButtons.RemoveAll(GameObject => GameObject == null);
-        houseLocationButtons.RemoveAll(GameObject => GameObject == null);
+        houseButtons.RemoveAll(button => button == null);
+        houseLocationButtons.RemoveAll(button => button == null);
 
         if (currentLocation == null)
         {
