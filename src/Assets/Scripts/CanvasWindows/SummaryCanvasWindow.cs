@@ -166,7 +166,7 @@ public class SummaryCanvasWindow : CanvasWindow
 			}
 		}
 
-		float suspicountPercent = 0;
+		float ratingPoints = 0;
         if (PlayerController.instance.thiefVehicle.carBigItemSpot.HasItemsInSlots() &&
             PlayerController.instance.thiefVehicle.carBigItemSpot.HasItemsInSlotsNotStolen())
         {
@@ -207,7 +207,7 @@ public class SummaryCanvasWindow : CanvasWindow
                             ///exp bonus
                             totalExp += exp * 10;
                             barExp = exp * 10;
-                            suspicountPercent += 20 + 3;
+                            ratingPoints += 20 + 3;
                             isBonus = true;
                             SaveController.stolenItemsSavedGlobal.Add(new SaveController.SaveStolenItem(itemToSlot.itemObject.GetComponent<UniqueId>().uniqueId));
                         }
@@ -320,22 +320,22 @@ public class SummaryCanvasWindow : CanvasWindow
 		cashAchievement3.RaportProgress(totalWorth);
 		cashAchievement4.RaportProgress(totalWorth);
 
-        suspicountPercent -= GameController.maxWarning * 0.21f;
+        ratingPoints -= GameController.maxWarning * 0.21f;
         if (GameController.timesNoticed >= 10)
         {
-            suspicountPercent -= 60f;
+            ratingPoints -= 60f;
         }
         else if (GameController.timesNoticed > 2)
         {
-             suspicountPercent -= 33f;
+             ratingPoints -= 33f;
         }
         else if (GameController.timesNoticed > 1) 
         {
-            suspicountPercent -= 22f;
+            ratingPoints -= 22f;
         }
         else if (GameController.timesNoticed > 0)
         {
-            suspicountPercent -= 11f;
+            ratingPoints -= 11f;
         }
 
 		star1.enabled = false;
@@ -344,25 +344,25 @@ public class SummaryCanvasWindow : CanvasWindow
 		star4.enabled = false;
 		star5.enabled = false;
 
-		if (suspicountPercent < -57)
+		if (ratingPoints < -57)
 		{
             totalBonuses = 0;
 			star1.enabled = true;
 		}
-		else if (suspicountPercent < -40)
+		else if (ratingPoints < -40)
 		{
 			star1.enabled = true;
 			star2.enabled = true;
 			totalBonuses = Mathf.FloorToInt(totalExp * 0.05f);
 		}
-        else if (suspicountPercent < -27)
+        else if (ratingPoints < -27)
 		{
 			star1.enabled = true;
 			star2.enabled = true;
 			star3.enabled = true;
 			totalBonuses = Mathf.FloorToInt(totalExp * 0.10f);
 		}
-        else if (suspicountPercent < -15)
+        else if (ratingPoints < -15)
 		{
 			star1.enabled = true;
 			star2.enabled = true;
@@ -386,23 +386,23 @@ public class SummaryCanvasWindow : CanvasWindow
 
 		if (PlayerInventory.stolenItemsList.Count > 6)
 		{
-			suspicountPercent += 100;
+			ratingPoints += 100;
 		}
 		else if (PlayerInventory.stolenItemsList.Count > 3)
 		{
-			suspicountPercent += 80 + 1;
+			ratingPoints += 80 + 1;
 		}
         else if (PlayerInventory.stolenItemsList.Count > 0)
         {
-            suspicountPercent += 30 + 11;
+            ratingPoints += 30 + 11;
         }
 
 		if (GameController.lastStolenCarAsset != null)
         {
-            suspicountPercent += 50;
+            ratingPoints += 50;
 		}
 
-		if (suspicountPercent > 90)
+		if (ratingPoints > 90)
 		{
 			ratingText.text = "S!";
 			if (sneakAchievement != null)
@@ -411,23 +411,23 @@ public class SummaryCanvasWindow : CanvasWindow
 			}
 
 		}
-		else if (suspicountPercent > 80)
+		else if (ratingPoints > 80)
 		{
 			ratingText.text = "A";
 		}
-		else if (suspicountPercent > 60)
+		else if (ratingPoints > 60)
 		{
 			ratingText.text = "B";
 		}
-		else if (suspicountPercent > 40)
+		else if (ratingPoints > 40)
 		{
 			ratingText.text = "C";
 		}
-		else if (suspicountPercent > 20)
+		else if (ratingPoints > 20)
 		{
 			ratingText.text = "D";
 		}
-		else if (suspicountPercent > 10)
+		else if (ratingPoints > 10)
 		{
 			ratingText.text = "E";
 		}
