@@ -184,7 +184,7 @@ public class HomeTests : NoExceptions
         string items = "click Canvas/Pause/Menu/Items/";
         Run("press FunctionESC", "wait 0.5", items + "itemsSpot/ItemButton(Clone)", items + "holdButton", "wait 1");
         Assert.True(vp_ThiefGrab.holdingSomething);
-        Clear("ItemCategoryButton.Initialize");  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:418)
+        Clear("ItemCategoryButton.Initialize");  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:416)
         Run("walk -3 0 -2", "look House/Shelf", "press FunctionE", "wait 1");
         SaveController.Save();
         var saved = BayatGames.SaveGameFree.SaveGame.Load<SaveController.SaveItems>("Profile_0/items").savedItems.Find(i => i.id == "Figurine1");

@@ -78,7 +78,7 @@ public class HouseTests : NoExceptions
         PlayerInventory.itemsList.Insert(0, new PlayerInventory.InventoryItem(Data.items.Find(i => i.name == "Figurine"), 100f, "f1", ""));
         Run("press FunctionESC", "press Right", "press Right", "click " + Items + "holdButton", "wait 0.5", "walk 0 0 4", "look House/TV", "hold Function1 0.1", "wait 0.5", "hold Function1 0.1");
         Assert.True(vp_ThiefGrab.holdingSomething);
-        Clear("ItemCategoryButton.Initialize");  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:418)
+        Clear("ItemCategoryButton.Initialize");  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:416)
     }
 
     [Fact]

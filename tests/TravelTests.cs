@@ -127,7 +127,7 @@ public class TravelTests : NoExceptions
     {
         Load("hideout_scene", new SaveController.SavePlayerData { level = 22 }, new Vector3(-3f, 0f, 3.5f), Bag("Blue paint"));
         Play.Run("key Escape", "click Canvas/Pause/Menu/Items/itemsSpot/ItemButton(Clone)", "click Canvas/Pause/Menu/Items/holdButton");
-        Clear("ItemCategoryButton.Initialize");  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:418)
+        Clear("ItemCategoryButton.Initialize");  // the game's own: HoldItem refreshes the list after the pause canvas has closed (ItemsCanvasWindow.cs:416)
         Play.Run("wait 0.5", "look Wall0");
         var wall = GameObject.Find("Wall0");
         Assert.Equal("Blue wallpaper (Instance)", wall.GetComponent<MeshRenderer>().material.name);
