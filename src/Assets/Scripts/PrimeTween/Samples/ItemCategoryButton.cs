@@ -24,7 +24,7 @@ public class ItemCategoryButton : MonoBehaviour
   {
     if (this.category != null)
       this.parentWindow.SendMessage("SwitchCategory", this.category);
-    if (!(this.category == null))
+    if (this.category != null)
       return;
     this.parentWindow.SendMessage("SwitchCategoryNone");
   }
