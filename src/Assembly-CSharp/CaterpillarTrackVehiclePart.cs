@@ -113,13 +113,13 @@ public class CaterpillarTrackVehiclePart : VehiclePart
 	{
 		SteerHelper();
 		AddDownForce();
-		if (!(parentVehicle != null))
+		if (parentVehicle == null)
 		{
 			return;
 		}
 		WheelHit hit;
 		wheelCollider.GetGroundHit(out hit);
-		if (!(hit.normal == Vector3.zero) && !(parentVehicle.mainVehicle == null))
+		if (hit.normal != Vector3.zero && parentVehicle.mainVehicle != null)
 		{
 			float turnInput = inputX;
 			if (turnInput < 0.05f && turnInput > -0.05f)

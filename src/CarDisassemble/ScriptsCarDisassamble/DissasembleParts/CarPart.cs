@@ -137,7 +137,7 @@ public class CarPart : HighlightedObject
 
 	public void RemovePart()
 	{
-		if (!(carPartAsset == null) && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
+		if (carPartAsset != null && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame)
 		{
 			string itemId = Random.Range(0, 9999999) + " carPart";
 			if (carPartAsset.isGoingToStorage)
@@ -301,7 +301,7 @@ public class CarPart : HighlightedObject
 			isReqired = false;
 			if (meshR != null)
 			{
-				if (!(MinigamesContainer.instance.currentMinigame == null) && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame && GameController.instance.CheckIfItemInFav(carPartAsset, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name))
+				if (MinigamesContainer.instance.currentMinigame != null && !MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().isJeweleryMinigame && GameController.instance.CheckIfItemInFav(carPartAsset, MinigamesContainer.instance.currentMinigame.GetComponent<CarDisasembleMiniGameController>().stealableCarAsset.name))
 				{
 					meshR.material.EnableKeyword("_EMISSION");
 					meshR.material.SetColor("_EmissionColor", new Color(0f, 0.5f, 0f));

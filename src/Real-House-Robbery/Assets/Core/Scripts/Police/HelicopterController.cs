@@ -9,7 +9,7 @@ public class HelicopterController : MonoBehaviour
 	{
 		if (PlayerController.instance.isPoliceStars < 3)
 		{
-			base.gameObject.SetActive(value: false);
+			base.gameObject.SetActive(false);
 			return;
 		}
 		base.transform.position = Vector3.MoveTowards(base.transform.position, PlayerController.instance.lastSeenPosition + Vector3.up * height, speed * Time.deltaTime);

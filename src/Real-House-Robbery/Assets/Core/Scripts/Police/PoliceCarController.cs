@@ -117,7 +117,7 @@ public class PoliceCarController : MonoBehaviour
 		{
 			GetComponent<ISMART>().ResetWaypoints();
 			GetComponent<ISMART>().CarType = CType.Custom;
-			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
+			GetComponent<ISMART>().PoliceLights.SetActive(false);
 			if (PlayerController.instance.isPoliceStars > 1)
 			{
 				targetWaypoint = null;
@@ -188,7 +188,7 @@ public class PoliceCarController : MonoBehaviour
 			onTheHunt = false;
 			GetComponent<ISMART>().ResetWaypoints();
 			GetComponent<ISMART>().CarType = CType.Custom;
-			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
+			GetComponent<ISMART>().PoliceLights.SetActive(false);
 			if (PlayerController.instance.isPoliceStars > 1)
 			{
 				targetWaypoint = null;
@@ -198,16 +198,16 @@ public class PoliceCarController : MonoBehaviour
 		{
 			base.transform.position = startPosition;
 			base.transform.rotation = startRotation;
-			base.gameObject.SetActive(value: false);
+			base.gameObject.SetActive(false);
 		}
 		if (PlayerController.instance.isPoliceStars >= 2)
 		{
 			PlayerController.instance.findTheCar = false;
-			GetComponent<ISMART>().PoliceLights.SetActive(value: true);
+			GetComponent<ISMART>().PoliceLights.SetActive(true);
 		}
 		else
 		{
-			GetComponent<ISMART>().PoliceLights.SetActive(value: false);
+			GetComponent<ISMART>().PoliceLights.SetActive(false);
 		}
 		RaycastHit hitInfo;
 		if (WeatherController.instance.insideTimeForWindows < Time.time && Physics.Raycast(base.transform.position, (PlayerController.instance.GetModifiedPlayerPosition() - base.transform.position).normalized, out hitInfo, 20f, LayerMask.GetMask("Terrain", "Default", "Window", "House", "Doors", "LocalPlayer"), QueryTriggerInteraction.Ignore) && ((hitInfo.collider.tag == "Player" && PlayerController.currentControllableVehicle == null && hitInfo.collider.gameObject.GetComponent<vp_ThiefInput>()) || ((PlayerController.currentControllableVehicle && hitInfo.collider.attachedRigidbody && hitInfo.collider.attachedRigidbody.gameObject && hitInfo.collider.attachedRigidbody.gameObject == PlayerController.currentControllableVehicle.mainVehicle.gameObject) || (MinigamesContainer.instance.currentMinigame && hitInfo.collider.attachedRigidbody && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>() && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject && MinigamesContainer.instance.currentMinigame.GetComponent<CarStealMinigameController>().parentMainVehicle.gameObject == hitInfo.collider.attachedRigidbody.gameObject))))
@@ -265,7 +265,7 @@ public class PoliceCarController : MonoBehaviour
 			if (GameStatesController.state == GameStatesController.States.Playing && GetComponent<ISMART>().Speed < 3f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), base.transform.position) < Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) - 5f && Vector3.Distance(PlayerController.instance.GetPlayerPosition(), PlayerController.instance.policeman.transform.position) > 20f && (PlayerController.currentControllableVehicle == null || PlayerController.currentControllableVehicle.speed < 3f))
 			{
 				PlayerController.instance.policeman.transform.position = base.transform.position - base.transform.right * 2f;
-				PlayerController.instance.policeman.gameObject.SetActive(value: true);
+				PlayerController.instance.policeman.gameObject.SetActive(true);
 			}
 		}
 		if (!onTheHunt && wasOnTheHunt)
